@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using FenveLio.SpecialFeatures;
+using WebServerBase.Datenaktualisierung;
+using JobBasedPrgBase.Datenaktualisierung;
+using Xamarin.Forms;
+using ObbeNex.Pages;
+using ObbeNex.Controls;
+using ObbeNex.Datenaktualisierung;
+using ObbeNex;
+using ObbeNex.Base;
+
+namespace JobBasedPrgBase.Pages
+{
+	/// <summary>
+	/// One settings tab. It collects the frame contents whose category matches its title.
+	/// </summary>
+	class CTabHeaderCtrlItem_Datenaktualisierung:CTabHeaderCtrlItem_FrameContentList,ITabbedDialogBaseTab,ITabbedDialogBase
+	{
+		private PageOkCancelHelper m_OkCancelHelper;
+		// Fields
+		public List<ObbeNex.DocView.CFrameContent> m_FrameContentArray = new List<ObbeNex.DocView.CFrameContent>();
+
+		// Methods
+		public CTabHeaderCtrlItem_Datenaktualisierung(PageBaseWithProgress _ParentContentPage,PageOkCancelHelper _OkCancelHelper,string _Title)
+            :base(_ParentContentPage, _Title)
+		{
+
+            m_OkCancelHelper=_OkCancelHelper;
+        }
+		public CTabHeaderCtrlItem GetTab()
+		{
+			return this;
+		}
+		/// <summary>
+		/// Returns false at the first content that reports missing data, passing on its message.
+		/// Contents that do not implement ITabbedDialogBase are skipped.
+		/// </summary>
+		public bool HasData(out string Fehlermeldung)
+		{
+			foreach(ObbeNex.DocView.CFrameContent FrameContent in
+				m_ContentList
+			)
+			{
+				{
+					ITabbedDialogBase FrameContent2=FrameContent as ITabbedDialogBase;
+					if(FrameContent2!=null)
+					{
+						if(!FrameContent2.HasData(out Fehlermeldung))
+						{
+							return false;
+						}
+					}
+				}
+			}
+			Fehlermeldung="";
+			return true;
+		}
+		public bool NeedData()
+		{
+			return true;
+		}
+		protected override void GetFrameContentList(List<ObbeNex.DocView.CFrameContent> content)
+		{
+			content.AddRange(m_FrameContentArray);
+		}
+	}
+
+	public abstract class PageDatenaktualisierungJobBasedPrgConfig:CTabbedDialogBaseView
+	{
+		protected abstract CDatenaktualisierungJobBasedPrgNetworkConfig GetNetworkConfig();
+		private List<CTabHeaderCtrlItem_Datenaktualisierung> m_TabArray=new List<CTabHeaderCtrlItem_Datenaktualisierung>();
+		public PageDatenaktualisierungJobBasedPrgConfig():base(null)
+		{
+		}
+		
+		
+		/// <summary>
+		/// Compares titles with exact, case-sensitive matching. Null means that no tab exists yet
+		/// for that category.
+		/// </summary>
+		private CTabHeaderCtrlItem_Datenaktualisierung FindTab(List<CTabHeaderCtrlItem_Datenaktualisierung> Array,string Kategorie)
+		{
+			foreach(var TabItem in Array)
+			{
+				if(TabItem.m_Title.Equals(Kategorie))
+				{
+					return TabItem;
+				}
+			}
+			return null;
+		}
+		/// <summary>
+		/// Groups the network config contents into tabs by category, in the order they first
+		/// appear. When there is no network config, no tabs are built.
+		/// </summary>
+		protected override void	LadeDaten_CanBlock()
+		{
+			List<CDatenaktualisierungConfig_FrameContent> FrameContentArray=new List<CDatenaktualisierungConfig_FrameContent>();
+			GetNetworkConfig()?.GetFrameContentList(this,m_OkCancelHelper,FrameContentArray);
+			foreach(var FrameContentItem in FrameContentArray)
+			{
+				var TabItem=FindTab(m_TabArray,FrameContentItem.m_Kategorie);
+				if(TabItem==null)
+				{
+					TabItem=new CTabHeaderCtrlItem_Datenaktualisierung(this,m_OkCancelHelper,FrameContentItem.m_Kategorie);
+					m_TabArray.Add(TabItem);
+				}
+				TabItem.m_FrameContentArray.Add(FrameContentItem.m_FrameContent);
+			}
+		}
+		/// <summary>
+		/// Returns the first tab as the start tab. This expects at least one tab, and an empty list
+		/// throws here.
+		/// </summary>
+		protected override ITabbedDialogBaseTab AddTabs(IList<ITabbedDialogBaseTab> Array)
+		{
+			foreach(var TabItem in m_TabArray)
+			{
+				Array.Add(TabItem);
+			}
+			return Array[0];
+		}
+		/// <summary>
+		/// Background jobs are updated before the network config is saved. The method stops early
+		/// if the base update does not succeed.
+		/// </summary>
+		protected async override Task<CSuccessResult>	OnUpdateData()
+		{
+			CSuccessResult re=await base.OnUpdateData();
+			if(!CSuccessResult.Success(re)) return re;
+			CSpecialFeaturesBase.UpdateBackgroundJobs();
+			var NetworkConfig=GetNetworkConfig();
+			if(NetworkConfig!=null)
+			{
+				await NetworkConfig.SaveAsync();
+			}
+			return CSuccessResult.OK();
+		}
+	}
+}

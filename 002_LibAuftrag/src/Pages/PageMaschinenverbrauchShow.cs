@@ -1,0 +1,138 @@
+using System.Collections.Generic;
+using LibAuftrag.DocView;
+using LibAuftrag.XMLElement;
+using ObbeNex.Base;
+using ObbeNex.DocView;
+using Xamarin.Forms;
+
+namespace LibAuftrag.Pages
+{
+	//--------------------------------------------------------------------------------------------------
+	/// <summary>
+	/// Seite zu Maschine editieren oder löschen
+	/// </summary>
+	internal class PageMaschinenverbrauchShow : CContentView
+	{
+		/// <summary>
+		/// Working copy of the entry; the page displays this, never the original, so unsaved edits
+		/// show at once.
+		/// </summary>
+		internal XmlElementVerbrauchteMaschine	m_NewItem;
+		/// <summary>
+		/// The instance inside the document list; it is located by reference for saving and
+		/// deleting.
+		/// </summary>
+		protected XmlElementVerbrauchteMaschine	m_OriginalItem;
+		internal CBautagebuchMaschinenView		m_Parent;
+		//**********************************************************************************************
+		internal PageMaschinenverbrauchShow( CBautagebuchMaschinenView _Parent, XmlElementVerbrauchteMaschine _Item)
+		{
+			m_OriginalItem					= _Item;
+			m_NewItem						= new XmlElementVerbrauchteMaschine();
+			// Copied via XML so that edits on m_NewItem do not reach the original before saving.
+			m_NewItem.					CopyFromViaXml( _Item);
+
+			m_Parent						= _Parent;
+		}
+		protected virtual void AddEditAndDeleteShortcut()
+		{
+			// The edit and delete buttons appear only when the parent view allows editing.
+			if ( m_Parent.KannEditieren())
+			{
+				AddShortcutImageButton		( "ic_edit.png", OnEdit);
+				AddShortcutImageButton		( "trash.png", OnDelete);
+			}
+		}
+
+		protected override void AddShortcutMenueEintraege()
+		{
+			base.AddShortcutMenueEintraege	();
+			AddEditAndDeleteShortcut		();
+		}
+
+		//**********************************************************************************************
+		protected virtual System.Action GetAction(System.Action act) { return null; }
+
+		private async void OnEdit()
+		{
+			// The show page is replaced rather than stacked, so going back from the editor skips
+			// the stale display.
+			StartNewPage					( new PageMaschinenverbrauchEdit( m_Parent, m_OriginalItem));
+			Navigation.RemovePage			( this);
+		}
+		//**********************************************************************************************
+		private async void OnDelete()
+		{
+			// The index is looked up before asking; if the entry is already gone, nothing is asked
+			// or removed.
+			int Index	= m_Parent.m_BautagebuchDoc.m_MaschinenVerbrauch.GetList().IndexOf	( m_OriginalItem);
+			if ( Index < 0) return;
+			if ( await DisplayAlert( "Information", "Wirklich diesen Eintrag löschen?", "Ja", "Nein") == false)
+				return;
+			m_Parent.m_BautagebuchDoc.m_MaschinenVerbrauch.GetList().RemoveAt( Index);
+			m_Parent.m_BautagebuchDoc.SetModified();
+			await CloseNow					();
+		}
+		//**********************************************************************************************
+		protected string GetVerbrauchAsString()
+		{
+			// Trailing zeros are dropped, for example 2.50 shows as "2.5".
+			return CCommon.FormatLocale_OhneNullenAmEnde		( m_NewItem.m_XmlBedarf.Value, XmlElementVerbrauchteMaschine.m_AnzahlNK, true);
+		}
+		//**********************************************************************************************
+		private void GetFrameContentList_Menge( List<CFrameContent> content)
+		{
+			List <CFrameContent_ActionListItem>	Actions	= new List<CFrameContent_ActionListItem>();
+
+			Actions.Add	( new CFrameContent_ActionListItem( "Menge", string.Format( "{0} {1}", GetVerbrauchAsString(), m_NewItem.m_XmlEinheit.Value), GetAction( OnEditMenge), false));
+			content.Add	( new CFrameContent_ActionList		( this, Actions));
+		}
+		//**********************************************************************************************
+		private void AddMaschinenlAction( string Title, string strText, List <CFrameContent_ActionListItem> Actions)
+		{
+			if ( string.IsNullOrEmpty( strText))
+				return;
+			Actions.Add( new CFrameContent_ActionListItem( Title, strText, GetAction( OnEditArtikel), false));
+		}
+
+		private void GetFrameContentList_Maschine( List<CFrameContent> content)
+		{
+			List <CFrameContent_ActionListItem>	Actions	= new List<CFrameContent_ActionListItem>();
+			AddMaschinenlAction ( "Bezeichnung",	m_NewItem.m_XmlBezeichnung.Value, Actions);
+			// With no Bezeichnung, a placeholder row "ändern" is added so the machine can still be
+			// chosen.
+			if ( Actions.Count == 0)
+				AddMaschinenlAction( "Maschine",	"ändern", Actions);
+
+
+			content.Add	( new CFrameContent_ActionList( this, Actions));
+		}
+		//**********************************************************************************************
+		protected override void GetFrameContentList( List<CFrameContent> content)
+		{
+			GetFrameContentList_Menge		( content);
+
+			GetFrameContentList_Maschine	( content);
+		}
+
+		//**********************************************************************************************
+		protected virtual void OnEditMenge(){}
+		//**********************************************************************************************
+		protected virtual void OnEditArtikel(){}
+
+		//**********************************************************************************************
+		public override string GetPageSubTitle() => "Anzeige";
+
+
+		CHinweisRegiestundenHelper m_HinweisRegiestunden;
+		protected override void AddContent(bool bIsHoriz, StackLayout Parent)
+		{
+			// The helper decides where the usual content goes; the base layout is built inside its
+			// callback.
+			CHinweisRegiestundenHelper.AddContent( ref m_HinweisRegiestunden, Parent, m_Parent.m_BautagebuchDoc, ()=>
+			{
+				base.AddContent( bIsHoriz, Parent);
+			});
+		}
+	}
+}

@@ -1,0 +1,95 @@
+using Android.App;
+using Android.Content.PM;
+using Android.OS;
+using JobBasedPrgBase.Android;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using ObbeNex;
+using ObbeNex.SoundRecording;
+using JobBasedPrgBase;
+using PlattformSpecific.Android;
+using PlattformSpecific.Android.SoundRecording;
+using MFAuftrag.Assistenten.Services;
+using ValtaLix.Assistenten;
+using Android.Media;
+using Java.Security;
+using Java.Security.Cert;
+using static Android.Resource;
+using Plugin.NFC;
+using Android.Content;
+using Android.Bluetooth;
+using ValtaLix.Droid;
+using Auftrag.Assistenten;
+using JobBasedPrgBase.Datenaktualisierung;
+using Android.App.Job;
+using FenveLio.Datenaktualisierung;
+using Android;
+using ValtaLix.Assistenten.Assist_Datenaktualisierung;
+using CommonMobile;
+using FenveLio.Android;
+using FenveLio;
+using Android.Runtime;
+using Auftrag.Assistenten.Laden;
+using Xamarin.Essentials;
+using AndroidX.Core.App;
+using AndroidX.Core.Content;
+using PlattformSpecific;
+using FenveLio.GPS;
+using LibAuftrag.Daten_VK_AN_AB_AR_RE;
+using LibAuftrag.Datenaktualisierung;
+using ObbeNex.Base;
+using ObbeNex.Gps;
+using ObbeNex.Navigation;
+using Android.Gms.Location;
+
+namespace ValtaLix.Droid
+{
+    [Activity(Label = "ValtaLix", Icon = "@drawable/icon", Theme = "@style/MainTheme",
+        MainLauncher = true, ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+    public class MainActivity : MainActivityJobBasedPrgBase
+    {
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            // Layout resources must be set before base.OnCreate, which builds the Forms activity
+            // with them.
+            FormsAppCompatActivity.TabLayoutResource = ValtaLix.Droid.Resource.Layout.Tabbar;
+            FormsAppCompatActivity.ToolbarResource = ValtaLix.Droid.Resource.Layout.Toolbar;
+
+            base.OnCreate(savedInstanceState);
+
+            // Recording and NFC are set up before LoadApplication so the app's pages can use them
+            // from the first screen.
+            CSoundRecording.Init(new CSoundRecording_Android());
+            CrossNFC.Init(this);
+
+            LoadApplication(new App());
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+
+            // NFC is hooked up again on each resume.
+            CrossNFC.OnResume();
+        }
+
+        protected override void OnNewIntent(Intent intent)
+        {
+            base.OnNewIntent(intent);
+
+            // A tag scan reaches a running activity as a new intent; without this call the NFC
+            // plugin never sees it.
+            CrossNFC.OnNewIntent(intent);
+        }
+
+        /// <summary>
+        /// Re-registers the background refresh job with the configured period in minutes, targeting
+        /// the order refresh service above.
+        /// </summary>
+        public override void UpdateJobs(JobScheduler jobScheduler)
+        {
+            int periodInMinutes = CDatenaktualisierungMFAuftragNetworkConfig.Current.m_AktualisierungZeitspanneInMinuten.m_Value;
+            CJob_DatenaktualisierungHintergrund_FenveLio.UpdateJob(jobScheduler, this, periodInMinutes, typeof(DatenaktualisierungAuftragImHintergrundService));
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using PelbeRen.Dokument.DocView;
+using PelbeRen.Dokument.Base;
+
+namespace PelbeRen.Dokument.Base
+{
+    public  class CDocumentTyp_MitPos : CDocumentTyp
+    {
+        public CDocumentTyp_MitPos(string _Type, string _PluralName, string _SingularName) : base(_Type, _PluralName, _SingularName)
+        {
+        }
+
+        public override CDokumentBaseDoc CreateDoc()
+        {
+            // Each call returns a new CDokumentDoc_MitPos given this type, never a shared
+            // instance.
+            return new CDokumentDoc_MitPos(this);
+        }
+    }
+}
