@@ -2,8 +2,6 @@ using ObbeNex.AcrIOReplacement;
 using ObbeNex.AssistentBase;
 using ObbeNex.DocView;
 using ObbeNex.Pages;
-using ObbeNex.Plattform;
-using ObbeNex.RestTools;
 using ObbeNex.XMLHelper;
 using ObbeNex.Base;
 

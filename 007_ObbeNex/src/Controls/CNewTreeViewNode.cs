@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace ObbeNex.Controls
+{
+    /// <summary>
+    /// A node of the data tree a CNewTreeView shows: its text, its children, whether it is
+    /// expanded and whether it is the row selected at start.
+    /// </summary>
+    public class CNewTreeViewNode
+    {
+        public string m_Name;
+        public List<CNewTreeViewNode> m_Children = new List<CNewTreeViewNode>();
+        public bool m_bExpanded = false;
+        public bool m_bInitialSelect = false;
+
+        public CNewTreeViewNode(string _Name)
+        {
+            m_Name = _Name;
+        }
+    }
+}

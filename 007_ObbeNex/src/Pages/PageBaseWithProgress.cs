@@ -1,0 +1,396 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ObbeNex.Base;
+using ObbeNex.Controls;
+using Xamarin.Forms;
+
+namespace ObbeNex.Pages
+{
+    /// <summary>
+    /// Base of all pages: the toolbar with title, shortcuts and menu on top; below it a progress
+    /// indicator and the content area; a dialog (CDialogBaseCtrl) is shown over the content. The
+    /// shortcuts are built on the first appearance (back button, AddShortcutMenueEintraege, then
+    /// the registered m_AddToShortcutMenuFctArray); the menu from AddMenueEintraege when it opens.
+    /// </summary>
+    public class PageBaseWithProgress : ContentPage, ISetProgressInterface
+    {
+        public delegate bool T_CanTerminatedPageSafelyFct(out string Meldung);
+
+        public CToolbarWithMenuAndTitle m_ToolbarOben;
+        public List<Func<Task<bool>>> CanClosePageHandler = new List<Func<Task<bool>>>();
+        public List<T_CanTerminatedPageSafelyFct> CanTerminatedPageSafelyHandler = new List<T_CanTerminatedPageSafelyFct>();
+        public List<Action> OnStopApplicationNowHandler = new List<Action>();
+        public List<Action> m_AddToShortcutMenuFctArray = new List<Action>();
+        public bool m_bHasShortcutPageSchliessen = true;
+        /// <summary>The page's shortcuts sit in a toolbar below the content, shown even when empty.</summary>
+        public bool m_bAlwaysShowToolbarUnten;
+        public CToolbarUnten m_ToolbarUnten = new CToolbarUnten();
+        /// <summary>The menu being built in AddMenueEintraege; a view added to it (a line) separates entries.</summary>
+        protected CMenu m_Menu;
+
+        protected CProgressControl m_CtrlProgressContainer;
+        protected StackLayout m_ContentContainer;
+        private ContentView m_DialogContainer;
+        private CDialogBaseCtrl m_CurDialog;
+        private readonly List<View> m_PageShortcuts = new List<View>();
+        private List<KeyValuePair<string, Action>> m_MenuItems;
+        private bool m_bFirstAppearing = true;
+
+        public PageBaseWithProgress()
+        {
+            BackgroundColor = IxdaTor.m_ColorWindowBackground;
+            NavigationPage.SetHasNavigationBar(this, false);
+            m_ToolbarOben = new CToolbarWithMenuAndTitle(this);
+            // Whether the page really has menu entries is decided on the first appearance, unless
+            // a helper switched the menu off before.
+            m_ToolbarOben.m_bHasMenuOption = true;
+            m_Menu = new CMenu(this);
+            m_CtrlProgressContainer = new CProgressControl();
+            m_CtrlProgressContainer.IsVisible = false;
+            m_ContentContainer = new StackLayout { Padding = 4, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
+            m_DialogContainer = new ContentView { IsVisible = false, Padding = 10, BackgroundColor = Color.FromRgba(0, 0, 0, 0.5) };
+
+            var Body = new Grid();
+            Body.Children.Add(new StackLayout { Spacing = 0, Children = { m_CtrlProgressContainer.GetMainView(), m_ContentContainer } });
+            Body.Children.Add(m_DialogContainer);
+            var Main = new Grid { RowSpacing = 0 };
+            Main.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            Main.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            Main.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            Main.Children.Add(m_ToolbarOben.GetMainView(), 0, 0);
+            Main.Children.Add(Body, 0, 1);
+            Main.Children.Add(m_ToolbarUnten.GetMainView(), 0, 2);
+            Content = Main;
+        }
+
+        public virtual string GetPageTitle()
+        {
+            return Title;
+        }
+
+        public virtual string GetPageSubTitle()
+        {
+            return "";
+        }
+
+        public Label GetUeberschriftLabel()
+        {
+            return m_ToolbarOben.GetUeberschriftLabel();
+        }
+
+        public virtual bool ZeigeEnergieSparenIcon()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Non-null (the notification topic) when the page warns about switched-off notifications.
+        /// </summary>
+        public virtual string ZeigeNotificationAusgeschaltetIcon()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Builds the page content into Parent; bIsHoriz tells whether the page is wider than high.
+        /// </summary>
+        protected virtual void AddContent(bool bIsHoriz, StackLayout Parent)
+        {
+        }
+
+        /// <summary>
+        /// Loads the page's data on a worker thread before the content is built.
+        /// </summary>
+        protected virtual void LadeDaten_CanBlock()
+        {
+        }
+
+        /// <summary>
+        /// Runs on the UI thread after the data is loaded and the content is built.
+        /// </summary>
+        protected virtual void AfterLoadData_UITask()
+        {
+        }
+
+        /// <summary>
+        /// On the first appearance: shortcuts and menu, then the data is loaded (with the progress
+        /// shown) and the content built.
+        /// </summary>
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            m_ToolbarOben.UpdateTitle();
+            if (!m_bFirstAppearing)
+                return;
+            m_bFirstAppearing = false;
+            UpdateShortcutMenu();
+            await Reload();
+            // Menu entries may depend on the loaded data, so they are counted after the load.
+            if (m_ToolbarOben.m_bHasMenuOption)
+                m_ToolbarOben.m_bHasMenuOption = CollectMenuItems().Count > 0;
+        }
+
+        /// <summary>
+        /// Loads the data again (worker thread, progress shown), then rebuilds the content and the
+        /// shortcuts, which may depend on the data.
+        /// </summary>
+        protected virtual async Task Reload()
+        {
+            ShowProgress(true, CProgressControl.DefaultText);
+            try
+            {
+                await Task.Run(() => LadeDaten_CanBlock());
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Fehler", ex.Message, "OK");
+            }
+            ShowProgress(false);
+            BuildContent();
+            AfterLoadData_UITask();
+            Title = GetPageTitle();
+            UpdateShortcutMenu();
+        }
+
+        /// <summary>
+        /// Builds the content area anew through AddContent.
+        /// </summary>
+        protected void BuildContent()
+        {
+            m_ContentContainer.Children.Clear();
+            AddContent(Width > Height, m_ContentContainer);
+        }
+
+        // ---------------------------------------------------------------- menu and shortcuts
+
+        protected virtual void AddMenueEintraege()
+        {
+        }
+
+        protected virtual void AddShortcutMenueEintraege()
+        {
+        }
+
+        public void AddMenuButton(string Text, Action Action)
+        {
+            m_MenuItems?.Add(new KeyValuePair<string, Action>(Text, Action));
+        }
+
+        /// <summary>An entry marked as chosen (a check mark before its text) when bChecked.</summary>
+        public void AddMenuButtonCheck(string Text, Action Action, bool bChecked)
+        {
+            AddMenuButton((bChecked ? "\u2713 " : "") + Text, Action);
+        }
+
+        /// <summary>The menu of the page while AddMenueEintraege builds it.</summary>
+        public class CMenu
+        {
+            public const string Trennlinie = "\u2500\u2500\u2500\u2500\u2500\u2500";
+            readonly PageBaseWithProgress m_Page;
+
+            internal CMenu(PageBaseWithProgress _Page)
+            {
+                m_Page = _Page;
+            }
+
+            /// <summary>A line between the entries added before and after; it does nothing when chosen.</summary>
+            public void Add(View Trenner)
+            {
+                m_Page.m_MenuItems?.Add(new KeyValuePair<string, Action>(Trennlinie, null));
+            }
+        }
+
+        List<KeyValuePair<string, Action>> CollectMenuItems()
+        {
+            m_MenuItems = new List<KeyValuePair<string, Action>>();
+            AddMenueEintraege();
+            var Res = m_MenuItems;
+            m_MenuItems = null;
+            return Res;
+        }
+
+        /// <summary>
+        /// Shows the menu entries as an action sheet and runs the chosen one.
+        /// </summary>
+        public async void MenuButton_Clicked()
+        {
+            var Items = CollectMenuItems();
+            if (Items.Count == 0)
+                return;
+            string Sel = await DisplayActionSheet(GetPageTitle(), "Abbrechen", null, Items.Select(i => i.Key).ToArray());
+            foreach (var Item in Items)
+            {
+                if (Item.Key == Sel)
+                {
+                    Item.Value?.Invoke();
+                    return;
+                }
+            }
+        }
+
+        CToolbar GetShortcutToolbar()
+        {
+            return m_bAlwaysShowToolbarUnten ? m_ToolbarUnten : m_ToolbarOben;
+        }
+
+        public LabelButton AddShortcutTextButton(string Text, Action cmd = null)
+        {
+            var Btn = GetShortcutToolbar().AddShortcutTextButton(Text, cmd);
+            m_PageShortcuts.Add(Btn);
+            return Btn;
+        }
+
+        public CShortcutImage AddShortcutImageButton(string ImgRes, Action cmd = null)
+        {
+            var Btn = GetShortcutToolbar().AddShortcutImageButton(ImgRes, cmd);
+            m_PageShortcuts.Add(Btn);
+            return Btn;
+        }
+
+        /// <summary>
+        /// Rebuilds the page's own shortcuts; shortcuts that helpers put into the toolbar directly
+        /// stay.
+        /// </summary>
+        public void UpdateShortcutMenu()
+        {
+            foreach (var vw in m_PageShortcuts)
+                (vw.Parent as StackLayout)?.Children.Remove(vw);
+            m_ToolbarUnten.GetMainView().IsVisible = m_bAlwaysShowToolbarUnten;
+            m_PageShortcuts.Clear();
+            if (m_bHasShortcutPageSchliessen)
+            {
+                var Btn = m_ToolbarOben.CreateShortcutImageButton("links.png", async () => await OnPageSchliessen());
+                m_ToolbarOben.m_ShortcutContainer.Children.Insert(0, Btn);
+                m_PageShortcuts.Add(Btn);
+            }
+            AddShortcutMenueEintraege();
+            foreach (var Fct in m_AddToShortcutMenuFctArray)
+                Fct();
+            m_ToolbarOben.UpdateTitle();
+        }
+
+        // ---------------------------------------------------------------- navigation
+
+        public Task StartNewPage(Page NewPage, bool bAnimated = true)
+        {
+            return Navigation.PushAsync(NewPage, bAnimated);
+        }
+
+        /// <summary>
+        /// Closes the page unless one of the CanClosePageHandler refuses.
+        /// </summary>
+        public virtual async Task OnPageSchliessen()
+        {
+            foreach (var Handler in CanClosePageHandler.ToList())
+            {
+                if (!await Handler())
+                    return;
+            }
+            await CloseNow();
+        }
+
+        /// <summary>
+        /// Removes the page from the navigation without asking.
+        /// </summary>
+        protected virtual async Task CloseNow()
+        {
+            var Stack = Navigation.NavigationStack;
+            if (Stack.Count > 0 && Stack[Stack.Count - 1] == this)
+                await Navigation.PopAsync();
+            else if (Navigation.ModalStack.Contains(this))
+                await Navigation.PopModalAsync();
+            else if (Stack.Contains(this))
+                Navigation.RemovePage(this);
+        }
+
+        /// <summary>
+        /// The hardware back button closes an open dialog first, then the page (asking the
+        /// CanClosePageHandler).
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            if (m_CurDialog != null)
+                CloseDialog(m_CurDialog);
+            else
+                _ = OnPageSchliessen();
+            return true;
+        }
+
+        public string GetCanTerminatedPageSafelyMsgHint()
+        {
+            return string.Format("Die Seite \"{0}\" enthält ungespeicherte Änderungen.", GetPageTitle());
+        }
+
+        /// <summary>
+        /// False, with the reasons, when some handler reports data that would be lost on stopping
+        /// the app now.
+        /// </summary>
+        public bool CanTerminatedPageSafely(out string Meldung)
+        {
+            var Meldungen = new List<string>();
+            foreach (var Handler in CanTerminatedPageSafelyHandler)
+            {
+                if (!Handler(out string m))
+                    Meldungen.Add(m);
+            }
+            Meldung = string.Join("\n", Meldungen);
+            return Meldungen.Count == 0;
+        }
+
+        /// <summary>
+        /// The app stops now: the handlers drop their unsaved state.
+        /// </summary>
+        public virtual void OnStopApplicationNow()
+        {
+            foreach (var Handler in OnStopApplicationNowHandler)
+                Handler();
+        }
+
+        // ---------------------------------------------------------------- dialogs
+
+        public void ShowDialog(CDialogBaseCtrl Dlg)
+        {
+            m_CurDialog = Dlg;
+            Dlg.m_Parent = this;
+            Dlg.OnShow();
+            m_DialogContainer.Content = Dlg.GetMainView();
+            m_DialogContainer.IsVisible = true;
+        }
+
+        public void CloseDialog(CDialogBaseCtrl Dlg)
+        {
+            if (m_CurDialog != Dlg)
+                return;
+            m_CurDialog = null;
+            m_DialogContainer.IsVisible = false;
+            m_DialogContainer.Content = null;
+        }
+
+        // ---------------------------------------------------------------- progress
+
+        /// <summary>
+        /// Shows the progress indicator instead of the content, or the content again.
+        /// </summary>
+        public void ShowProgress(bool bShow, string Text = null)
+        {
+            m_CtrlProgressContainer.IsVisible = bShow;
+            m_ContentContainer.IsVisible = !bShow;
+            if (bShow && Text != null)
+                m_CtrlProgressContainer.SetProgressIndeterminate(Text);
+        }
+
+        public void SetProgress(double Current, double Count, string strProgressText)
+        {
+            Device.BeginInvokeOnMainThread(() => ShowProgress(true));
+            m_CtrlProgressContainer.SetProgress(Current, Count, strProgressText);
+        }
+
+        public void SetProgressIndeterminate(string MsgText)
+        {
+            Device.BeginInvokeOnMainThread(() => ShowProgress(true));
+            m_CtrlProgressContainer.SetProgressIndeterminate(MsgText);
+        }
+    }
+}
