@@ -6,7 +6,6 @@ using Xamarin.Forms;
 
 using ObbeNex;
 
-using ObbeNex.Helper;
 using ObbeNex.Data;
 using ObbeNex.Controls;
 using ObbeNex.AssistentBase;

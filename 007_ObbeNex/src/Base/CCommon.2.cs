@@ -9,7 +9,7 @@ namespace ObbeNex.Base
     /// Shared factory and formatting helpers for the controls; sizes follow the configured display
     /// scale (CProgrammKonfigurationBase.GetAnzeigeGroesse).
     /// </summary>
-    public static class CCommon
+    public static partial class CCommon
     {
         public static int DefaultCtrlFontSize { get { return CProgrammKonfigurationBase.GetAnzeigeGroesse(20); } }
         public static int DefaultIconSize { get { return CProgrammKonfigurationBase.GetAnzeigeGroesse(32); } }

@@ -18,6 +18,8 @@ namespace ObbeNex.Base
     /// <summary>A module's own data update started from its view.</summary>
     public interface IAktualisierungDirect
     {
+        /// <summary>Runs the update in its own page and returns when that page has closed.</summary>
+        Task Starten(PageBaseWithProgress Parent, bool _bResetAll, bool _bIgnoreMeteredOderAusgeschaltet);
     }
 
     /// <summary>

@@ -22,6 +22,46 @@ namespace ObbeNex.Base
             return GetText();
         }
 
+        protected virtual Color GetBkColor()
+        {
+            return Color.Transparent;
+        }
+
+        protected virtual Color GetTextColor()
+        {
+            return IxdaTor.m_ColorForeground;
+        }
+
+        protected virtual TextAlignment GetHorizontalTextAlignment()
+        {
+            return TextAlignment.Start;
+        }
+
+        public Color m_ListItemBkColor => GetBkColor();
+        public Color m_ListItemTextColor => GetTextColor();
+        public TextAlignment m_ListItemHorizontalTextAlignment => GetHorizontalTextAlignment();
+
+        /// <summary>
+        /// Row template that also takes the row's background, text colour and alignment from the
+        /// entry; an optional label style and padding.
+        /// </summary>
+        public static DataTemplate CreateDataTemplate(LineBreakMode Mode, Style LabelStyle, Thickness? Padding)
+        {
+            return new DataTemplate(() =>
+            {
+                Label lbl = MFViewCell.CreateTransparentLabel("");
+                lbl.LineBreakMode = Mode;
+                if (LabelStyle != null)
+                    lbl.Style = LabelStyle;
+                lbl.SetBinding(Label.TextProperty, "m_ListItemText");
+                lbl.SetBinding(Label.TextColorProperty, "m_ListItemTextColor");
+                lbl.SetBinding(Label.HorizontalTextAlignmentProperty, "m_ListItemHorizontalTextAlignment");
+                var Frame = new ContentView { Content = lbl, Padding = Padding ?? new Thickness(4, 2) };
+                Frame.SetBinding(VisualElement.BackgroundColorProperty, "m_ListItemBkColor");
+                return new MFViewCell(Frame);
+            });
+        }
+
         public static DataTemplate CreateDataTemplate()
         {
             return new DataTemplate(() =>

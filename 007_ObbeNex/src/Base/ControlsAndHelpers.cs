@@ -388,7 +388,7 @@ namespace ObbeNex.Base
 		}
 	}
 
-	public class IxdaTor
+	public partial class IxdaTor
 	{
 		public static readonly Color m_MFBlau = Color.FromHex("#4D9AEF");
 		/// <summary>

@@ -14,7 +14,7 @@ namespace ObbeNex.Controls
     /// background on first paint (and again after the binding context changes). Outside preview mode
     /// a drag pans and a tap switches between fitted and zoomed view.
     /// </summary>
-    public class ImageWithZoom : SKCanvasViewWithTouch
+    public partial class ImageWithZoom : SKCanvasViewWithTouch
     {
         public const double ZoomFaktor = 2.5;
         protected IPageShowImages m_Parent;
@@ -123,6 +123,8 @@ namespace ObbeNex.Controls
                 return;
             }
             canvas.DrawImage(m_Image, GetDrawRect(args.Info.Width, args.Info.Height), m_Parent.GetSKPaintForDrawImage());
+            lock (completedPaths)
+                DrawMarkierungen(canvas, completedPaths, GetDrawRect(args.Info.Width, args.Info.Height), new SKSize(m_Image.Width, m_Image.Height));
             m_Parent.PostDrawImage(args, this);
         }
 

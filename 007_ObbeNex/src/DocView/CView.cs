@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using ObbeNex.Base;
 using ObbeNex.Pages;
 
@@ -13,6 +14,8 @@ namespace ObbeNex.DocView
         public CDocument m_Doc;
         public string FileNameToOpen;
         protected CSuccessResult m_OpenSuccessResult = CSuccessResult.OK();
+        /// <summary>The module's own update, offered as a shortcut when set.</summary>
+        public IAktualisierungDirect m_AktualisierungDirect;
 
         public CView(CDocument _Doc)
         {
@@ -29,6 +32,81 @@ namespace ObbeNex.DocView
             base.LadeDaten_CanBlock();
             if (m_Doc != null && !string.IsNullOrEmpty(FileNameToOpen))
                 m_OpenSuccessResult = m_Doc.OnOpenDocumentNow(FileNameToOpen);
+        }
+
+        /// <summary>When the view's data was last fetched; shown in the menu when there is one.</summary>
+        protected virtual CDatenstandInfo GetDatenstandInfo()
+        {
+            return null;
+        }
+
+        /// <summary>Entries of the view not yet sent to the server; a shortcut shows them.</summary>
+        protected virtual int GetCountNotSync()
+        {
+            return 0;
+        }
+
+        /// <summary>Shows or hides the not-synchronised warning after the view's entries changed.</summary>
+        protected void UpdateBtnWarnung()
+        {
+            UpdateShortcutMenu();
+        }
+
+        protected virtual async void OnShowNotSync()
+        {
+            await DisplayAlert(GetPageTitle(), GetCountNotSync() + " Einträge noch nicht synchronisiert", "OK");
+        }
+
+        /// <summary>
+        /// After an update: reads the view's file again and rebuilds the content.
+        /// </summary>
+        protected virtual async Task<CSuccessResult> ReopenCurrentDocument()
+        {
+            CSuccessResult Res = CSuccessResult.OK();
+            if (m_Doc != null && !string.IsNullOrEmpty(FileNameToOpen))
+                Res = await Task.Run(() => m_Doc.OnOpenDocumentNow(FileNameToOpen));
+            UpdateUI();
+            return Res;
+        }
+
+        /// <summary>
+        /// Runs the view's direct update after the given delay (once), e.g. to send a change the
+        /// view has just recorded.
+        /// </summary>
+        protected void AnwendenDoAktualisierungInOnAppAppearing(long WarteZeitInMilliSeconds)
+        {
+            if (m_AktualisierungDirect == null)
+                return;
+            Xamarin.Forms.Device.StartTimer(System.TimeSpan.FromMilliseconds(System.Math.Max(1, WarteZeitInMilliSeconds)), () =>
+            {
+                OnAktualisierenDirect();
+                return false;
+            });
+        }
+
+        async void OnAktualisierenDirect()
+        {
+            await m_AktualisierungDirect.Starten(this, false, false);
+            CSuccessResult Res = await ReopenCurrentDocument();
+            if (!CSuccessResult.Success(Res))
+                await CSuccessResult.ShowFehlermeldung(Res, this);
+        }
+
+        protected override void AddShortcutMenueEintraege()
+        {
+            base.AddShortcutMenueEintraege();
+            if (m_AktualisierungDirect != null)
+                AddShortcutImageButton("aktualisieren_whiteontransparent.png", OnAktualisierenDirect);
+            if (GetCountNotSync() > 0)
+                AddShortcutImageButton("warnung_weiss.png", OnShowNotSync);
+        }
+
+        protected override void AddMenueEintraege()
+        {
+            base.AddMenueEintraege();
+            CDatenstandInfo Info = GetDatenstandInfo();
+            if (Info != null)
+                AddMenuButton("Datenstand", async () => await DisplayAlert("Datenstand", Info.GetAlsText(), "OK"));
         }
 
         protected override async void AfterLoadData_UITask()

@@ -148,10 +148,57 @@ namespace ObbeNex.Pages
                 await DisplayAlert("Fehler", ex.Message, "OK");
             }
             ShowProgress(false);
-            BuildContent();
+            UpdateUI();
+            m_bContentBuilt = true;
             AfterLoadData_UITask();
             Title = GetPageTitle();
             UpdateShortcutMenu();
+        }
+
+        /// <summary>
+        /// Rebuilds the content (after the load and when the orientation changes); pages that keep
+        /// their own controls re-arrange them around the base call.
+        /// </summary>
+        protected virtual void UpdateUI()
+        {
+            BuildContent();
+        }
+
+        /// <summary>
+        /// True when the page handles a change between portrait and landscape itself
+        /// (OnBehandleOrientationChange) instead of rebuilding its content.
+        /// </summary>
+        protected virtual bool BehandleOrientationChange()
+        {
+            return false;
+        }
+
+        protected virtual void OnBehandleOrientationChange()
+        {
+            UpdateUI();
+        }
+
+        private bool m_bContentBuilt;
+        private bool? m_bLastHoriz;
+
+        /// <summary>
+        /// Once the content is built, a turn between portrait and landscape rebuilds it, or lets
+        /// the page handle the turn.
+        /// </summary>
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            if (width <= 0 || height <= 0)
+                return;
+            bool bHoriz = width > height;
+            bool bChanged = m_bLastHoriz.HasValue && m_bLastHoriz.Value != bHoriz;
+            m_bLastHoriz = bHoriz;
+            if (!bChanged || !m_bContentBuilt)
+                return;
+            if (BehandleOrientationChange())
+                OnBehandleOrientationChange();
+            else
+                UpdateUI();
         }
 
         /// <summary>
@@ -177,6 +224,30 @@ namespace ObbeNex.Pages
         {
             m_MenuItems?.Add(new KeyValuePair<string, Action>(Text, Action));
         }
+
+        /// <summary>
+        /// An entry; with bHauptaktion it is put before the entries that are not main actions
+        /// (e.g. "Jetzt Aktualisieren" above the settings entries).
+        /// </summary>
+        public void AddMenuButton(string Text, Action Action, bool bHauptaktion)
+        {
+            if (m_MenuItems == null)
+                return;
+            var Item = new KeyValuePair<string, Action>(Text, Action);
+            if (!bHauptaktion)
+            {
+                m_MenuItems.Add(Item);
+                m_MenuNebenaktionen.Add(Text);
+                return;
+            }
+            int p = m_MenuItems.FindIndex(i => m_MenuNebenaktionen.Contains(i.Key));
+            if (p < 0)
+                m_MenuItems.Add(Item);
+            else
+                m_MenuItems.Insert(p, Item);
+        }
+
+        private readonly HashSet<string> m_MenuNebenaktionen = new HashSet<string>();
 
         /// <summary>An entry marked as chosen (a check mark before its text) when bChecked.</summary>
         public void AddMenuButtonCheck(string Text, Action Action, bool bChecked)
@@ -205,6 +276,7 @@ namespace ObbeNex.Pages
         List<KeyValuePair<string, Action>> CollectMenuItems()
         {
             m_MenuItems = new List<KeyValuePair<string, Action>>();
+            m_MenuNebenaktionen.Clear();
             AddMenueEintraege();
             var Res = m_MenuItems;
             m_MenuItems = null;
@@ -342,6 +414,23 @@ namespace ObbeNex.Pages
         /// <summary>
         /// The app stops now: the handlers drop their unsaved state.
         /// </summary>
+        /// <summary>
+        /// The app goes into the background (App.OnSleep walks the navigation stack). The base
+        /// page holds nothing that must be released.
+        /// </summary>
+        public virtual void OnSleep()
+        {
+        }
+
+        /// <summary>
+        /// The app comes back: the title bar is refreshed, since its status icons (battery
+        /// optimisation, notifications) may have been changed in the device settings meanwhile.
+        /// </summary>
+        public virtual void OnResume()
+        {
+            m_ToolbarOben.UpdateTitle();
+        }
+
         public virtual void OnStopApplicationNow()
         {
             foreach (var Handler in OnStopApplicationNowHandler)
@@ -373,6 +462,18 @@ namespace ObbeNex.Pages
         /// <summary>
         /// Shows the progress indicator instead of the content, or the content again.
         /// </summary>
+        /// <summary>Shows the progress indicator (with the default text) instead of the content.</summary>
+        public void ShowProgress()
+        {
+            ShowProgress(true, CProgressControl.DefaultText);
+        }
+
+        /// <summary>Shows the content again after ShowProgress.</summary>
+        public void ShowData()
+        {
+            ShowProgress(false);
+        }
+
         public void ShowProgress(bool bShow, string Text = null)
         {
             m_CtrlProgressContainer.IsVisible = bShow;

@@ -213,7 +213,7 @@ namespace WebServerBase.Assistenten
                         // Copied only after the user confirms, because storing it means the server
                         // is accepted.
                         m_Value = CDownloadImmediate.m_LastServerCertHash;
-                        UpdateControls();
+                        m_Parent.UpdateControls();
                     })
                     .Decorations(TextDecorations.Underline)
                     .TextColor(IxdaTor.m_GetBlueColor));

@@ -12,7 +12,22 @@ namespace WebServerBase.Datenaktualisierung
         /// Range bounds alias real values, so loops over FirstValue to LastValue cover 0 to 2.
         /// </summary>
         FirstValue = Never,
-        LastValue = NotMetered
+        LastValue = NotMetered,
+
+        /// <summary>
+        /// Runs in the foreground update only, never in the background job.
+        /// </summary>
+        NotBackground = 3,
+        /// <summary>
+        /// A plain on/off setting.
+        /// </summary>
+        Boolean = 4,
+
+        /// <summary>
+        /// Effective types of a step: switched off, or held back on a metered network.
+        /// </summary>
+        AUSGESCHALTET = Never,
+        METERED = NotMetered
         #endregion
     }
 }
