@@ -42,7 +42,7 @@ namespace FenveLio.Android
             // threads at once.
             if (System.Threading.Interlocked.Exchange(ref m_OnCloseDatenaktualisierungCalled, 1) == 0)
             {
-                CInfoUeberDatenstandBase.SaveModifiedAsync(((CAssistentSchritt_Datenaktualisierung_SysaLin)this).GetInfoUeberDatenstand());
+                CInfoUeberDatenstandBase.SaveModifiedAsync(GetInfoUeberDatenstand());
 
                 // Runs after the save is started; the save is not awaited, so it may still be in
                 // progress when the job is reported finished.

@@ -1,6 +1,5 @@
 using FenveLio.Datenaktualisierung;
 using FenveLio.SpecialFeatures;
-using WebServerBase.WebServer.WebTables;
 
 namespace FenveLio.Android
 {

@@ -5,7 +5,6 @@ using FenveLio.Datenaktualisierung;
 using PlattformSpecific.Android;
 using WebServerBase.Assistenten;
 using ObbeNex.Download;
-using ObbeNex.Log;
 using ObbeNex.Base;
 
 namespace FenveLio.Android

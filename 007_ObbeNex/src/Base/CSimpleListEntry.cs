@@ -58,7 +58,8 @@ namespace ObbeNex.Base
                 lbl.SetBinding(Label.HorizontalTextAlignmentProperty, "m_ListItemHorizontalTextAlignment");
                 var Frame = new ContentView { Content = lbl, Padding = Padding ?? new Thickness(4, 2) };
                 Frame.SetBinding(VisualElement.BackgroundColorProperty, "m_ListItemBkColor");
-                return new MFViewCell(Frame);
+                // The entry's colour lies on top of the list's alternating row colour.
+                return new MFViewCell(new ContentView { Content = Frame });
             });
         }
 

@@ -53,13 +53,13 @@ namespace ObbeNex.Base
         }
 
         /// <summary>
-        /// Moves the time forward by the span; the result stops at 23:59:59 and at 00:00:00 so it
-        /// stays on the same day.
+        /// Moves the time forward by the span; past midnight it wraps round (23:00 plus 2 h gives
+        /// 01:00), so callers see an end earlier than the start and handle it (clamp or refuse).
         /// </summary>
         public void Add(T_ZeitSpanne Spanne)
         {
             long s = GetSekundenSeitMitternacht() + Spanne.GetTotalSeconds();
-            SetSekundenSeitMitternacht(Math.Max(0, Math.Min(s, 24 * 3600 - 1)));
+            SetSekundenSeitMitternacht((s % (24 * 3600) + 24 * 3600) % (24 * 3600));
         }
 
         /// <summary>Adds a number of hours, e.g. 1.5 for 1:30.</summary>

@@ -42,5 +42,14 @@ namespace ObbeNex.Controls
         {
             BuildContent();
         }
+
+        /// <summary>Collects the blocks anew (e.g. after an entry was deleted) and shows them.</summary>
+        public void UpdateContent()
+        {
+            if (m_TabHeaderCtrl != null && m_TabHeaderCtrl.m_CurTab == this)
+                m_TabHeaderCtrl.SelectTab(this);
+            else
+                BuildContent();
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ObbeNex.Base;
+using ObbeNex.Pages;
 using Xamarin.Forms;
 
 namespace ObbeNex.Controls
@@ -21,17 +22,40 @@ namespace ObbeNex.Controls
         public CTabHeaderCtrlItem_ListViewMitSuche(string _Name, string _IconID = null) : base(_Name, _IconID)
         {
             m_SuchenContainer = new CSuchenContainer(UpdateListView);
-            View Suche = m_SuchenContainer.GetMainView();
-            Suche.IsVisible = typeof(IMatchSuchbegriff).IsAssignableFrom(typeof(T));
             m_LblInfo = CCommon.CreateTextLabel("");
             m_LblInfo.IsVisible = false;
-            m_ListView = new MFListView<T> { HasUnevenRows = true, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
-            m_Content = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand, Children = { Suche, m_LblInfo, m_ListView } };
+            var ListView = CreateListViewMitSuche();
+            ListView.m_OnExecute = Execute;
+            m_ListView = ListView;
+            var Content = new StackLayout { VerticalOptions = LayoutOptions.FillAndExpand };
+            InitContent(Content);
+            m_Content = Content;
+        }
+
+        /// <summary>Builds the tab's content: search field (when the items can be searched), info line, list.</summary>
+        protected virtual void InitContent(StackLayout Content)
+        {
+            View Suche = m_SuchenContainer.GetMainView();
+            Suche.IsVisible = typeof(IMatchSuchbegriff).IsAssignableFrom(typeof(T)) && ((MFListViewMitSuche<T>)m_ListView).m_bBenoetigeSuchenContainer;
+            Content.Children.Add(Suche);
+            Content.Children.Add(m_LblInfo);
+            Content.Children.Add(m_ListView);
         }
 
         protected abstract DataTemplate CreateDataTemplate();
         protected abstract CSuccessResult HabeDatenGeladen();
         protected abstract IList<T> GetBaseDataArray();
+
+        /// <summary>The list control; subclasses adjust it (row height, search field).</summary>
+        protected virtual MFListViewMitSuche<T> CreateListViewMitSuche()
+        {
+            return new MFListViewMitSuche<T> { HasUnevenRows = true, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
+        }
+
+        /// <summary>A tap on an item.</summary>
+        protected virtual void Execute(T Item)
+        {
+        }
 
         protected virtual string GetTextEmptyList()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;
 using ObbeNex.Controls;
@@ -13,7 +14,7 @@ namespace ObbeNex.Base
     /// <summary>The items a file list shows.</summary>
     public interface IListViewItemSource<T>
     {
-        IList<T> GetList();
+        IList<T> GetGesamtArray();
     }
 
     public class CListViewItemSource<T> : IListViewItemSource<T>
@@ -25,7 +26,7 @@ namespace ObbeNex.Base
             m_List = _List ?? new List<T>();
         }
 
-        public IList<T> GetList()
+        public IList<T> GetGesamtArray()
         {
             return m_List;
         }
@@ -68,6 +69,25 @@ namespace ObbeNex.Base
         }
 
         public string m_FileInfoText => GetFileInfoAsText();
+
+        /// <summary>Renames the file in its folder (the extension stays as given in NewName).</summary>
+        public virtual void Rename(string NewName)
+        {
+            if (m_IFile == null)
+                return;
+            MFFSFile Neu = m_IFile.Directory.CreateFile(NewName);
+            m_IFile.MoveTo(Neu.FullName);
+            m_IFile = Neu;
+        }
+
+        /// <summary>Deletes the file (or the folder with its content) without asking.</summary>
+        public virtual void DeleteOhneAbfrage()
+        {
+            if (m_IDirectory != null)
+                System.IO.Directory.Delete(m_IDirectory.FullName, true);
+            else
+                m_IFile?.DeleteIfExists();
+        }
     }
 
     /// <summary>What a tap on a list entry does (open, delete, ...).</summary>
@@ -128,6 +148,12 @@ namespace ObbeNex.Pages
         protected abstract List<CListViewItemFile> BuildList();
         protected abstract void OpenDocumentFile(MFFSFile FileItem);
         protected abstract CDocument GetTemplate();
+
+        /// <summary>Reads the list anew and shows it (e.g. after a file was renamed or deleted).</summary>
+        public Task ReloadList()
+        {
+            return Reload();
+        }
 
         protected virtual bool IstDefaultSortierRichtungAufsteigend(string Spalte)
         {
@@ -195,7 +221,7 @@ namespace ObbeNex.Pages
             if (m_VerfuegbareListenActions.Count == 0)
                 InitVerfuegbareListenActions();
             m_CurListenAction ??= m_VerfuegbareListenActions.FirstOrDefault();
-            m_Items = new List<CListViewItemFile>(BuildList_CanBlock().GetList());
+            m_Items = new List<CListViewItemFile>(BuildList_CanBlock().GetGesamtArray());
         }
 
         List<CListViewItemFile> GetSortierteGefilterteListe()
@@ -301,6 +327,11 @@ namespace ObbeNex.Pages
         protected override CDocument GetTemplate()
         {
             return m_Template;
+        }
+
+        public CDocument CreateDocument()
+        {
+            return new T_DocClass();
         }
 
         /// <summary>The folder currently shown.</summary>

@@ -98,6 +98,15 @@ namespace WebServerBase.Datenaktualisierung
             return false;
         }
 
+        /// <summary>
+        /// The app data state this list belongs to; a plain list names none, subclasses whose
+        /// app has one return it.
+        /// </summary>
+        protected virtual CInfoUeberDatenstandBase GetInfoUeberDatenstand()
+        {
+            return null;
+        }
+
         protected override CDownloadTaskWebServer_Dateiliste CreateDownloadTask()
         {
             CDownloadTaskWebServer_Dateiliste Task = base.CreateDownloadTask();

@@ -70,7 +70,7 @@ namespace EnterpriseApplications.Tests.ObbeNex
             Assert.Equal(5400, Ende.Sub(Start).GetTotalSeconds());
             Assert.Equal("1:30", new T_ZeitSpanne(1.5).ToString());
             Ende.Add(20.0);
-            Assert.Equal("23:59", Ende.ToString());
+            Assert.Equal("05:45", Ende.ToString());
             Assert.True(Start.Compare(new T_Zeit(8, 15, 1)) < 0);
         }
 

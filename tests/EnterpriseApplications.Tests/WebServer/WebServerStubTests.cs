@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using EnterpriseApplications.Tests.ObbeNex;
+using Microsoft.AspNetCore.Builder;
+using global::ObbeNex.Base;
+using global::ObbeNex.Download;
+using global::WebServerBase.Assistenten;
+using global::WebServerBase.Datenaktualisierung;
+using global::WebServerBase.DownloadTask;
+using global::WebServerBase.Zugangsdaten;
+using global::WebServerBase.Zugriffsrechte;
+using Xunit;
+
+namespace EnterpriseApplications.Tests.WebServer
+{
+    /// <summary>The stand-in server (stubs/WebServer) on a free loopback port with a copy of its seed data.</summary>
+    [Collection("ObbeNexAppData")]
+    public class WebServerStubTests : IAsyncLifetime
+    {
+        readonly string m_Data = Path.Combine(Path.GetTempPath(), "WebServerStub_" + Guid.NewGuid().ToString("N"));
+        WebApplication m_App;
+        string m_Url;
+
+        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
+
+        public async Task InitializeAsync()
+        {
+            string Seed = Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data"));
+            foreach (string f in Directory.GetFiles(Seed, "*", SearchOption.AllDirectories))
+            {
+                string Ziel = Path.Combine(m_Data, Path.GetRelativePath(Seed, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(Ziel));
+                File.Copy(f, Ziel);
+            }
+            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data });
+            await m_App.StartAsync();
+            m_Url = m_App.Urls.First();
+        }
+
+        public async Task DisposeAsync()
+        {
+            await m_App.StopAsync();
+            Directory.Delete(m_Data, true);
+        }
+
+        class CSchritt : CAssistentSchritt_Datenaktualisierung
+        {
+            public readonly List<CDatenaktualisierungBase> m_Eigene = new List<CDatenaktualisierungBase>();
+            public CSchritt() : base(null, "Test") { }
+            public override bool MitZugangsrecht() => true;
+            public override bool IsForeground() => true;
+            protected override void AppendAktualisierungen(List<CDatenaktualisierungBase> Array) => Array.AddRange(m_Eigene);
+        }
+
+        class CPlanerListe : CDatenaktualisierung_Dateiliste
+        {
+            public CPlanerListe(CAssistentSchritt_DatenaktualisierungBase p) : base(p) { }
+            public override string GetBezeichnung() => "Baustellenplaner";
+            public override string GetCommand() => "XamFileListBstPlaner";
+        }
+
+        CSchritt StarteUpdate(string Login, string Pwd, Func<CSchritt, CDatenaktualisierungBase> Eigene = null)
+        {
+            CZugangsdaten.Current.m_Url1 = m_Url;
+            CZugangsdaten.Current.m_Url2 = "";
+            CZugangsdaten.Current.m_Login = Login;
+            CZugangsdaten.Current.m_Password = Pwd;
+            var Schritt = new CSchritt();
+            if (Eigene != null)
+                Schritt.m_Eigene.Add(Eigene(Schritt));
+            Schritt.StarteTasks();
+            var Uhr = System.Diagnostics.Stopwatch.StartNew();
+            while (Schritt.m_Aktualisierungen.Any(a => a.IstRunningOderWartestellung()) && Uhr.ElapsedMilliseconds < 10000)
+                Thread.Sleep(20);
+            return Schritt;
+        }
+
+        [Fact]
+        public async Task ErrorAnswers_WrongLogin_NoAccessRight_MissingFile()
+        {
+            CZugangsdaten.Current.m_Login = "max";
+            CZugangsdaten.Current.m_Password = "falsch";
+            using (var Task = new CDownloadTaskWebServer_Zugangsrecht())
+            {
+                Assert.True(await Task.DoDownloadToTempFileAsync(CDownloadTaskWebServer.GetUrl(m_Url), "", CancellationToken.None, null));
+                Assert.Equal("Login oder Passwort falsch", CSuccessResult.GetFehlermeldung(await Task.LoadFromTempFileAsync()));
+            }
+
+            // anna may not see the site planner: its file list step fails with the server's reason.
+            CSchritt Schritt = StarteUpdate("anna", "buero", s => new CPlanerListe(s));
+            CDatenaktualisierungBase Liste = Schritt.m_Aktualisierungen.OfType<CPlanerListe>().Single();
+            Assert.True(Liste.IstFehlgeschlagen());
+            Assert.Contains("Kein Zugangsrecht für BstPlaner", Liste.GetStatus());
+
+            // A link to a file that is not there: the transfer fails with the server's text and leaves no file.
+            using (var Task = new CDownloadTask())
+            {
+                Assert.False(await Task.DoDownloadAsync(m_Url + "/dl/Pictures/4711/fehlt.jpg", "", "PDFAndPictures", "fehlt.tmp", CancellationToken.None, null));
+                Assert.Equal("Datei nicht gefunden: Pictures/4711/fehlt.jpg", Task.m_Fehlermeldung);
+            }
+        }
+
+        /// <summary>Job B (full update, access right step): the login's rights and personnel name arrive in CZugangsrecht.</summary>
+        [Fact]
+        public void Update_FetchesTheAccessRightsOfTheLogin()
+        {
+            CSchritt Schritt = StarteUpdate("anna", "buero");
+            Assert.All(Schritt.m_Aktualisierungen, a => Assert.True(a.IstErfolgreich(), a.GetBezeichnung() + ": " + a.GetStatus()));
+            Assert.Equal("Meier Anna (A)", CZugangsrecht.Current.ZugangsInformation_BearbeiterInfos.m_Nutzer);
+            Assert.True(CZugangsrecht.Current.ZugangsInformation_Termine.m_HabeTermineAndererNutzer);
+            Assert.False(CZugangsrecht.Current.ZugangsInformation_Termine.m_HabeNeuanlageZugang);
+            Assert.False(CZugangsrecht.Current.ZugangsInformation_BstPlaner.m_MainZugang);
+        }
+    }
+}
