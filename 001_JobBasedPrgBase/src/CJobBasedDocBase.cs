@@ -8,7 +8,6 @@ using ObbeNex;
 using ObbeNex.Base;
 using ObbeNex.DocView;
 using ObbeNex.XMLHelper;
-using MFXRoofbase.DocView;
 using ObbeNex.AcrIOReplacement;
 
 namespace JobBasedPrgBase

@@ -1,4 +1,3 @@
-using ObbeNex.Datenaktualisierung;
 using WebServerBase.Assistenten;
 using ObbeNex.Base;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using ObbeNex.Datenaktualisierung;
 using WebServerBase.Assistenten;
 using ObbeNex.Base;
 using FenveLio.Datenaktualisierung;

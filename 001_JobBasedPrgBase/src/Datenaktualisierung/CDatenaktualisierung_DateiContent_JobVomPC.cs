@@ -3,7 +3,6 @@ using FenveLio.SpecialFeatures;
 using WebServerBase.Assistenten;
 using WebServerBase.Datenaktualisierung;
 using WebServerBase.DownloadTask;
-using WebServerBase.XMLDokumente.Base;
 using WebServerBase.XMLElement;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;

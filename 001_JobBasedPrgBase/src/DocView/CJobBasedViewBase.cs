@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using ObbeNex.Base;
 using ObbeNex.DocView;
-using MFXRoofbase.DocView;
 
 
 namespace JobBasedPrgBase.DocView

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ObbeNex.DocView;
-using ObbeNex.Assistenten;
 using ObbeNex.Pages;
 using ObbeNex.Controls;
 using WebServerBase.Zugangsdaten;

@@ -326,7 +326,7 @@ namespace JobBasedPrgBase.Pages
 				// Entries without a file are skipped and never reach the list.
 				if (File.m_IFile == null)
 				{
-					CObject.ASSERT(false);
+					ObbeNex.CObject.ASSERT(false);
 				}
 				else
 				{

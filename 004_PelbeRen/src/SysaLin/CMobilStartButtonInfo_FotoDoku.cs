@@ -3,7 +3,7 @@ using ObbeNex.Pages;
 namespace SysaLin
 {
 	public class CMobilStartButtonInfo_FotoDoku
-		: CMobilStartButtonInfo_SimpleOnlyDataDocument<FotoDoku.DocView.CFotoDokuDoc>
+		: CMobilStartButtonInfo_SimpleOnlyDataDocument<PelbeRen.FotoDoku.DocView.CFotoDokuDoc>
 	{
 		/// <summary>
 		/// Shared instance for the start menu; the private constructor keeps it the only one.

@@ -3,7 +3,7 @@ using ObbeNex.Pages;
 namespace SysaLin
 {
 	public class CMobilStartButtonInfo_InterneMail
-		: CMobilStartButtonInfo_SimpleOnlyDataDocument<InterneMail.DocView.CInterneMailDoc>
+		: CMobilStartButtonInfo_SimpleOnlyDataDocument<PelbeRen.InterneMail.DocView.CInterneMailDoc>
 	{
 		/// <summary>
 		/// Shared instance for the start menu; the private constructor keeps it the only one.

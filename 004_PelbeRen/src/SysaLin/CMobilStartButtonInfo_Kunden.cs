@@ -15,9 +15,9 @@ namespace SysaLin
 		/// <summary>
 		/// Virtual so a derived start button can prepare the customer document before it is used.
 		/// </summary>
-		protected virtual Kunden.DocView.CKundenDoc CreateKundenDoc()
+		protected virtual PelbeRen.Kunden.DocView.CKundenDoc CreateKundenDoc()
 		{
-			return new Kunden.DocView.CKundenDoc();
+			return new PelbeRen.Kunden.DocView.CKundenDoc();
 		}
 	}
 }

@@ -27,9 +27,9 @@ namespace SysaLin
 		/// The search term is set on the document before it is cached in m_Doc, so every later
 		/// access sees it.
 		/// </summary>
-		protected override Kunden.DocView.CKundenDoc CreateKundenDoc()
+		protected override PelbeRen.Kunden.DocView.CKundenDoc CreateKundenDoc()
 		{
-			Kunden.DocView.CKundenDoc Doc = base.CreateKundenDoc();
+			PelbeRen.Kunden.DocView.CKundenDoc Doc = base.CreateKundenDoc();
 			Doc.m_strSuchbegriffOnStart = m_strSuchbegriffOnStart;
 			return Doc;
 		}

@@ -25,7 +25,7 @@ namespace SysaLin
 
         public void OpenDocument(ObbeNex.Pages.PageBaseWithProgress Parent)
         {
-            Parent.StartNewPage(new Prospekte.Pages.PageProspekteDateiListe(), true);
+            Parent.StartNewPage(new PelbeRen.Prospekte.Pages.PageProspekteDateiListe(), true);
         }
     }
 }

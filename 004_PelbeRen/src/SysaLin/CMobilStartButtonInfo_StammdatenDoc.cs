@@ -1,4 +1,4 @@
-using MFMobil.DocView;
+using PelbeRen.DocView;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.DocView;
 using ObbeNex.Pages;

@@ -3,7 +3,7 @@ using ObbeNex.Pages;
 namespace SysaLin
 {
 	public class CMobilStartButtonInfo_StdZettel
-		: CMobilStartButtonInfo_SimpleOnlyDataDocument<ZeitmgmtStdZettel.DocView.CStdZettelDoc>
+		: CMobilStartButtonInfo_SimpleOnlyDataDocument<PelbeRen.ZeitmgmtStdZettel.DocView.CStdZettelDoc>
 	{
 		/// <summary>
 		/// Shared instance for the start menu; the private constructor keeps it the only one.

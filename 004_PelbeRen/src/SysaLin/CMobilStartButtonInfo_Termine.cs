@@ -25,7 +25,7 @@ namespace SysaLin
         public async void OpenDocument(PageBaseWithProgress Parent)
         {
 			// A fresh appointment document with a null argument is created on every open.
-			await Parent.StartNewPage(new Termine.DocView.CTerminDoc(null).CreateView(), true);
+			await Parent.StartNewPage(new PelbeRen.Termine.DocView.CTerminDoc(null).CreateView(), true);
         }
     }
 }

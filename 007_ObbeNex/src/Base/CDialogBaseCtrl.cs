@@ -22,6 +22,12 @@ namespace ObbeNex.Base
             m_bScrollable = _bScrollable;
         }
 
+        /// <summary>The dialog's content area (above the buttons).</summary>
+        public StackLayout GetMainContent()
+        {
+            return m_MainContent;
+        }
+
         public void Add(View vw)
         {
             m_MainContent.Children.Add(vw);
@@ -31,6 +37,13 @@ namespace ObbeNex.Base
         /// Called each time the dialog is shown, after the parent is set.
         /// </summary>
         public virtual void OnShow()
+        {
+        }
+
+        /// <summary>
+        /// Called when the dialog is closed (OK or cancel).
+        /// </summary>
+        public virtual void OnClose()
         {
         }
 

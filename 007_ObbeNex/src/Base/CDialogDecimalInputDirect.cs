@@ -13,11 +13,26 @@ namespace ObbeNex.Base
         public int m_AnzahlNachkommastellen = 2;
         protected CTastaturGridCtrl m_TastaturGrid;
         private bool m_bTastaturAdded = false;
+        internal bool m_bSupportVorzeichen;
+
+        /// <summary>Offers a "-" key that switches the sign of the typed value.</summary>
+        public void DoSupportVorzeichen()
+        {
+            m_bSupportVorzeichen = true;
+        }
 
         public CDialogDecimalInputDirect(string Label, string CurValue, string Einheit, string Title, bool bScrollable)
             : base(Title, bScrollable)
         {
             m_TastaturGrid = new CTastaturGridCtrl(this, Label, Einheit, CurValue);
+        }
+
+        /// <summary>Sets the value's label, value, unit and the title anew (a dialog shown for another item).</summary>
+        public void UpdateTexte(string Label, string CurValue, string Einheit, string Title, bool bScrollable)
+        {
+            m_Title = Title;
+            m_bScrollable = bScrollable;
+            m_TastaturGrid.SetTexte(Label, Einheit, CurValue);
         }
 
         public override void OnShow()
@@ -60,6 +75,14 @@ namespace ObbeNex.Base
                 m_ValueText = CurValue ?? "";
             }
 
+            public void SetTexte(string _ValueTitle, string _Einheit, string CurValue)
+            {
+                m_ValueTitle = _ValueTitle;
+                m_Einheit = _Einheit;
+                m_ValueText = CurValue ?? "";
+                UpdateLabelText();
+            }
+
             public string GetLabelText()
             {
                 return m_ValueTitle;
@@ -89,6 +112,7 @@ namespace ObbeNex.Base
             {
                 int iKomma = OldText.IndexOfAny(new[] { ',', '.' });
                 if (Key == "C") return OldText.Length > 0;
+                if (Key == "-") return true;
                 if (Key == ",") return AnzahlNK > 0 && iKomma < 0;
                 if (iKomma >= 0 && OldText.Length - iKomma - 1 >= AnzahlNK) return false;
                 return true;
@@ -98,6 +122,8 @@ namespace ObbeNex.Base
             {
                 if (taste == "C")
                     m_ValueText = m_ValueText.Substring(0, m_ValueText.Length - 1);
+                else if (taste == "-")
+                    m_ValueText = m_ValueText.StartsWith("-") ? m_ValueText.Substring(1) : "-" + m_ValueText;
                 else
                     m_ValueText += taste;
                 UpdateLabelText();
@@ -114,6 +140,18 @@ namespace ObbeNex.Base
                 return Btn;
             }
 
+            /// <summary>An extra key with a proposed value (e.g. the quantity still open): pressing it takes the value over.</summary>
+            public View CreateZusatzButton(string Wert)
+            {
+                var Btn = new Button { Text = Wert, FontSize = CCommon.DefaultCtrlFontSize, BackgroundColor = IxdaTor.m_BtnBk, TextColor = IxdaTor.m_BtnText };
+                Btn.Clicked += (s, e) =>
+                {
+                    m_ValueText = Wert;
+                    UpdateLabelText();
+                };
+                return Btn;
+            }
+
             public View GetMainView()
             {
                 m_Label = CCommon.CreateTextLabel("");
@@ -123,6 +161,8 @@ namespace ObbeNex.Base
                 string[] Tasten = { "7", "8", "9", "4", "5", "6", "1", "2", "3", ",", "0", "C" };
                 for (int i = 0; i < Tasten.Length; i++)
                     Grid.Children.Add(CreateTaste(Tasten[i]), i % 3, i / 3);
+                if (m_Parent.m_bSupportVorzeichen)
+                    Grid.Children.Add(CreateTaste("-"), 0, Tasten.Length / 3);
                 return new StackLayout { Children = { m_Label, Grid } };
             }
         }

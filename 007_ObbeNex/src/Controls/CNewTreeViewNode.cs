@@ -17,5 +17,11 @@ namespace ObbeNex.Controls
         {
             m_Name = _Name;
         }
+
+        /// <summary>The direct child of that name, or null.</summary>
+        public CNewTreeViewNode FindChildByName(string Name)
+        {
+            return m_Children.Find(c => c.m_Name == Name);
+        }
     }
 }

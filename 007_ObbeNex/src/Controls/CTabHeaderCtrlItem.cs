@@ -37,6 +37,8 @@ namespace ObbeNex.Controls
         public virtual void InitDataBk() { }
         public virtual void UpdateUI() { }
         public virtual bool IsVisible() { return true; }
+        /// <summary>Whether the tab may be left for the next one (pages that walk their tabs as steps ask it).</summary>
+        public virtual System.Threading.Tasks.Task<ObbeNex.Base.CSuccessResult> CanLeave() { return System.Threading.Tasks.Task.FromResult(ObbeNex.Base.CSuccessResult.OK()); }
 
         public virtual void OnReload()
         {

@@ -106,25 +106,40 @@ namespace ObbeNex.Controls
             InvalidateSurface();
         }
 
+        /// <summary>
+        /// The picture to draw (loaded on first use), or instead the text to show: the loading
+        /// text while it loads, nothing when there is no picture.
+        /// </summary>
+        public virtual void GetData(out string Fehlermeldung, out SKImage Image)
+        {
+            Image = m_Image;
+            Fehlermeldung = null;
+            if (m_Image != null || m_Parent == null)
+                return;
+            if (!m_bLoadDone) StartLoadImage();
+            if (m_bLoading)
+                Fehlermeldung = m_Parent.GetTextLadeBild();
+        }
+
         protected virtual void SkiaCtrl_PaintSurface(object sender, SKPaintSurfaceEventArgs args)
         {
             SKCanvas canvas = args.Surface.Canvas;
             canvas.Clear(m_BkColor.ToSKColor());
             if (m_Parent == null) return;
             if (m_Parent.SpecialPaintCanvas(args, this)) return;
-            if (m_Image == null)
+            GetData(out string Fehlermeldung, out SKImage Image);
+            if (Image == null)
             {
-                if (!m_bLoadDone) StartLoadImage();
-                if (m_bLoading)
+                if (!string.IsNullOrEmpty(Fehlermeldung))
                 {
                     using (var paint = new SKPaint { Color = IxdaTor.m_ColorForeground.ToSKColor(), TextSize = (float)(14 * COSDesignHelper.m_Density), IsAntialias = true })
-                        canvas.DrawText(m_Parent.GetTextLadeBild(), 4, paint.TextSize + 4, paint);
+                        canvas.DrawText(Fehlermeldung, 4, paint.TextSize + 4, paint);
                 }
                 return;
             }
-            canvas.DrawImage(m_Image, GetDrawRect(args.Info.Width, args.Info.Height), m_Parent.GetSKPaintForDrawImage());
+            canvas.DrawImage(Image, GetDrawRect(args.Info.Width, args.Info.Height), m_Parent.GetSKPaintForDrawImage());
             lock (completedPaths)
-                DrawMarkierungen(canvas, completedPaths, GetDrawRect(args.Info.Width, args.Info.Height), new SKSize(m_Image.Width, m_Image.Height));
+                DrawMarkierungen(canvas, completedPaths, GetDrawRect(args.Info.Width, args.Info.Height), new SKSize(Image.Width, Image.Height));
             m_Parent.PostDrawImage(args, this);
         }
 
@@ -138,6 +153,39 @@ namespace ObbeNex.Controls
             float w = (float)(rc.Width * m_CurrentZoom), h = (float)(rc.Height * m_CurrentZoom);
             float x = (Width - w) / 2 + (float)m_TranslationX, y = (Height - h) / 2 + (float)m_TranslationY;
             return SKRect.Create(x, y, w, h);
+        }
+
+        /// <summary>The size of W x H fitted into MaxW x MaxH with its aspect ratio kept.</summary>
+        public static void GetKorrektSize(double W, double H, double MaxW, double MaxH, out double Width, out double Height)
+        {
+            SKRect rc = GetKorrektRect(new SKSize((float)W, (float)H), new SKRect(0, 0, (float)MaxW, (float)MaxH));
+            Width = rc.Width;
+            Height = rc.Height;
+        }
+
+        /// <summary>Canvas pixels per unit of the view (touch positions come in view units).</summary>
+        protected double m_DPIFaktor => Width > 0 && CanvasSize.Width > 0 ? CanvasSize.Width / Width : 1;
+
+        /// <summary>The default text height in canvas pixels.</summary>
+        protected float m_FontSizeInPixel => (float)(CCommon.DefaultCtrlFontSize * COSDesignHelper.m_Density);
+
+        /// <summary>A point relative to the picture (0..1 across and down) in canvas pixels of the drawn picture.</summary>
+        protected SKPoint ConvertFromPixel_RelToDrawImage(SKPoint RelPoint)
+        {
+            if (m_Image == null)
+                return RelPoint;
+            SKRect rc = GetDrawRect(CanvasSize.Width, CanvasSize.Height);
+            return new SKPoint(rc.Left + RelPoint.X * rc.Width, rc.Top + RelPoint.Y * rc.Height);
+        }
+
+        /// <summary>A touch position (view units) relative to the drawn picture (0..1 across and down).</summary>
+        protected SKPoint ConvertToPixel_RelToImage(Point Location)
+        {
+            if (m_Image == null)
+                return new SKPoint(-1, -1);
+            SKRect rc = GetDrawRect(CanvasSize.Width, CanvasSize.Height);
+            float x = (float)(Location.X * m_DPIFaktor), y = (float)(Location.Y * m_DPIFaktor);
+            return new SKPoint((x - rc.Left) / rc.Width, (y - rc.Top) / rc.Height);
         }
 
         protected override void OnNewTouchAction_Move_Enter(Point Location)

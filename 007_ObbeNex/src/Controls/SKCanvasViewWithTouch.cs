@@ -44,6 +44,19 @@ namespace ObbeNex.Gestures
             return 3 * COSDesignHelper.m_Density;
         }
 
+        /// <summary>Touches reach the view again (after RemoveTouchEffekt).</summary>
+        public void AddTouchEffekt()
+        {
+            if (!Effects.Contains(m_TouchEffect))
+                Effects.Add(m_TouchEffect);
+        }
+
+        /// <summary>Touches no longer reach the view (e.g. while its dialog is closed).</summary>
+        public void RemoveTouchEffekt()
+        {
+            Effects.Remove(m_TouchEffect);
+        }
+
         void OnTouchEffectAction(object sender, TouchActionEventArgs args)
         {
             switch (args.Type)

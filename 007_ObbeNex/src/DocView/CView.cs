@@ -34,6 +34,23 @@ namespace ObbeNex.DocView
                 m_OpenSuccessResult = m_Doc.OnOpenDocumentNow(FileNameToOpen);
         }
 
+        /// <summary>The framed blocks the view shows one below the other (see AddContent); none by default.</summary>
+        protected virtual void GetFrameContentList(System.Collections.Generic.List<CFrameContent> content)
+        {
+        }
+
+        protected override void AddContent(bool bIsHoriz, Xamarin.Forms.StackLayout Parent)
+        {
+            var content = new System.Collections.Generic.List<CFrameContent>();
+            GetFrameContentList(content);
+            if (content.Count == 0)
+                return;
+            var Stk = new Xamarin.Forms.StackLayout();
+            foreach (CFrameContent Frame in content)
+                Stk.Children.Add(Frame.GetMainView());
+            Parent.Children.Add(new Xamarin.Forms.ScrollView { Content = Stk, VerticalOptions = Xamarin.Forms.LayoutOptions.FillAndExpand });
+        }
+
         /// <summary>When the view's data was last fetched; shown in the menu when there is one.</summary>
         protected virtual CDatenstandInfo GetDatenstandInfo()
         {

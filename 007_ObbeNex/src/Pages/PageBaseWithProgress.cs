@@ -122,14 +122,45 @@ namespace ObbeNex.Pages
         {
             base.OnAppearing();
             m_ToolbarOben.UpdateTitle();
-            if (!m_bFirstAppearing)
+            if (!await BehandleMultiUserLogin())
                 return;
+            if (!m_bFirstAppearing)
+            {
+                // Another user logged in since the data was loaded: load it for this user.
+                if (CMultiUserOptions.m_bEnabled && m_GeladenFuerUser != CMultiUserOptions.m_UserNameLoggedIn)
+                {
+                    m_GeladenFuerUser = CMultiUserOptions.m_UserNameLoggedIn;
+                    await Reload();
+                }
+                return;
+            }
+            m_GeladenFuerUser = CMultiUserOptions.m_UserNameLoggedIn;
             m_bFirstAppearing = false;
             UpdateShortcutMenu();
             await Reload();
             // Menu entries may depend on the loaded data, so they are counted after the load.
             if (m_ToolbarOben.m_bHasMenuOption)
                 m_ToolbarOben.m_bHasMenuOption = CollectMenuItems().Count > 0;
+        }
+
+        string m_GeladenFuerUser;
+
+        /// <summary>
+        /// Multi-user mode: while a login is needed (CMultiUserOptions.NeedEnterNewPassword) a page
+        /// that offers the login view (ShowMultiUserLogin) shows it instead of its content and
+        /// gets false; true = a user is logged in (or no login is needed or offered here).
+        /// </summary>
+        protected virtual Task<bool> BehandleMultiUserLogin()
+        {
+            if (!CMultiUserOptions.NeedEnterNewPassword())
+                return Task.FromResult(true);
+            return Task.FromResult(!ShowMultiUserLogin());
+        }
+
+        /// <summary>Shows the multi-user login view in place of the content; true = shown. Pages without one return false.</summary>
+        protected virtual bool ShowMultiUserLogin()
+        {
+            return false;
         }
 
         /// <summary>
@@ -321,6 +352,12 @@ namespace ObbeNex.Pages
             return Btn;
         }
 
+        /// <summary>Adds the shortcut and keeps it in Btn (the page's own shortcuts are rebuilt each time).</summary>
+        public void AddShortcutImageButton(ref CShortcutImage Btn, string ImgRes, Action cmd = null)
+        {
+            Btn = AddShortcutImageButton(ImgRes, cmd);
+        }
+
         /// <summary>
         /// Rebuilds the page's own shortcuts; shortcuts that helpers put into the toolbar directly
         /// stay.
@@ -448,6 +485,17 @@ namespace ObbeNex.Pages
             m_DialogContainer.IsVisible = true;
         }
 
+        /// <summary>Closes the dialog shown; with bMitOK only when its OK check succeeds.</summary>
+        public async void CloseDialog(bool bMitOK)
+        {
+            CDialogBaseCtrl Dlg = m_CurDialog;
+            if (Dlg == null)
+                return;
+            if (bMitOK && !CSuccessResult.Success(await Dlg.CanCloseDialogWithOK()))
+                return;
+            CloseDialog(Dlg);
+        }
+
         public void CloseDialog(CDialogBaseCtrl Dlg)
         {
             if (m_CurDialog != Dlg)
@@ -455,6 +503,7 @@ namespace ObbeNex.Pages
             m_CurDialog = null;
             m_DialogContainer.IsVisible = false;
             m_DialogContainer.Content = null;
+            Dlg.OnClose();
         }
 
         // ---------------------------------------------------------------- progress
@@ -468,10 +517,14 @@ namespace ObbeNex.Pages
             ShowProgress(true, CProgressControl.DefaultText);
         }
 
-        /// <summary>Shows the content again after ShowProgress.</summary>
-        public void ShowData()
+        /// <summary>
+        /// Shows the content again after ShowProgress; the task ends when the data is shown (pages
+        /// that rebuild parts of their content for it override this).
+        /// </summary>
+        public virtual Task ShowData()
         {
             ShowProgress(false);
+            return Task.CompletedTask;
         }
 
         public void ShowProgress(bool bShow, string Text = null)

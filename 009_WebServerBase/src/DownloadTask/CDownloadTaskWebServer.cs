@@ -24,14 +24,20 @@ namespace WebServerBase.DownloadTask
 
         protected abstract string GetCommand();
 
+        /// <summary>The login sent: in multi-user mode the logged-in user's, else the access data's.</summary>
         protected virtual string GetLogin()
         {
-            return CZugangsdaten.Current.m_Login;
+            return MultiUserAngemeldet() ? CMultiUserOptions.m_UserNameLoggedIn : CZugangsdaten.Current.m_Login;
         }
 
         protected virtual string GetPassword()
         {
-            return CZugangsdaten.Current.m_Password;
+            return MultiUserAngemeldet() ? CMultiUserOptions.m_UserPwdLoggedIn : CZugangsdaten.Current.m_Password;
+        }
+
+        static bool MultiUserAngemeldet()
+        {
+            return CMultiUserOptions.m_bEnabled && !string.IsNullOrEmpty(CMultiUserOptions.m_UserNameLoggedIn);
         }
 
         protected virtual bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)

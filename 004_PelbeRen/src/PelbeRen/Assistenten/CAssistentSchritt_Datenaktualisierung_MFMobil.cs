@@ -1,8 +1,8 @@
 using PelbeRen.Abwesenheiten.Datenaktualisierung;
 using PelbeRen.BstPlaner.Datenaktualisierung;
 using PelbeRen.FotoDoku.Datenaktualisierung;
-using MFMobil.Kunden.Datenaktualisierung;
-using MFMobil.Posten.Datenaktualisierung;
+using PelbeRen.Kunden.Datenaktualisierung;
+using PelbeRen.Posten.Datenaktualisierung;
 using ObbeNex.AssistentBase;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using SysaLin;
 using FenveLio.Assistenten;
 using ObbeNex.AssistentBase;
-using ObbeNex.AssistentSchritt;
 using ObbeNex.Base;
 using ObbeNex.ValueConverter;
 using WebServerBase.Datenaktualisierung;

@@ -5,7 +5,7 @@ using System.Text;
 using WebServerBase.XMLElement;
 using WebServerBase.Datenaktualisierung;
 using WebServerBase.Assistenten;
-using MFMobil.Datenaktualisierung;
+using PelbeRen.Datenaktualisierung;
 
 namespace PelbeRen.Pages
 {

@@ -9,7 +9,7 @@ namespace PelbeRen.Pages
     /// <summary>
     /// Settings tab that shows the frame contents gathered for one category.
     /// </summary>
-    internal class CTabHeaderCtrlItem_Datenaktualisierung : ObbeNex.Controls.CTabHeaderCtrlItem_FrameContentList, ITabbedDialogBaseTab
+    public class CTabHeaderCtrlItem_Datenaktualisierung : ObbeNex.Controls.CTabHeaderCtrlItem_FrameContentList, ITabbedDialogBaseTab, ITabbedDialogBase
     {
         private readonly PageOkCancelHelper m_OkCancelHelper;
         public List<CFrameContent> m_FrameContentArray = new List<CFrameContent>();

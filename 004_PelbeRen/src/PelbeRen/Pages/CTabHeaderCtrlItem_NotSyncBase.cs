@@ -2,14 +2,12 @@ using WebServerBase.Base;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using ObbeNex.Base;
-using WebServerBase.TerminBase;
 using ObbeNex;
 using ObbeNex.DocView;
 using PelbeRen.Dokument;
 using System;
 using SysaLin;
 using PelbeRen.Dokument.XMLElement;
-using WebServerBase.Utility;
 using ObbeNex.Pages;
 using ObbeNex.Controls;
 

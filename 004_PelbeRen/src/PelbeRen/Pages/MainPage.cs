@@ -8,7 +8,6 @@ using WebServerBase.Zugriffsrechte;
 using SysaLin;
 using PelbeRen.Dokument.Base;
 using PelbeRen.Dokument.DocView;
-using MFMobil.Baumaschinenortung.Pages;
 using PelbeRen.ZeitmgmtStdZettel;
 using PelbeRen.ZeitmgmtStdZettel.DocView;
 using WebServerBase.Datenaktualisierung;
@@ -16,20 +15,16 @@ using WebServerBase.Assistenten;
 using ObbeNex.Base;
 using ObbeNex.Controls;
 using ObbeNex.Data;
-using WebServerBase.Base.Enumerations;
-using WebServerBase.Datenaktualisierung.ResetDatenaktualisierung;
-using WebServerBase.ZeitmgmtBase;
 using PelbeRen.ZeitmgmtBase.DocView;
 using PelbeRen.Termine.Base;
 using PelbeRen.ZeitmgmtStdZettel.Pages;
 using PelbeRen.Anrufmonitor.DocView;
-using MFMobil.Konfiguration;
-using MFMobil.DocView;
-using ObbeNex.UIElement;
+using PelbeRen.Konfiguration;
+using PelbeRen.DocView;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ObbeNex.Pages;
-using MFMobil.ZeitmgmtZeitliste.DocView;
+using PelbeRen.ZeitmgmtZeitliste.DocView;
 using PlattformSpecific.NotificationImpl;
 using FenveLio.MobilMini.Datenaktualisierung;
 using FenveLio.SpecialFeatures;
@@ -113,11 +108,11 @@ namespace PelbeRen.Pages
         static public ImageSource GetMFMobilImage(string strImg)
         {
             if (strImg == null) return null;
-            return Base.GetMFMobilImageSourceFromName.Current.GetImageSource(strImg);
+            return SysaLin.GetMFMobilImageSourceFromName.Current.GetImageSource(strImg);
 
         }
 
-        private void AddPrgButton(Base.IMobilStartButtonInfo Info, string IconID)
+        private void AddPrgButton(SysaLin.IMobilStartButtonInfo Info, string IconID)
         {
             // Without access rights no button is added at all, rather than a disabled one.
             if (!Info.HabeZugangsrecht()) return;

@@ -1,7 +1,6 @@
 using SysaLin;
-using MFMobil.DocView;
+using PelbeRen.DocView;
 using PelbeRen.Termine;
-using MFMobil.Update;
 using ObbeNex.DocView;
 using ObbeNex.Pages;
 using System.Collections.Generic;
@@ -21,6 +20,7 @@ namespace PelbeRen.Pages
         {
             CInfoUeberDatenstand.Current.GetFrameContentList(m_ParentContentPage, content);
             CTerminErinnerungTrace.Current.GetFrameContentList(m_ParentContentPage, content);
+            content.Add(new CFrameContent_ActionList(m_ParentContentPage, new[] { new CFrameContent_ActionListItem("", "Aktuelle Erinnerungen anzeigen", () => m_ParentContentPage.StartNewPage(new Termine.Pages.PageShowReminder(CTerminErinnerungTrace.Current))) }));
         }
     }
 }

@@ -11,7 +11,7 @@ using Xamarin.Forms;
 using System.Text;
 using ObbeNex.AcrIOReplacement;
 using WebServerBase.Assistenten;
-using MFMobil.Datenaktualisierung;
+using PelbeRen.Datenaktualisierung;
 
 namespace PelbeRen.Pages
 {

@@ -3,7 +3,7 @@ using ObbeNex.Base;
 using ObbeNex.Pages;
 using ObbeNex.DocView;
 using ObbeNex.AcrIOReplacement;
-using MFMobil.Datenaktualisierung;
+using PelbeRen.Datenaktualisierung;
 
 namespace PelbeRen.Pages
 {

@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using ObbeNex.Base;
-using PelbeRen.Base;
 using PelbeRen.Termine.Base;
-using PelbeRen.Basics;
 using PelbeRen.BstPlaner.XMLElement;
 using ObbeNex.XMLHelper;
 using ObbeNex;

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using ObbeNex.Base;
-using PelbeRen.Base;
 using PelbeRen.BstPlaner.DocView;
 using PelbeRen.BstPlaner.XMLElement;
 using PelbeRen.BstPlaner.Pages;
@@ -9,7 +8,6 @@ using ObbeNex.Pages;
 using System.Text;
 using ObbeNex.XMLHelper;
 using ObbeNex.Extentions;
-using PelbeRen.Basics;
 using PelbeRen.Dokument.DocView;
 using PelbeRen.Dokument.Base;
 using ObbeNex.AcrIOReplacement;

@@ -1,4 +1,4 @@
-using PelbeRen.Base;
+using SysaLin;
 using PelbeRen.BstPlaner.DocView;
 using PelbeRen.BstPlaner.XMLElement;
 using PelbeRen.Termine.Base;

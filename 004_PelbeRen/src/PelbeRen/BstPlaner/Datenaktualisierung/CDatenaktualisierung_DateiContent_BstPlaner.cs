@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using PelbeRen.Base;
 using PelbeRen.BstPlaner.DocView;
 using PelbeRen.BstPlaner.WebServerDataXml;
 using PelbeRen.Termine.Base;

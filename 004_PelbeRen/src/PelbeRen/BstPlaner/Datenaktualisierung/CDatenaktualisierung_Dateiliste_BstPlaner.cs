@@ -1,7 +1,4 @@
 using ObbeNex.Base;
-using PelbeRen.Base;
-using PelbeRen.AktualisiereDaten;
-using WebServerBase.WebSocket.WebSocketBase;
 using WebServerBase;
 using WebServerBase.Zugriffsrechte;
 using WebServerBase.Datenaktualisierung;

@@ -9,7 +9,6 @@ using ObbeNex.Pages;
 using PlattformSpecific;
 using PelbeRen.BstPlaner.Base;
 using PelbeRen.Termine.Base;
-using PelbeRen.Base;
 using PelbeRen.BstPlaner.BstPlanerWidget;
 using System.Threading.Tasks;
 

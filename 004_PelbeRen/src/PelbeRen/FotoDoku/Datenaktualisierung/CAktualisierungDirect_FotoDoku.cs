@@ -1,19 +1,13 @@
-using MFMobil.Datenaktualisierung;
 using System.Collections.Generic;
 
-using WebServerBase.Datenabholung.Protokolle;
 
 using ObbeNex;
 using ObbeNex.Base;
-using ObbeNex.Base.DataTemplates;
-using ObbeNex.RemoteManagement;
-using ObbeNex.RemoteManagement.TaskBase;
 using ObbeNex.Controls;
 using ObbeNex.XMLHelper;
 using Xamarin.Forms;
 using SkiaSharp;
 using WebServerBase.Assistenten;
-using MFMobil.PlattformSpecific;
 using SysaLin;
 
 namespace PelbeRen.FotoDoku.Datenaktualisierung

@@ -1,6 +1,5 @@
 using PelbeRen.FotoDoku.DocView;
 using PelbeRen.FotoDoku.DownloadTask;
-using PelbeRen.Base;
 using System.Threading.Tasks;
 using WebServerBase.Datenaktualisierung;
 using WebServerBase.Assistenten;

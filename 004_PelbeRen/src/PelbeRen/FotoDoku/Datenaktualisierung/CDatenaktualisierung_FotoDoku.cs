@@ -1,4 +1,3 @@
-using PelbeRen.Base;
 using PlattformSpecific;
 using System;
 using System.Collections.Generic;

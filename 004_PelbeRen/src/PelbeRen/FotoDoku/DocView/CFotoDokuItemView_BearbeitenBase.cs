@@ -8,36 +8,19 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 
 using WebServerBase;
-using WebServerBase.Assistenten.Datenabholung;
-using WebServerBase.Datenabholung.Auftraege;
-using WebServerBase.Datenabholung;
-using WebServerBase.Datenabholung.Protokolle;
 
 using ObbeNex.DocView;
 using ObbeNex;
 using ObbeNex.Base;
-using ObbeNex.RemoteManagement.TaskBase;
-using ObbeNex.RemoteManagement;
-using ObbeNex.RemoteManagement.Tasks;
 using ObbeNex.Pages;
-using ObbeNex.Base.DataTemplates;
 using ObbeNex.AcrIOReplacement;
-using ObbeNex.Pages.Dateien;
 using ObbeNex.Controls;
 using ObbeNex.XMLHelper;
-using ObbeNex.DocumentErzeugung;
-using ObbeNex.RemoteManagement.Auftraege;
-using ObbeNex.DocumentErzeugung.AttachmentFiles;
 using System.IO;
 using ObbeNex.SoundRecording;
-using ObbeNex.GalleryAccess;
-using ObbeNex.PreviewPage;
 using PelbeRen.FotoDoku.XmlElement.Enums;
 using PelbeRen.FotoDoku.DataTemplates;
 using SysaLin;
-using MFMobil.Datenaktualisierung;
-using MFMobil.Zeiterfassung.ThemaAssistent.Protokolle;
-using ObbeNex.RemoteManagement.Documents.Basis;
 using ObbeNex.Foto;
 
 namespace PelbeRen.FotoDoku.DocView

@@ -1,11 +1,9 @@
 using SysaLin;
-using PelbeRen.FotoDoku.DataAccess;
 using PelbeRen.FotoDoku.DataTemplates;
 using PelbeRen.FotoDoku.Datenaktualisierung;
 using PelbeRen.FotoDoku.Pages;
 using PelbeRen.FotoDoku.XmlElement;
 using PelbeRen.FotoDoku.XmlElement.Enums;
-using MFMobil.Zeiterfassung.Module;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -13,16 +11,10 @@ using System.Threading.Tasks;
 using ObbeNex;
 using ObbeNex.Base;
 using ObbeNex.Controls;
-using ObbeNex.Base.DataTemplates;
 using ObbeNex.DocView;
-using ObbeNex.RemoteManagement;
-using ObbeNex.RemoteManagement.TaskBase;
-using ObbeNex.XMLHelper.Mapping;
 using ObbeNex.XMLHelper;
-using ObbeNex.RemoteManagement.Tasks;
 using ObbeNex.Pages;
 using Xamarin.Forms;
-using ObbeNex.RemoteManagement.Auftraege;
 
 namespace PelbeRen.FotoDoku.DocView
 {

@@ -1,4 +1,4 @@
-using MFMobil.Kunden.XMLElement;
+using PelbeRen.Kunden.XMLElement;
 using System.Collections.Generic;
 
 namespace PelbeRen.InterneMail.Base

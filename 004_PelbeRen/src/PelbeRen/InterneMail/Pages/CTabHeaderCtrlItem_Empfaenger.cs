@@ -3,7 +3,7 @@ using ObbeNex.Base;
 using ObbeNex.Controls;
 using ObbeNex.Pages;
 
-using MFMobil.Kunden.XMLElement;
+using PelbeRen.Kunden.XMLElement;
 using PelbeRen.ZeitmgmtBase.Pages;
 
 namespace PelbeRen.InterneMail.Pages

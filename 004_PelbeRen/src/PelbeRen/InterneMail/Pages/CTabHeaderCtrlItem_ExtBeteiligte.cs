@@ -8,10 +8,9 @@ using ObbeNex.Pages;
 using ObbeNex.Controls;
 using ObbeNex.XMLHelper;
 
-using PelbeRen.FotoDoku.XMLElement;
 using PelbeRen.FotoDoku.DocView;
-using MFMobil.Kunden.XMLElement;
-using MFMobil.Kunden.DocView;
+using PelbeRen.Kunden.XMLElement;
+using PelbeRen.Kunden.DocView;
 
 namespace PelbeRen.InterneMail.Pages
 {

@@ -10,7 +10,6 @@ using SkiaSharp;
 using ObbeNex.Base;
 using ObbeNex.Controls;
 using ObbeNex.Pages;
-using ObbeNex.GalleryAccess;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.Foto;
 

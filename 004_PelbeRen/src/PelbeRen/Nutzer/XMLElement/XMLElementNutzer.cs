@@ -54,7 +54,7 @@ namespace PelbeRen.Nutzer.XMLElement
 
         public String		GetNameKurz()
         {
-            return Base.CNutzerNameKonverter.Ohne_M_A_Kennzeichen(m_XmlName.Value);
+            return SysaLin.CNutzerNameKonverter.Ohne_M_A_Kennzeichen(m_XmlName.Value);
         }
 
 		/// <summary>

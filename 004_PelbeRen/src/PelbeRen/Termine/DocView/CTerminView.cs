@@ -1,6 +1,5 @@
 using SysaLin;
-using MFMobil.Bilder.Base;
-using MFMobil.CalendarFromOS;
+using PelbeRen.CalendarFromOS;
 using PelbeRen.Termine.Base;
 using PelbeRen.Termine.Datenaktualisierung;
 using PelbeRen.Termine.XMLElement;
@@ -248,6 +247,7 @@ namespace PelbeRen.Termine.DocView
             {
                 AddMenuButton(CCalendarFromOSAccess.GetName(), OnCalendarFromOS);
             }
+            AddMenuButton("Erinnerungen", async () => await StartNewPage(new Pages.PageShowReminder(CTerminErinnerungTrace.Current), true));
         }
 
         private void UpdateIchAlleFilter()

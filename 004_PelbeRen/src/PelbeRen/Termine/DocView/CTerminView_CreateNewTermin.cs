@@ -1,5 +1,5 @@
 using PelbeRen.InterneMail.Pages;
-using MFMobil.Kunden.XMLElement;
+using PelbeRen.Kunden.XMLElement;
 using PelbeRen.Termine.Base;
 using PelbeRen.Termine.XMLElement;
 using ObbeNex.Base;

@@ -10,8 +10,6 @@ using ObbeNex.Base;
 using ObbeNex.Pages;
 using PelbeRen.Termine.XMLElement;
 using ObbeNex.XMLHelper;
-using PelbeRen.Termine.Doc;
-using PelbeRen.XMLBase;
 
 namespace PelbeRen.Termine.Pages
 {

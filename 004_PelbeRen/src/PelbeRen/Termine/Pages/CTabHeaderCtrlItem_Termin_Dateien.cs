@@ -1,15 +1,12 @@
 using System.Collections.Generic;
 
-using PelbeRen.Dokument.Attachement;
 using PelbeRen.Termine.Base;
-using WebServerBase.ColumnSetting;
 using PelbeRen.Termine.DocView;
 using PelbeRen.Termine.XMLElement;
 using ObbeNex.Base;
 using ObbeNex.Controls;
 using ObbeNex.Pages;
 using ObbeNex.XMLHelper;
-using WebServerBase.Table;
 using Xamarin.Forms;
 
 namespace PelbeRen.Termine.Pages

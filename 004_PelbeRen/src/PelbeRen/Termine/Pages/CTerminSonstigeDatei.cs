@@ -1,6 +1,5 @@
 using ObbeNex.Base;
 using System;
-using WebServerBase.Table;
 using Xamarin.Forms;
 
 namespace PelbeRen.Termine.Pages

@@ -1,11 +1,9 @@
 using System;
 using PelbeRen.Dokument.Pages;
 using PelbeRen.Dokument.XMLElement;
-using MFMobil.Kunden.Pages;
-using WebServerBase.ColumnSetting;
-using WebServerBase.Table;
+using PelbeRen.Kunden.Pages;
 using WebServerBase.Zugriffsrechte;
-using MFMobil.Kunden.XMLElement;
+using PelbeRen.Kunden.XMLElement;
 using PelbeRen.Termine.Base;
 using PelbeRen.Termine.DocView;
 using PelbeRen.Termine.XMLElement;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using PelbeRen.Dokument.Pages;
 using PelbeRen.Dokument.XMLElement;
-using MFMobil.Kunden.Pages;
-using MFMobil.Kunden.XMLElement;
+using PelbeRen.Kunden.Pages;
+using PelbeRen.Kunden.XMLElement;
 using PelbeRen.Termine.DocView;
 using PelbeRen.Termine.XMLElement;
 using ObbeNex.Controls;

@@ -6,7 +6,6 @@ using ObbeNex.Controls;
 using ObbeNex.Pages;
 using PelbeRen.Termine.XMLElement;
 using PelbeRen.Termine.DocView;
-using PelbeRen.Termine.Doc;
 using PelbeRen.ZeitmgmtBase.Pages;
 using PelbeRen.InterneMail.Pages;
 

@@ -112,5 +112,12 @@ namespace PelbeRen.ZeitmgmtBase.Pages
                 Array.Add(Item.m_Item);
             }
         }
+        public void InitFromSel(IList<string> Array)
+        {
+            foreach (CNutzerSeltem Item in GetSelectedItems())
+            {
+                Array.Add(Item.GetText());
+            }
+        }
    }
 }

@@ -19,7 +19,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 	public class CTabHeaderCtrlItem_StdZettel : CTabHeaderCtrlItem_BaseZeitliste
 	{
 		protected CStdZettelView m_StdZettelView;
-		public CTabHeaderCtrlItem_StdZettel(CStdZettelView _StdZettelView, List<XmlElementZeitItemBase> _Data) : base(_StdZettelView, _Data)
+		public CTabHeaderCtrlItem_StdZettel(CStdZettelView _StdZettelView, List<ZeitmgmtBase.XMLElement.XmlElementZeitItemBase> _Data) : base(_StdZettelView, _Data)
 		{
 			m_StdZettelView = _StdZettelView;
 		}
