@@ -352,6 +352,13 @@ namespace ObbeNex.Pages
             return Btn;
         }
 
+        public CShortcutImage AddShortcutImageButton(ImageSource ImgSrc, Action cmd = null)
+        {
+            var Btn = GetShortcutToolbar().AddShortcutImageButton(ImgSrc, cmd);
+            m_PageShortcuts.Add(Btn);
+            return Btn;
+        }
+
         /// <summary>Adds the shortcut and keeps it in Btn (the page's own shortcuts are rebuilt each time).</summary>
         public void AddShortcutImageButton(ref CShortcutImage Btn, string ImgRes, Action cmd = null)
         {

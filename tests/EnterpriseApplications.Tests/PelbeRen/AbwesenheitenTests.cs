@@ -52,9 +52,9 @@ namespace EnterpriseApplications.Tests.PelbeRen
             foreach (var f in Directory.GetFiles(MFFSFileSystem.Current.AppData.CreateSubdirectory(CAbwesenheitenMonatDoc.BasePath).FullName)) File.Delete(f);
             int J = DateTime.Now.Year;
             DateTime Mo = Montag(J);
-            Schreibe(J, 3, ("Huber", 0, 1, Mo), ("Huber", 0, 0.5, Mo.AddDays(1)), ("Huber", 0, 1, Mo.AddDays(5)), ("Huber", 1, 1, Mo.AddDays(2)));
-            Schreibe(J - 1, 3, ("Huber", 0, 1, Montag(J - 1)));
-            Schreibe(J + 1, 3, ("Alt", 0, 2, Montag(J + 1)));
+            Schreibe(J, 3, ("Huber", 1, 1, Mo), ("Huber", 1, 0.5, Mo.AddDays(1)), ("Huber", 1, 1, Mo.AddDays(5)), ("Huber", 2, 1, Mo.AddDays(2)));
+            Schreibe(J - 1, 3, ("Huber", 1, 1, Montag(J - 1)));
+            Schreibe(J + 1, 3, ("Alt", 1, 2, Montag(J + 1)));
 
             var Page = new Ueberblick();
             Page.Laden();

@@ -9,7 +9,7 @@ namespace ObbeNex.Pages
     /// <summary>A tab of the configuration page; OnUpdateData takes its input over when the page saves.</summary>
     public abstract class CTabPageKonfigurationBase : CTabHeaderCtrlItem_FrameContentList
     {
-        protected PageKonfigurationBase m_Parent;
+        public PageKonfigurationBase m_Parent;
 
         protected CTabPageKonfigurationBase(PageKonfigurationBase _Parent, string _Title, string _IconID) : base(_Parent, _Title, _IconID)
         {
@@ -17,6 +17,12 @@ namespace ObbeNex.Pages
         }
 
         public abstract CSuccessResult OnUpdateData();
+
+        /// <summary>An input of the tab changed: the page asks before its changes are dropped.</summary>
+        public void SetModified()
+        {
+            m_Parent.SetModified();
+        }
     }
 
     /// <summary>
@@ -47,7 +53,39 @@ namespace ObbeNex.Pages
             }
         }
 
+        /// <summary>How the photos of the photo documentation are reduced for the upload.</summary>
+        class CTabPageKonfiguration_FotoDoku : CTabPageKonfigurationBase
+        {
+            readonly CheckBox m_CheckOriginal = new CheckBox { IsChecked = PelbeRen.FotoDoku.CFotoDokuOptions.Current.m_Local.m_Mode == PelbeRen.FotoDoku.T_FotoDokuOption_Mode.Nicht_kleiner };
+
+            public CTabPageKonfiguration_FotoDoku(PageKonfigurationBase _Parent) : base(_Parent, "Fotodoku", null)
+            {
+                m_CheckOriginal.CheckedChanged += (s, e) => SetModified();
+            }
+
+            protected override void GetFrameContentList(List<CFrameContent> content)
+            {
+                var Zeile = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { m_CheckOriginal, CCommon.CreateTextLabel("Fotos nicht verkleinern") } };
+                content.Add(new CFrameContent_Zeile(m_Parent, "Fotos", Zeile));
+            }
+
+            class CFrameContent_Zeile : CFrameContent
+            {
+                readonly View m_Zeile;
+                public CFrameContent_Zeile(PageBaseWithProgress _Parent, string _Title, View _Zeile) : base(_Parent, _Title) { m_Zeile = _Zeile; }
+                protected override View CreateContent() { return m_Zeile; }
+            }
+
+            public override CSuccessResult OnUpdateData()
+            {
+                PelbeRen.FotoDoku.CFotoDokuOptions.Current.m_Local.m_Mode = m_CheckOriginal.IsChecked ? PelbeRen.FotoDoku.T_FotoDokuOption_Mode.Nicht_kleiner : PelbeRen.FotoDoku.T_FotoDokuOption_Mode.TakeFotoUndUploadOri;
+                return CSuccessResult.OK();
+            }
+        }
+
         List<CTabPageKonfigurationBase> m_Tabs;
+        readonly List<ObbeNex.Data.CAppProperties> m_ForSave = new List<ObbeNex.Data.CAppProperties>();
+        bool m_bModified;
         CTabHeaderCtrl m_TabHeaderCtrl;
 
         protected abstract void AddKonfigurationTabs(List<CTabPageKonfigurationBase> Array);
@@ -55,6 +93,32 @@ namespace ObbeNex.Pages
         protected void AddTab_Anzeige(List<CTabPageKonfigurationBase> Array)
         {
             Array.Add(new CTabPageKonfiguration_Anzeige(this));
+        }
+
+        protected void AddTab_FotoDoku(List<CTabPageKonfigurationBase> Array)
+        {
+            Array.Add(new CTabPageKonfiguration_FotoDoku(this));
+        }
+
+        /// <summary>Settings a tab took over in OnUpdateData; they are saved once every tab succeeded.</summary>
+        public void AddForSave(ObbeNex.Data.CAppProperties Props)
+        {
+            if (!m_ForSave.Contains(Props))
+                m_ForSave.Add(Props);
+        }
+
+        /// <summary>From the first change on, leaving the page without saving asks first.</summary>
+        public void SetModified()
+        {
+            if (m_bModified)
+                return;
+            m_bModified = true;
+            CanClosePageHandler.Add(FrageVerwerfen);
+        }
+
+        async System.Threading.Tasks.Task<bool> FrageVerwerfen()
+        {
+            return !m_bModified || await DisplayAlert("Achtung", GetCanTerminatedPageSafelyMsgHint() + "\nÄnderungen verwerfen?", "Ja", "Nein");
         }
 
         public override string GetPageSubTitle()
@@ -85,6 +149,10 @@ namespace ObbeNex.Pages
                     return;
                 }
             }
+            foreach (ObbeNex.Data.CAppProperties Props in m_ForSave)
+                Props.SaveNow();
+            m_ForSave.Clear();
+            m_bModified = false;
             await CloseNow();
         }
     }

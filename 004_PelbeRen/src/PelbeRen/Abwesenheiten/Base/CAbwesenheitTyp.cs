@@ -10,10 +10,10 @@ namespace PelbeRen.Abwesenheiten.Base
     /// </summary>
     public class CAbwesenheitTyp
     {
-        public const int URLAUBSTYP_COUNT = 6;
+        public const int URLAUBSTYP_COUNT = 7;
         public static readonly CAbwesenheitTyp m_Current = new CAbwesenheitTyp();
 
-        readonly string[] m_Texte = { "Urlaub", "Krank", "Sonderurlaub", "Schule", "Freizeitausgleich", "Kurzarbeit" };
+        readonly string[] m_Texte = { "Sonstiges", "Urlaub", "Krank", "Sonderurlaub", "Schule", "Freizeitausgleich", "Kurzarbeit" };
 
         /// <summary>
         /// The type's name; an unknown number gives "Typ" and the number.

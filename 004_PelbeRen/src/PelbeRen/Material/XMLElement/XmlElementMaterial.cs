@@ -16,6 +16,9 @@ namespace PelbeRen.Material.XMLElement
         public XmlElementDataValueString m_XmlKurztext2 = new XmlElementDataValueString("K2");
         public XmlElementDataValueString m_XmlMasseinheit = new XmlElementDataValueString("ME");
         public XmlElementValueList_String m_XmlStrukturbaumZuordnung = new XmlElementValueList_String("SB", "IT");
+        /// <summary>The net price per m_XmlPreiseinheit units (used by the order app's material booking).</summary>
+        public XmlElementDataValueDouble m_XmlNetto = new XmlElementDataValueDouble("NT");
+        public XmlElementDataValueInteger m_XmlPreiseinheit = new XmlElementDataValueInteger("PE");
 
         public XmlElementMaterial() : base("IT")
         {
@@ -28,6 +31,8 @@ namespace PelbeRen.Material.XMLElement
             AddXmlElement(m_XmlKurztext2);
             AddXmlElement(m_XmlMasseinheit);
             AddXmlElement(m_XmlStrukturbaumZuordnung);
+            AddXmlElement(m_XmlNetto);
+            AddXmlElement(m_XmlPreiseinheit);
         }
 
         public override string GetName()

@@ -28,6 +28,10 @@ namespace PelbeRen.Posten.XMLElement
         public XmlElementDataValueString m_XmlMass = new XmlElementDataValueString("ME");
         public XmlElementDataValueInteger m_XmlPositionstyp = new XmlElementDataValueInteger("PT", (int)PositionstypEnum.eNormal);
         public XmlElementValueList_String m_XmlStrukturbaumZuordnung = new XmlElementValueList_String("SB", "IT");
+        /// <summary>Material variants, subcontractors and machines of the item (002 books against them).</summary>
+        public XmlElementValueList_ComplexData<XmlElementPosten_Materialvariante> m_XmlMaterialvarianten = new XmlElementValueList_ComplexData<XmlElementPosten_Materialvariante>("MV", "IT");
+        public XmlElementValueList_ComplexData<XmlElementPosten_Maschine> m_XmlFremdleisterArray = new XmlElementValueList_ComplexData<XmlElementPosten_Maschine>("FL", "IT");
+        public XmlElementValueList_ComplexData<XmlElementPosten_Maschine> m_XmlMaschinenArray = new XmlElementValueList_ComplexData<XmlElementPosten_Maschine>("MS", "IT");
 
         public XmlElementPosten() : this("IT")
         {
@@ -45,6 +49,16 @@ namespace PelbeRen.Posten.XMLElement
             AddXmlElement(m_XmlMass);
             AddXmlElement(m_XmlPositionstyp);
             AddXmlElement(m_XmlStrukturbaumZuordnung);
+            AddXmlElement(m_XmlMaterialvarianten);
+            AddXmlElement(m_XmlFremdleisterArray);
+            AddXmlElement(m_XmlMaschinenArray);
+        }
+
+        /// <summary>The material variant at Index, or null.</summary>
+        public XmlElementPosten_Materialvariante GetMaterialvariante(int Index)
+        {
+            List<XmlElementPosten_Materialvariante> Liste = m_XmlMaterialvarianten.GetList();
+            return Index >= 0 && Index < Liste.Count ? Liste[Index] : null;
         }
 
         public override string GetName()

@@ -70,5 +70,10 @@ namespace PelbeRen.Posten.XMLElement
             AddXmlElement(m_XmlName);
             AddXmlElement(m_XmlMaterialArray);
         }
+
+        public string GetVariantenBezeichnung()
+        {
+            return m_XmlName.Value;
+        }
     }
 }

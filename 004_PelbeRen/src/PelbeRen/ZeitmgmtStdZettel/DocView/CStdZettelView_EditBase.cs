@@ -24,6 +24,10 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
         public CTabHeaderCtrlItem_Baustelle m_TabBaustelle;
         public CTabHeaderCtrlItem_Leistung m_TabLeistung;
         public CTabHeaderCtrlItem_GPS m_TabGPS;
+        /// <summary>Whether the workers may be chosen freely (else the staff tab is left out and the fixed preset counts).</summary>
+        public bool HabeEingabeFuerBeliebigeMitarbeiter = true;
+        /// <summary>Whether the GPS tab (position stamp) is offered.</summary>
+        public bool GPSLocalisierungErmoeglichen = true;
 
         protected CStdZettelView_EditBase(CStdZettelDoc _Doc, XmlElementStdZettelItem _OldContent) : base(_Doc)
         {
@@ -99,18 +103,20 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
             Array.Add(m_TabZeiten = CreateTabZeiten());
             m_TabZeiten.BuildInput();
             AddTabStundenart(Array);
-            Array.Add(m_TabMitarbeiter = CreateTabMitarbeiter());
+            if (HabeEingabeFuerBeliebigeMitarbeiter)
+                Array.Add(m_TabMitarbeiter = CreateTabMitarbeiter());
             AddTabBaustelle(Array);
             AddTabLeistung(Array);
-            Array.Add(m_TabGPS = new CTabHeaderCtrlItem_GPS(this));
+            if (GPSLocalisierungErmoeglichen)
+                Array.Add(m_TabGPS = new CTabHeaderCtrlItem_GPS(this));
             if (m_OldContent != null)
             {
                 m_TabZeiten.InitFrom(m_OldContent);
                 m_TabStundenart?.InitFrom(m_OldContent);
-                m_TabMitarbeiter.InitFrom(m_OldContent);
+                m_TabMitarbeiter?.InitFrom(m_OldContent);
                 m_TabBaustelle?.InitFrom(m_OldContent);
                 m_TabLeistung?.InitFrom(m_OldContent);
-                m_TabGPS.InitFrom(m_OldContent);
+                m_TabGPS?.InitFrom(m_OldContent);
             }
             return Array[0];
         }
@@ -149,7 +155,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
                 return CSuccessResult.Fehler("Bitte Mitarbeiter wählen.");
             if (m_TabLeistung != null)
                 NewItem.m_XmlTaetigkeit.Value = m_TabLeistung.GetMultiSelText() ?? "";
-            if (m_TabGPS.m_bHasData)
+            if (m_TabGPS != null && m_TabGPS.m_bHasData)
             {
                 NewItem.m_XmlHatPosition.Value = true;
                 NewItem.m_XmlLatitude.Value = m_TabGPS.m_Latitude;
@@ -192,7 +198,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
                 m_TabZeiten.m_StartZeit = Start;
             var Standard = CTabHeaderCtrlItem_Mitarbeiter.m_DefaultAuswahl;
             if (Standard.Count > 0)
-                m_TabMitarbeiter.SetInitialeSelection(Standard);
+                m_TabMitarbeiter?.SetInitialeSelection(Standard);
             return First;
         }
     }
