@@ -2,10 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 using JobBasedPrgBase.Android;
-using LibAppProperty;
 using Android.App.Job;
 using FenveLio.Datenaktualisierung;
 using ObbeNex.Base; // CInfoUeberDatenstandBase

@@ -2,8 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
-using Android.Views;
-using Android.Widget;
 
 
 using XF = Xamarin.Forms;
@@ -11,7 +9,6 @@ using XF = Xamarin.Forms;
 using ObbeNex;
 using PlattformSpecific.Android;
 
-using Android.Database;
 using Java.IO;
 
 namespace ValtaLix.Droid

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Android.App;
-using ValtaLix.Assistenten.Services;
 
 using JobBasedPrgBase.Android;
-using LibAppProperty;
 using FenveLio.Datenaktualisierung;
 using FenveLio;
 using PlattformSpecific;
@@ -13,15 +11,6 @@ using LibAuftrag.Datenaktualisierung;
 using WebServerBase.Assistenten;
 using Android.App.Job;
 using JobBasedPrgBase.Datenaktualisierung;
-using ValtaLix.Assistenten.Assist_Datenaktualisierung;
-using LibAuftrag.Daten_VK_AN_AB_AR_RE;
-using LibKundenAuftrag.Dto.Daten_VK_AN_AB_AR_LS_RE;
-using LibAuftrag.Daten_MA.Personaleinsatzplanung;
-using WebServerBase.Idasen;
-using Auftrag;
-using ValtaLix.Assistenten;
-using CommonMobile;
-using LibHandwerkerPortal.Datenaktualisierung;
 
 namespace ValtaLix.Droid
 {

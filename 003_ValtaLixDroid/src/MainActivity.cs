@@ -9,38 +9,23 @@ using ObbeNex.SoundRecording;
 using JobBasedPrgBase;
 using PlattformSpecific.Android;
 using PlattformSpecific.Android.SoundRecording;
-using MFAuftrag.Assistenten.Services;
-using ValtaLix.Assistenten;
 using Android.Media;
-using Java.Security;
-using Java.Security.Cert;
 using static Android.Resource;
 using Plugin.NFC;
 using Android.Content;
-using Android.Bluetooth;
 using ValtaLix.Droid;
-using Auftrag.Assistenten;
 using JobBasedPrgBase.Datenaktualisierung;
 using Android.App.Job;
 using FenveLio.Datenaktualisierung;
 using Android;
-using ValtaLix.Assistenten.Assist_Datenaktualisierung;
-using CommonMobile;
 using FenveLio.Android;
 using FenveLio;
 using Android.Runtime;
-using Auftrag.Assistenten.Laden;
 using Xamarin.Essentials;
 using AndroidX.Core.App;
-using AndroidX.Core.Content;
 using PlattformSpecific;
-using FenveLio.GPS;
-using LibAuftrag.Daten_VK_AN_AB_AR_RE;
 using LibAuftrag.Datenaktualisierung;
 using ObbeNex.Base;
-using ObbeNex.Gps;
-using ObbeNex.Navigation;
-using Android.Gms.Location;
 
 namespace ValtaLix.Droid
 {

@@ -5,7 +5,6 @@ namespace ValtaLix.Droid
 	/// <summary>
 	///  Defines resources specific to the Android platform
 	/// </summary>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
 	public partial class Resource
 	{
 		public partial class Style

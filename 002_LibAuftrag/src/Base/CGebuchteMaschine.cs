@@ -1,5 +1,5 @@
 using LibAuftrag.XMLElement;
-using MFMobil.Posten.XMLElement;
+using PelbeRen.Posten.XMLElement;
 using ObbeNex.Base;
 
 namespace LibAuftrag.Base
@@ -26,13 +26,13 @@ namespace LibAuftrag.Base
                 return false;
             if (CCompare.CompareNoCase(m_Einheit, Other.m_Einheit) != 0)
                 return false;
-            return false;
+            return true;
         }
         internal bool IstAehnlich(XmlElementPosten_Maschine Item)
         {
             if (CCompare.CompareNoCase(m_Bezeichnung, Item.m_XmlBezeichnung.Value) != 0)
                 return false;
-            return false;
+            return true;
         }
     }
 }

@@ -1,5 +1,5 @@
 using LibAuftrag.XMLElement;
-using MFMobil.Posten.XMLElement;
+using PelbeRen.Posten.XMLElement;
 using ObbeNex.Base;
 
 namespace LibAuftrag.Base
@@ -36,7 +36,7 @@ namespace LibAuftrag.Base
                 return false;
             if (CCompare.CompareNoCase(m_Masseinheit, Other.m_Masseinheit) != 0)
                 return false;
-            return false;
+            return true;
         }
         /// <summary>
         /// The comparison with a planned item uses only the two short texts.
@@ -47,7 +47,7 @@ namespace LibAuftrag.Base
                 return false;
             if (CCompare.CompareNoCase(m_Kurztext2, Item.m_XmlBez2.Value) != 0)
                 return false;
-            return false;
+            return true;
         }
     }
 }

@@ -1,8 +1,6 @@
 using JobBasedPrgBase.Datenaktualisierung;
 using ObbeNex;
 using ObbeNex.Base;
-using MFXRoofbase.JobBased.GlobalData;
-using PlattformSpecific.Sharing.Communication;
 using System.Collections.Generic;
 using WebServerBase.Assistenten;
 using WebServerBase.Datenaktualisierung;

@@ -1,9 +1,6 @@
 using JobBasedPrgBase.Datenaktualisierung;
-using MFMobile.ViewHelper.Assistent;
 using ObbeNex;
 using ObbeNex.Base;
-using ObbeNex.Localize;
-using MFXRoofbase.JobBased.GlobalData;
 using System.Collections.Generic;
 using WebServerBase;
 using WebServerBase.Assistenten;

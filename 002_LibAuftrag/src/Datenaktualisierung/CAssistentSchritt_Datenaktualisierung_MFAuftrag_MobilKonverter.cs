@@ -2,7 +2,6 @@ using WebServerBase.Assistenten;
 using JobBasedPrgBase.Assistent;
 using ObbeNex.Base;
 using JobBasedPrgBase.Datenaktualisierung;
-using PlattformSpecific.Sharing.Communication;
 
 namespace LibAuftrag.Datenaktualisierung
 {

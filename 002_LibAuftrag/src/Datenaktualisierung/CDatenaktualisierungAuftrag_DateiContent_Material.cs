@@ -1,4 +1,4 @@
-using MFMobil.Material.Datenaktualisierung;
+using PelbeRen.Material.Datenaktualisierung;
 using ObbeNex.Base;
 using WebServerBase.Assistenten;
 using WebServerBase.Datenaktualisierung;

@@ -3,8 +3,6 @@ using ObbeNex;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;
 using ObbeNex.Download;
-using ObbeNex.HelperCode.ValueConvert;
-using ObbeNex.Localize;
 using ObbeNex.XMLHelper;
 using PlattformSpecific.Download;
 using System;

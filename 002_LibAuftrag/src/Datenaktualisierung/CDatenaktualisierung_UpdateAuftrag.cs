@@ -1,5 +1,4 @@
 using WebServerBase.Assistenten;
-using ObbeNex.ProgressOutputWithText;
 using ObbeNex.Base;
 using WebServerBase.Datenaktualisierung;
 using ObbeNex.Download;

@@ -7,7 +7,6 @@ using ObbeNex.Base;
 using ObbeNex.Controls;
 using ObbeNex.DocView;
 using ObbeNex.AlmeNo;
-using ObbeNex.AlmeNo.Masken;
 using ObbeNex.Pages;
 using ObbeNex.XMLHelper;
 using MFXRoofbase.FotoDoku;

@@ -6,11 +6,9 @@ using Xamarin.Forms.Xaml;
 
 using ObbeNex.Base;
 using ObbeNex.Pages;
-using ObbeNex.Views;
 using ObbeNex.AssistentBase;
 using ObbeNex.XMLHelper;
 
-using MFMobil.ModifiedState;
 
 using ObbeNex.DocView;
 using LibAuftrag.XMLElement;

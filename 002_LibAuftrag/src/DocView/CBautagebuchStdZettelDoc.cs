@@ -4,8 +4,6 @@ using ObbeNex.DocView;
 
 using PelbeRen.ZeitmgmtBase.XMLElement;
 using PelbeRen.ZeitmgmtStdZettel.XMLElement;
-using PelbeRen.ZeitmgmtBase.XMLElement.Faehrzeug;
-using PelbeRen.ZeitmgmtBase.XMLElement.Maschine;
 
 using PelbeRen.ZeitmgmtBase.DocView;
 using PelbeRen.ZeitmgmtStdZettel.DocView;

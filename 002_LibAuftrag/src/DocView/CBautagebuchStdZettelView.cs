@@ -1,4 +1,3 @@
-using PelbeRen.ZeitmgmtBase.Const;
 using PelbeRen.ZeitmgmtBase.Pages;
 using PelbeRen.ZeitmgmtStdZettel.DocView;
 using PelbeRen.ZeitmgmtStdZettel.Pages;

@@ -8,7 +8,6 @@ using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;
 using ObbeNex.Pages;
 using System.Collections.Generic;
-using WebServerBase.ProxyCoding;
 using WebServerBase.Zugriffsrechte;
 using Xamarin.Forms;
 

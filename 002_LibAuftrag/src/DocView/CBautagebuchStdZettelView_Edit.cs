@@ -5,7 +5,6 @@ using PelbeRen.ZeitmgmtStdZettel.Pages;
 using PelbeRen.ZeitmgmtStdZettel.XMLElement;
 using ObbeNex.Pages;
 using System.Collections.Generic;
-using WebServerBase.ProxyCoding;
 using WebServerBase.Zugriffsrechte;
 using Xamarin.Forms;
 

@@ -11,23 +11,17 @@ using WebServerBase.Zugriffsrechte;
 using Xamarin.Forms;
 using ObbeNex.Pages;
 using static LibAuftrag.Base.CAuftragImageSourceFromName;
-using static ObbeNex.Base.CBaseImageSourceHelper;
 using static ObbeNex.Base.IxdaTor;
 using static ObbeNex.AssistentBase.CAssistentMainPage;
 using System.Threading.Tasks;
-using static LibAuftrag.CommonBL.CAuftragBL;
 using PelbeRen.ZeitmgmtBase.XMLElement;
-using JobBasedPrgBase.CommonBase;
 using LibAuftrag.MobilFormular;
 using ObbeNex.AlmeNo;
 using ObbeNex.Foto;
-using ObbeNex.Calendar;
 using ObbeNex.Data;
 using LibAuftrag.Wetter;
 using MFXRoofbase.FotoDoku;
 using static ObbeNex.Foto.CFotoHelper;
-using static ObbeNex.Foto.CCallCameraBase;
-using LibAuftrag.ToDoAnlage;
 
 namespace LibAuftrag.DocView
 {
@@ -151,7 +145,7 @@ namespace LibAuftrag.DocView
                 }
                 if (bEnable)
                 {
-                    Button btn = AddShortcutImageButton("Film.png", new Action(OnToggleRegiemodus));
+                    CShortcutImage btn = AddShortcutImageButton("Film.png", new Action(OnToggleRegiemodus));
                     btn.BackgroundColor = m_Bautagebuch.m_bRegiemodus ? m_Orange : IxdaTor.m_MenuBtnBk;
                 }
 

@@ -1,13 +1,10 @@
 using LibAuftrag.Base;
-using LibAuftrag.Filter;
 using LibAuftrag.HtmlWriter;
-using LibAuftrag.Send;
 using LibAuftrag.XMLElement;
 using ObbeNex.Base;
 using ObbeNex.DocView;
 using ObbeNex.Gestures;
 using ObbeNex.Pages;
-using WebServerBase.ProxyCoding;
 using WebServerBase.Zugriffsrechte;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -2,12 +2,9 @@ using LibAuftrag.Pages;
 using LibAuftrag.XMLElement;
 using PelbeRen.ZeitmgmtStdZettel.XMLElement;
 using ObbeNex.Base;
-using Plugin.NFC;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static LibAuftrag.CommonBL.CAuftragBL;
-using static ObbeNex.Base.CBaseImageSourceHelper;
 using static WebServerBase.Zugriffsrechte.CZugangsInformationBase;
 
 namespace LibAuftrag.DocView

@@ -1,7 +1,5 @@
 using JobBasedPrgBase;
 using JobBasedPrgBase.DocView;
-using JobBasedPrgBase.SpezBase;
-using JobBasedPrgBase.XMLElement;
 using ObbeNex;
 using PelbeRen.ZeitmgmtBase.DocView;
 using ObbeNex.DocView;

@@ -7,11 +7,8 @@ using Xamarin.Forms.Xaml;
 
 using ObbeNex.Base;
 using ObbeNex.Pages;
-using ObbeNex.Views;
 using ObbeNex.AssistentBase;
-using ObbeNex.Tab;
 
-using MFMobil.ModifiedState;
 
 using ObbeNex.DocView;
 using LibAuftrag.XMLElement;

@@ -7,9 +7,7 @@ using Xamarin.Forms.Xaml;
 
 using ObbeNex.Base;
 using ObbeNex.Pages;
-using ObbeNex.Views;
 using ObbeNex.AssistentBase;
-using ObbeNex.Tab;
 
 using ObbeNex.DocView;
 

@@ -1,8 +1,8 @@
-using PelbeRen.ZeitmgmtBase.Const;
 using PelbeRen.ZeitmgmtStdZettel.DocView;
 using PelbeRen.ZeitmgmtStdZettel.Pages;
 using PelbeRen.ZeitmgmtStdZettel.XMLElement;
 using ObbeNex.Base;
+using LibAuftrag.XMLElement;
 using ObbeNex.DocView;
 using ObbeNex.Pages;
 using System.Collections.Generic;

@@ -51,7 +51,7 @@ namespace LibAuftrag.HtmlWriter
 			Row.AddCol(Item.GetDatum().ToStringShortYear());
 			Row.AddCol(strName);
 			Row.AddCol(Item.m_XmlZeitspanne.Value, "h", m_strDoubleFormatZeitdauer);
-			Row.AddCol(string.Format("{0:HH:mm}", Item.m_XmlTimestamp.Value));
+			Row.AddCol(Item.m_XmlZeit.Value.ToString());
 
 			if (Helper.m_bBrauchePause)
 			{

@@ -1,5 +1,4 @@
 using LibAuftrag.Datenaktualisierung;
-using LibAuftrag.Datenaktualisierung.User;
 using ObbeNex.Base;
 using System;
 using System.Collections.Generic;

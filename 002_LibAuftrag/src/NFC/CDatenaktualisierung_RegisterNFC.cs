@@ -1,5 +1,4 @@
 using ObbeNex.Base;
-using ObbeNex.Datenaktualisierung;
 using ObbeNex.Download;
 using ObbeNex.Pages;
 using ObbeNex.XMLHelper;

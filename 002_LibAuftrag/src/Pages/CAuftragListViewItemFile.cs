@@ -13,7 +13,6 @@ using PelbeRen.ZeitmgmtBase.Base;
 
 using Dt = ObbeNex.Base.T_Datum;
 using Page = Xamarin.Forms.Page;
-using PageBaseWithListView_MFListView = ObbeNex.Pages.PageBaseWithListView_MFListView<ObbeNex.Base.CListViewItemFile>;
 using ObbeNex.ValueConverter;
 using LibAuftrag.Base;
 using static LibAuftrag.Pages.CAuftragListViewItemFile;

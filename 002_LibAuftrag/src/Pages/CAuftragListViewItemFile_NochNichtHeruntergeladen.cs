@@ -10,7 +10,7 @@ namespace LibAuftrag.Pages
     {
         public PelbeRen.BstPlaner.XMLElement.XmlElementBstPlaner m_ViaBstPlaner;
         public CAuftragListViewItemFile_NochNichtHeruntergeladen(PelbeRen.BstPlaner.XMLElement.XmlElementBstPlaner _ViaBstPlaner)
-            : base(null, false)
+            : base((ObbeNex.AcrIOReplacement.MFFSFile)null, false)
         {
             m_ViaBstPlaner = _ViaBstPlaner;
         }

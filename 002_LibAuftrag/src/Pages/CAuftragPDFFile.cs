@@ -1,7 +1,6 @@
 using System;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;
-using ObbeNex.Datenaktualisierung;
 
 namespace LibAuftrag.Pages
 {

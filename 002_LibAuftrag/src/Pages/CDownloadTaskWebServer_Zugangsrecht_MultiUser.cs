@@ -10,15 +10,11 @@ namespace LibAuftrag.Pages
     using JobBasedPrgBase.Base;
     using NFC;
     using Xamarin.Forms;
-    using MFMobile.Controls;
     using ObbeNex.AssistentBase;
     using ObbeNex.Controls;
     using WebServerBase;
-    using WebServerBase.Datenaktualisierung.AblageNeueDatenstaende;
-    using WebServerBase.Datenaktualisierung.AktualisierungsUebersicht;
     using ObbeNex.Pages;
     using ObbeNex.Data;
-    using ObbeNex.AsyncTools;
     using WebServerBase.Zugangsdaten;
     using LibAuftrag.Datenaktualisierung;
 

@@ -3,7 +3,6 @@ using ObbeNex.Base;
 using ObbeNex.Pages;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using MFMobile.Controls;
 
 using LibAuftrag.Tab;
 

@@ -1,5 +1,4 @@
 using LibAuftrag.DocView;
-using LibAuftrag.PageInDoc;
 using ObbeNex.Base;
 using ObbeNex.Pages;
 using System.Threading.Tasks;

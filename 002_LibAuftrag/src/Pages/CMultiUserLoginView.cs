@@ -6,11 +6,9 @@ using ObbeNex.Controls;
 using Xamarin.Forms;
 using ObbeNex.Base;
 
-using LibAuftrag.Core;
 using WebServerBase.Zugangsdaten;
 using ObbeNex.AssistentBase;
 using LibAuftrag.NFC;
-using ObbeNex.GlobalData;
 
 namespace LibAuftrag.Pages
 {

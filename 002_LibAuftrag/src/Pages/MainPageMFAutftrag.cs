@@ -12,7 +12,6 @@ using WebServerBase.Assistenten;
 using JobBasedPrgBase.Pages;
 using JobBasedPrgBase.Datenaktualisierung;
 using WebServerBase.Datenaktualisierung;
-using FenveLio.Base;
 using ObbeNex.Pages;
 using LibAuftrag.Base;
 using LibAuftrag.DocView;

@@ -6,6 +6,7 @@ using ObbeNex.Pages;
 using LibAuftrag.DocView;
 using ObbeNex.AcrIOReplacement;
 
+using Xamarin.Forms;
 namespace LibAuftrag.Pages
 {
     class PageBautagebuecher : PageDateiListeBase

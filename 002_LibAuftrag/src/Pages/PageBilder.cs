@@ -9,7 +9,6 @@ using LibAuftrag.DocView;
 using ObbeNex.DocView;
 using ObbeNex.Base;
 using LibAuftrag.Datenaktualisierung;
-using LibAuftrag.AssistentBase;
 using ObbeNex.Pages;
 using PelbeRen.FotoDoku;
 using PelbeRen.FotoDoku.Base;

@@ -6,7 +6,7 @@ using Xamarin.Forms;
 using LibAuftrag.XMLElement;
 using ObbeNex.Base;
 using LibAuftrag.Base;
-using MFMobil.Posten.XMLElement;
+using PelbeRen.Posten.XMLElement;
 using LibAuftrag.Tab;
 using LibAuftrag.DocView;
 using ObbeNex.Pages;

@@ -1,7 +1,7 @@
 using LibAuftrag.Base;
 using LibAuftrag.DocView;
 using SysaLin;
-using MFMobil.Prospekte.Pages;
+using PelbeRen.Prospekte.Pages;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;
 using ObbeNex.Data;

@@ -1,8 +1,7 @@
 using LibAuftrag.Datenaktualisierung;
-using LibAuftrag.Pages.PageTagesbericht;
 using JobBasedPrgBase.Pages;
-using MFMobil.Prospekte.Datenaktualisierung;
-using MFMobil.Prospekte.Pages;
+using PelbeRen.Prospekte.Datenaktualisierung;
+using PelbeRen.Prospekte.Pages;
 using ObbeNex.Base;
 using ObbeNex.Pages;
 using Xamarin.Forms;

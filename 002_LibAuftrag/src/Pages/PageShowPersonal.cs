@@ -1,7 +1,6 @@
 using LibAuftrag.Base;
 using LibAuftrag.Datenaktualisierung;
 using LibAuftrag.DocView;
-using LibAuftrag.Pages.PageTagesbericht;
 using ObbeNex.Base;
 using ObbeNex.DocView;
 using ObbeNex.Pages;

@@ -1,14 +1,13 @@
 using LibAuftrag.Base;
 using LibAuftrag.DocView;
 using JobBasedPrgBase.Datenaktualisierung;
-using MFMobil.Prospekte.Datenaktualisierung;
+using PelbeRen.Prospekte.Datenaktualisierung;
 using FenveLio.Datenaktualisierung;
 using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;
 using ObbeNex.Data;
 using ObbeNex.DocView;
 using ObbeNex.Download;
-using ObbeNex.Status;
 using ObbeNex.Pages;
 using ObbeNex.ValueConverter;
 using PlattformSpecific.Download;

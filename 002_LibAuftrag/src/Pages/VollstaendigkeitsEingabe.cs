@@ -1,6 +1,6 @@
 using LibAuftrag.DocView;
 using PelbeRen;
-using MFMobil.DocView;
+using PelbeRen.DocView;
 using ObbeNex;
 using ObbeNex.Base;
 using ObbeNex.Controls;
@@ -10,8 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static ObbeNex.Controls.CMyWebView;
-using static ObbeNex.DocView.CDocumentFuerListViewDefault;
 
 namespace LibAuftrag.Pages
 {

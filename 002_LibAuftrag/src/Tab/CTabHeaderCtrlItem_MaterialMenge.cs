@@ -2,31 +2,22 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using MFMobil.MMaM0;
 
-using MFXCore.Basics.ClassesBase;
 
 using ObbeNex;
 using ObbeNex.Controls;
 using ObbeNex.Base;
-using MFXRoofBase;
-using MFXRoofBase.ClassRoofObjectCollection;
 
-using MFMobil.Basics.DocView;
-using MFMobil.Basics.XMLElement;
 using PelbeRen.BstPlaner.XMLElement;
 using PelbeRen.BstPlaner.DocView;
 using PelbeRen.Nutzer.XMLElement;
-using PelbeRen.Nutzer.DocView;
-using MFMobil.MMaM0.DocView;
-using PelbeRen.Nutzer.Base;
 
 using LibAuftrag.XMLElement;
 using Tab = LibAuftrag.Tab;
 using LibAuftrag.Pages;
 using PelbeRen.ZeitmgmtBase.XMLElement;
 using PelbeRen.ZeitmgmtBase.Base;
-using MFMobil.Material.XMLElement;
+using PelbeRen.Material.XMLElement;
 using ObbeNex.Pages;
 
 namespace LibAuftrag.Tab

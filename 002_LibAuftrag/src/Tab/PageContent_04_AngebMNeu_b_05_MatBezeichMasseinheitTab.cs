@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using ObbeNex.Base;
-using ObbeNex.ControlHelper;
 using ObbeNex.Controls;
 using ObbeNex.Pages;
 

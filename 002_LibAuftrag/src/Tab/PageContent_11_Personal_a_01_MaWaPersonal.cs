@@ -5,24 +5,15 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using MFMobil.MMaM0;
 
-using MFXCore.Basics.ClassesBase;
 
 using ObbeNex;
 using ObbeNex.Controls;
 using ObbeNex.Base;
-using MFXRoofBase;
-using MFXRoofBase.ClassRoofObjectCollection;
 
-using MFMobil.Basics.DocView;
-using MFMobil.Basics.XMLElement;
 using PelbeRen.BstPlaner.XMLElement;
 using PelbeRen.BstPlaner.DocView;
 using PelbeRen.Nutzer.XMLElement;
-using PelbeRen.Nutzer.DocView;
-using MFMobil.MMaM0.DocView;
-using PelbeRen.Nutzer.Base;
 
 using LibAuftrag.XMLElement;
 using Tab = LibAuftrag.Tab;
@@ -30,7 +21,6 @@ using LibAuftrag.Pages;
 using PelbeRen.ZeitmgmtBase.XMLElement;
 using PelbeRen.ZeitmgmtBase.Base;
 using ObbeNex.XMLHelper;
-using XmlElementDataValueDateTime = PelbeRen.Nutzer.XMLElement.XmlElementDataValueDateTime;
 using ObbeNex.Pages;
 
 namespace LibAuftrag.Tab
@@ -116,7 +106,7 @@ namespace LibAuftrag.Tab
             // A null selection list is treated like an unacceptable selection.
             if (Sel == null || !AcceptAuswahl(Sel))
             {
-                return Task.FromResult(CSuccessResult.Fehler($"Bitte \"{m_Title}\" wählen"));
+                return Task.FromResult(CSuccessResult.Fehler($"Bitte \"{m_Name}\" wählen"));
             }
 
             return Task.FromResult(CSuccessResult.OK());
@@ -196,7 +186,7 @@ namespace LibAuftrag.Tab
             List<CGewaehlterMitarbeiter> SelArray = GetSelectedItems();
             // Selected names are appended, so the caller passes a list it wants filled.
             if (SelArray.Count == 0 && !m_bEnableEmptyAuswahl)
-                return CSuccessResult.Fehler(m_Title + ": Bitte Selektion prüfen.");
+                return CSuccessResult.Fehler(m_Name + ": Bitte Selektion prüfen.");
 
             foreach (CGewaehlterMitarbeiter M in SelArray)
             {
@@ -225,7 +215,7 @@ namespace LibAuftrag.Tab
                 return CSuccessResult.OK();
             }
 
-            return CSuccessResult.Fehler(m_Title + ": Bitte Selektion prüfen.");
+            return CSuccessResult.Fehler(m_Name + ": Bitte Selektion prüfen.");
         }
     }
 

@@ -1,7 +1,7 @@
 using LibAuftrag.DocView;
 using PelbeRen;
-using MFMobil.Material.DocView;
-using MFMobil.Material.XMLElement;
+using PelbeRen.Material.DocView;
+using PelbeRen.Material.XMLElement;
 using ObbeNex;
 using ObbeNex.Base;
 using ObbeNex.Controls;
@@ -38,7 +38,7 @@ namespace LibAuftrag.Tab
 
 			foreach (CDialogFrame Dlg in m_EingabeFrames)
 			{
-				m_ContentStackLayout.Children.Add(Dlg.GetMainView());
+				GetMainContent().Children.Add(Dlg.GetMainView());
 			}
 		}
 

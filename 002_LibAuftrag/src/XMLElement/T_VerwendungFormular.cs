@@ -1,5 +1,4 @@
 using PelbeRen.ZeitmgmtBase.XMLElement;
-using PelbeRen.ZeitmgmtBase.XMLElement.Select;
 
 namespace LibAuftrag.XMLElement
 {

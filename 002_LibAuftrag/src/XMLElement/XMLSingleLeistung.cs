@@ -1,5 +1,5 @@
 using PelbeRen.Dokument.XMLElement;
-using MFMobil.Posten.XMLElement;
+using PelbeRen.Posten.XMLElement;
 using ObbeNex.Base;
 using ObbeNex.Pages;
 using ObbeNex.XMLHelper;

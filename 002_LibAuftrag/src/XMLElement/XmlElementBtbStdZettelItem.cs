@@ -1,7 +1,6 @@
 using System;
 
 using ObbeNex.XMLHelper;
-using MFMobil.Gruppe.XMLElement;
 using PelbeRen.ZeitmgmtStdZettel.XMLElement;
 
 namespace LibAuftrag.XMLElement

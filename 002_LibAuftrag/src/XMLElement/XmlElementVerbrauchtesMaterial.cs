@@ -1,6 +1,6 @@
 namespace LibAuftrag.XMLElement
 {
-    using MFMobil.Material.XMLElement;
+    using PelbeRen.Material.XMLElement;
     using ObbeNex.XMLHelper;
     using System;
     using System.Text;

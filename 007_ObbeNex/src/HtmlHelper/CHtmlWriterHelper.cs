@@ -5,7 +5,7 @@ namespace ObbeNex.HtmlHelper
     /// <summary>
     /// Helpers for writing HTML text.
     /// </summary>
-    public class CHtmlWriterHelper
+    public partial class CHtmlWriterHelper
     {
         /// <summary>
         /// Appends one character as HTML: the markup characters as entities, everything else as is.

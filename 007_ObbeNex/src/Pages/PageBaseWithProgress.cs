@@ -359,10 +359,11 @@ namespace ObbeNex.Pages
             return Btn;
         }
 
-        /// <summary>Adds the shortcut and keeps it in Btn (the page's own shortcuts are rebuilt each time).</summary>
+        /// <summary>Adds the shortcut kept in Btn (made on the first call) to the page's own shortcuts.</summary>
         public void AddShortcutImageButton(ref CShortcutImage Btn, string ImgRes, Action cmd = null)
         {
-            Btn = AddShortcutImageButton(ImgRes, cmd);
+            GetShortcutToolbar().AddShortcutImageButton(ref Btn, ImgRes, cmd);
+            m_PageShortcuts.Add(Btn);
         }
 
         /// <summary>

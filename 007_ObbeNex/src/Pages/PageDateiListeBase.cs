@@ -47,6 +47,28 @@ namespace ObbeNex.Base
             m_IDirectory = _Directory;
         }
 
+        /// <summary>An entry that gets its file later (or has none, e.g. an order only known from the planner).</summary>
+        public CListViewItemFile()
+        {
+        }
+
+        /// <summary>The file of the entry (the same as m_IFile).</summary>
+        public MFFSFile m_File { get => m_IFile; set => m_IFile = value; }
+
+        public virtual string GetName() { return GetFileName(); }
+        /// <summary>The text a row shows for the entry.</summary>
+        public virtual string GetDisplayName() { return GetName(); }
+        public string m_DisplayName => GetDisplayName();
+        /// <summary>True when the info text is only a short note (rows may show it smaller).</summary>
+        public virtual bool IsShortInfoText() { return false; }
+        /// <summary>Whether the entry fits the search text; by default its name contains it.</summary>
+        public virtual bool Match(string Suchbegriff) { return string.IsNullOrEmpty(Suchbegriff) || CCommon.Contains(GetName(), Suchbegriff); }
+        /// <summary>The time the entry was last written; null when there is no local file.</summary>
+        protected virtual DateTime? GetLastWriteTime() { return m_IDirectory != null ? m_IDirectory.LastWriteTime : m_IFile?.LastWriteTime; }
+        public virtual string GetLastWriteTimeToDisplayString() { return GetLastWriteTime()?.ToString("dd.MM.yyyy HH:mm") ?? ""; }
+        /// <summary>The folder or file symbol of the row.</summary>
+        public ImageSource m_DirFileImage => ImageSource.FromFile(IsDirectory() ? "folder.png" : "file.png");
+
         protected virtual bool IsDirectory() { return m_IDirectory != null; }
         protected virtual long GetFileLength() { return m_IFile != null && m_IFile.Exists ? m_IFile.Length : 0; }
         protected virtual string GetFileName() { return m_IDirectory != null ? m_IDirectory.Name : m_IFile?.Name ?? ""; }
@@ -64,7 +86,7 @@ namespace ObbeNex.Base
                 return "Ordner";
             string Text = CFileHelper.GetFileSizeText(GetFileLength());
             if (GetIsVisibleFileDate())
-                Text += "   " + GetFileLastWriteTime().ToString("dd.MM.yyyy HH:mm");
+                Text += "   " + GetLastWriteTimeToDisplayString();
             return Text;
         }
 
@@ -128,6 +150,13 @@ namespace ObbeNex.Pages
         public CSuchenContainer m_SuchenContainer;
         public ListView m_ListView;
         public Label m_LblInfo = CCommon.CreateTextLabel("");
+
+        public System.Collections.IEnumerable ItemsSource => m_ListView?.ItemsSource;
+
+        public void ScrollTo(object Item, ScrollToPosition Position, bool bAnimated)
+        {
+            m_ListView?.ScrollTo(Item, Position, bAnimated);
+        }
     }
 
     /// <summary>
@@ -145,9 +174,102 @@ namespace ObbeNex.Pages
         protected CListViewListenModus m_CurListenAction;
         List<CListViewItemFile> m_Items = new List<CListViewItemFile>();
 
-        protected abstract List<CListViewItemFile> BuildList();
         protected abstract void OpenDocumentFile(MFFSFile FileItem);
         protected abstract CDocument GetTemplate();
+
+        /// <summary>The entries: the sub-folders and the files of the template's type in the folder shown.</summary>
+        protected virtual List<CListViewItemFile> BuildList()
+        {
+            MFFSDirectory Dir = GetTemplate().GetDocumentFolder();
+            foreach (string Sub in m_CurSubDir)
+                Dir = Dir.CreateSubdirectory(Sub);
+            string Ext = "." + GetTemplate().GetProjektFilesExtension();
+            var Liste = new List<CListViewItemFile>();
+            foreach (MFFSDirectory Sub in Dir.GetDirectories(null))
+                Liste.Add(new CListViewItemFile(null, Sub));
+            foreach (MFFSFile File in Dir.Files)
+                if (File.Name.EndsWith(Ext, StringComparison.OrdinalIgnoreCase))
+                    Liste.Add(CreateFileItem(File));
+            return Liste;
+        }
+
+        /// <summary>The list entry for a file.</summary>
+        protected virtual CListViewItemFile CreateFileItem(MFFSFile file)
+        {
+            return new CListViewItemFile(file);
+        }
+
+        /// <summary>The list control with its search box; null shows the search box always.</summary>
+        protected virtual PageBaseWithListView_MFListViewMitSucheCtrl<CListViewItemFile> CreateListView()
+        {
+            return null;
+        }
+
+        /// <summary>The text shown for an entry's name (through CreateListItemNameValueConverter).</summary>
+        protected virtual string GetSimpleItemText(string Text)
+        {
+            return Text;
+        }
+
+        /// <summary>Converts the bound name to the row text; null binds the name as it is.</summary>
+        protected virtual IValueConverter CreateListItemNameValueConverter()
+        {
+            return new CNameConverter(this);
+        }
+
+        class CNameConverter : IValueConverter
+        {
+            readonly PageDateiListeBase m_Page;
+            public CNameConverter(PageDateiListeBase _Page) { m_Page = _Page; }
+            public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { return m_Page.GetSimpleItemText(value as string ?? ""); }
+            public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) { return value; }
+        }
+
+        /// <summary>Sorts the entries by the current column and direction, folders first.</summary>
+        public virtual void AnwendenSortierung(List<CListViewItemFile> Array, System.Threading.CancellationToken cancelToken)
+        {
+            Func<CListViewItemFile, IComparable> Key = m_CurrentSortierSpalte == "Datum" ? (i => i.m_LastWriteTime) : (Func<CListViewItemFile, IComparable>)(i => i.m_Name.ToLowerInvariant());
+            IEnumerable<CListViewItemFile> Sortiert = m_CurrentSortierRichtungAufsteigend ? Array.OrderBy(Key) : Array.OrderByDescending(Key);
+            List<CListViewItemFile> Ergebnis = Sortiert.OrderBy(i => i.m_IsDirectory ? 0 : 1).ToList();
+            Array.Clear();
+            Array.AddRange(Ergebnis);
+        }
+
+        /// <summary>A row label bound to the entry's property BindingPath.</summary>
+        protected Label CreateMainItemLabel(string BindingPath)
+        {
+            Label lbl = MFViewCell.CreateTransparentLabel("");
+            lbl.SetBinding(Label.TextProperty, BindingPath);
+            return lbl;
+        }
+
+        /// <summary>The folder/file symbol of a row, bound to the entry's m_DirFileImage.</summary>
+        public static Image CreateDirFileImageMitBindings()
+        {
+            var Img = new Image { WidthRequest = 32, HeightRequest = 32, VerticalOptions = LayoutOptions.Center };
+            Img.SetBinding(Image.SourceProperty, nameof(CListViewItemFile.m_DirFileImage));
+            return Img;
+        }
+
+        /// <summary>The row of an entry: its name and its info text.</summary>
+        protected virtual View CreateMainItemView()
+        {
+            Label Name = MFViewCell.CreateTransparentLabel("");
+            IValueConverter Conv = CreateListItemNameValueConverter();
+            Name.SetBinding(Label.TextProperty, new Binding(nameof(CListViewItemFile.m_Name), converter: Conv));
+            InitItemLabel(Name);
+            Label Info = MFViewCell.CreateTransparentLabel("");
+            Info.FontSize = CCommon.DefaultCtrlFontSize * 0.7;
+            Info.SetBinding(Label.TextProperty, nameof(CListViewItemFile.m_FileInfoText));
+            return new StackLayout { Spacing = 0, Padding = new Thickness(4, 2), Children = { Name, Info } };
+        }
+
+        /// <summary>Shows the list controls anew after the data was loaded on the calling thread.</summary>
+        protected void ShowCtrls()
+        {
+            UpdateUI();
+            UpdateShortcutMenu();
+        }
 
         /// <summary>Reads the list anew and shows it (e.g. after a file was renamed or deleted).</summary>
         public Task ReloadList()
@@ -200,7 +322,11 @@ namespace ObbeNex.Pages
 
         protected virtual void OpenDocumentFile(CListViewItemFile Item)
         {
-            OpenDocumentFile(Item.m_IFile);
+            // A photo documentation that comes back among a target's files (*.AlmeNo) opens in its own view.
+            if (Item.m_IFile != null && Item.m_IFile.Name.EndsWith(".AlmeNo", StringComparison.OrdinalIgnoreCase))
+                _ = new ObbeNex.AlmeNo.CMFDokuDoc().OpenDocument(this, Item.m_IFile);
+            else
+                OpenDocumentFile(Item.m_IFile);
         }
 
         /// <summary>A folder is entered; a file is opened.</summary>
@@ -227,11 +353,9 @@ namespace ObbeNex.Pages
         List<CListViewItemFile> GetSortierteGefilterteListe()
         {
             string Suchbegriff = m_ListViewCtrl?.m_SuchenContainer.GetSuchbegriff() ?? "";
-            IEnumerable<CListViewItemFile> Liste = m_Items.Where(i => string.IsNullOrEmpty(Suchbegriff) || CCommon.Contains(i.m_Name, Suchbegriff));
-            Func<CListViewItemFile, IComparable> Key = m_CurrentSortierSpalte == "Datum" ? (i => i.m_LastWriteTime) : (Func<CListViewItemFile, IComparable>)(i => i.m_Name.ToLowerInvariant());
-            Liste = m_CurrentSortierRichtungAufsteigend ? Liste.OrderBy(Key) : Liste.OrderByDescending(Key);
-            // Folders first.
-            return Liste.OrderBy(i => i.m_IsDirectory ? 0 : 1).ToList();
+            List<CListViewItemFile> Liste = m_Items.Where(i => string.IsNullOrEmpty(Suchbegriff) || i.Match(Suchbegriff)).ToList();
+            AnwendenSortierung(Liste, System.Threading.CancellationToken.None);
+            return Liste;
         }
 
         void StarteSuche()
@@ -246,16 +370,7 @@ namespace ObbeNex.Pages
 
         DataTemplate CreateDataTemplate()
         {
-            return new DataTemplate(() =>
-            {
-                Label Name = MFViewCell.CreateTransparentLabel("");
-                Name.SetBinding(Label.TextProperty, nameof(CListViewItemFile.m_Name));
-                InitItemLabel(Name);
-                Label Info = MFViewCell.CreateTransparentLabel("");
-                Info.FontSize = CCommon.DefaultCtrlFontSize * 0.7;
-                Info.SetBinding(Label.TextProperty, nameof(CListViewItemFile.m_FileInfoText));
-                return new MFViewCell(new StackLayout { Spacing = 0, Padding = new Thickness(4, 2), Children = { Name, Info } });
-            });
+            return new DataTemplate(() => new MFViewCell(CreateMainItemView()));
         }
 
         protected override void AddContent(bool bIsHoriz, StackLayout Parent)
@@ -274,7 +389,12 @@ namespace ObbeNex.Pages
                         m_CurListenAction?.Execute(Item);
                 }
             };
-            Parent.Children.Add(m_ListViewCtrl.m_SuchenContainer.GetMainView());
+            View Suche = m_ListViewCtrl.m_SuchenContainer.GetMainView();
+            // A list control may ask for the search box only from a number of entries on (or not at all).
+            var Ctrl = CreateListView();
+            if (Ctrl != null)
+                Suche.IsVisible = Ctrl.m_bBenoetigeSuchenContainer && m_Items.Count >= Ctrl.m_MinAnzahlElementeFuerSuche;
+            Parent.Children.Add(Suche);
             Parent.Children.Add(m_ListViewCtrl.m_LblInfo);
             Parent.Children.Add(m_ListViewCtrl.m_ListView);
             StarteSuche();
@@ -329,7 +449,7 @@ namespace ObbeNex.Pages
             return m_Template;
         }
 
-        public CDocument CreateDocument()
+        protected virtual T_DocClass CreateDocument()
         {
             return new T_DocClass();
         }
@@ -351,8 +471,8 @@ namespace ObbeNex.Pages
             foreach (MFFSDirectory Sub in Dir.GetDirectories(null))
                 Liste.Add(new CListViewItemFile(null, Sub));
             foreach (MFFSFile File in Dir.Files)
-                if (File.Name.EndsWith(Ext, StringComparison.OrdinalIgnoreCase))
-                    Liste.Add(new CListViewItemFile(File));
+                if (File.Name.EndsWith(Ext, StringComparison.OrdinalIgnoreCase) || File.Name.EndsWith(".AlmeNo", StringComparison.OrdinalIgnoreCase))
+                    Liste.Add(CreateFileItem(File));
             return Liste;
         }
 
@@ -372,6 +492,25 @@ namespace ObbeNex.Pages
                 return;
             View.FileNameToOpen = FileItem.FullName;
             await StartNewPage(View, true);
+        }
+    }
+}
+
+namespace ObbeNex.Pages
+{
+    /// <summary>
+    /// The settings of a file list's list control: whether it has a search box at all and from how
+    /// many entries on it is shown.
+    /// </summary>
+    public class PageBaseWithListView_MFListViewMitSucheCtrl<T>
+    {
+        public readonly PageBaseWithProgress m_Parent;
+        public bool m_bBenoetigeSuchenContainer = true;
+        public int m_MinAnzahlElementeFuerSuche;
+
+        public PageBaseWithListView_MFListViewMitSucheCtrl(PageBaseWithProgress _Parent)
+        {
+            m_Parent = _Parent;
         }
     }
 }

@@ -53,6 +53,13 @@ namespace ObbeNex.Pages
         protected abstract void AddStartViews();
 
         public virtual string GetResName(string IconID) { return ""; }
+
+        /// <summary>When the page's data was last fetched; shown in the menu when there is one.</summary>
+        protected virtual CDatenstandInfo GetDatenstandInfo()
+        {
+            return null;
+        }
+
         public virtual Assembly GetResAssembly() { return null; }
         public virtual int GetSeparatorHeight() { return 1; }
         public virtual int GetButtonListSpacing() { return 0; }
@@ -99,6 +106,9 @@ namespace ObbeNex.Pages
         protected override void AddMenueEintraege()
         {
             base.AddMenueEintraege();
+            CDatenstandInfo Info = GetDatenstandInfo();
+            if (Info != null)
+                AddMenuButton("Datenstand", async () => await DisplayAlert("Datenstand", Info.GetAlsText(), "OK"));
             AddMenuButton("Programminformation", () => StartNewPage(new PageProgrammInformation()));
         }
     }

@@ -97,11 +97,13 @@ namespace WebServerBase.Datenaktualisierung
     public class CDatenaktualisierungNetworkProperty_FrameContent : CFrameContent
     {
         readonly CDatenaktualisierungNetworkProperty m_Property;
+        readonly PageOkCancelHelper m_OkCancelHelper;
 
         public CDatenaktualisierungNetworkProperty_FrameContent(CDatenaktualisierungNetworkProperty _Property, PageBaseWithProgress _Parent, string _Title, PageOkCancelHelper _OkCancelHelper)
             : base(_Parent, _Title)
         {
             m_Property = _Property;
+            m_OkCancelHelper = _OkCancelHelper;
         }
 
         protected override View CreateContent()
@@ -113,6 +115,7 @@ namespace WebServerBase.Datenaktualisierung
             {
                 if (Picker.SelectedIndex >= 0)
                     m_Property.m_Value = Auswahl[Picker.SelectedIndex].Typ;
+                m_OkCancelHelper?.SetModified();
             };
             return Picker;
         }
@@ -124,11 +127,13 @@ namespace WebServerBase.Datenaktualisierung
         const int MinMinuten = 15;
         readonly CAppPropertyInteger m_Property;
         readonly bool m_bHasAktualisierungImHintergrund;
+        readonly PageOkCancelHelper m_OkCancelHelper;
 
         public CDatenaktualisierungBKTime_FrameContent(CAppPropertyInteger _Property, PageBaseWithProgress _Parent, PageOkCancelHelper _OkCancelHelper, bool _bHasAktualisierungImHintergrund)
             : base(_Parent, "Aktualisierung im Hintergrund")
         {
             m_Property = _Property;
+            m_OkCancelHelper = _OkCancelHelper;
             m_bHasAktualisierungImHintergrund = _bHasAktualisierungImHintergrund;
         }
 
@@ -142,6 +147,7 @@ namespace WebServerBase.Datenaktualisierung
             {
                 if (int.TryParse(e.NewTextValue, out int Minuten) && Minuten >= MinMinuten)
                     m_Property.m_Value = Minuten;
+                m_OkCancelHelper?.SetModified();
             };
             return new StackLayout { Children = { CCommon.CreateTextLabel("alle ... Minuten (mindestens " + MinMinuten + ")"), Eingabe } };
         }

@@ -49,7 +49,8 @@ namespace WebServerBase.Datenaktualisierung
 
         public override CSuccessResult ReadFrom(int MainVersion, XElement Parent)
         {
-            m_bGelesen = true;
+            // The XML layer also reads a missing element (as an empty one): only a sent SSD counts.
+            m_bGelesen = Parent.HasElements;
             return base.ReadFrom(MainVersion, Parent);
         }
 

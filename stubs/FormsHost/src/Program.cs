@@ -116,27 +116,18 @@ Commands, one a line on standard input:
             return 0;
         }
 
-        // The apps do not compile yet while the framework under them is being filled in, so they are created by
-        // type name from the referenced assemblies (PelbeRen, ValtaLix.Droid) instead of by a compiled "new".
         static bool StartApp(string name)
         {
-            string typeName = name == "PelbeRen" ? "PelbeRen.App, PelbeRen" : "ValtaLix.Droid.MainActivity, ValtaLix.Droid";
-            Type type = Type.GetType(typeName);
-            if (type == null)
-            {
-                Console.WriteLine($"{name} isn't built yet: {typeName} is not in its assembly.");
-                return false;
-            }
             if (name == "PelbeRen")
             {
-                Activator.CreateInstance(type);      // Application's constructor makes it Application.Current
+                new PelbeRen.App();                  // Application's constructor makes it Application.Current
                 Application.Current.SendStart();
             }
             else
             {
                 // As Android does: a fresh start is OnCreate(no saved state), which loads the app, then OnStart and
                 // OnResume; the Forms activity hands these on to the Application (SendStart, SendResume).
-                s_Activity = Activator.CreateInstance(type);
+                s_Activity = new ValtaLix.Droid.MainActivity();
                 CallActivity("OnCreate", new object[] { null });
                 CallActivity("OnStart");
                 CallActivity("OnResume");
@@ -412,8 +403,21 @@ Commands, one a line on standard input:
                 case "wait": PlatformServices.RunUntil(() => false, TimeSpan.FromSeconds(double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out double s) ? s : 1)); break;
                 case "sleep": SleepResume(true); break;
                 case "resume": SleepResume(false); break;
-                case "nfc": Console.WriteLine("nfc: not available yet: the NFC reader stand-in (stubs/Plugin.NFC) is not written."); break;
-                case "job": Console.WriteLine("job: not available yet: the Android job scheduler stand-in (stubs/Android) is not written."); break;
+                case "nfc":
+                    if (s_Activity != null)
+                        CallActivity("OnNewIntent", new object[] { new Android.Content.Intent() });   // as Android hands a tag scan to the running activity
+                    if (!Plugin.NFC.CrossNFC.SimulateTag(rest.Trim()))
+                        Console.WriteLine("nfc: nobody is listening for a tag.");
+                    break;
+                case "job":
+                    System.Threading.Tasks.Task run = Android.App.Job.JobScheduler.RunPendingJob();
+                    if (run == null)
+                        Console.WriteLine("job: no job is scheduled.");
+                    else if (!PlatformServices.RunUntil(run, TimeSpan.FromMinutes(5)))
+                        Console.WriteLine("job: still running.");
+                    foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
+                        Console.WriteLine("notification: " + n);
+                    break;
                 default: Console.WriteLine(Usage); break;
             }
             return true;

@@ -39,7 +39,7 @@ namespace WebServer
             if (s_Zertifikat != null)
                 Console.WriteLine("Fingerabdruck (https): " + Convert.ToHexString(SHA256.HashData(s_Zertifikat.RawData)));
             // The texts the apps read from a QR code (FormsHost: qr TEXT, lines joined by \n).
-            Console.WriteLine("QR Zugangsdaten: MF Login\\n001\\nLogin: max\\nPasswort: geheim\\nURL1: " + App.Urls.First() + "\\nURL2: ");
+            Console.WriteLine("QR Zugangsdaten: MF Login\\n001\\nLogin: max\\nPasswort: geheim\\nURL1: " + App.Urls.First());   // no "URL2: " line: the app trims each line and an empty "URL2:" is an unknown line
             string KonverterPort = GetArg(args, "--konverter-port", null);
             if (KonverterPort != null)
                 Console.WriteLine("QR MobilKonverter: MFPreaefixIPPort127.0.0.1:" + KonverterPort);

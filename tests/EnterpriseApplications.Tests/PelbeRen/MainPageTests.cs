@@ -56,10 +56,12 @@ namespace EnterpriseApplications.Tests.PelbeRen
                 CZugangsrecht.Current.Clear();
                 Assert.Contains("Jetzt aktualisieren", new TestMainPage().Texte());
 
-                SetzeRechte("<BstPlaner><Main>1</Main></BstPlaner><ProspektBrowser><Main>0</Main></ProspektBrowser>");
+                SetzeRechte("<BstPlaner><Main>1</Main></BstPlaner><ProspektBrowser><Main>0</Main></ProspektBrowser><Dokument><ZugangAusserKontakte>1</ZugangAusserKontakte></Dokument><Projekte><Main>1</Main></Projekte><Wartungen><Main>0</Main></Wartungen>");
                 List<string> Texte = new TestMainPage().Texte();
                 Assert.Contains("Baustellenplaner", Texte);
                 Assert.DoesNotContain("Prospekte", Texte);
+                Assert.Contains("Projekte", Texte);
+                Assert.DoesNotContain("Wartungen", Texte);   // documents of a kind need its main access, as its name list says
 
                 SetzeRechte("<BstPlaner><Main>0</Main></BstPlaner><ProspektBrowser><Main>1</Main></ProspektBrowser>");
                 Texte = new TestMainPage().Texte();

@@ -91,5 +91,151 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.True(CSuccessResult.Success(Monat.OnOpenDocumentNow()));
             Assert.Equal(new[] { "Kran ab 8 Uhr vor Ort", "" }, Monat.m_XmlData.GetList().Select(j => j.m_XmlPlanerNotiz.Value));
         }
+        /// <summary>F6: a mail written by max reaches karl; karl's read flag comes back to max.</summary>
+        [Fact]
+        public void IMail_SentReceivedAndReadFlagReturns()
+        {
+            new CInterneMailDoc().GetFile().DeleteIfExists();
+            var Doc = new CInterneMailDoc();
+            Doc.NeueMail(new XmlElementInterneMailItem { m_XmlGuid = { Value = "t-1" }, m_XmlSender = { Value = "Huber Max (M)" }, m_XmlEmpfaenger = { Value = "Schmid Karl (A)" }, m_XmlNachricht = { Value = "Gerüst steht" } });
+            Assert.True(CSuccessResult.Success(Doc.OnSaveDocumentNow()));
+            Sync("max", "geheim", CAktualisierungDirect_IMail.AddTo);
+            Assert.True(CSuccessResult.Success(Doc.Laden()));
+            Assert.Empty(Doc.m_XmlAusgang.GetList());
+            Assert.Equal(3, Doc.m_XmlMails.GetList().Count);
+
+            File.Move(Doc.GetFile().FullName, Doc.GetFile().FullName + ".max", true);
+            Sync("karl", "chef", CAktualisierungDirect_IMail.AddTo);
+            var Karl = new CInterneMailDoc();
+            Assert.True(CSuccessResult.Success(Karl.Laden()));
+            Assert.True(Karl.MarkiereGelesen(Karl.m_XmlMails.GetList().Single(m => m.m_XmlNachricht.Value == "Gerüst steht")));
+            Assert.True(CSuccessResult.Success(Karl.OnSaveDocumentNow()));
+            Sync("karl", "chef", CAktualisierungDirect_IMail.AddTo);
+
+            File.Move(Doc.GetFile().FullName + ".max", Doc.GetFile().FullName, true);
+            Sync("max", "geheim", CAktualisierungDirect_IMail.AddTo);
+            Assert.True(CSuccessResult.Success(Doc.Laden()));
+            Assert.True(Doc.m_XmlMails.GetList().Single(m => m.m_XmlGuid.Value == "t-1").m_XmlGelesen.Value);
+        }
+
+        /// <summary>G6/G7: the project names for the target selection arrive; a documentation for one is uploaded and stored at the server.</summary>
+        [Fact]
+        public void FotoDoku_TargetNamesArrive_DocumentationIsUploaded()
+        {
+            Sync("max", "geheim", (s, l) => l.Add(new CDatenaktualisierung_FilenameList_MFW(s)));
+            var Namen = new CDocument_FilenameList_MFW();
+            Assert.True(CSuccessResult.Success(Namen.OnOpenDocumentNow()));
+            string Ziel = Namen.m_XmlDateiliste.GetList().Single().m_XmlFName.Value;
+
+            var Doc = new CFotoDokuDoc();
+            Doc.GetFile().DeleteIfExists();
+            var Item = new XmlElement_FotoDokuItem();
+            Item.m_XmlZielInfo.m_XmlTyp.Value = Namen.GetZielTyp();
+            Item.m_XmlZielInfo.m_XmlName.Value = Ziel;
+            Item.m_XmlSingleItemArray.GetList().Add(new XmlElement_FotoDoku_SingleItem { m_XmlSingleText = { Value = "Rinne undicht" } });
+            Doc.m_FotoDoku.GetList().Add(Item);
+            Assert.True(CSuccessResult.Success(Doc.OnSaveDocumentNow()));
+            Sync("max", "geheim", (s, l) => CAktualisierungDirect_FotoDoku.AddTo(s, l));
+
+            Assert.True(CSuccessResult.Success(Doc.OnOpenDocumentNow()));
+            Assert.Equal(1u, Doc.m_FotoDoku.GetList().Single().m_XmlStatusSync.Value);
+            string Dir = Directory.GetDirectories(Path.Combine(m_Data, "fotodoku")).Single();
+            Assert.Contains(Ziel, File.ReadAllText(Path.Combine(Dir, "Ziel.xml")));
+            Assert.Contains("Rinne undicht", File.ReadAllText(Path.Combine(Dir, "Teil_1.xml")));
+            Assert.True(File.Exists(Path.Combine(Dir, "Done")));
+        }
+
+        /// <summary>H7: the time master data arrive; a new time sheet is sent and comes back in the server's list.</summary>
+        [Fact]
+        public void Zeit_MasterDataArrive_NewSheetComesBackFromTheServer()
+        {
+            Sync("max", "geheim", (s, l) => l.AddRange(new CDatenaktualisierungBase[] { new CDatenaktualisierung_Nutzer(s), new CDatenaktualisierung_Baustellen(s), new CDatenaktualisierung_StammdatenZeit(s) }));
+            var Zeit = new CStammdatenZeitDoc();
+            Assert.True(CSuccessResult.Success(Zeit.OnOpenDocumentNow()));
+            Assert.Contains("Dachrinne montieren", Zeit.m_DatenTaetigkeiten.GetList().Select(t => t.m_XmlName.Value));
+            var Nutzer = new CNutzerDoc();
+            Assert.True(CSuccessResult.Success(Nutzer.OnOpenDocumentNow()));
+            Assert.Contains("Huber Max (M)", Nutzer.m_Daten.GetList().Select(n => n.m_XmlName.Value));
+
+            var Doc = new global::PelbeRen.ZeitmgmtStdZettel.DocView.CStdZettelDoc();
+            Doc.GetFile().DeleteIfExists();
+            Sync("max", "geheim", global::PelbeRen.ZeitmgmtStdZettel.Datenaktualisierung.CAktualisierungDirect_StdZettel.AddTo);
+            Assert.True(CSuccessResult.Success(Doc.OnOpenDocumentNow()));
+            var Neu = new global::PelbeRen.ZeitmgmtStdZettel.XMLElement.XmlElementStdZettelItem { m_XmlGuid = { Value = "neu-1" }, m_XmlTaetigkeit = { Value = "Fahrt" } };
+            Neu.m_XmlDatum.Value = new T_Datum(14, 12, 2026);
+            Neu.m_XmlZeitspanne.Value = 2;
+            Doc.m_Data.GetList().Add(Neu);
+            Assert.True(CSuccessResult.Success(Doc.OnSaveDocumentNow(Doc.m_Filename)));
+            Sync("max", "geheim", global::PelbeRen.ZeitmgmtStdZettel.Datenaktualisierung.CAktualisierungDirect_StdZettel.AddTo);
+            Assert.True(CSuccessResult.Success(Doc.OnOpenDocumentNow()));
+            Assert.Equal(new[] { "Dach decken", "Gerüst auf-/abbauen", "Fahrt" }, Doc.m_Data.GetList().Select(z => z.m_XmlTaetigkeit.Value));
+            Assert.All(Doc.m_Data.GetList(), z => Assert.True(z.m_XmlIstItemVomServer.Value));
+            Assert.Contains("<G>neu-1</G>", File.ReadAllText(Path.Combine(m_Data, "docs/XamStdZettel/max.xml")));
+        }
+
+        /// <summary>I1: the office calls of the login arrive.</summary>
+        [Fact]
+        public void Anrufe_CallsOfTheLoginArrive()
+        {
+            new CAnruflisteDoc().GetFile().DeleteIfExists();
+            Sync("max", "geheim", (s, l) => CAktualisierungDirect_Anrufliste.AddTo(s, l));
+            var Doc = new CAnruflisteDoc();
+            Assert.True(CSuccessResult.Success(Doc.OnOpenDocumentNow()));
+            Assert.Equal(new[] { "Müller Hans", "Stadt Freising, Bauamt", "" }, Doc.m_Anrufe.GetList().Select(a => a.m_XmlTeilnehmer.Value));
+        }
+
+        /// <summary>J3: the server's brochure list is browsed with its folders and one file is downloaded into its folder.</summary>
+        [Fact]
+        public void Dateibrowser_FileOfTheServerListIsDownloaded()
+        {
+            CDatenaktualisierung_Dateiliste_Prospekte Liste = null;
+            Sync("karl", "chef", (s, l) =>
+            {
+                l.Add(Liste = new CDatenaktualisierung_Dateiliste_Prospekte(s) { m_bIgnoreMeteredOderAusgeschaltet = true });
+                var Ordner = Liste.m_Dateiliste;
+                l.Add(new CDatenaktualisierung_DateiContentHelper(s, new List<string> { "Flachdach" }, new global::WebServerBase.XMLElement.XmlElement_Dateiliste_Item { m_XmlFName = { Value = "Flachdach-Systeme" } },
+                    new CDatenaktualisierung_DateiContent_Prospekte(s, Liste) { m_bUpdateOnlyExistentFiles = false }) { m_bIgnoreMeteredOderAusgeschaltet = true });
+            });
+            Assert.Equal("Flachdach", Liste.m_Dateiliste.Single().m_XmlFName.Value);
+            string Datei = Path.Combine(global::ObbeNex.AcrIOReplacement.MFFSFileSystem.Current.AppData.FullName, "Prospekte", "Flachdach", "Flachdach-Systeme.pdf");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(m_Data, "files/Prospekte/Flachdach/Flachdach-Systeme.pdf")), File.ReadAllBytes(Datei));
+        }
+
+        class CPageWetter : global::FenveLio.Wetter.PageWetter
+        {
+            public void Laden() => LadeDaten_CanBlock();
+            public List<global::FenveLio.Wetter.WetterItem> Items => m_WetterItems;
+        }
+
+        /// <summary>K: the server's forecast for the device position (ESSENTIALS_LOCATION).</summary>
+        [Fact]
+        public async Task Wetter_ForecastForThePosition()
+        {
+            Sync("max", "geheim", (s, l) => { });
+            Environment.SetEnvironmentVariable("ESSENTIALS_LOCATION", "47.56,10.22");
+            var Page = new CPageWetter();
+            await Task.Run(Page.Laden);
+            Environment.SetEnvironmentVariable("ESSENTIALS_LOCATION", null);
+            Assert.Equal(7, Page.Items.Count);
+            Assert.Equal("Position 47.56° / 10.22°", Page.Items[0].m_OrtText);
+        }
+
+        /// <summary>C: a new appointment is sent and comes back with the next download.</summary>
+        [Fact]
+        public async Task Termin_NewAppointmentComesBackFromTheServer()
+        {
+            Sync("max", "geheim", (s, l) => { });
+            new CTerminUpdateAtServerDoc().GetFile().DeleteIfExists();
+            var t = new XmlElementTermin();
+            t.m_XmlZeitstempel.Value = CZeitstempelHelper.GetFromDateTime(new T_Datum(18, 12, 2026), new T_Zeit(9, 0, 0));
+            t.m_XmlEnde.Value = new T_Zeit(10, 0, 0);
+            t.m_XmlAnlass.Value = "Abnahme Rathaus";
+            await new CTerminDoc(null).OnNewItemMain(null, t, false);
+            Sync("max", "geheim", CAktualisierungDirect_Termin.AddTo);
+            Assert.Contains("Abnahme Rathaus", File.ReadAllText(Path.Combine(m_Data, "docs/XamTermine.xml")));
+            var Doc = new CTerminDoc(null);
+            await Doc.EnsureCache(new global::PelbeRen.Termine.Base.CMonatJahr(2026, 12), 1);
+            Assert.Contains("Abnahme Rathaus", Doc.m_XmlData.GetList().Select(x => x.m_XmlAnlass.Value));
+        }
     }
 }

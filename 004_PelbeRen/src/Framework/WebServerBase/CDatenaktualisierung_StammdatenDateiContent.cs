@@ -146,7 +146,9 @@ namespace WebServerBase.Datenaktualisierung
                 return false;
             if (!m_Dateiliste.IstErfolgreich())
             {
-                OnNewStatus(T_DatenaktualisierungStatus.Fehler, "Dateiliste nicht geladen");
+                // A list skipped for the same reason (switched off, no access right) is no error: the base says why.
+                if (base.CanStartTaskNow())
+                    OnNewStatus(T_DatenaktualisierungStatus.Fehler, "Dateiliste nicht geladen");
                 return false;
             }
             return base.CanStartTaskNow();
@@ -170,6 +172,11 @@ namespace WebServerBase.Datenaktualisierung
                     DownloadDateiliste.Add(Name);
             }
             AnpassenDownloadDateiliste(DownloadDateiliste, LokalFiles, LokalFiles.Count > 0);
+            // A name may come from the list and from AnpassenDownloadDateiliste: fetch it once
+            // (in bulk, two documents of one name would overwrite each other).
+            DownloadDateiliste = DownloadDateiliste.Distinct(System.StringComparer.OrdinalIgnoreCase).ToList();
+            // A name both the list and the adjustment add (a new month) is fetched once: a bulk answer fills it once.
+            DownloadDateiliste = DownloadDateiliste.Distinct(System.StringComparer.OrdinalIgnoreCase).ToList();
 
             var NichtSynchronisiert = new List<(string, CSuccessResult)>();
             DoAktualisierung(DownloadDateiliste, NichtSynchronisiert);

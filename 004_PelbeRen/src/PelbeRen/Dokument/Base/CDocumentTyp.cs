@@ -72,12 +72,24 @@ namespace PelbeRen.Dokument.Base
     {
         public static readonly CDocumentTyp_PRJ This = new CDocumentTyp_PRJ();
         CDocumentTyp_PRJ() : base("PRJ", "Projekte", "Projekt") { }
+
+        /// <summary>Direct access as in CDatenaktualisierung_FilenameList_PRJ (else only the name list).</summary>
+        public override bool HabeZugangsrecht()
+        {
+            return base.HabeZugangsrecht() && CZugangsrecht.Current.ZugangsInformation_Projekte.m_MainZugang;
+        }
     }
 
     public class CDocumentTyp_MFW : CDocumentTyp_TxtBase
     {
         public static readonly CDocumentTyp_MFW This = new CDocumentTyp_MFW();
         CDocumentTyp_MFW() : base("MFW", "Wartungen", "Wartung") { }
+
+        /// <summary>Direct access as in CDatenaktualisierung_FilenameList_MFW (else only the name list).</summary>
+        public override bool HabeZugangsrecht()
+        {
+            return base.HabeZugangsrecht() && CZugangsrecht.Current.ZugangsInformation_Wartungen.m_MainZugang;
+        }
     }
 
     public class CDocumentTyp_MFO : CDocumentTyp_TxtBase

@@ -34,6 +34,7 @@ namespace PelbeRen.Dokument.Datenaktualisierung
         public override string GetBezeichnung() { return m_Typ.m_PluralName; }
         public override string GetCommand() { return "XamFileListDok" + m_Typ.m_Type; }
         protected override bool HabeZugangsrecht() { return m_Typ.HabeZugangsrecht(); }
+        protected override CDatenaktualisierungNetworkProperty GetNetwork() { return CDatenaktualisierungNetworkConfig.Current.m_Dokumente; }
     }
 
     public class CDatenaktualisierung_DateiContent_Dokument : CDatenaktualisierung_StammdatenDateiContent
@@ -48,6 +49,8 @@ namespace PelbeRen.Dokument.Datenaktualisierung
         public override string GetBezeichnung() { return m_Typ.m_PluralName + " Dateien"; }
         public override string GetCommand() { return "XamFileDok" + m_Typ.m_Type; }
         protected override bool HabeZugangsrecht() { return m_Typ.HabeZugangsrecht(); }
+        protected override CDatenaktualisierungNetworkProperty GetNetwork() { return CDatenaktualisierungNetworkConfig.Current.m_Dokumente; }
+        protected override ObbeNex.Base.CDatenstandInfo GetDatenstandInfo() { return PelbeRen.CInfoUeberDatenstand.Current.m_PropDokumente; }
         protected override string GetSubDirName() { return m_Typ.CreateDoc().GetProjektFilesBasePath(); }
         protected override string GetExtension() { return m_Typ.CreateDoc().GetProjektFilesExtension(); }
     }

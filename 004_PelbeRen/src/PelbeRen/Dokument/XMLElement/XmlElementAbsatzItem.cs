@@ -12,6 +12,10 @@ namespace PelbeRen.Dokument.XMLElement
         public XmlElementDataValueDouble m_XmlMenge = new XmlElementDataValueDouble("MG", 0, 3);
         public XmlElementDataValueString m_XmlEinheit = new XmlElementDataValueString("EH");
         public XmlElementDataValueDouble m_XmlEinheitspreis = new XmlElementDataValueDouble("EP", 0, 2);
+        /// <summary>The materials, subcontractors and machines the position needs per unit (002's demand pages).</summary>
+        public XmlElementValueList_ComplexData<PelbeRen.Posten.XMLElement.XmlElementPosten_Material> m_XmlMaterialArray = new XmlElementValueList_ComplexData<PelbeRen.Posten.XMLElement.XmlElementPosten_Material>("MA", "IT");
+        public XmlElementValueList_ComplexData<PelbeRen.Posten.XMLElement.XmlElementPosten_Maschine> m_XmlFremdleisterArray = new XmlElementValueList_ComplexData<PelbeRen.Posten.XMLElement.XmlElementPosten_Maschine>("FL", "IT");
+        public XmlElementValueList_ComplexData<PelbeRen.Posten.XMLElement.XmlElementPosten_Maschine> m_XmlMaschinenArray = new XmlElementValueList_ComplexData<PelbeRen.Posten.XMLElement.XmlElementPosten_Maschine>("MS", "IT");
 
         public XmlElementPosition() : base("POS") { }
 
@@ -21,6 +25,9 @@ namespace PelbeRen.Dokument.XMLElement
             AddXmlElement(m_XmlMenge);
             AddXmlElement(m_XmlEinheit);
             AddXmlElement(m_XmlEinheitspreis);
+            AddXmlElement(m_XmlMaterialArray);
+            AddXmlElement(m_XmlFremdleisterArray);
+            AddXmlElement(m_XmlMaschinenArray);
         }
 
         public string GetPosNrText()

@@ -30,6 +30,8 @@ namespace PelbeRen.InterneMail.DocView
             m_InterneMailDoc = _Doc;
             m_Daten = _Daten ?? new CReceivedDataForNewInterneMail();
             m_Empfaenger = _Empfaenger;
+            // Sending needs the OK icon, which only a modified page shows.
+            m_OkCancelHelper.SetModified(true);
         }
 
         public override string GetPageSubTitle()

@@ -93,9 +93,9 @@ namespace PelbeRen.InterneMail.XMLElement
 
         public string GetAsXMLString()
         {
-            XElement e = new XElement("IT");
+            XElement e = new XElement("X");
             WriteTo(1, e, true);
-            return e.ToString(SaveOptions.DisableFormatting);
+            return e.FirstNode.ToString(SaveOptions.DisableFormatting);
         }
 
         /// <summary>The login's name in the personnel list, without its " (M)"/" (A)" marker.</summary>

@@ -12,6 +12,7 @@ namespace PelbeRen.Material.XMLElement
     public class XmlElementMaterial : XmlElementStammdaten
     {
         public XmlElementDataValueString m_XmlArtikelnummer = new XmlElementDataValueString("AN");
+        public XmlElementDataValueString m_XmlMatchcode = new XmlElementDataValueString("MC");
         public XmlElementDataValueString m_XmlKurztext1 = new XmlElementDataValueString("K1");
         public XmlElementDataValueString m_XmlKurztext2 = new XmlElementDataValueString("K2");
         public XmlElementDataValueString m_XmlMasseinheit = new XmlElementDataValueString("ME");
@@ -27,6 +28,7 @@ namespace PelbeRen.Material.XMLElement
         protected override void UpdateComponentsForLoadOrSave(bool bSave, int Version)
         {
             AddXmlElement(m_XmlArtikelnummer);
+            AddXmlElement(m_XmlMatchcode);
             AddXmlElement(m_XmlKurztext1);
             AddXmlElement(m_XmlKurztext2);
             AddXmlElement(m_XmlMasseinheit);

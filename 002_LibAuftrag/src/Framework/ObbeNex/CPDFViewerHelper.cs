@@ -1,0 +1,139 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
+using ObbeNex.Base;
+using ObbeNex.Pages;
+using PlattformSpecific;
+using PlattformSpecific.PDF;
+using Xamarin.Forms;
+
+namespace ObbeNex.PDF
+{
+    /// <summary>Opens a PDF file on a page that shows its pages as images (the platform's PDF renderer, CPlattformSpecific.m_PDF).</summary>
+    public static class CPDFViewerHelper
+    {
+        public static Task ShowPDF(PageBaseWithProgress Parent, string FullFilename, string Title)
+        {
+            return Parent.StartNewPage(new PagePDFSeiten(FullFilename, Title), true);
+        }
+
+        class PagePDFSeiten : PageBaseWithProgress
+        {
+            readonly string m_Filename, m_Titel;
+            readonly List<byte[]> m_Seiten = new List<byte[]>();
+            string m_Fehler;
+
+            public PagePDFSeiten(string _Filename, string _Titel)
+            {
+                m_Filename = _Filename;
+                m_Titel = _Titel;
+            }
+
+            public override string GetPageTitle()
+            {
+                return m_Titel;
+            }
+
+            protected override void LadeDaten_CanBlock()
+            {
+                IPDF_ImagePages Pdf = CPlattformSpecific.Current.m_PDF.GetInterface_ImagePages();
+                if (!Pdf.Open(m_Filename).Result)
+                {
+                    m_Fehler = "Die Datei kann nicht geöffnet werden: " + Path.GetFileName(m_Filename);
+                    return;
+                }
+                for (uint i = 0; i < Pdf.GetPageCount(); i++)
+                {
+                    (Stream Bild, double Faktor) = Pdf.GetImageStream(i, 1200, 1700);
+                    if (Bild == null)
+                        break;
+                    using (Bild)
+                    using (var Ms = new MemoryStream())
+                    {
+                        Bild.CopyTo(Ms);
+                        m_Seiten.Add(Ms.ToArray());
+                    }
+                }
+            }
+
+            protected override void AddContent(bool bIsHoriz, StackLayout Parent)
+            {
+                var Stk = new StackLayout();
+                if (m_Fehler != null)
+                    Stk.Children.Add(CCommon.CreateTextLabel(m_Fehler));
+                foreach (byte[] Seite in m_Seiten)
+                    Stk.Children.Add(new Image { Aspect = Aspect.AspectFit, Source = ImageSource.FromStream(() => new MemoryStream(Seite)) });
+                Parent.Children.Add(new ScrollView { Content = Stk, VerticalOptions = LayoutOptions.FillAndExpand });
+            }
+        }
+    }
+}
+
+namespace ObbeNex.Pages
+{
+    /// <summary>Shows a picture file over the whole page.</summary>
+    public class PageGrafikFromFile : PageBaseWithProgress
+    {
+        readonly string m_Filename;
+
+        public PageGrafikFromFile(string _Filename)
+        {
+            Title = "Grafik";
+            m_Filename = _Filename;
+        }
+
+        protected override void AddContent(bool bIsHoriz, StackLayout Parent)
+        {
+            Parent.Children.Add(new Image { Source = ImageSource.FromFile(m_Filename), Aspect = Aspect.AspectFit, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand });
+        }
+    }
+}
+
+namespace ObbeNex.DocView
+{
+    /// <summary>A row showing an e-mail address; a tap opens a new mail to it in the device's mail app.</summary>
+    public class CFrameContent_ActionListItem_EMail : CFrameContent_ActionListItem
+    {
+        public CFrameContent_ActionListItem_EMail(string _Title, string _Adresse)
+            : base(_Title, _Adresse, () => Device.OpenUri(new System.Uri("mailto:" + (_Adresse ?? "").Trim())))
+        {
+        }
+    }
+}
+
+namespace ObbeNex.Base
+{
+    /// <summary>A tap hands the file to the device's sharing: it is copied into the public folder other apps see.</summary>
+    public class CListViewListenModus_Teilen : CListViewListenModus
+    {
+        readonly PageDateiListeBase m_Page;
+
+        public CListViewListenModus_Teilen(PageDateiListeBase _Page) : base("Teilen")
+        {
+            m_Page = _Page;
+        }
+
+        public override async void Execute(CListViewItemFile Item)
+        {
+            if (Item.m_IFile == null || !Item.m_IFile.Exists)
+                return;
+            var Ziel = ObbeNex.AcrIOReplacement.MFFSFileSystem.Current.Public.CreateFile(Item.m_IFile.Name);
+            File.Copy(Item.m_IFile.FullName, Ziel.FullName, true);
+            await m_Page.DisplayAlert("Teilen", Item.m_IFile.Name + " liegt zum Teilen in " + Ziel.FullName, "OK");
+        }
+    }
+
+    /// <summary>A tap opens the file with the app the device has for its type.</summary>
+    public class CListViewListenModus_ExternOeffnen : CListViewListenModus
+    {
+        public CListViewListenModus_ExternOeffnen(PageDateiListeBase _Page) : base("Extern öffnen")
+        {
+        }
+
+        public override void Execute(CListViewItemFile Item)
+        {
+            if (Item.m_IFile != null && Item.m_IFile.Exists)
+                Device.OpenUri(new System.Uri(Item.m_IFile.FullName));
+        }
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using global::LibAuftrag.Base;
+using global::LibAuftrag.DocView;
+using global::LibAuftrag.HtmlWriter;
+using global::LibAuftrag.Pages;
+using global::LibAuftrag.XMLElement;
+using global::ObbeNex.AcrIOReplacement;
+using global::ObbeNex.Base;
+using global::ObbeNex.HtmlHelper;
+using SkiaSharp;
+using Xunit;
+
+namespace EnterpriseApplications.Tests.LibAuftrag
+{
+    /// <summary>
+    /// One order (002): the order file and its index entry, a construction diary booked, signed,
+    /// saved and read back, its HTML page for signing, and the rules around starting a diary.
+    /// </summary>
+    [Collection("ObbeNexAppData")]
+    public class AuftragDokuTests
+    {
+        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
+
+        /// <summary>The folder of the orders from the PC (ProjektePC), which the index covers.</summary>
+        static string PCDatei(string Name) => new CMFAuftragDoc { m_bIsMobilePath = false }.GetDocumentFolder().GetFile(Name).FullName;
+
+        /// <summary>The seed order 4711 in ProjektePC, opened as the app opens it.</summary>
+        static CMFAuftragDoc LadeAuftrag()
+        {
+            File.Copy(Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data/files/JobsAuftrag/4711.xmfa")), PCDatei("4711.xmfa"), true);
+            var Auftrag = new CMFAuftragDoc();
+            Assert.True(CSuccessResult.Success(Auftrag.OnOpenDocumentNow(PCDatei("4711.xmfa"))));
+            return Auftrag;
+        }
+
+        [Fact]
+        public void Auftrag_GelesenUndImIndex_DefekteDateiBleibtNichtSynchron()
+        {
+            CMFAuftragDoc Auftrag = LadeAuftrag();
+            Assert.Equal("Dachsanierung Müller", Auftrag.m_Data.m_XmlBV.Value);
+            Assert.Equal("München", Auftrag.m_Data.m_BstAdresse.m_XmlOrt.Value);
+            File.WriteAllText(PCDatei("kaputt.xmfa"), "<MFAuftrag><BID>nicht");
+
+            var Index = new CAuftragIndexDatenbank();
+            Index.InitDatenbankNow(null);
+            CAuftragIndexDatenbankItem Item = Index.FindItem("4711.xmfa", out int Pos);
+            Assert.NotNull(Item);
+            Assert.Equal(12, Item.m_BstID.Value);
+            Assert.Equal("Hauptstr. 1", Item.m_BstAdresse.m_XmlStrasse.Value);
+            Assert.Null(Index.FindNotSyncItem("4711.xmfa", out _));
+            Assert.Null(Index.FindItem("kaputt.xmfa", out _));
+            Assert.NotNull(Index.FindNotSyncItem("kaputt.xmfa", out _));
+
+            // The index file is read back by a new database without opening the order again.
+            var Wieder = new CAuftragIndexDatenbank();
+            Wieder.InitDatenbankNow(null);
+            Assert.Equal(12, Wieder.FindItem("4711.xmfa", out _).m_BstID.Value);
+            File.Delete(PCDatei("kaputt.xmfa"));
+        }
+
+        static CBautagebuchDoc GebuchtesBautagebuch(CMFAuftragDoc Auftrag)
+        {
+            var Btb = new CBautagebuchDoc(Auftrag);
+            var Zeit = new XmlElementBtbStdZettelItem();
+            Zeit.m_XmlDatum.Value = new T_Datum(14, 12, 2026);
+            Zeit.m_XmlZeitspanne.Value = 8;
+            Zeit.m_XmlPause.Value = 0.5;
+            Btb.m_StdZettel.GetList().Add(Zeit);
+            var Material = new XmlElementVerbrauchtesMaterial();
+            Material.m_XmlKurztext1.Value = "Biberschwanz";
+            Material.m_XmlMasseinheit.Value = "Stk";
+            Material.m_XmlVerbrauchteMenge.Value = 120;
+            Btb.m_MaterialVerbrauch.GetList().Add(Material);
+            var Maschine = new XmlElementVerbrauchteMaschine();
+            Maschine.m_XmlBezeichnung.Value = "Dachkran";
+            Maschine.m_XmlEinheit.Value = "h";
+            Maschine.m_XmlBedarf.Value = 3;
+            Btb.m_MaschinenVerbrauch.GetList().Add(Maschine);
+            return Btb;
+        }
+
+        [Fact]
+        public void Bautagebuch_GebuchtUnterschriebenGespeichertUndGelesen()
+        {
+            CBautagebuchDoc Btb = GebuchtesBautagebuch(LadeAuftrag());
+            var Strich = new CDrawingObjectPath(true);
+            Strich.AddPoint(new SKPoint(1, 2));
+            Strich.AddPoint(new SKPoint(30, 40));
+            Btb.m_Unterschrift.GetList().Add(Strich);
+            Btb.m_XmlElement_Abgeschlossen.Value = true;
+            Assert.True(CSuccessResult.Success(Btb.OnSaveDocumentNow("4711_202612141200000000.xmfbtb")));
+
+            var Gelesen = new CBautagebuchDoc();
+            Assert.True(CSuccessResult.Success(Gelesen.OnOpenDocumentNow("4711_202612141200000000.xmfbtb")));
+            Assert.Equal(12, Gelesen.m_BstID.Value);
+            Assert.Equal(8, Gelesen.m_StdZettel.GetList()[0].m_XmlZeitspanne.Value);
+            Assert.Equal(120, Gelesen.m_MaterialVerbrauch.GetList()[0].m_XmlVerbrauchteMenge.Value);
+            Assert.Equal("Dachkran", Gelesen.m_MaschinenVerbrauch.GetList()[0].m_XmlBezeichnung.Value);
+            Assert.Equal(2, Gelesen.m_Unterschrift.GetList()[0].m_Points.Count);
+            // Signed and closed: the diary can no longer be edited.
+            Assert.False(Gelesen.KannEditieren());
+        }
+
+        [Fact]
+        public void HtmlFuerUnterschrift_ZeigtNurGefuellteAbschnitte()
+        {
+            CBautagebuchDoc Btb = GebuchtesBautagebuch(LadeAuftrag());
+            var Mem = new CHtmlWriterMem();
+            new CHtmlWriterBautagebuchFuerUnterschrift(Btb, Mem).WriteHtml();
+            string Html = Mem.m_Mem.ToString();
+            Assert.Contains("<h2>Stundenzettel</h2>", Html);
+            Assert.Contains("Biberschwanz", Html);
+            Assert.Contains("Dachkran", Html);
+            // No notes and no extra work (Regie): those sections are left out.
+            Assert.DoesNotContain("Notizen", Html);
+            Assert.DoesNotContain("Regie", Html);
+        }
+
+        [Fact]
+        public void PflichtformulareUndRegieHinweis()
+        {
+            var Formular = new XmlElementFormular();
+            var Keine = new List<CBautagebuchListViewItemFile>();
+            var Eine = new List<CBautagebuchListViewItemFile> { null };
+            Formular.m_XmlVerwendungFormular.Value = (int)T_VerwendungFormular.VerwendungFormular_BeiErsterArbeitsDoku;
+            Assert.True(Formular.IstAuszufuellen(Keine));
+            Assert.False(Formular.IstAuszufuellen(Eine));
+            Formular.m_XmlVerwendungFormular.Value = (int)T_VerwendungFormular.VerwendungFormular_BeiJederArbeitsDoku;
+            Assert.True(Formular.IstAuszufuellen(Eine));
+            Formular.m_XmlVerwendungFormular.Value = (int)T_VerwendungFormular.VerwendungFormular_BeiBedarf;
+            Assert.False(Formular.IstAuszufuellen(Keine));
+
+            // The time-and-material banner: hidden for a pure contract diary, "Regiearbeiten" in
+            // Regie mode, "Auftragsarbeiten" in contract mode once Regie work exists.
+            var Btb = new CBautagebuchDoc(LadeAuftrag());
+            var Hinweis = new CHinweisRegiestundenOben(Btb);
+            Hinweis.UpdateHinweisRegiestunden();
+            Assert.False(Hinweis.IsVisible);
+            Btb.m_bRegiemodus = true;
+            Btb.m_XmlNotizen.GetList().Add("Zusatzarbeit Kamin");
+            Hinweis.UpdateHinweisRegiestunden();
+            Assert.True(Hinweis.IsVisible);
+            Assert.Equal("Regiearbeiten", ((Xamarin.Forms.Label)Hinweis.Content).Text);
+            Btb.m_bRegiemodus = false;
+            Hinweis.UpdateHinweisRegiestunden();
+            Assert.True(Hinweis.IsVisible);
+            Assert.Equal("Auftragsarbeiten", ((Xamarin.Forms.Label)Hinweis.Content).Text);
+        }
+
+        /// <summary>The view's warnings as its shortcut menu builds them (BuildWarnungen).</summary>
+        static List<string> Warnungen(CBautagebuchView View)
+        {
+            var Flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            typeof(CBautagebuchView).GetMethod("BuildWarnungen", Flags).Invoke(View, null);
+            return (List<string>)typeof(CBautagebuchView).GetField("m_strWarnungen", Flags).GetValue(View);
+        }
+
+        [Fact]
+        public void GrosseFotodokumentation_GibtWarnung()
+        {
+            var Btb = new CBautagebuchDoc(LadeAuftrag());
+            var View = new CBautagebuchView(Btb);
+            var Foto = new global::ObbeNex.Base.XmlElement_ReSyncVonPC_FotoDoku_SingleItem();
+            Foto.m_XmlFotoDirektBase64.Value = new string('A', 49 * 1048576);
+            Btb.m_FotoDoku.m_XmlSingleItemArray.GetList().Add(Foto);
+            Assert.Empty(Warnungen(View));
+            // Over 50 MB with the voice note.
+            Foto.m_XmlSoundRecordFileBase64.Value = new string('B', 2 * 1048576);
+            Assert.Contains("Große Fotodokumentation", Assert.Single(Warnungen(View)));
+        }
+    }
+}
