@@ -582,10 +582,10 @@ namespace LibAuftrag.Pages
             //****************************
             m_BstPlaner = new CBstPlanerDoc_MFAuftrag();
             m_BstPlaner.m_FeiertagVerwaltung = m_FeiertagVerwaltung;
-            m_BstPlaner.EnsureCache(new CMonatJahr(m_MonthGridCtrl.m_CurrentDatum.Jahr, m_MonthGridCtrl.m_CurrentDatum.Monat), 1, false);
+            m_BstPlaner.EnsureCache(new CMonatJahr(m_MonthGridCtrl.m_CurrentDatum.Jahr, m_MonthGridCtrl.m_CurrentDatum.Monat), 1, false).Wait();
             m_Abwesenheiten = new CAbwesenheitenDoc();
             m_Abwesenheiten.m_FeiertagVerwaltung = m_FeiertagVerwaltung;
-            m_Abwesenheiten.EnsureCache(new CMonatJahr(m_MonthGridCtrl.m_CurrentDatum.Jahr, m_MonthGridCtrl.m_CurrentDatum.Monat), 1, false);
+            m_Abwesenheiten.EnsureCache(new CMonatJahr(m_MonthGridCtrl.m_CurrentDatum.Jahr, m_MonthGridCtrl.m_CurrentDatum.Monat), 1, false).Wait();
             //****************************
             if (m_bInReload)
             {

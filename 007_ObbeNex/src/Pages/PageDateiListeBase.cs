@@ -264,6 +264,13 @@ namespace ObbeNex.Pages
             return new StackLayout { Spacing = 0, Padding = new Thickness(4, 2), Children = { Name, Info } };
         }
 
+        /// <summary>Pages that keep their list control (and do not build it again) get the newly loaded entries shown.</summary>
+        protected override void AfterLoadData_UITask()
+        {
+            base.AfterLoadData_UITask();
+            StarteSuche();
+        }
+
         /// <summary>Shows the list controls anew after the data was loaded on the calling thread.</summary>
         protected void ShowCtrls()
         {

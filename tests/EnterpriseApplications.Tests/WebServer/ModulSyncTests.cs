@@ -86,11 +86,15 @@ namespace EnterpriseApplications.Tests.WebServer
         [Fact]
         public void BstPlaner_MonthFilesArrive()
         {
+            string Lokal = Path.Combine(global::ObbeNex.AcrIOReplacement.MFFSFileSystem.Current.AppData.FullName, CBstPlanerMonatDoc.BasePath);
+            if (Directory.Exists(Lokal))
+                Directory.Delete(Lokal, true);
             Sync("max", "geheim", CAktualisierungDirect_BstPlaner.AddTo);
             var Monat = new CBstPlanerMonatDoc(new global::PelbeRen.Termine.Base.CMonatJahr(2026, 12));
             Assert.True(CSuccessResult.Success(Monat.OnOpenDocumentNow()));
             Assert.Equal(new[] { "Kran ab 8 Uhr vor Ort", "" }, Monat.m_XmlData.GetList().Select(j => j.m_XmlPlanerNotiz.Value));
         }
+
         /// <summary>F6: a mail written by max reaches karl; karl's read flag comes back to max.</summary>
         [Fact]
         public void IMail_SentReceivedAndReadFlagReturns()
@@ -118,7 +122,7 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.True(Doc.m_XmlMails.GetList().Single(m => m.m_XmlGuid.Value == "t-1").m_XmlGelesen.Value);
         }
 
-        /// <summary>G6/G7: the project names for the target selection arrive; a documentation for one is uploaded and stored at the server.</summary>
+        /// <summary>G6/G7: the maintenance names for the target selection arrive; a documentation for one is uploaded and stored at the server.</summary>
         [Fact]
         public void FotoDoku_TargetNamesArrive_DocumentationIsUploaded()
         {

@@ -36,6 +36,12 @@ namespace ObbeNex.DocView
                     await CSuccessResult.ShowFehlermeldung(Res, this);
                     return;
                 }
+                // A step's HasData is asked when it is left (the next step may read what it took over).
+                if (m_Tabs[Index].GetTab() is ObbeNex.Controls.ITabHasData Check && !Check.HasData(out string Meldung))
+                {
+                    await CSuccessResult.ShowFehlermeldung(CSuccessResult.Fehler(Meldung), this);
+                    return;
+                }
             }
             Index += Incr;
             if (Index < 0)
@@ -43,6 +49,9 @@ namespace ObbeNex.DocView
             if (Index < m_Tabs.Count)
             {
                 m_TabHeaderCtrl.SelectTab(m_Tabs[Index].GetTab());
+                // On the last step OK (taking the input over) shows.
+                if (Index == m_Tabs.Count - 1)
+                    m_OkCancelHelper.SetModified(true);
                 return;
             }
             CSuccessResult Ergebnis = await OnUpdateData();

@@ -30,6 +30,8 @@ namespace PelbeRen.Termine.DocView
         {
             m_TerminDoc = _TerminDoc;
             m_Title = _Title;
+            // Saving needs the OK icon, which only a modified page shows.
+            m_OkCancelHelper.SetModified(true);
         }
 
         public override string GetPageTitle()

@@ -23,6 +23,8 @@ namespace PelbeRen.ZeitmgmtStdZettelGes.DocView
     {
         public CStdZettelGesView(CStdZettelGesDoc _Doc) : base(_Doc)
         {
+            // The refresh fetches the list of all workers, not the own sheets.
+            m_AktualisierungDirect = new Datenaktualisierung.CAktualisierungDirect_StdZettelGes();
         }
 
         public override bool KannEditieren() { return false; }

@@ -36,6 +36,7 @@ namespace PelbeRen.ZeitmgmtZeitliste.DocView
         public CZeitlisteView(CZeitlisteDoc _Doc) : base(_Doc)
         {
             m_ZeitlisteDoc = _Doc;
+            m_AktualisierungDirect = new Datenaktualisierung.CAktualisierungDirect_Zeitliste();
         }
 
         public override List<XmlElementZeitItemBase> GetDaten()

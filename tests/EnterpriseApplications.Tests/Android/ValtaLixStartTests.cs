@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.App.Job;
+using EnterpriseApplications.Tests.ObbeNex;
+using FenveLio.Android;
+using FenveLio.SpecialFeatures;
+using LibAuftrag.Datenaktualisierung;
+using LibAuftrag.Pages;
+using ValtaLix.Droid;
+using WebServerBase.Zugangsdaten;
+using Xamarin.Forms;
+using Xunit;
+
+namespace EnterpriseApplications.Tests.AndroidHeads
+{
+    /// <summary>The ValtaLix app's Android head (003 on 011): its start and its background job.</summary>
+    [Collection("ObbeNexAppData")]
+    public class ValtaLixStartTests
+    {
+        public ValtaLixStartTests(ObbeNexAppData AppData) { }
+
+        class CStart : MainActivity
+        {
+            public void Starte() { OnCreate(null); OnStart(); OnResume(); }
+        }
+
+        class CDienst : DatenaktualisierungAuftragImHintergrundService
+        {
+            public static void VergissLetztenStart() => new CDienst().SetLastStartZeit(null);
+        }
+
+        static JobScheduler Scheduler => PlattformSpecific.Android.Jobs.CJobSchedulerHelper.GetJobScheduler(new Activity());
+
+        [Fact]
+        public void Start_ZeigtHauptseiteUndPlantDenHintergrundjob()
+        {
+            T_VerbindungsTyp Vorher = CZugangsdaten.Current.m_VerbindungsTyp;
+            try
+            {
+                CZugangsdaten.Current.m_VerbindungsTyp = T_VerbindungsTyp.WebServer;
+                Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
+                new CStart().Starte();
+
+                var Navigation = Assert.IsType<NavigationPage>(Application.Current.MainPage);
+                ((IPageController)Assert.IsType<MainPageMFAutftrag>(Navigation.RootPage)).SendAppearing();
+
+                JobInfo Job = Scheduler.AllPendingJobs.Single(j => j.Id == CJobMain.AktualisierungImHintergrundService_JOB_ID);
+                Assert.Equal(typeof(DatenaktualisierungAuftragImHintergrundService).FullName, Job.Service.ClassName);
+                Assert.Equal(CDatenaktualisierungMFAuftragNetworkConfig.Current.m_AktualisierungZeitspanneInMinuten.m_Value * 60000, Job.IntervalMillis);
+            }
+            finally
+            {
+                CZugangsdaten.Current.m_VerbindungsTyp = Vorher;
+                Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
+                CSpecialFeaturesBase.InitBase((ISpecialFeaturesBase)null);
+            }
+        }
+
+        [Fact]
+        public async Task Hintergrundjob_FragtDenServerUndMeldetSichMitDemTitelDerApp()
+        {
+            // A server that takes each connection and closes it: the run's connection test reaches it and fails.
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int Verbindungen = 0;
+            _ = Task.Run(async () => { try { while (true) { (await l.AcceptTcpClientAsync()).Close(); Interlocked.Increment(ref Verbindungen); } } catch (Exception) { } });
+            CZugangsdaten.Current.m_Url1 = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
+            CZugangsdaten.Current.m_Url2 = "";
+            CDienst.VergissLetztenStart();
+            try
+            {
+                Scheduler.Schedule(new JobInfo.Builder(CJobMain.AktualisierungImHintergrundService_JOB_ID, new Android.Content.ComponentName(new Activity(),
+                    Java.Lang.Class.FromType(typeof(DatenaktualisierungAuftragImHintergrundService)))).SetPeriodic(1800000).Build());
+
+                Task Lauf = JobScheduler.RunPendingJob();
+
+                Assert.Same(Lauf, await Task.WhenAny(Lauf, Task.Delay(TimeSpan.FromSeconds(60))));
+                Assert.True(Verbindungen > 0);
+                Notification n = NotificationManager.Shown.Single();
+                Assert.Equal("MF Auftrag Mobil", n.Title);
+                Assert.Contains(" gestartet, 0 wartende 0 aktive Prozesse", n.Text);
+            }
+            finally
+            {
+                l.Stop();
+                Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
+                CDienst.VergissLetztenStart();
+            }
+        }
+    }
+}
