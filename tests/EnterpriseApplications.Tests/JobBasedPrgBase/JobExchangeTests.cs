@@ -15,6 +15,7 @@ using global::WebServerBase.Assistenten;
 using global::WebServerBase.Datenaktualisierung;
 using global::WebServerBase.Zugangsdaten;
 using Microsoft.AspNetCore.Builder;
+using EnterpriseApplications.Tests.WebServer;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.JobBasedPrgBase
@@ -27,23 +28,13 @@ namespace EnterpriseApplications.Tests.JobBasedPrgBase
     [Collection("ObbeNexAppData")]
     public class JobExchangeTests : IAsyncLifetime
     {
-        readonly string m_Data = Path.Combine(Path.GetTempPath(), "JobExchange_" + Guid.NewGuid().ToString("N"));
-        WebApplication m_App;
-
-        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
+        readonly StandInServer m_Server = new StandInServer();
+        string m_Data => m_Server.m_Data;
 
         public async Task InitializeAsync()
         {
-            string Seed = Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data"));
-            foreach (string f in Directory.GetFiles(Seed, "*", SearchOption.AllDirectories))
-            {
-                string Ziel = Path.Combine(m_Data, Path.GetRelativePath(Seed, f));
-                Directory.CreateDirectory(Path.GetDirectoryName(Ziel));
-                File.Copy(f, Ziel);
-            }
-            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data });
-            await m_App.StartAsync();
-            CZugangsdaten.Current.m_Url1 = m_App.Urls.First();
+            await m_Server.Start();
+            CZugangsdaten.Current.m_Url1 = m_Server.m_Url;
             CZugangsdaten.Current.m_Url2 = "";
             CZugangsdaten.Current.m_Login = "max";
             CZugangsdaten.Current.m_Password = "geheim";
@@ -51,8 +42,7 @@ namespace EnterpriseApplications.Tests.JobBasedPrgBase
 
         public async Task DisposeAsync()
         {
-            await m_App.StopAsync();
-            Directory.Delete(m_Data, true);
+            await m_Server.Stop();
         }
 
         class CJobDoc : CJobBasedDocBase

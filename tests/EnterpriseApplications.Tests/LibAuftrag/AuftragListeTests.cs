@@ -22,6 +22,7 @@ using global::WebServerBase.Datenaktualisierung;
 using global::WebServerBase.Zugangsdaten;
 using global::WebServerBase.Zugriffsrechte;
 using Microsoft.AspNetCore.Builder;
+using EnterpriseApplications.Tests.WebServer;
 using Xunit;
 using LBase = global::LibAuftrag.Base;
 
@@ -31,25 +32,16 @@ namespace EnterpriseApplications.Tests.LibAuftrag
     [Collection("ObbeNexAppData")]
     public class AuftragListeTests : IAsyncLifetime
     {
-        readonly string m_Data = Path.Combine(Path.GetTempPath(), "AuftragListe_" + Guid.NewGuid().ToString("N"));
-        WebApplication m_App;
+        readonly StandInServer m_Server = new StandInServer();
+        string m_Data => m_Server.m_Data;
         T_VerbindungsTyp m_Vorher;
-        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
 
         public async Task InitializeAsync()
         {
-            string Seed = Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data"));
-            foreach (string f in Directory.GetFiles(Seed, "*", SearchOption.AllDirectories))
-            {
-                string Ziel = Path.Combine(m_Data, Path.GetRelativePath(Seed, f));
-                Directory.CreateDirectory(Path.GetDirectoryName(Ziel));
-                File.Copy(f, Ziel);
-            }
-            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data });
-            await m_App.StartAsync();
+            await m_Server.Start();
             CZugangsdaten Z = CZugangsdaten.Current;
             m_Vorher = Z.m_VerbindungsTyp;
-            (Z.m_VerbindungsTyp, Z.m_Url1, Z.m_Url2, Z.m_Login, Z.m_Password) = (T_VerbindungsTyp.WebServer, m_App.Urls.First(), "", "max", "geheim");
+            (Z.m_VerbindungsTyp, Z.m_Url1, Z.m_Url2, Z.m_Login, Z.m_Password) = (T_VerbindungsTyp.WebServer, m_Server.m_Url, "", "max", "geheim");
             CMultiUserOptions.m_bEnabled = false;
             foreach (var Recht in new CZugangsrechtCommonBase[] { CZugangsrecht.Current, LBase.CZugangsrechtAuftrag.Current })
                 new XmlElementZugangsrecht(Recht).ReadFrom(1, XElement.Parse("<ZR><HD>1</HD><BearbeiterInfos><Nutzer>Huber Max (M)</Nutzer><HabeNutzer>1</HabeNutzer></BearbeiterInfos></ZR>"));
@@ -62,8 +54,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             CZugangsrecht.Current.Clear();
             LBase.CZugangsrechtAuftrag.Current.Clear();
             CZugangsdaten.Current.m_VerbindungsTyp = m_Vorher;
-            await m_App.StopAsync();
-            Directory.Delete(m_Data, true);
+            await m_Server.Stop();
         }
 
         class TestMainPage : MainPageMFAutftrag

@@ -14,6 +14,7 @@ using global::WebServerBase.Assistenten;
 using global::WebServerBase.Datenaktualisierung;
 using global::WebServerBase.Zugangsdaten;
 using Microsoft.AspNetCore.Builder;
+using EnterpriseApplications.Tests.WebServer;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.LibAuftrag
@@ -25,26 +26,19 @@ namespace EnterpriseApplications.Tests.LibAuftrag
     [Collection("ObbeNexAppData")]
     public class AuftragSyncTests : IAsyncLifetime
     {
-        readonly string m_Data = Path.Combine(Path.GetTempPath(), "AuftragSync_" + Guid.NewGuid().ToString("N"));
-        WebApplication m_App;
-
-        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
+        readonly StandInServer m_Server = new StandInServer();
+        string m_Data => m_Server.m_Data;
 
         public async Task InitializeAsync()
         {
-            string Seed = Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data"));
-            foreach (string f in Directory.GetFiles(Seed, "*", SearchOption.AllDirectories))
+            await m_Server.Start(Daten =>
             {
-                string Ziel = Path.Combine(m_Data, Path.GetRelativePath(Seed, f));
-                Directory.CreateDirectory(Path.GetDirectoryName(Ziel));
-                File.Copy(f, Ziel);
-                File.SetLastWriteTimeUtc(Ziel, DateTime.UtcNow.AddMinutes(-5));
-            }
-            // This server sends jobs and pictures in bulk.
-            File.WriteAllText(Path.Combine(m_Data, "server.xml"), "<Server><SSD><BJ>1</BJ><BP>1</BP><BT>1</BT><V>1</V></SSD></Server>");
-            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data });
-            await m_App.StartAsync();
-            CZugangsdaten.Current.m_Url1 = m_App.Urls.First();
+                foreach (string f in Directory.GetFiles(Daten, "*", SearchOption.AllDirectories))
+                    File.SetLastWriteTimeUtc(f, DateTime.UtcNow.AddMinutes(-5));
+                // This server sends jobs and pictures in bulk.
+                File.WriteAllText(Path.Combine(Daten, "server.xml"), "<Server><SSD><BJ>1</BJ><BP>1</BP><BT>1</BT><V>1</V></SSD></Server>");
+            });
+            CZugangsdaten.Current.m_Url1 = m_Server.m_Url;
             CZugangsdaten.Current.m_Url2 = "";
             CZugangsdaten.Current.m_Login = "max";
             CZugangsdaten.Current.m_Password = "geheim";
@@ -55,8 +49,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         {
             CMultiUserOptions.m_bEnabled = false;
             CMultiUserOptions.m_UserNameLoggedIn = "";
-            await m_App.StopAsync();
-            Directory.Delete(m_Data, true);
+            await m_Server.Stop();
         }
 
         class CSchritt : CAssistentSchritt_Datenaktualisierung

@@ -34,27 +34,17 @@ namespace EnterpriseApplications.Tests.WebServer
     [Collection("ObbeNexAppData")]
     public class ModulSyncTests : IAsyncLifetime
     {
-        readonly string m_Data = Path.Combine(Path.GetTempPath(), "ModulSync_" + Guid.NewGuid().ToString("N"));
-        WebApplication m_App;
-
-        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
+        readonly StandInServer m_Server = new StandInServer();
+        string m_Data => m_Server.m_Data;
 
         public async Task InitializeAsync()
         {
-            string Seed = Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data"));
-            foreach (string f in Directory.GetFiles(Seed, "*", SearchOption.AllDirectories))
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(m_Data, Path.GetRelativePath(Seed, f))));
-                File.Copy(f, Path.Combine(m_Data, Path.GetRelativePath(Seed, f)));
-            }
-            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data });
-            await m_App.StartAsync();
+            await m_Server.Start();
         }
 
         public async Task DisposeAsync()
         {
-            await m_App.StopAsync();
-            Directory.Delete(m_Data, true);
+            await m_Server.Stop();
         }
 
         class CSchritt : CAssistentSchritt_Datenaktualisierung
@@ -70,7 +60,7 @@ namespace EnterpriseApplications.Tests.WebServer
         void Sync(string Login, string Pwd, Action<CSchritt, List<CDatenaktualisierungBase>> Add)
         {
             CZugangsdaten.Current.m_VerbindungsTyp = T_VerbindungsTyp.WebServer;
-            CZugangsdaten.Current.m_Url1 = m_App.Urls.First();
+            CZugangsdaten.Current.m_Url1 = m_Server.m_Url;
             CZugangsdaten.Current.m_Url2 = "";
             CZugangsdaten.Current.m_Login = Login;
             CZugangsdaten.Current.m_Password = Pwd;

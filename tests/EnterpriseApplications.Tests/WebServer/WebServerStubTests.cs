@@ -21,30 +21,18 @@ namespace EnterpriseApplications.Tests.WebServer
     [Collection("ObbeNexAppData")]
     public class WebServerStubTests : IAsyncLifetime
     {
-        readonly string m_Data = Path.Combine(Path.GetTempPath(), "WebServerStub_" + Guid.NewGuid().ToString("N"));
-        WebApplication m_App;
-        string m_Url;
-
-        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
+        readonly StandInServer m_Server = new StandInServer();
+        string m_Data => m_Server.m_Data;
+        string m_Url => m_Server.m_Url;
 
         public async Task InitializeAsync()
         {
-            string Seed = Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data"));
-            foreach (string f in Directory.GetFiles(Seed, "*", SearchOption.AllDirectories))
-            {
-                string Ziel = Path.Combine(m_Data, Path.GetRelativePath(Seed, f));
-                Directory.CreateDirectory(Path.GetDirectoryName(Ziel));
-                File.Copy(f, Ziel);
-            }
-            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data });
-            await m_App.StartAsync();
-            m_Url = m_App.Urls.First();
+            await m_Server.Start();
         }
 
         public async Task DisposeAsync()
         {
-            await m_App.StopAsync();
-            Directory.Delete(m_Data, true);
+            await m_Server.Stop();
         }
 
         class CSchritt : CAssistentSchritt_Datenaktualisierung
