@@ -24,7 +24,7 @@ namespace LibAuftrag.Tab
 {
 	//===============================================================================================
 	//===============================================================================================
-	internal class CTabHeaderCtrlItem_MaterialMenge : ObbeNex.Controls.CTabHeaderCtrlItem, ObbeNex.Pages.ITabbedDialogBaseTab
+	internal class CTabHeaderCtrlItem_MaterialMenge : ObbeNex.Controls.CTabHeaderCtrlItem, ObbeNex.Pages.ITabbedDialogBaseTab, ObbeNex.Controls.ITabHasData
     {
         /// <summary>
         /// Owning entry view; its material-selection tab supplies the chosen material shown above

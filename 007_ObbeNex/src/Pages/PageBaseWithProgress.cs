@@ -122,7 +122,7 @@ namespace ObbeNex.Pages
         {
             base.OnAppearing();
             m_ToolbarOben.UpdateTitle();
-            if (!await BehandleMultiUserLogin())
+            if (await BehandleMultiUserLogin())
                 return;
             if (!m_bFirstAppearing)
             {
@@ -148,13 +148,13 @@ namespace ObbeNex.Pages
         /// <summary>
         /// Multi-user mode: while a login is needed (CMultiUserOptions.NeedEnterNewPassword) a page
         /// that offers the login view (ShowMultiUserLogin) shows it instead of its content and
-        /// gets false; true = a user is logged in (or no login is needed or offered here).
+        /// gets true (login handled here); false = go on (a user is logged in, or no login is needed or offered here).
         /// </summary>
         protected virtual Task<bool> BehandleMultiUserLogin()
         {
             if (!CMultiUserOptions.NeedEnterNewPassword())
-                return Task.FromResult(true);
-            return Task.FromResult(!ShowMultiUserLogin());
+                return Task.FromResult(false);
+            return Task.FromResult(ShowMultiUserLogin());
         }
 
         /// <summary>Shows the multi-user login view in place of the content; true = shown. Pages without one return false.</summary>

@@ -54,7 +54,9 @@ namespace ObbeNex.DocView
                     m_OkCancelHelper.SetModified(true);
                 return;
             }
-            CSuccessResult Ergebnis = await OnUpdateData();
+            CSuccessResult Ergebnis = CheckTabs();
+            if (CSuccessResult.Success(Ergebnis))
+                Ergebnis = await OnUpdateData();
             if (!CSuccessResult.Success(Ergebnis))
             {
                 await CSuccessResult.ShowFehlermeldung(Ergebnis, this);

@@ -67,7 +67,10 @@ namespace ObbeNex.Pages
 
         async Task<CSuccessResult> OnUpdateDataUndMelden()
         {
-            CSuccessResult Res = await OnUpdateData();
+            // The tabs are checked before the take-over also where a page's OnUpdateData replaces the base one.
+            CSuccessResult Res = CheckTabs();
+            if (CSuccessResult.Success(Res))
+                Res = await OnUpdateData();
             if (CSuccessResult.Success(Res))
                 m_ShowSuccessToast?.Invoke(Res);
             return Res;
