@@ -178,13 +178,13 @@ namespace ObbeNex.Controls
             return new SKPoint(rc.Left + RelPoint.X * rc.Width, rc.Top + RelPoint.Y * rc.Height);
         }
 
-        /// <summary>A touch position (view units) relative to the drawn picture (0..1 across and down).</summary>
+        /// <summary>A touch position (canvas pixels, as TouchEffectSkia hands them) relative to the drawn picture (0..1 across and down).</summary>
         protected SKPoint ConvertToPixel_RelToImage(Point Location)
         {
             if (m_Image == null)
                 return new SKPoint(-1, -1);
             SKRect rc = GetDrawRect(CanvasSize.Width, CanvasSize.Height);
-            float x = (float)(Location.X * m_DPIFaktor), y = (float)(Location.Y * m_DPIFaktor);
+            float x = (float)Location.X, y = (float)Location.Y;
             return new SKPoint((x - rc.Left) / rc.Width, (y - rc.Top) / rc.Height);
         }
 

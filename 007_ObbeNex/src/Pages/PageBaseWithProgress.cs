@@ -132,6 +132,9 @@ namespace ObbeNex.Pages
                     m_GeladenFuerUser = CMultiUserOptions.m_UserNameLoggedIn;
                     await Reload();
                 }
+                // Shown again (e.g. after a page opened from here closed): the content shows the current state.
+                else if (m_bContentBuilt)
+                    UpdateUI();
                 return;
             }
             m_GeladenFuerUser = CMultiUserOptions.m_UserNameLoggedIn;
