@@ -22,7 +22,20 @@ namespace ObbeNex.XMLHelper
 
         public abstract CSuccessResult ReadFrom(int MainVersion, XElement Parent);
 
-        public abstract CSuccessResult WriteTo(int MainVersion, XElement Parent, bool bWriteAll);
+        /// <summary>
+        /// Adds this piece's own element to Parent (none for an empty name) and writes its content
+        /// into it; values write their element themselves.
+        /// </summary>
+        public virtual CSuccessResult WriteTo(int MainVersion, XElement Parent, bool bWriteAll)
+        {
+            XElement Own = Parent;
+            if (m_XmlElementName.Length > 0)
+            {
+                Own = new XElement(m_XmlElementName);
+                Parent.Add(Own);
+            }
+            return WriteContent(MainVersion, Own, bWriteAll);
+        }
 
         internal static bool IsName(XElement e, string Name)
         {
@@ -35,6 +48,8 @@ namespace ObbeNex.XMLHelper
         /// </summary>
         internal virtual CSuccessResult ReadFromContainer(int MainVersion, XElement Container)
         {
+            if (m_XmlElementName.Length == 0)
+                return ReadFrom(MainVersion, Container);
             XElement e = Container.Elements().FirstOrDefault(x => IsName(x, m_XmlElementName));
             return ReadFrom(MainVersion, e ?? new XElement(m_XmlElementName));
         }
@@ -107,24 +122,6 @@ namespace ObbeNex.XMLHelper
                     return Res;
             }
             return CSuccessResult.OK();
-        }
-
-        internal override CSuccessResult ReadFromContainer(int MainVersion, XElement Container)
-        {
-            if (m_XmlElementName.Length == 0)
-                return ReadFrom(MainVersion, Container);
-            return base.ReadFromContainer(MainVersion, Container);
-        }
-
-        public override CSuccessResult WriteTo(int MainVersion, XElement Parent, bool bWriteAll)
-        {
-            XElement Own = Parent;
-            if (m_XmlElementName.Length > 0)
-            {
-                Own = new XElement(m_XmlElementName);
-                Parent.Add(Own);
-            }
-            return WriteContent(MainVersion, Own, bWriteAll);
         }
 
         internal override CSuccessResult WriteContent(int MainVersion, XElement Own, bool bWriteAll)

@@ -42,24 +42,6 @@ namespace ObbeNex.XMLHelper
             return CSuccessResult.OK();
         }
 
-        internal override CSuccessResult ReadFromContainer(int MainVersion, XElement Container)
-        {
-            if (m_XmlElementName.Length == 0)
-                return ReadFrom(MainVersion, Container);
-            return base.ReadFromContainer(MainVersion, Container);
-        }
-
-        public override CSuccessResult WriteTo(int MainVersion, XElement Parent, bool bWriteAll)
-        {
-            XElement Own = Parent;
-            if (m_XmlElementName.Length > 0)
-            {
-                Own = new XElement(m_XmlElementName);
-                Parent.Add(Own);
-            }
-            return WriteContent(MainVersion, Own, bWriteAll);
-        }
-
         internal override CSuccessResult WriteContent(int MainVersion, XElement Own, bool bWriteAll)
         {
             foreach (T Item in m_List.ToList())
