@@ -17,6 +17,7 @@ using WebServerBase.Assistenten;
 using WebServerBase.DownloadTask;
 using WebServerBase.Zugangsdaten;
 using WebServerBase.Zugriffsrechte;
+using EnterpriseApplications.Tests.PelbeRen;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.WebServerBase
@@ -24,35 +25,6 @@ namespace EnterpriseApplications.Tests.WebServerBase
     [Collection("ObbeNexAppData")]
     public class WebServerTransportTests
     {
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int Port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return Port;
-        }
-
-        /// <summary>Answers each request with the next (status, body) and records path and post fields.</summary>
-        static async Task<List<(string Pfad, Dictionary<string, string> Felder)>> Server(HttpListener Listener, params (int Status, string Body)[] Antworten)
-        {
-            var Anfragen = new List<(string, Dictionary<string, string>)>();
-            foreach (var Antwort in Antworten)
-            {
-                HttpListenerContext c = await Listener.GetContextAsync();
-                string Body = new StreamReader(c.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                var Felder = new Dictionary<string, string>();
-                foreach (Match m in Regex.Matches(Body, "name=\"?(\\w+)\"?[^\\r\\n]*\\r\\n(?:[^\\r\\n]+\\r\\n)*\\r\\n(.*?)\\r\\n--", RegexOptions.Singleline))
-                    Felder[m.Groups[1].Value] = m.Groups[2].Value;
-                Anfragen.Add((c.Request.Url.AbsolutePath, Felder));
-                byte[] b = Encoding.UTF8.GetBytes(Antwort.Body);
-                c.Response.StatusCode = Antwort.Status;
-                c.Response.OutputStream.Write(b, 0, b.Length);
-                c.Response.Close();
-            }
-            return Anfragen;
-        }
-
         static async Task<(bool Ok, global::ObbeNex.Base.CSuccessResult Result)> Sende(CDownloadTaskWebServer_XmlDoc Task, string BaseUrl)
         {
             bool Ok = await Task.DoDownloadToTempFileAsync(CDownloadTaskWebServer.GetUrl(BaseUrl), "", CancellationToken.None, null);
@@ -64,11 +36,9 @@ namespace EnterpriseApplications.Tests.WebServerBase
         {
             CZugangsdaten.Current.m_Login = "max";
             CZugangsdaten.Current.m_Password = "geheim";
-            string BaseUrl = "http://127.0.0.1:" + FreePort();
-            using var Listener = new HttpListener();
-            Listener.Prefixes.Add(BaseUrl + "/");
-            Listener.Start();
-            var ServerTask = Server(Listener,
+            string BaseUrl = CTestServer.Start(out HttpListener Listener);
+            using HttpListener ListenerImTest = Listener;
+            var ServerTask = CTestServer.Antworte(Listener,
                 (200, "<WebServerData Version=\"1\"><Status>0</Status><Fehler/><ZR><HD>1</HD><Termine><Main>1</Main><Neuanlage>1</Neuanlage></Termine><Unbekannt><X>7</X></Unbekannt></ZR></WebServerData>"),
                 (200, "<WebServerData Version=\"1\"><Status>2</Status><Fehler/></WebServerData>"),
                 (404, "<WebServerData Version=\"1\"><Status>1</Status><Fehler>Datei nicht gefunden</Fehler></WebServerData>"));
