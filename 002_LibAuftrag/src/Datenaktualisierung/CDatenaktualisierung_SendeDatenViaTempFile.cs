@@ -22,7 +22,7 @@ namespace LibAuftrag.Datenaktualisierung
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= new CWebServerDataXml(this);
+            return m_Data = m_Data ?? new CWebServerDataXml(this);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)

@@ -14,8 +14,8 @@ namespace SysaLin
 	/// </summary>
 	public class CInfoUeberNochNichtSynchronisiert
 	{
-		static readonly Lazy<CInfoUeberNochNichtSynchronisiert> s_Current = new Lazy<CInfoUeberNochNichtSynchronisiert>(() => new CInfoUeberNochNichtSynchronisiert());
-		public static CInfoUeberNochNichtSynchronisiert Current => s_Current.Value;
+		static readonly Lazy<CInfoUeberNochNichtSynchronisiert> _Current = new Lazy<CInfoUeberNochNichtSynchronisiert>(() => new CInfoUeberNochNichtSynchronisiert());
+		public static CInfoUeberNochNichtSynchronisiert Current => _Current.Value;
 
 		class CModul
 		{

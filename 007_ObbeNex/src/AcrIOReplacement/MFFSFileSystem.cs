@@ -18,7 +18,7 @@ namespace ObbeNex.AcrIOReplacement
 
         public MFFSDirectory AppData
         {
-            get { return m_AppData ??= CreateDir(Xamarin.Essentials.FileSystem.AppDataDirectory); }
+            get { return m_AppData = m_AppData ?? CreateDir(Xamarin.Essentials.FileSystem.AppDataDirectory); }
             set { m_AppData = CreateDir(value.FullName); }
         }
 

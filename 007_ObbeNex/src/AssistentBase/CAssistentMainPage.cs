@@ -162,7 +162,7 @@ namespace ObbeNex.AssistentBase
 
         internal View GetView()
         {
-            return m_View ??= CreateContent();
+            return m_View = m_View ?? CreateContent();
         }
 
         public virtual bool IsVisible()

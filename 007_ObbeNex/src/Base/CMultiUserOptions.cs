@@ -14,18 +14,18 @@ namespace ObbeNex.Base
         readonly CAppPropertyInteger m_PropLogoutNachMinuten;
         readonly CAppPropertyString m_PropUserName, m_PropUserPwd, m_PropLoginTicks, m_PropRealUserName;
 
-        static CMultiUserOptions s_Current;
+        static CMultiUserOptions _Current;
         public static CMultiUserOptions Current
         {
             get
             {
-                if (s_Current == null)
+                if (_Current == null)
                 {
                     var o = new CMultiUserOptions();
                     o.LoadNow();
-                    s_Current = o;
+                    _Current = o;
                 }
-                return s_Current;
+                return _Current;
             }
         }
 

@@ -23,7 +23,7 @@ namespace ObbeNex.Pages
         public void StarteSuche()
         {
             List<T> Result = m_Filter != null ? m_Filter(new List<T>(m_GesamtArray), CancellationToken.None) : new List<T>(m_GesamtArray);
-            Result ??= new List<T>();
+            Result = Result ?? new List<T>();
             SetGesamtArray(Result);
             OnItemsSourceChange?.Invoke(this, Result);
         }

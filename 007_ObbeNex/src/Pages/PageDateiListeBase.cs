@@ -353,7 +353,7 @@ namespace ObbeNex.Pages
             base.LadeDaten_CanBlock();
             if (m_VerfuegbareListenActions.Count == 0)
                 InitVerfuegbareListenActions();
-            m_CurListenAction ??= m_VerfuegbareListenActions.FirstOrDefault();
+            m_CurListenAction = m_CurListenAction ?? m_VerfuegbareListenActions.FirstOrDefault();
             m_Items = new List<CListViewItemFile>(BuildList_CanBlock().GetGesamtArray());
         }
 

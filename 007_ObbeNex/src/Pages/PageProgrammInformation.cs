@@ -59,17 +59,17 @@ namespace ObbeNex.Pages
     public class PageProgrammInformation : PageBaseWithProgress
     {
         public delegate void T_AddTabsFct(PageProgrammInformation Parent, List<CTabHeaderCtrlItem> Tabs);
-        static T_AddTabsFct s_AddTabsFct;
+        static T_AddTabsFct m_AddTabsFct;
         CTabHeaderCtrl m_TabHeaderCtrl;
 
         public static bool HasRegisteredAddTabsFct()
         {
-            return s_AddTabsFct != null;
+            return m_AddTabsFct != null;
         }
 
         public static void RegisterAddTabsFct(T_AddTabsFct AddTabsFct)
         {
-            s_AddTabsFct = AddTabsFct;
+            m_AddTabsFct = AddTabsFct;
         }
 
         public void AddTabMain(List<CTabHeaderCtrlItem> Tabs)
@@ -85,8 +85,8 @@ namespace ObbeNex.Pages
         protected override void AddContent(bool bIsHoriz, StackLayout Parent)
         {
             var Tabs = new List<CTabHeaderCtrlItem>();
-            if (s_AddTabsFct != null)
-                s_AddTabsFct(this, Tabs);
+            if (m_AddTabsFct != null)
+                m_AddTabsFct(this, Tabs);
             else
                 AddTabMain(Tabs);
             m_TabHeaderCtrl = new CTabHeaderCtrl(Tabs, Tabs.Count > 0 ? Tabs[0] : null, this, T_ShowTabAs.Text);

@@ -10,7 +10,7 @@ namespace WebServerBase.Base
     /// </summary>
     internal static class CAppDataXmlDatei
     {
-        static readonly object s_Lock = new object();
+        static readonly object m_Lock = new object();
 
         static MFFSFile GetFile(string Name)
         {
@@ -20,7 +20,7 @@ namespace WebServerBase.Base
         /// <summary>A missing file leaves the elements unchanged and counts as success.</summary>
         internal static CSuccessResult Load(string Name, params XmlElementDataBase[] Elemente)
         {
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 MFFSFile File = GetFile(Name);
                 if (!File.Exists)
@@ -35,7 +35,7 @@ namespace WebServerBase.Base
 
         internal static CSuccessResult Save(string Name, params XmlElementDataBase[] Elemente)
         {
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 XmlElementRoot Root = new XmlElementRoot(Name);
                 foreach (var e in Elemente)

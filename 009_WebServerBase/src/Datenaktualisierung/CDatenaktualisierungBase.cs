@@ -333,7 +333,7 @@ namespace WebServerBase.Datenaktualisierung
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= new CWebServerDataXml(this);
+            return m_Data = m_Data ?? new CWebServerDataXml(this);
         }
     }
 

@@ -50,7 +50,7 @@ namespace WebServerBase.DownloadTask
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= new CWebServerDataXml_Dateiliste(this);
+            return m_Data = m_Data ?? new CWebServerDataXml_Dateiliste(this);
         }
     }
 }

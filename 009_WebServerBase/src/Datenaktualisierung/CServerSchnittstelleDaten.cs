@@ -20,13 +20,13 @@ namespace WebServerBase.Datenaktualisierung
         public static bool m_bSupportBulkTransferAuftragMobilJobs => Current.m_XmlBulkJobs.Value;
         public static bool m_bSupportBulkTransferTermineBstPlanerAbwesenheiten => Current.m_XmlBulkTermine.Value;
 
-        static readonly Lazy<CServerSchnittstelleDaten> s_Current = new Lazy<CServerSchnittstelleDaten>(() =>
+        static readonly Lazy<CServerSchnittstelleDaten> _Current = new Lazy<CServerSchnittstelleDaten>(() =>
         {
             var Daten = new CServerSchnittstelleDaten();
             CAppDataXmlDatei.Load(FileName, Daten);
             return Daten;
         });
-        public static CServerSchnittstelleDaten Current => s_Current.Value;
+        public static CServerSchnittstelleDaten Current => _Current.Value;
 
         internal XmlElementDataValueBoolean m_XmlBulkJobs = new XmlElementDataValueBoolean("BJ", false);
         internal XmlElementDataValueBoolean m_XmlBulkTermine = new XmlElementDataValueBoolean("BT", false);

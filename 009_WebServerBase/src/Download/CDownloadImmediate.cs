@@ -26,7 +26,7 @@ namespace ObbeNex.Download
         /// </summary>
         public static string m_LastServerCertHash;
 
-        static long s_LengthContentDatenDownload;
+        static long m_LengthContentDatenDownload;
 
         public static bool IsHttp(string Url)
         {
@@ -40,12 +40,12 @@ namespace ObbeNex.Download
 
         public static long GetLengthContentDatenDownload()
         {
-            return Interlocked.Read(ref s_LengthContentDatenDownload);
+            return Interlocked.Read(ref m_LengthContentDatenDownload);
         }
 
         public static void ResetLengthContentDatenDownload()
         {
-            Interlocked.Exchange(ref s_LengthContentDatenDownload, 0);
+            Interlocked.Exchange(ref m_LengthContentDatenDownload, 0);
         }
 
         /// <summary>Upper case hex without ':', '-' or blanks, so fingerprints compare in any notation.</summary>
@@ -72,33 +72,39 @@ namespace ObbeNex.Download
         /// </summary>
         internal static async Task<CSuccessResult> DownloadAsync(string Url, HttpContent Content, string Fingerprint, Stream Ziel, CancellationToken Token, ISetProgress Progress)
         {
-            using var Handler = new HttpClientHandler();
-            Handler.ServerCertificateCustomValidationCallback = (Msg, Zertifikat, Chain, Fehler) => IsZertifikatAkzeptiert(Zertifikat, Fehler, Fingerprint);
-            // Uploads of large documents may take long on a mobile network.
-            using var Client = new HttpClient(Handler) { Timeout = TimeSpan.FromMinutes(30) };
-            using var Request = new HttpRequestMessage(Content == null ? HttpMethod.Get : HttpMethod.Post, Url.Trim()) { Content = Content };
-            using var Response = await Client.SendAsync(Request, HttpCompletionOption.ResponseHeadersRead, Token).ConfigureAwait(false);
-            if (!Response.IsSuccessStatusCode)
+            using (var Handler = new HttpClientHandler())
             {
-                string Text = await Response.Content.ReadAsStringAsync(Token).ConfigureAwait(false);
-                Interlocked.Add(ref s_LengthContentDatenDownload, Text.Length);
-                return CSuccessResult.Fehler(GetServerFehler(Text) ?? string.Format("Server meldet {0} {1}", (int)Response.StatusCode, Response.ReasonPhrase));
-            }
+                Handler.ServerCertificateCustomValidationCallback = (Msg, Zertifikat, Chain, Fehler) => IsZertifikatAkzeptiert(Zertifikat, Fehler, Fingerprint);
+                // Uploads of large documents may take long on a mobile network.
+                using (var Client = new HttpClient(Handler) { Timeout = TimeSpan.FromMinutes(30) })
+                using (var Request = new HttpRequestMessage(Content == null ? HttpMethod.Get : HttpMethod.Post, Url.Trim()) { Content = Content })
+                using (var Response = await Client.SendAsync(Request, HttpCompletionOption.ResponseHeadersRead, Token).ConfigureAwait(false))
+                {
+                    if (!Response.IsSuccessStatusCode)
+                    {
+                        string Text = await Response.Content.ReadAsStringAsync(Token).ConfigureAwait(false);
+                        Interlocked.Add(ref m_LengthContentDatenDownload, Text.Length);
+                        return CSuccessResult.Fehler(GetServerFehler(Text) ?? string.Format("Server meldet {0} {1}", (int)Response.StatusCode, Response.ReasonPhrase));
+                    }
 
-            long? Gesamt = Response.Content.Headers.ContentLength;
-            using Stream Quelle = await Response.Content.ReadAsStreamAsync(Token).ConfigureAwait(false);
-            byte[] Buffer = new byte[81920];
-            long Gelesen = 0;
-            int n;
-            while ((n = await Quelle.ReadAsync(Buffer, 0, Buffer.Length, Token).ConfigureAwait(false)) > 0)
-            {
-                await Ziel.WriteAsync(Buffer, 0, n, Token).ConfigureAwait(false);
-                Gelesen += n;
-                Interlocked.Add(ref s_LengthContentDatenDownload, n);
-                if (Progress != null && Gesamt > 0)
-                    Progress.SetProgress((int)(100 * Gelesen / Gesamt.Value), string.Format("{0} von {1} KB", Gelesen / 1024, Gesamt.Value / 1024));
+                    long? Gesamt = Response.Content.Headers.ContentLength;
+                    using (Stream Quelle = await Response.Content.ReadAsStreamAsync(Token).ConfigureAwait(false))
+                    {
+                        byte[] Buffer = new byte[81920];
+                        long Gelesen = 0;
+                        int n;
+                        while ((n = await Quelle.ReadAsync(Buffer, 0, Buffer.Length, Token).ConfigureAwait(false)) > 0)
+                        {
+                            await Ziel.WriteAsync(Buffer, 0, n, Token).ConfigureAwait(false);
+                            Gelesen += n;
+                            Interlocked.Add(ref m_LengthContentDatenDownload, n);
+                            if (Progress != null && Gesamt > 0)
+                                Progress.SetProgress((int)(100 * Gelesen / Gesamt.Value), string.Format("{0} von {1} KB", Gelesen / 1024, Gesamt.Value / 1024));
+                        }
+                        return CSuccessResult.OK();
+                    }
+                }
             }
-            return CSuccessResult.OK();
         }
 
         /// <summary>The Fehler element of an error answer in the envelope, or null.</summary>

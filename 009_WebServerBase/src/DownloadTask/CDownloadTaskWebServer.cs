@@ -104,7 +104,7 @@ namespace WebServerBase.DownloadTask
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= CreateData_Zugangsrecht();
+            return m_Data = m_Data ?? CreateData_Zugangsrecht();
         }
     }
 }

@@ -15,13 +15,13 @@ namespace WebServerBase.Zugangsdaten
     {
         const string FileName = "Zugangsdaten";
 
-        static readonly Lazy<CZugangsdaten> s_Current = new Lazy<CZugangsdaten>(() =>
+        static readonly Lazy<CZugangsdaten> _Current = new Lazy<CZugangsdaten>(() =>
         {
             var Zugangsdaten = new CZugangsdaten();
             Zugangsdaten.LoadNow();
             return Zugangsdaten;
         });
-        public static CZugangsdaten Current => s_Current.Value;
+        public static CZugangsdaten Current => _Current.Value;
 
         public T_VerbindungsTyp m_VerbindungsTyp = T_VerbindungsTyp.Unbekannt;
         public string m_Url1 = "";

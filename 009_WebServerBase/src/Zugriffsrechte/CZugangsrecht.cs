@@ -8,13 +8,13 @@ namespace WebServerBase.Zugriffsrechte
     /// </summary>
     public class CZugangsrecht : CZugangsrechtCommonBase
     {
-        static readonly Lazy<CZugangsrecht> s_Current = new Lazy<CZugangsrecht>(() =>
+        static readonly Lazy<CZugangsrecht> _Current = new Lazy<CZugangsrecht>(() =>
         {
             var Zugangsrecht = new CZugangsrecht();
             Zugangsrecht.LoadNow();
             return Zugangsrecht;
         });
-        public static CZugangsrecht Current => s_Current.Value;
+        public static CZugangsrecht Current => _Current.Value;
 
         public CZugangsInformation_BearbeiterInfos ZugangsInformation_BearbeiterInfos;
         public CZugangsInformation_Termine ZugangsInformation_Termine;

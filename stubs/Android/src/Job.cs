@@ -70,27 +70,27 @@ namespace Android.App.Job
         public const int ResultSuccess = 1;
 
         internal static readonly JobScheduler Instance = new JobScheduler();
-        static readonly SortedDictionary<int, JobInfo> s_Jobs = new SortedDictionary<int, JobInfo>();
+        static readonly SortedDictionary<int, JobInfo> m_Jobs = new SortedDictionary<int, JobInfo>();
 
         JobScheduler() { }
 
         /// <summary>A job with the same id is replaced.</summary>
         public int Schedule(JobInfo job)
         {
-            lock (s_Jobs)
-                s_Jobs[job.Id] = job;
+            lock (m_Jobs)
+                m_Jobs[job.Id] = job;
             return ResultSuccess;
         }
 
         public void Cancel(int jobId)
         {
-            lock (s_Jobs)
-                s_Jobs.Remove(jobId);
+            lock (m_Jobs)
+                m_Jobs.Remove(jobId);
         }
 
         public IList<JobInfo> AllPendingJobs
         {
-            get { lock (s_Jobs) return s_Jobs.Values.ToList(); }
+            get { lock (m_Jobs) return m_Jobs.Values.ToList(); }
         }
 
         /// <summary>

@@ -27,20 +27,20 @@ namespace Android.App
     public class NotificationManager
     {
         internal static readonly NotificationManager Instance = new NotificationManager();
-        static readonly SortedDictionary<int, Notification> s_Shown = new SortedDictionary<int, Notification>();
+        static readonly SortedDictionary<int, Notification> m_Shown = new SortedDictionary<int, Notification>();
 
         NotificationManager() { }
 
         public void Notify(int id, Notification notification)
         {
-            lock (s_Shown)
-                s_Shown[id] = notification;
+            lock (m_Shown)
+                m_Shown[id] = notification;
         }
 
         /// <summary>The notifications on show, by id.</summary>
         public static List<Notification> Shown
         {
-            get { lock (s_Shown) return s_Shown.Values.ToList(); }
+            get { lock (m_Shown) return m_Shown.Values.ToList(); }
         }
     }
 }

@@ -44,15 +44,15 @@ Commands, one a line on standard input:
         record ListRow(ListView List, int Index, Cell Cell);
         record ItemRow(SelectableItemsView View, object Item);
 
-        static object s_Activity;                                // ValtaLix: the Android activity the app runs in
-        static readonly List<object> s_Controls = new List<object>();   // what the numbers on the last screen stand for
-        static readonly List<object> s_Dialogs = new List<object>();    // alerts, action sheets and prompts to answer
-        static readonly List<string> s_Toasts = new List<string>();
-        static readonly BlockingCollection<string> s_Lines = new BlockingCollection<string>();
-        static List<Page> s_Shown = new List<Page>();
-        static TextWriter s_Out = Console.Out;
-        static volatile bool s_Quit, s_Dirty;
-        static bool s_Asleep;
+        static object m_Activity;                                // ValtaLix: the Android activity the app runs in
+        static readonly List<object> m_Controls = new List<object>();   // what the numbers on the last screen stand for
+        static readonly List<object> m_Dialogs = new List<object>();    // alerts, action sheets and prompts to answer
+        static readonly List<string> m_Toasts = new List<string>();
+        static readonly BlockingCollection<string> m_Lines = new BlockingCollection<string>();
+        static List<Page> m_Shown = new List<Page>();
+        static TextWriter m_Out = Console.Out;
+        static volatile bool m_Quit, m_Dirty;
+        static bool m_Asleep;
 
         static int Main(string[] args)
         {
@@ -71,31 +71,31 @@ Commands, one a line on standard input:
             PlatformServices.Init();
             FileSystem.SetAppDataDirectory(appData);
             MFFSFileSystem.Current.AppData = new MFFSDirectory(FileSystem.AppDataDirectory);
-            MessagingCenter.Subscribe<Page, AlertArguments>(s_Dialogs, Page.AlertSignalName, (page, a) => AddDialog(a));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_Dialogs, Page.ActionSheetSignalName, (page, a) => AddDialog(a));
-            MessagingCenter.Subscribe<Page, PromptArguments>(s_Dialogs, Page.PromptSignalName, (page, a) => AddDialog(a));
-            CNotificator.ToastShown += (text, duration) => { lock (s_Toasts) s_Toasts.Add(text); s_Dirty = true; };
-            PlatformServices.QuitRequested += () => s_Quit = true;
+            MessagingCenter.Subscribe<Page, AlertArguments>(m_Dialogs, Page.AlertSignalName, (page, a) => AddDialog(a));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(m_Dialogs, Page.ActionSheetSignalName, (page, a) => AddDialog(a));
+            MessagingCenter.Subscribe<Page, PromptArguments>(m_Dialogs, Page.PromptSignalName, (page, a) => AddDialog(a));
+            CNotificator.ToastShown += (text, duration) => { lock (m_Toasts) m_Toasts.Add(text); m_Dirty = true; };
+            PlatformServices.QuitRequested += () => m_Quit = true;
 
             if (!StartApp(appName))
                 return 1;
             new Thread(() =>
             {
                 for (string l; (l = Console.ReadLine()) != null;)
-                    s_Lines.Add(l);
-                s_Lines.CompleteAdding();
+                    m_Lines.Add(l);
+                m_Lines.CompleteAdding();
             }) { IsBackground = true }.Start();
 
             Settle();
             Render();
-            while (!s_Quit)
+            while (!m_Quit)
             {
                 // Between commands the app's timers and main-thread work go on.
                 string line = null;
-                PlatformServices.RunUntil(() => s_Quit || s_Dirty || s_Lines.TryTake(out line) || s_Lines.IsCompleted, TimeSpan.FromDays(1));
+                PlatformServices.RunUntil(() => m_Quit || m_Dirty || m_Lines.TryTake(out line) || m_Lines.IsCompleted, TimeSpan.FromDays(1));
                 if (line == null)
                 {
-                    if (s_Dirty && !s_Quit)
+                    if (m_Dirty && !m_Quit)
                     {
                         Render();
                         continue;
@@ -109,7 +109,7 @@ Commands, one a line on standard input:
                 Settle();
                 Render();
             }
-            if (s_Quit)
+            if (m_Quit)
                 Console.WriteLine("(the app closed itself)");
             SleepResume(true);
             Settle();
@@ -127,7 +127,7 @@ Commands, one a line on standard input:
             {
                 // As Android does: a fresh start is OnCreate(no saved state), which loads the app, then OnStart and
                 // OnResume; the Forms activity hands these on to the Application (SendStart, SendResume).
-                s_Activity = new ValtaLix.Droid.MainActivity();
+                m_Activity = new ValtaLix.Droid.MainActivity();
                 CallActivity("OnCreate", new object[] { null });
                 CallActivity("OnStart");
                 CallActivity("OnResume");
@@ -137,29 +137,29 @@ Commands, one a line on standard input:
 
         static void CallActivity(string name, object[] args = null)
         {
-            args ??= new object[0];
-            s_Activity.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)?.Invoke(s_Activity, args);
+            args = args ?? new object[0];
+            m_Activity.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)?.Invoke(m_Activity, args);
         }
 
         static void SleepResume(bool sleep)
         {
-            if (s_Asleep == sleep)
+            if (m_Asleep == sleep)
                 return;
-            if (s_Activity == null && sleep)
+            if (m_Activity == null && sleep)
                 Application.Current?.SendSleep();
-            else if (s_Activity == null)
+            else if (m_Activity == null)
                 Application.Current?.SendResume();
             else
                 foreach (string step in sleep ? new[] { "OnPause", "OnStop" } : new[] { "OnRestart", "OnStart", "OnResume" })
                     CallActivity(step);
-            s_Asleep = sleep;
+            m_Asleep = sleep;
         }
 
         static void AddDialog(object args)
         {
-            s_Dialogs.Add(args);
-            s_Dirty = true;
+            m_Dialogs.Add(args);
+            m_Dirty = true;
         }
 
         // Runs the main-thread work until it has been quiet for a moment, then sends Appearing/Disappearing to the
@@ -176,11 +176,11 @@ Commands, one a line on standard input:
                     else
                         Thread.Sleep(10);
                 List<Page> chain = Chain();
-                if (chain.SequenceEqual(s_Shown))
+                if (chain.SequenceEqual(m_Shown))
                     return;
-                foreach (Page page in s_Shown.Except(chain).Reverse())
+                foreach (Page page in m_Shown.Except(chain).Reverse())
                     page.SendDisappearing();
-                s_Shown = chain;
+                m_Shown = chain;
                 foreach (Page page in chain)
                     page.SendAppearing();
             }
@@ -204,23 +204,23 @@ Commands, one a line on standard input:
 
         static void Render()
         {
-            s_Dirty = false;
+            m_Dirty = false;
             List<Page> chain = Chain();
-            if (chain.Count == 0 || s_Asleep)
+            if (chain.Count == 0 || m_Asleep)
             {
-                Console.WriteLine(s_Asleep ? "(the app is in the background)" : "(no page)");
+                Console.WriteLine(m_Asleep ? "(the app is in the background)" : "(no page)");
                 return;
             }
             Page top = chain[chain.Count - 1];
             // Like a screen: every element gets its renderer (IsPlatformEnabled), then the page gets the screen's size.
             foreach (Page page in chain)
                 page.IsPlatformEnabled = true;
-            s_Out = TextWriter.Null;
+            m_Out = TextWriter.Null;
             Walk(top, 0, false);
             chain[0].Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
 
-            s_Out = Console.Out;
-            s_Controls.Clear();
+            m_Out = Console.Out;
+            m_Controls.Clear();
             Console.WriteLine();
             Console.WriteLine($"=== {top.Title} ===" + (Application.Current.NavigationProxy.ModalStack.Count > 0 ? " (modal)" : "") + (top.IsBusy ? " (busy)" : ""));
             List<ToolbarItem> items = chain.SelectMany(p => p.ToolbarItems).ToList();
@@ -232,19 +232,19 @@ Commands, one a line on standard input:
                     Console.WriteLine((order == ToolbarItemOrder.Primary ? "toolbar: " : "menu: ") + string.Join("  ", shown));
             }
             Walk(top, 0, false);
-            if (s_Dialogs.Count > 0)
-                Console.WriteLine(s_Dialogs[0] switch
+            if (m_Dialogs.Count > 0)
+                Console.WriteLine(m_Dialogs[0] switch
                 {
                     AlertArguments a => $"--- alert: {a.Title} ---\n{a.Message}\nanswer: {string.Join(" | ", new[] { a.Accept, a.Cancel }.Where(s => s != null))}",
                     ActionSheetArguments s => $"--- choose: {s.Title} ---\nanswer: {string.Join(" | ", SheetOptions(s))}",
                     PromptArguments p => $"--- prompt: {p.Title} ---\n{p.Message}\nanswer: the text (\"{p.InitialValue}\"), or {p.Cancel}",
                     _ => ""
                 });
-            lock (s_Toasts)
+            lock (m_Toasts)
             {
-                foreach (string toast in s_Toasts)
+                foreach (string toast in m_Toasts)
                     Console.WriteLine("toast: " + toast);
-                s_Toasts.Clear();
+                m_Toasts.Clear();
             }
         }
 
@@ -362,12 +362,12 @@ Commands, one a line on standard input:
 
         static int Add(object control)
         {
-            s_Controls.Add(control);
-            return s_Controls.Count;
+            m_Controls.Add(control);
+            return m_Controls.Count;
         }
 
         static void Line(int depth, int number, string text) =>
-            s_Out.WriteLine(new string(' ', 2 * depth) + (number > 0 ? $"[{number}] " : "") + text);
+            m_Out.WriteLine(new string(' ', 2 * depth) + (number > 0 ? $"[{number}] " : "") + text);
 
         static bool Execute(string line)
         {
@@ -376,12 +376,12 @@ Commands, one a line on standard input:
                 return true;
             string command = words[0].ToLowerInvariant(), rest = line.Substring(words[0].Length).Trim();
             string arg = words.Length > 1 ? words[1] : "", text = words.Length > 2 ? words[2] : "";
-            if (s_Asleep && "tap type pick draw back answer qr".Split(' ').Contains(command))
+            if (m_Asleep && "tap type pick draw back answer qr".Split(' ').Contains(command))
             {
                 Console.WriteLine("The app is in the background: resume it first.");
                 return true;
             }
-            if (s_Dialogs.Count > 0 && command != "answer" && command != "back" && command != "quit" && command != "wait")
+            if (m_Dialogs.Count > 0 && command != "answer" && command != "back" && command != "quit" && command != "wait")
             {
                 Console.WriteLine("A dialog is open: answer it first.");
                 return true;
@@ -404,7 +404,7 @@ Commands, one a line on standard input:
                 case "sleep": SleepResume(true); break;
                 case "resume": SleepResume(false); break;
                 case "nfc":
-                    if (s_Activity != null)
+                    if (m_Activity != null)
                         CallActivity("OnNewIntent", new object[] { new Android.Content.Intent() });   // as Android hands a tag scan to the running activity
                     if (!Plugin.NFC.CrossNFC.SimulateTag(rest.Trim()))
                         Console.WriteLine("nfc: nobody is listening for a tag.");
@@ -425,9 +425,9 @@ Commands, one a line on standard input:
 
         static object Control(string number)
         {
-            if (int.TryParse(number, out int n) && n >= 1 && n <= s_Controls.Count)
+            if (int.TryParse(number, out int n) && n >= 1 && n <= m_Controls.Count)
             {
-                object control = s_Controls[n - 1];
+                object control = m_Controls[n - 1];
                 if (control is VisualElement { IsEnabled: false } || control is MenuItem { IsEnabled: false })
                     Console.WriteLine($"[{n}] is disabled.");
                 else if (control is InputView { IsReadOnly: true })
@@ -533,10 +533,10 @@ Commands, one a line on standard input:
         static void Back()
         {
             Application app = Application.Current;
-            if (s_Dialogs.Count > 0)
+            if (m_Dialogs.Count > 0)
             {
-                object dialog = s_Dialogs[0];
-                s_Dialogs.RemoveAt(0);
+                object dialog = m_Dialogs[0];
+                m_Dialogs.RemoveAt(0);
                 if (dialog is AlertArguments a)
                     a.SetResult(false);
                 else if (dialog is ActionSheetArguments s)
@@ -563,26 +563,26 @@ Commands, one a line on standard input:
 
         static void Answer(string text)
         {
-            if (s_Dialogs.Count == 0)
+            if (m_Dialogs.Count == 0)
             {
                 Console.WriteLine("No dialog is open.");
                 return;
             }
             bool Is(string option) => option != null && string.Equals(option.Trim(), text, StringComparison.OrdinalIgnoreCase);
-            object dialog = s_Dialogs[0];
+            object dialog = m_Dialogs[0];
             if (dialog is AlertArguments a && (Is(a.Accept) || Is(a.Cancel)))
             {
-                s_Dialogs.RemoveAt(0);
+                m_Dialogs.RemoveAt(0);
                 a.SetResult(Is(a.Accept));
             }
             else if (dialog is ActionSheetArguments s && SheetOptions(s).Any(Is))
             {
-                s_Dialogs.RemoveAt(0);
+                m_Dialogs.RemoveAt(0);
                 s.SetResult(SheetOptions(s).First(Is));
             }
             else if (dialog is PromptArguments p)
             {
-                s_Dialogs.RemoveAt(0);
+                m_Dialogs.RemoveAt(0);
                 p.SetResult(Is(p.Cancel) ? null : text);
             }
             else

@@ -21,16 +21,16 @@ namespace FormsPlatform
 {
     public class PlatformServices : IPlatformServices
     {
-        static readonly BlockingCollection<Action> s_Queue = new BlockingCollection<Action>();
-        static int s_MainThreadId;
-        static readonly HttpClient s_Http = new HttpClient();
+        static readonly BlockingCollection<Action> m_Queue = new BlockingCollection<Action>();
+        static int m_MainThreadId;
+        static readonly HttpClient m_Http = new HttpClient();
 
         public PlatformServices(string runtimePlatform) { RuntimePlatform = runtimePlatform; }
 
         /// <summary>Sets up Xamarin.Forms for this machine; the calling thread becomes the main thread.</summary>
         public static void Init(string runtimePlatform = Device.Android)
         {
-            s_MainThreadId = Environment.CurrentManagedThreadId;
+            m_MainThreadId = Environment.CurrentManagedThreadId;
             SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext());
             Device.PlatformServices = new PlatformServices(runtimePlatform);
             Device.Info = new PhoneDeviceInfo();
@@ -47,7 +47,7 @@ namespace FormsPlatform
         public static int RunPending()
         {
             int n = 0;
-            while (s_Queue.TryTake(out Action action))
+            while (m_Queue.TryTake(out Action action))
             {
                 action();
                 n++;
@@ -64,7 +64,7 @@ namespace FormsPlatform
                 var left = timeout - watch.Elapsed;
                 if (left <= TimeSpan.Zero)
                     return false;
-                if (s_Queue.TryTake(out Action action, left < TimeSpan.FromMilliseconds(50) ? left : TimeSpan.FromMilliseconds(50)))
+                if (m_Queue.TryTake(out Action action, left < TimeSpan.FromMilliseconds(50) ? left : TimeSpan.FromMilliseconds(50)))
                     action();
             }
             return true;
@@ -73,9 +73,9 @@ namespace FormsPlatform
         /// <summary>Runs main-thread work until the task has finished (or the timeout ends).</summary>
         public static bool RunUntil(Task task, TimeSpan timeout) => RunUntil(() => task.IsCompleted, timeout);
 
-        public static void Post(Action action) => s_Queue.Add(action);
+        public static void Post(Action action) => m_Queue.Add(action);
 
-        public bool IsInvokeRequired => Environment.CurrentManagedThreadId != s_MainThreadId;
+        public bool IsInvokeRequired => Environment.CurrentManagedThreadId != m_MainThreadId;
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
         public string RuntimePlatform { get; }
 
@@ -121,7 +121,7 @@ namespace FormsPlatform
 
         public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
         {
-            var response = await s_Http.GetAsync(uri, cancellationToken);
+            var response = await m_Http.GetAsync(uri, cancellationToken);
             response.EnsureSuccessStatusCode();
             return await response.Content.ReadAsStreamAsync(cancellationToken);
         }

@@ -31,7 +31,7 @@ namespace WebServer
                 string ID = (string)n?.Element("ID") ?? "-1";
                 return new XElement(Elem, new XElement("M", bAng ? "-1" : ID), new XElement("A", bAng ? ID : "-1"));
             }
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 if (W("HA") == "1")
                 {

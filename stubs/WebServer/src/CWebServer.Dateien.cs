@@ -13,7 +13,7 @@ namespace WebServer
     public partial class CWebServer
     {
         /// <summary>Types that the two apps (or list and content) name differently but that share one folder.</summary>
-        static readonly Dictionary<string, string> s_Ordner = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        static readonly Dictionary<string, string> m_Ordner = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             ["JobVomPCAuftrag"] = "JobsAuftrag", ["MFAuftragMat"] = "Material", ["MFAuftragBstPlaner"] = "BstPlaner",
             ["MFAuftragAbwesenheiten"] = "Abwesenheiten", ["ArbeitsDokusZuMFAuftrag"] = "JobsBautagebuch", ["ArbeitsDokuZuMFAuftrag"] = "JobsBautagebuch",
@@ -22,7 +22,7 @@ namespace WebServer
         /// <summary>data/files/Typ with an optional sub-folder; ".." is not allowed to leave it.</summary>
         string Ordner(string Typ, string SubDir)
         {
-            string Basis = Pfad("files", s_Ordner.TryGetValue(Typ, out string Gemeinsam) ? Gemeinsam : Typ);
+            string Basis = Pfad("files", m_Ordner.TryGetValue(Typ, out string Gemeinsam) ? Gemeinsam : Typ);
             string Dir = Path.GetFullPath(Path.Combine(Basis, (SubDir ?? "").Replace('\\', '/').TrimStart('/')));
             return Dir.StartsWith(Path.GetFullPath(Basis)) ? Dir : Basis;
         }
@@ -165,7 +165,7 @@ namespace WebServer
             string Serial = a.F("nfc").Trim();
             if (Serial == "")
                 return Fehler(a, 1, "Keine Seriennummer");
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 XElement Users = LadeXml(Pfad("users.xml"));
                 XElement Andere = Users.Elements("User").FirstOrDefault(u => u.Elements("NFC").Any(n => string.Equals(n.Value, Serial, StringComparison.OrdinalIgnoreCase)));

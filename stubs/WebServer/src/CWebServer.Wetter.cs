@@ -11,9 +11,9 @@ namespace WebServer
 {
     public partial class CWebServer
     {
-        static readonly string[] s_Aktionen = { "Tage", "Stunden" };
-        static readonly string[] s_Icons = { "sonne", "wolken", "regen" };
-        static readonly string[] s_Richtungen = { "N", "NO", "O", "SO", "S", "SW", "W", "NW" };
+        static readonly string[] m_Aktionen = { "Tage", "Stunden" };
+        static readonly string[] m_Icons = { "sonne", "wolken", "regen" };
+        static readonly string[] m_Richtungen = { "N", "NO", "O", "SO", "S", "SW", "W", "NW" };
 
         /// <summary>
         /// Provider, Aktion, Lat, Lon: VP lists the provider "Demo" with its actions; WR holds
@@ -22,12 +22,12 @@ namespace WebServer
         IResult Wetter(CAnfrage a)
         {
             string Provider = a.F("Provider") == "" ? "Demo" : a.F("Provider");
-            string Aktion = a.F("Aktion") == "" ? s_Aktionen[0] : a.F("Aktion");
+            string Aktion = a.F("Aktion") == "" ? m_Aktionen[0] : a.F("Aktion");
             double.TryParse(a.F("Lat"), NumberStyles.Float, CultureInfo.InvariantCulture, out double Lat);
             double.TryParse(a.F("Lon"), NumberStyles.Float, CultureInfo.InvariantCulture, out double Lon);
             var WR = new XElement("WR", new XElement("F", ""), new XElement("SN", string.Format(CultureInfo.InvariantCulture, "Position {0:0.00}° / {1:0.00}°", Lat, Lon)),
                 new XElement("P", Provider), new XElement("A", Aktion));
-            if (Provider != "Demo" || !s_Aktionen.Contains(Aktion))
+            if (Provider != "Demo" || !m_Aktionen.Contains(Aktion))
                 WR.Element("F").Value = "Anbieter oder Abfrage unbekannt: " + Provider + " / " + Aktion;
             else
             {
@@ -38,14 +38,14 @@ namespace WebServer
                     DateTime Von = bTage ? Heute.AddDays(i) : DateTime.UtcNow.Date.AddHours(DateTime.UtcNow.Hour + 1 + i);
                     WR.Add(WetterItem(Lat, Lon, Von, bTage));
                 }
-                foreach (string Icon in s_Icons)
+                foreach (string Icon in m_Icons)
                 {
                     string Datei = Pfad("wetter", Icon + ".png");
                     WR.Add(new XElement("I", new XElement("IC", File.Exists(Datei) ? Convert.ToBase64String(File.ReadAllBytes(Datei)) : ""), new XElement("IE", "png")));
                 }
             }
             XElement Root = Antwort();
-            Root.Add(new XElement("VP", new XElement("N", "Demo"), s_Aktionen.Select(x => new XElement("WA", x))));
+            Root.Add(new XElement("VP", new XElement("N", "Demo"), m_Aktionen.Select(x => new XElement("WA", x))));
             Root.Add(WR);
             return Xml(Root);
         }
@@ -84,7 +84,7 @@ namespace WebServer
                 new XElement("ZT", bTag ? "23:59:00" : Von.ToString("HH:59:00", CI)),
                 new XElement("TF", Von_.ToString(CI)), new XElement("TB", Bis_.ToString(CI)), new XElement("TE", "°C"),
                 new XElement("WG", Math.Round(3 + 35 * Zufall(Lat, Lon, Von, 5)).ToString(CI)),
-                new XElement("WR", s_Richtungen[(int)(8 * Zufall(Lat, Lon, Von, 6)) % 8]),
+                new XElement("WR", m_Richtungen[(int)(8 * Zufall(Lat, Lon, Von, 6)) % 8]),
                 new XElement("DH", Math.Round(990 + 40 * Zufall(Lat, Lon, Von, 7)).ToString(CI)), new XElement("DE", "hPa"),
                 new XElement("FH", Feuchte.ToString(CI)), new XElement("FE", "%"),
                 new XElement("NV", "0"), new XElement("NB", Regen.ToString(CI)), new XElement("NE", "mm"),

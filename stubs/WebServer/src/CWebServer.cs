@@ -40,10 +40,10 @@ namespace WebServer
         readonly string m_Data;
         readonly int m_KonverterPort;
         readonly Dictionary<string, Func<CAnfrage, Task<IResult>>> m_Befehle;
-        static readonly object s_Lock = new object();
+        static readonly object m_Lock = new object();
 
         /// <summary>Command (or its start) → section and right the user needs.</summary>
-        static readonly (string Befehl, string Rubrik, string Recht)[] s_Rechte =
+        static readonly (string Befehl, string Rubrik, string Recht)[] m_Rechte =
         {
             ("XamTermin", "Termine", "Main"),
             ("XamFileListBstPlaner", "BstPlaner", "Main"), ("XamFileBstPlaner", "BstPlaner", "Main"),
@@ -55,7 +55,7 @@ namespace WebServer
         };
 
         /// <summary>Timestamped documents: command → element that tells the app there is newer data (null: always sent).</summary>
-        static readonly Dictionary<string, string> s_Docs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        static readonly Dictionary<string, string> m_Docs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
             ["XamNutzer"] = "FileInfo", ["XamBaustellen"] = "FileInfo", ["XamMaschinen"] = "FileInfo", ["XamStammdatenZeit"] = "FileInfo",
             ["XamFeiertage"] = "FileInfo", ["XamTermine"] = "FileInfo",
@@ -65,7 +65,7 @@ namespace WebServer
         };
 
         /// <summary>File types whose content answer is XML in the envelope (month documents), not the file.</summary>
-        static readonly string[] s_XmlInhalt = { "BstPlaner", "MFAuftragBstPlaner", "Abwesenheiten", "MFAuftragAbwesenheiten" };
+        static readonly string[] m_XmlInhalt = { "BstPlaner", "MFAuftragBstPlaner", "Abwesenheiten", "MFAuftragAbwesenheiten" };
 
         public CWebServer(string Data, int KonverterPort)
         {
@@ -129,13 +129,13 @@ namespace WebServer
 
         static XElement LadeXml(string Datei)
         {
-            lock (s_Lock)
+            lock (m_Lock)
                 return File.Exists(Datei) ? XDocument.Load(Datei).Root : null;
         }
 
         static void SpeichereXml(string Datei, XElement Root)
         {
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(Datei));
                 new XDocument(Root).Save(Datei + ".$$$");
@@ -153,7 +153,7 @@ namespace WebServer
             Console.WriteLine(DateTime.Now.ToString("HH:mm:ss") + " " + Command + " " + string.Join(" ", (a.m_Form?.Keys ?? new string[0]).Where(k => k != "pwd" && k != "Data").Select(k => k + "=" + Kurz(a.F(k)))));
             m_Befehle.TryGetValue(Command, out var Handler);
             string Typ = null;
-            if (Handler == null && s_Docs.ContainsKey(Command))
+            if (Handler == null && m_Docs.ContainsKey(Command))
                 Handler = x => Task.FromResult(Doc(x));
             else if (Handler == null && Command.StartsWith("XamFileList", StringComparison.OrdinalIgnoreCase))
             {
@@ -165,7 +165,7 @@ namespace WebServer
             else if (Handler == null && Command.StartsWith("XamFile", StringComparison.OrdinalIgnoreCase))
             {
                 Typ = Command.Substring("XamFile".Length);
-                a.m_bRaw = !s_XmlInhalt.Contains(Typ, StringComparer.OrdinalIgnoreCase);
+                a.m_bRaw = !m_XmlInhalt.Contains(Typ, StringComparer.OrdinalIgnoreCase);
                 Handler = x => Task.FromResult(DateiInhalt(x, Typ));
             }
             a.m_bRaw |= Command == "XamPictAuftrBulk" || Command == "XamFilesBulkMFA";
@@ -174,7 +174,7 @@ namespace WebServer
                 IResult LoginFehler = Anmelden(a);
                 if (LoginFehler != null)
                     return LoginFehler;
-                var Recht = s_Rechte.FirstOrDefault(r => Command.StartsWith(r.Befehl, StringComparison.OrdinalIgnoreCase));
+                var Recht = m_Rechte.FirstOrDefault(r => Command.StartsWith(r.Befehl, StringComparison.OrdinalIgnoreCase));
                 if (Recht.Befehl != null && !HatRecht(a, Recht.Rubrik, Recht.Recht))
                     return Fehler(a, 3, "Kein Zugangsrecht für " + Recht.Rubrik, 403);
             }
@@ -259,7 +259,7 @@ namespace WebServer
             // The sheets of all workers (XamStdZettelGes) are those of every login together.
             string[] Dateien = string.Equals(a.m_Command, "XamStdZettelGes", StringComparison.OrdinalIgnoreCase) && Directory.Exists(Pfad("docs", "XamStdZettel"))
                 ? Directory.GetFiles(Pfad("docs", "XamStdZettel"), "*.xml") : new[] { DocPfad(a.m_Command, a) }.Where(File.Exists).ToArray();
-            string Flag = s_Docs[a.m_Command];
+            string Flag = m_Docs[a.m_Command];
             XElement Root = Antwort();
             DateTime? Lokal = a.ResetAll ? null : a.Zeitstempel("Zeitstempel");
             bool bNeuer = Dateien.Any(d => Lokal == null || File.GetLastWriteTimeUtc(d) > Lokal.Value.AddSeconds(2));
@@ -313,7 +313,7 @@ namespace WebServer
             if (Guid == "")
                 Fehlertext = "Daten ohne GUID";
             if (Fehlertext == "")
-                lock (s_Lock)
+                lock (m_Lock)
                 {
                     XElement Doc = LadeXml(Datei) ?? new XElement("data");
                     XElement Liste = Doc.Element(ListName);
@@ -344,7 +344,7 @@ namespace WebServer
         {
             XElement Mail = XElement.Parse(a.F("Data"));
             string Guid = (string)Mail.Element("G") ?? "";
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 XElement Doc = LadeXml(Pfad("imail.xml")) ?? new XElement("data", new XElement("IML"));
                 Doc.Element("IML").Elements("IT").Where(i => (string)i.Element("G") == Guid).Remove();
@@ -372,7 +372,7 @@ namespace WebServer
             string[] Gelesen = a.F("EuG").Split(';', StringSplitOptions.RemoveEmptyEntries);
             DateTime? Seit = a.ResetAll ? null : a.Zeitstempel("ZA");
             XElement Root = Antwort(), Liste = new XElement("IML"), GuG = new XElement("GuG"), ZA = new XElement("ZA");
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 XElement Doc = LadeXml(Pfad("imail.xml")) ?? new XElement("data", new XElement("IML"));
                 foreach (XElement m in Doc.Element("IML").Elements("IT"))

@@ -30,20 +30,27 @@ namespace WebServer
 {
     public static class Program
     {
-        public static void Main(string[] args)
+        public static int Main(string[] args)
         {
+            if (GetArg(args, "--data", null) == null)
+            {
+                // The seed folder is tracked: the server works on a copy of it.
+                Console.Error.WriteLine("Aufruf: WebServer --data DIR [--port N] [--konverter-port N] [--https-port N] (DIR: eine Kopie von stubs/WebServer/data)");
+                return 2;
+            }
             WebApplication App = CreateApp(args);
             App.Start();
             foreach (string Url in App.Urls)
                 Console.WriteLine("WebServer hört auf " + Url);
-            if (s_Zertifikat != null)
-                Console.WriteLine("Fingerabdruck (https): " + Convert.ToHexString(SHA256.HashData(s_Zertifikat.RawData)));
+            if (m_Zertifikat != null)
+                Console.WriteLine("Fingerabdruck (https): " + Convert.ToHexString(SHA256.HashData(m_Zertifikat.RawData)));
             // The texts the apps read from a QR code (FormsHost: qr TEXT, lines joined by \n).
             Console.WriteLine("QR Zugangsdaten: MF Login\\n001\\nLogin: max\\nPasswort: geheim\\nURL1: " + App.Urls.First());   // no "URL2: " line: the app trims each line and an empty "URL2:" is an unknown line
             string KonverterPort = GetArg(args, "--konverter-port", null);
             if (KonverterPort != null)
                 Console.WriteLine("QR MobilKonverter: MFPreaefixIPPort127.0.0.1:" + KonverterPort);
             App.WaitForShutdown();
+            return 0;
         }
 
         static string GetArg(string[] args, string Name, string Default)
@@ -52,19 +59,18 @@ namespace WebServer
             return i >= 0 && i + 1 < args.Length ? args[i + 1] : Default;
         }
 
-        static X509Certificate2 s_Zertifikat;
+        static X509Certificate2 m_Zertifikat;
 
         /// <summary>
         /// --port N (5080), --konverter-port N (none), --https-port N (none; a self-signed
-        /// certificate for the fingerprint check), --data DIR (stubs/WebServer/data): the server
-        /// works on DIR directly. Port 0 picks a free port (tests read App.Urls after the start).
+        /// certificate for the fingerprint check), --data DIR (required): the server works on DIR directly. Port 0 picks a free port (tests read App.Urls after the start).
         /// </summary>
         public static WebApplication CreateApp(string[] args)
         {
             int Port = int.Parse(GetArg(args, "--port", "5080"));
             string KonverterPort = GetArg(args, "--konverter-port", null);
             string HttpsPort = GetArg(args, "--https-port", null);
-            string Data = GetArg(args, "--data", File.Exists("stubs/WebServer/WebServer.csproj") ? "stubs/WebServer/data" : "data");
+            string Data = GetArg(args, "--data", null);
 
             WebApplicationBuilder Builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { Args = new string[0] });
             Builder.Logging.SetMinimumLevel(LogLevel.Warning);
@@ -77,11 +83,13 @@ namespace WebServer
                     k.Listen(IPAddress.Loopback, int.Parse(KonverterPort));
                 if (HttpsPort != null)
                 {
-                    using var Rsa = RSA.Create(2048);
-                    var Anfrage = new CertificateRequest("CN=127.0.0.1", Rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                    using X509Certificate2 Neu = Anfrage.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
-                    s_Zertifikat = X509CertificateLoader.LoadPkcs12(Neu.Export(X509ContentType.Pfx), null);
-                    k.Listen(IPAddress.Loopback, int.Parse(HttpsPort), o => o.UseHttps(s_Zertifikat));
+                    using (var Rsa = RSA.Create(2048))
+                    {
+                        var Anfrage = new CertificateRequest("CN=127.0.0.1", Rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                        using X509Certificate2 Neu = Anfrage.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
+                        m_Zertifikat = X509CertificateLoader.LoadPkcs12(Neu.Export(X509ContentType.Pfx), null);
+                        k.Listen(IPAddress.Loopback, int.Parse(HttpsPort), o => o.UseHttps(m_Zertifikat));
+                    }
                 }
             });
             WebApplication App = Builder.Build();

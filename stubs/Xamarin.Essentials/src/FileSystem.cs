@@ -9,15 +9,15 @@ namespace Xamarin.Essentials
     public static class FileSystem
     {
         public const string EnvVariable = "ESSENTIALS_APPDATA";
-        static string s_AppData;
+        static string m_AppData;
 
-        public static void SetAppDataDirectory(string directory) => s_AppData = Path.GetFullPath(directory);
+        public static void SetAppDataDirectory(string directory) => m_AppData = Path.GetFullPath(directory);
 
         public static string AppDataDirectory
         {
             get
             {
-                string dir = s_AppData ?? Environment.GetEnvironmentVariable(EnvVariable) ?? Path.Combine(Directory.GetCurrentDirectory(), "appdata");
+                string dir = m_AppData ?? Environment.GetEnvironmentVariable(EnvVariable) ?? Path.Combine(Directory.GetCurrentDirectory(), "appdata");
                 Directory.CreateDirectory(dir);
                 return dir;
             }

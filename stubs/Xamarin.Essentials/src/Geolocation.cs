@@ -33,12 +33,12 @@ namespace Xamarin.Essentials
     public static class Geolocation
     {
         public const string EnvVariable = "ESSENTIALS_LOCATION";
-        static Location s_Last;
+        static Location m_Last;
 
         /// <summary>Sets the position the device reports (null: no fix).</summary>
-        public static void SetLocation(double latitude, double longitude) => s_Last = new Location(latitude, longitude);
+        public static void SetLocation(double latitude, double longitude) => m_Last = new Location(latitude, longitude);
 
-        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(s_Last);
+        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(m_Last);
 
         public static Task<Location> GetLocationAsync()
         {
@@ -47,7 +47,7 @@ namespace Xamarin.Essentials
                 && double.TryParse(parts[0].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double lat)
                 && double.TryParse(parts[1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double lon))
                 SetLocation(lat, lon);
-            return Task.FromResult(s_Last);
+            return Task.FromResult(m_Last);
         }
     }
 }

@@ -54,40 +54,42 @@ namespace EnterpriseApplications.Tests.FenveLio
             l.Start();
             string Url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            using var Listener = new HttpListener();
-            Listener.Prefixes.Add(Url + "/");
-            Listener.Start();
-            CZugangsdaten.Current.m_VerbindungsTyp = T_VerbindungsTyp.WebServer;
-            CZugangsdaten.Current.m_Url1 = Url;
-            CZugangsdaten.Current.m_Url2 = "";
+            using (var Listener = new HttpListener())
+            {
+                Listener.Prefixes.Add(Url + "/");
+                Listener.Start();
+                CZugangsdaten.Current.m_VerbindungsTyp = T_VerbindungsTyp.WebServer;
+                CZugangsdaten.Current.m_Url1 = Url;
+                CZugangsdaten.Current.m_Url2 = "";
 
-            var Server = Antworte(Listener, "<WebServerData Version=\"1\"><Status>0</Status><Fehler/><VP><N>Demo</N><WA>Tage</WA></VP>"
-                + "<WR><F/><SN>München</SN><P>Demo</P><A>Tage</A>"
-                + "<W><DT>06.05.2024</DT><ZF>00:00:00</ZF><ZT>23:59:00</ZT><TF>12</TF><TB>19</TB><TE>°C</TE><WG>11</WG><WR>SW</WR><DH>1015</DH><DE>hPa</DE><FH>60</FH><FE>%</FE><NV>0</NV><NB>1.2</NB><NE>mm</NE><IR>0</IR></W>"
-                + "<W><DT>07.05.2024</DT><ZF>00:00:00</ZF><ZT>23:59:00</ZT><TF>15</TF><TB>15.04</TB><TE>°C</TE><IR>5</IR></W>"
-                + "<I><IC>iVBORw0</IC><IE>png</IE></I></WR></WebServerData>");
-            var Page = new CPageWetter();
-            await Task.Run(Page.Laden);
+                var Server = Antworte(Listener, "<WebServerData Version=\"1\"><Status>0</Status><Fehler/><VP><N>Demo</N><WA>Tage</WA></VP>"
+                    + "<WR><F/><SN>München</SN><P>Demo</P><A>Tage</A>"
+                    + "<W><DT>06.05.2024</DT><ZF>00:00:00</ZF><ZT>23:59:00</ZT><TF>12</TF><TB>19</TB><TE>°C</TE><WG>11</WG><WR>SW</WR><DH>1015</DH><DE>hPa</DE><FH>60</FH><FE>%</FE><NV>0</NV><NB>1.2</NB><NE>mm</NE><IR>0</IR></W>"
+                    + "<W><DT>07.05.2024</DT><ZF>00:00:00</ZF><ZT>23:59:00</ZT><TF>15</TF><TB>15.04</TB><TE>°C</TE><IR>5</IR></W>"
+                    + "<I><IC>iVBORw0</IC><IE>png</IE></I></WR></WebServerData>");
+                var Page = new CPageWetter();
+                await Task.Run(Page.Laden);
 
-            string Anfrage = await Server;
-            Assert.StartsWith("/xam/XamWetter\n", Anfrage);
-            Assert.Equal("48.14", Feld(Anfrage, "Lat"));
-            Assert.Equal("11.58", Feld(Anfrage, "Lon"));
-            Assert.Empty(Page.Fehler);
-            Assert.Equal(2, Page.Items.Count);
-            Assert.Equal("München", Page.Items[0].m_OrtText);
-            Assert.Equal("12°C - 19°C", Page.Items[0].m_TemperaturText);
-            Assert.Equal("11 km/h SW", Page.Items[0].m_WindText);
-            Assert.Equal("iVBORw0", Page.Items[0].m_IconBase64);
-            // Nearly equal values show once; an icon index outside the list gives no icon.
-            Assert.Equal("15°C", Page.Items[1].m_TemperaturText);
-            Assert.Equal("", Page.Items[1].m_IconBase64);
+                string Anfrage = await Server;
+                Assert.StartsWith("/xam/XamWetter\n", Anfrage);
+                Assert.Equal("48.14", Feld(Anfrage, "Lat"));
+                Assert.Equal("11.58", Feld(Anfrage, "Lon"));
+                Assert.Empty(Page.Fehler);
+                Assert.Equal(2, Page.Items.Count);
+                Assert.Equal("München", Page.Items[0].m_OrtText);
+                Assert.Equal("12°C - 19°C", Page.Items[0].m_TemperaturText);
+                Assert.Equal("11 km/h SW", Page.Items[0].m_WindText);
+                Assert.Equal("iVBORw0", Page.Items[0].m_IconBase64);
+                // Nearly equal values show once; an icon index outside the list gives no icon.
+                Assert.Equal("15°C", Page.Items[1].m_TemperaturText);
+                Assert.Equal("", Page.Items[1].m_IconBase64);
 
-            Server = Antworte(Listener, "<WebServerData Version=\"1\"><Status>1</Status><Fehler>kein Wetterdienst</Fehler></WebServerData>");
-            await Task.Run(Page.Laden);
-            await Server;
-            Assert.Contains(Page.Fehler, f => CSuccessResult.GetFehlermeldung(f) == "URL 1: kein Wetterdienst");
-            Assert.Contains(Page.Fehler, f => CSuccessResult.GetFehlermeldung(f) == "URL 2: nicht angegeben");
+                Server = Antworte(Listener, "<WebServerData Version=\"1\"><Status>1</Status><Fehler>kein Wetterdienst</Fehler></WebServerData>");
+                await Task.Run(Page.Laden);
+                await Server;
+                Assert.Contains(Page.Fehler, f => CSuccessResult.GetFehlermeldung(f) == "URL 1: kein Wetterdienst");
+                Assert.Contains(Page.Fehler, f => CSuccessResult.GetFehlermeldung(f) == "URL 2: nicht angegeben");
+            }
         }
 
         class CLokal : CDatenaktualisierungBase

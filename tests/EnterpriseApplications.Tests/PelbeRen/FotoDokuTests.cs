@@ -95,11 +95,15 @@ namespace EnterpriseApplications.Tests.PelbeRen
 
         static byte[] Png()
         {
-            using var Bitmap = new SKBitmap(40, 20);
-            Bitmap.Erase(SKColors.Green);
-            using var Image = SKImage.FromBitmap(Bitmap);
-            using var Data = Image.Encode(SKEncodedImageFormat.Png, 100);
-            return Data.ToArray();
+            using (var Bitmap = new SKBitmap(40, 20))
+            {
+                Bitmap.Erase(SKColors.Green);
+                using (var Image = SKImage.FromBitmap(Bitmap))
+                using (var Data = Image.Encode(SKEncodedImageFormat.Png, 100))
+                {
+                    return Data.ToArray();
+                }
+            }
         }
 
         /// <summary>Saves through the list view: a documentation for project P-1 (text, photo, text, sound, text).</summary>

@@ -165,35 +165,37 @@ namespace EnterpriseApplications.Tests.PelbeRen
             int Port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
             CZugangsdaten.Current.m_Url1 = "http://127.0.0.1:" + Port;
-            using var Listener = new HttpListener();
-            Listener.Prefixes.Add(CZugangsdaten.Current.m_Url1 + "/");
-            Listener.Start();
-            var Pfade = new List<string>();
-            var Server = Task.Run(async () =>
+            using (var Listener = new HttpListener())
             {
-                foreach (string R in new[] { "<R><S>0</S><F>Termin gesperrt</F></R>", "<R><S>1</S><W>Überschneidung</W></R>", "<R><S>1</S></R>",
-                    "<FileInfo><SrcIsOlder>1</SrcIsOlder></FileInfo><TRML><IT><G>x1</G><Z>2033-03-08T09:00:00.000Z</Z><E>12:00:00</E><A>Vom Server</A></IT></TRML>" })
+                Listener.Prefixes.Add(CZugangsdaten.Current.m_Url1 + "/");
+                Listener.Start();
+                var Pfade = new List<string>();
+                var Server = Task.Run(async () =>
                 {
-                    var c = await Listener.GetContextAsync();
-                    Pfade.Add(c.Request.Url.AbsolutePath + ":" + new StreamReader(c.Request.InputStream).ReadToEnd().Contains("<HasNewData>1</HasNewData>"));
-                    byte[] b = Encoding.UTF8.GetBytes("<WebServerData Version=\"1\"><Status>0</Status><Fehler/>" + R + "</WebServerData>");
-                    c.Response.OutputStream.Write(b, 0, b.Length);
-                    c.Response.Close();
-                }
-            });
-            Assert.Equal("1 Terminänderung(en) vom Server abgelehnt", new Upload().Run().Fehlermeldung);
-            Assert.True(CSuccessResult.Success(new Download().Run()));
-            await Server;
-            Assert.Equal(Enumerable.Repeat("/xam/XamTerminUpdateAtServer:True", 3).Append("/xam/XamTermine:False"), Pfade);
-            await Doc.UpdateTerminDocPendingUpdateData();
-            var Rest = Doc.PendingUpdateData.ToList();
-            Assert.Equal(new[] { "Termin gesperrt", "" }, Rest.Select(i => i.m_XmlFehlermeldungSyncServer.Value));
-            Assert.Equal(new[] { "", "Überschneidung" }, Rest.Select(i => i.m_XmlWarnungSyncServer.Value));
-            // Both stay for the user to delete or ignore; they are not sent again.
-            Assert.Equal("keine Änderungen", new Upload().Run().SuccessMeldung);
-            var Geladen = new CTerminDoc(null);
-            await Geladen.EnsureCache(new CMonatJahr(2033, 3), 1);
-            Assert.Equal("Vom Server", Geladen.m_XmlData.GetList().Single().m_XmlAnlass.Value);
+                    foreach (string R in new[] { "<R><S>0</S><F>Termin gesperrt</F></R>", "<R><S>1</S><W>Überschneidung</W></R>", "<R><S>1</S></R>",
+                        "<FileInfo><SrcIsOlder>1</SrcIsOlder></FileInfo><TRML><IT><G>x1</G><Z>2033-03-08T09:00:00.000Z</Z><E>12:00:00</E><A>Vom Server</A></IT></TRML>" })
+                    {
+                        var c = await Listener.GetContextAsync();
+                        Pfade.Add(c.Request.Url.AbsolutePath + ":" + new StreamReader(c.Request.InputStream).ReadToEnd().Contains("<HasNewData>1</HasNewData>"));
+                        byte[] b = Encoding.UTF8.GetBytes("<WebServerData Version=\"1\"><Status>0</Status><Fehler/>" + R + "</WebServerData>");
+                        c.Response.OutputStream.Write(b, 0, b.Length);
+                        c.Response.Close();
+                    }
+                });
+                Assert.Equal("1 Terminänderung(en) vom Server abgelehnt", new Upload().Run().Fehlermeldung);
+                Assert.True(CSuccessResult.Success(new Download().Run()));
+                await Server;
+                Assert.Equal(Enumerable.Repeat("/xam/XamTerminUpdateAtServer:True", 3).Append("/xam/XamTermine:False"), Pfade);
+                await Doc.UpdateTerminDocPendingUpdateData();
+                var Rest = Doc.PendingUpdateData.ToList();
+                Assert.Equal(new[] { "Termin gesperrt", "" }, Rest.Select(i => i.m_XmlFehlermeldungSyncServer.Value));
+                Assert.Equal(new[] { "", "Überschneidung" }, Rest.Select(i => i.m_XmlWarnungSyncServer.Value));
+                // Both stay for the user to delete or ignore; they are not sent again.
+                Assert.Equal("keine Änderungen", new Upload().Run().SuccessMeldung);
+                var Geladen = new CTerminDoc(null);
+                await Geladen.EnsureCache(new CMonatJahr(2033, 3), 1);
+                Assert.Equal("Vom Server", Geladen.m_XmlData.GetList().Single().m_XmlAnlass.Value);
+            }
         }
     }
 }

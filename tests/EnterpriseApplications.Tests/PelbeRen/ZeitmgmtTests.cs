@@ -74,27 +74,29 @@ namespace EnterpriseApplications.Tests.PelbeRen
             l.Start();
             string Url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
             l.Stop();
-            using var Listener = new HttpListener();
-            Listener.Prefixes.Add(Url);
-            Listener.Start();
-            var Server = Task.Run(async () =>
+            using (var Listener = new HttpListener())
             {
-                var c = await Listener.GetContextAsync();
-                string Body = new StreamReader(c.Request.InputStream).ReadToEnd();
-                byte[] b = Encoding.UTF8.GetBytes("<WebServerData Version=\"1\"><Status>0</Status><R><S>1</S></R></WebServerData>");
-                c.Response.OutputStream.Write(b, 0, b.Length);
-                c.Response.Close();
-                return c.Request.Url.AbsolutePath + " " + Body;
-            });
-            CZugangsdaten.Current.m_Url1 = Url;
-            var Upload = new CDatenaktualisierung_StdZettelUpdateAtServer(null);
-            Upload.DoBkAction(out var Status, out string Meldung);
-            Assert.True(Status == global::WebServerBase.Datenaktualisierung.T_DatenaktualisierungStatus.Abgeschlossen, Meldung);
-            string Anfrage = await Server;
-            Assert.Contains("/xam/XamStdZettelUpdateAtServer", Anfrage);
-            Assert.Contains("<HasNewData>1</HasNewData>", Anfrage);
-            Assert.True(CSuccessResult.Success(Doc.OnOpenDocumentNow()));
-            Assert.Equal(0, Doc.GetCountNotSync());
+                Listener.Prefixes.Add(Url);
+                Listener.Start();
+                var Server = Task.Run(async () =>
+                {
+                    var c = await Listener.GetContextAsync();
+                    string Body = new StreamReader(c.Request.InputStream).ReadToEnd();
+                    byte[] b = Encoding.UTF8.GetBytes("<WebServerData Version=\"1\"><Status>0</Status><R><S>1</S></R></WebServerData>");
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                    return c.Request.Url.AbsolutePath + " " + Body;
+                });
+                CZugangsdaten.Current.m_Url1 = Url;
+                var Upload = new CDatenaktualisierung_StdZettelUpdateAtServer(null);
+                Upload.DoBkAction(out var Status, out string Meldung);
+                Assert.True(Status == global::WebServerBase.Datenaktualisierung.T_DatenaktualisierungStatus.Abgeschlossen, Meldung);
+                string Anfrage = await Server;
+                Assert.Contains("/xam/XamStdZettelUpdateAtServer", Anfrage);
+                Assert.Contains("<HasNewData>1</HasNewData>", Anfrage);
+                Assert.True(CSuccessResult.Success(Doc.OnOpenDocumentNow()));
+                Assert.Equal(0, Doc.GetCountNotSync());
+            }
         }
 
         [Fact]

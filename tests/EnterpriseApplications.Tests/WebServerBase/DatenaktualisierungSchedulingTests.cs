@@ -71,41 +71,43 @@ namespace EnterpriseApplications.Tests.WebServerBase
             string Url = FreeUrl();
             CZugangsdaten.Current.m_Url1 = Url;
             CZugangsdaten.Current.m_Url2 = "";
-            using var Listener = new HttpListener();
-            Listener.Prefixes.Add(Url + "/");
-            Listener.Start();
-            var Antwort = new ManualResetEventSlim(false);
-            var Server = Task.Run(() =>
+            using (var Listener = new HttpListener())
             {
-                HttpListenerContext c = Listener.GetContext();
-                Antwort.Wait(5000);
-                byte[] b = Encoding.UTF8.GetBytes("<WebServerData Version=\"1\"><Status>0</Status><Fehler/></WebServerData>");
-                c.Response.OutputStream.Write(b, 0, b.Length);
-                c.Response.Close();
-                return c.Request.Url.AbsolutePath;
-            });
+                Listener.Prefixes.Add(Url + "/");
+                Listener.Start();
+                var Antwort = new ManualResetEventSlim(false);
+                var Server = Task.Run(() =>
+                {
+                    HttpListenerContext c = Listener.GetContext();
+                    Antwort.Wait(5000);
+                    byte[] b = Encoding.UTF8.GetBytes("<WebServerData Version=\"1\"><Status>0</Status><Fehler/></WebServerData>");
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                    return c.Request.Url.AbsolutePath;
+                });
 
-            var Schritt = new CSchritt();
-            var Erst = new CLokal(Schritt);
-            Erst.m_Frei.Reset();
-            var Danach = new CLokal(Schritt);
-            Danach.m_ErstFortsetzenWennDieseBeendet.Add(Erst);
-            var MitServer = new CLokal(Schritt) { m_bBrauchtVerbindung = true };
-            Schritt.m_Eigene.AddRange(new[] { Erst, Danach, MitServer });
-            Schritt.StarteTasks();
+                var Schritt = new CSchritt();
+                var Erst = new CLokal(Schritt);
+                Erst.m_Frei.Reset();
+                var Danach = new CLokal(Schritt);
+                Danach.m_ErstFortsetzenWennDieseBeendet.Add(Erst);
+                var MitServer = new CLokal(Schritt) { m_bBrauchtVerbindung = true };
+                Schritt.m_Eigene.AddRange(new[] { Erst, Danach, MitServer });
+                Schritt.StarteTasks();
 
-            // The bound step waits for the running one; the server step for the connection test.
-            Thread.Sleep(300);
-            Assert.Equal(T_DatenaktualisierungStatus.InArbeit, Erst.m_Status);
-            Assert.Equal(T_DatenaktualisierungStatus.WarteAufStart, Danach.m_Status);
-            Assert.Equal(T_DatenaktualisierungStatus.WarteAufStart, MitServer.m_Status);
+                // The bound step waits for the running one; the server step for the connection test.
+                Thread.Sleep(300);
+                Assert.Equal(T_DatenaktualisierungStatus.InArbeit, Erst.m_Status);
+                Assert.Equal(T_DatenaktualisierungStatus.WarteAufStart, Danach.m_Status);
+                Assert.Equal(T_DatenaktualisierungStatus.WarteAufStart, MitServer.m_Status);
 
-            Erst.m_Frei.Set();
-            Antwort.Set();
-            WarteBisBeendet(Schritt);
-            Assert.Equal("/xam/XamVerbindungstest", Server.Result);
-            Assert.All(Schritt.m_Aktualisierungen, a => Assert.True(a.IstErfolgreich(), a.GetBezeichnung() + ": " + a.GetStatus()));
-            Assert.Equal(Url, MitServer.GetUrl());
+                Erst.m_Frei.Set();
+                Antwort.Set();
+                WarteBisBeendet(Schritt);
+                Assert.Equal("/xam/XamVerbindungstest", Server.Result);
+                Assert.All(Schritt.m_Aktualisierungen, a => Assert.True(a.IstErfolgreich(), a.GetBezeichnung() + ": " + a.GetStatus()));
+                Assert.Equal(Url, MitServer.GetUrl());
+            }
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace WebServerBase.DownloadTask
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= new CWebServerDataXml(this);
+            return m_Data = m_Data ?? new CWebServerDataXml(this);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)

@@ -49,7 +49,7 @@ namespace ObbeNex.Base
 
         void OnFilter()
         {
-            m_CurFilter ??= CreateFilter();
+            m_CurFilter = m_CurFilter ?? CreateFilter();
             m_CurFilter.SaveState();
             m_Parent.StartNewPage(new PageFilter(this), true);
         }

@@ -7,13 +7,13 @@ namespace ObbeNex.Data
     /// </summary>
     public class CTraceFileProperties : CAppProperties
     {
-        static readonly Lazy<CTraceFileProperties> s_Current = new Lazy<CTraceFileProperties>(() =>
+        static readonly Lazy<CTraceFileProperties> _Current = new Lazy<CTraceFileProperties>(() =>
         {
             var Prop = new CTraceFileProperties();
             Prop.LoadNow();
             return Prop;
         });
-        public static CTraceFileProperties Current => s_Current.Value;
+        public static CTraceFileProperties Current => _Current.Value;
 
         CTraceFileProperties() : base("TraceFile")
         {

@@ -16,15 +16,15 @@ namespace PelbeRen.Datenaktualisierung
     {
         protected string m_strDocumentLockObject;
 
-        static readonly Dictionary<string, SemaphoreSlim> s_DocumentLocks = new Dictionary<string, SemaphoreSlim>();
+        static readonly Dictionary<string, SemaphoreSlim> m_DocumentLocks = new Dictionary<string, SemaphoreSlim>();
 
         /// <summary>The one lock of the document named Name (views and update steps share it).</summary>
         internal static SemaphoreSlim GetDocumentLock(string Name)
         {
-            lock (s_DocumentLocks)
+            lock (m_DocumentLocks)
             {
-                if (!s_DocumentLocks.TryGetValue(Name, out SemaphoreSlim Lock))
-                    s_DocumentLocks[Name] = Lock = new SemaphoreSlim(1, 1);
+                if (!m_DocumentLocks.TryGetValue(Name, out SemaphoreSlim Lock))
+                    m_DocumentLocks[Name] = Lock = new SemaphoreSlim(1, 1);
                 return Lock;
             }
         }

@@ -14,13 +14,13 @@ namespace PelbeRen
     public class CInfoUeberDatenstand : WebServerBase.Base.CInfoUeberDatenstandWebserverBase
     {
         static CInfoUeberDatenstand _Current;
-        static readonly object s_Lock = new object();
+        static readonly object m_Lock = new object();
 
         public static CInfoUeberDatenstand Current
         {
             get
             {
-                lock (s_Lock)
+                lock (m_Lock)
                 {
                     if (_Current == null)
                     {

@@ -128,7 +128,7 @@ namespace PelbeRen.DocView
 
             protected override IList<CStammdatenEintrag> GetBaseDataArray()
             {
-                return m_Eintraege ??= m_View.m_StammdatenDoc.GetEintraege();
+                return m_Eintraege = m_Eintraege ?? m_View.m_StammdatenDoc.GetEintraege();
             }
         }
 

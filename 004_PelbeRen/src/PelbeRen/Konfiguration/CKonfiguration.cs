@@ -14,14 +14,14 @@ namespace PelbeRen.Konfiguration
     /// </summary>
     public class CKonfiguration : CAppProperties
     {
-        static readonly Lazy<CKonfiguration> s_Current = new Lazy<CKonfiguration>(() =>
+        static readonly Lazy<CKonfiguration> _Current = new Lazy<CKonfiguration>(() =>
         {
             var Konf = new CKonfiguration();
             Konf.LoadNow();
             CProgrammKonfigurationBase.m_BackgroundForegroundDesignMode = (T_BackgroundForegroundDesignMode)Konf.m_DesignMode.m_Value;
             return Konf;
         });
-        public static CKonfiguration Current => s_Current.Value;
+        public static CKonfiguration Current => _Current.Value;
 
         readonly CAppPropertyInteger m_DesignMode;
 

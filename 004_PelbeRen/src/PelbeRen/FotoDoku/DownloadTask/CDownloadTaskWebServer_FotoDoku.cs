@@ -19,7 +19,7 @@ namespace PelbeRen.FotoDoku.DownloadTask
 
         protected override CWebServerDataXml GetData()
         {
-            return m_XmlData ??= new CWebServerDataXml_FotoDoku(this);
+            return m_XmlData = m_XmlData ?? new CWebServerDataXml_FotoDoku(this);
         }
 
         /// <summary>The ID the server answered with.</summary>

@@ -32,7 +32,7 @@ namespace PelbeRen.InterneMail.Datenaktualisierung
 
         protected override CWebServerDataXml GetData()
         {
-            return m_XmlData ??= new CWebServerDataXml_InterneMail(this);
+            return m_XmlData = m_XmlData ?? new CWebServerDataXml_InterneMail(this);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)
@@ -64,7 +64,7 @@ namespace PelbeRen.InterneMail.Datenaktualisierung
 
         protected override CWebServerDataXml GetData()
         {
-            return m_XmlData ??= new CWebServerDataXml_IMailUpdateAtServer(this);
+            return m_XmlData = m_XmlData ?? new CWebServerDataXml_IMailUpdateAtServer(this);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)

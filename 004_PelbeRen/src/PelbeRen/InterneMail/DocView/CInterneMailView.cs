@@ -51,7 +51,7 @@ namespace PelbeRen.InterneMail.DocView
         protected override CTabHeaderCtrlItem AddTabs(List<CTabHeaderCtrlItem> Array)
         {
             var Liste = new CTabHeaderCtrlItem_InterneMail(this, GetDaten());
-            m_Filter ??= new CTabHeaderCtrlItem_InterneMailFilter(this);
+            m_Filter = m_Filter ?? new CTabHeaderCtrlItem_InterneMailFilter(this);
             Array.Add(Liste);
             Array.Add(m_Filter);
             return Liste;

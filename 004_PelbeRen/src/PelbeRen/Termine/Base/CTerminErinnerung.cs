@@ -68,7 +68,7 @@ namespace PelbeRen.Termine.Base
 
         public static StammdatenIchFilter Current
         {
-            get { return m_Current ??= new StammdatenIchFilter(); }
+            get { return m_Current = m_Current ?? new StammdatenIchFilter(); }
         }
 
         public static bool m_bNurMeineTermine

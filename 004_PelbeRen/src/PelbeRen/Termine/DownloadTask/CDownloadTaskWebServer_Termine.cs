@@ -21,7 +21,7 @@ namespace PelbeRen.Termine.DownloadTask
 
         protected override CWebServerDataXml GetData()
         {
-            return m_XmlData ??= new CWebServerDataXml_Termine(this);
+            return m_XmlData = m_XmlData ?? new CWebServerDataXml_Termine(this);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)

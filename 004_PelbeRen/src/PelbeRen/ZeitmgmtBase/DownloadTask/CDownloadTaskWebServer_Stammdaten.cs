@@ -48,7 +48,7 @@ namespace PelbeRen.ZeitmgmtBase.DownloadTask
 
         protected virtual CWebServerDataXml CreateData() { return new CWebServerDataXml_Stammdaten(this, m_Doc); }
 
-        protected override CWebServerDataXml GetData() { return m_Data ??= CreateData(); }
+        protected override CWebServerDataXml GetData() { return m_Data = m_Data ?? CreateData(); }
 
         /// <summary>Whether the server sent newer data.</summary>
         public virtual bool SrcIsOlder() { return ((CWebServerDataXml_Stammdaten)GetData()).m_XmlFileInfo.m_XmlSrcIsOlder.Value; }

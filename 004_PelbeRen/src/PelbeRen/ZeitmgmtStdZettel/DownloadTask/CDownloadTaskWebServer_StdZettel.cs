@@ -24,7 +24,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.DownloadTask
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= new CWebServerDataXml_ZeitmgmtBase<XmlElementStdZettelItem>(this, m_XmlListe);
+            return m_Data = m_Data ?? new CWebServerDataXml_ZeitmgmtBase<XmlElementStdZettelItem>(this, m_XmlListe);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)
@@ -81,7 +81,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.DownloadTask
 
         protected override string GetCommand() { return "XamStdZettelUpdateAtServer"; }
 
-        protected override CWebServerDataXml GetData() { return m_XmlData ??= new CWebServerDataXml_StdZettelUpdateAtServer(this); }
+        protected override CWebServerDataXml GetData() { return m_XmlData = m_XmlData ?? new CWebServerDataXml_StdZettelUpdateAtServer(this); }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)
         {

@@ -25,7 +25,7 @@ namespace PelbeRen.ZeitmgmtStdZettelGes.Datenaktualisierung
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= new CWebServerDataXml_ZeitmgmtBase<XmlElementStdZettelItem>(this, m_XmlListe);
+            return m_Data = m_Data ?? new CWebServerDataXml_ZeitmgmtBase<XmlElementStdZettelItem>(this, m_XmlListe);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)

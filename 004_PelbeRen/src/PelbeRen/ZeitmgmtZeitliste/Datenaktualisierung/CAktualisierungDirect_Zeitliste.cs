@@ -23,7 +23,7 @@ namespace PelbeRen.ZeitmgmtZeitliste.Datenaktualisierung
 
         protected override CWebServerDataXml GetData()
         {
-            return m_Data ??= new CWebServerDataXml_ZeitmgmtBase<XmlElementZeitlisteItem>(this, m_XmlListe);
+            return m_Data = m_Data ?? new CWebServerDataXml_ZeitmgmtBase<XmlElementZeitlisteItem>(this, m_XmlListe);
         }
 
         protected override bool InitHttpPostData(CHttpPostDataEntityArray HttpPostDataEntityArray, ref string Fehlermeldung)
