@@ -2,6 +2,7 @@ using LibAuftrag.Pages;
 using LibAuftrag.XMLElement;
 using PelbeRen.ZeitmgmtStdZettel.XMLElement;
 using ObbeNex.Base;
+using Plugin.NFC;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;

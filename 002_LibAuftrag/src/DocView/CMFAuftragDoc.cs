@@ -94,7 +94,7 @@ namespace LibAuftrag.DocView
         {
             // The base components are updated before the order data, for both loading and saving.
             base.UpdateRootComponents(Root, bSave, Version);
-            Root.AddXmlElement(m_Data);
+            m_Data.UpdateComponentsForLoadOrSave(Root);
         }
         public override CSuccessResult OnOpenDocumentNow(string _Filename)
         {

@@ -25,7 +25,7 @@ namespace LibAuftrag.Tab
 {
 	//===============================================================================================
 	//===============================================================================================
-	internal class CTabHeaderCtrlItem_MaschinenMenge : ObbeNex.Controls.CTabHeaderCtrlItem, ObbeNex.Pages.ITabbedDialogBaseTab, ObbeNex.Controls.ITabHasData
+	internal class CTabHeaderCtrlItem_MaschinenMenge : ObbeNex.Controls.CTabHeaderCtrlItem, ObbeNex.Pages.ITabbedDialogBaseTab
     {
         /// <summary>
         /// Owning entry view; its machine-selection tab supplies the machine shown above the input.

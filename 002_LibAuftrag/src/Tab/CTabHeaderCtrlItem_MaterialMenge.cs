@@ -24,7 +24,7 @@ namespace LibAuftrag.Tab
 {
 	//===============================================================================================
 	//===============================================================================================
-	internal class CTabHeaderCtrlItem_MaterialMenge : ObbeNex.Controls.CTabHeaderCtrlItem, ObbeNex.Pages.ITabbedDialogBaseTab, ObbeNex.Controls.ITabHasData
+	internal class CTabHeaderCtrlItem_MaterialMenge : ObbeNex.Controls.CTabHeaderCtrlItem, ObbeNex.Pages.ITabbedDialogBaseTab
     {
         /// <summary>
         /// Owning entry view; its material-selection tab supplies the chosen material shown above

@@ -106,7 +106,7 @@ namespace LibAuftrag.Tab
             // A null selection list is treated like an unacceptable selection.
             if (Sel == null || !AcceptAuswahl(Sel))
             {
-                return Task.FromResult(CSuccessResult.Fehler($"Bitte \"{m_Name}\" wählen"));
+                return Task.FromResult(CSuccessResult.Fehler($"Bitte \"{m_Title}\" wählen"));
             }
 
             return Task.FromResult(CSuccessResult.OK());
@@ -186,7 +186,7 @@ namespace LibAuftrag.Tab
             List<CGewaehlterMitarbeiter> SelArray = GetSelectedItems();
             // Selected names are appended, so the caller passes a list it wants filled.
             if (SelArray.Count == 0 && !m_bEnableEmptyAuswahl)
-                return CSuccessResult.Fehler(m_Name + ": Bitte Selektion prüfen.");
+                return CSuccessResult.Fehler(m_Title + ": Bitte Selektion prüfen.");
 
             foreach (CGewaehlterMitarbeiter M in SelArray)
             {
@@ -215,7 +215,7 @@ namespace LibAuftrag.Tab
                 return CSuccessResult.OK();
             }
 
-            return CSuccessResult.Fehler(m_Name + ": Bitte Selektion prüfen.");
+            return CSuccessResult.Fehler(m_Title + ": Bitte Selektion prüfen.");
         }
     }
 

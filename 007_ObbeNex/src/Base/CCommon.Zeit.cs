@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Text;
-using Xamarin.Forms;
 
 namespace ObbeNex.Base
 {
@@ -30,11 +29,5 @@ namespace ObbeNex.Base
         {
             return Value.ToString((bTausenderTrennung ? "#,0." : "0.") + new string('#', Nachkommastellen), m_Deutsch);
         }
-    }
-
-    public partial class IxdaTor
-    {
-        /// <summary>Colour of separator lines between a list and its notes.</summary>
-        public static readonly Color m_ObtaTec = m_MFBlau;
     }
 }

@@ -10,6 +10,7 @@ namespace ObbeNex.Controls
     public class CTabHeaderCtrlItem
     {
         public string m_Name;
+        public string m_Title => m_Name;
         public string m_IconID;
         public View m_Content;
         public PageBaseWithProgress m_ParentContentPage;

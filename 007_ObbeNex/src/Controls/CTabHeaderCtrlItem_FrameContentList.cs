@@ -21,8 +21,6 @@ namespace ObbeNex.Controls
 
         protected abstract void GetFrameContentList(List<CFrameContent> content);
 
-        public string m_Title => m_Name;
-
         void BuildContent()
         {
             m_ContentList = new List<CFrameContent>();

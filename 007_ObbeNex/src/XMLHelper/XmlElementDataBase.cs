@@ -98,7 +98,7 @@ namespace ObbeNex.XMLHelper
         {
         }
 
-        public void AddXmlElement(XmlElementDataBase Data)
+        public virtual void AddXmlElement(XmlElementDataBase Data)
         {
             if (Data != null && Data != this && !m_Components.Contains(Data))
                 m_Components.Add(Data);
@@ -138,9 +138,10 @@ namespace ObbeNex.XMLHelper
 
     /// <summary>
     /// The document element of a file: holds the pieces registered with AddXmlElement and a
-    /// version attribute, and reads/writes whole XML documents.
+    /// version attribute, and reads/writes whole XML documents. It is complex data, so a piece can
+    /// register its children directly on the root.
     /// </summary>
-    public class XmlElementRoot
+    public class XmlElementRoot : XmlElementComplexData
     {
         const string XMLAttr_Version = "Version";
         readonly string m_RootName;
@@ -148,15 +149,21 @@ namespace ObbeNex.XMLHelper
         readonly List<XmlElementDataBase> m_Components = new List<XmlElementDataBase>();
 
         public XmlElementRoot(string _RootName, int _Version = 1)
+            : base(_RootName)
         {
             m_RootName = string.IsNullOrEmpty(_RootName) ? "data" : _RootName;
             m_Version = _Version;
         }
 
-        public void AddXmlElement(XmlElementDataBase Data)
+        public override void AddXmlElement(XmlElementDataBase Data)
         {
             if (Data != null && !m_Components.Contains(Data))
                 m_Components.Add(Data);
+        }
+
+        /// <summary>The document registers the root's pieces (UpdateRootComponents).</summary>
+        protected override void UpdateComponentsForLoadOrSave(bool bSave, int Version)
+        {
         }
 
         /// <summary>

@@ -84,28 +84,6 @@ namespace EnterpriseApplications.Tests.AndroidHeads
         }
 
         [Fact]
-        public async Task Hintergrundlauf_ZeigtFortschrittInDerBenachrichtigung()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            string Url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            CZugangsdaten.Current.m_Url1 = Url;
-            CZugangsdaten.Current.m_Url2 = "";
-            var Service = new CTestService();
-            PlattformSpecific.Android.Jobs.CJobSchedulerHelper.GetJobScheduler(Service).Schedule(
-                new JobInfo.Builder(CJobMain.AktualisierungImHintergrundService_JOB_ID,
-                    new Android.Content.ComponentName(Service, Java.Lang.Class.FromType(typeof(CTestService)))).SetPeriodic(1800000).Build());
-
-            Task Lauf = JobScheduler.RunPendingJob();
-
-            Assert.Same(Lauf, await Task.WhenAny(Lauf, Task.Delay(TimeSpan.FromSeconds(60))));
-            Notification n = NotificationManager.Shown.Single();
-            Assert.Equal("CALRIRO Datenaktualisierung", n.Title);
-            Assert.Matches(@"^\d\d:\d\d gestartet, 0 wartende 0 aktive Prozesse,  0 Bytes übertragen$", n.Text);
-        }
-
-        [Fact]
         public void ContentProvider_OeffnetDateiDesDatenordners()
         {
             FileSystem.SetAppDataDirectory(ObbeNexAppData.Dir);

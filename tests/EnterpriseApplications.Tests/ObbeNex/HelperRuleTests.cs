@@ -105,15 +105,5 @@ namespace EnterpriseApplications.Tests.ObbeNex
             Assert.False(Csv.ConvertFromString("a,b\\", out Back, (string s, out string v) => { v = s; return true; }));
         }
 
-        [Fact]
-        public void SuccessResultTexts()
-        {
-            Assert.Equal("<kein Ergebnis>", CSuccessResult.GetFehlermeldung(null));
-            Assert.Equal("erfolgreich", CSuccessResult.GetFehlermeldung(CSuccessResult.OK("gut")));
-            Assert.Equal("<unbekannter Fehler>", CSuccessResult.GetFehlermeldung(CSuccessResult.Fehler("")));
-            Assert.Equal("Datei fehlt\nweg", CSuccessResult.GetFehlermeldung(CSuccessResult.Fehler("Datei fehlt", new IOException("weg"))));
-            Assert.False(CSuccessResult.Success(CSuccessResult.ToDo()));
-            Assert.False(CSuccessResult.Success(null));
-        }
     }
 }

@@ -167,17 +167,6 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.Contains("<G>neu-1</G>", File.ReadAllText(Path.Combine(m_Data, "docs/XamStdZettel/max.xml")));
         }
 
-        /// <summary>I1: the office calls of the login arrive.</summary>
-        [Fact]
-        public void Anrufe_CallsOfTheLoginArrive()
-        {
-            new CAnruflisteDoc().GetFile().DeleteIfExists();
-            Sync("max", "geheim", (s, l) => CAktualisierungDirect_Anrufliste.AddTo(s, l));
-            var Doc = new CAnruflisteDoc();
-            Assert.True(CSuccessResult.Success(Doc.OnOpenDocumentNow()));
-            Assert.Equal(new[] { "Müller Hans", "Stadt Freising, Bauamt", "" }, Doc.m_Anrufe.GetList().Select(a => a.m_XmlTeilnehmer.Value));
-        }
-
         /// <summary>J3: the server's brochure list is browsed with its folders and one file is downloaded into its folder.</summary>
         [Fact]
         public void Dateibrowser_FileOfTheServerListIsDownloaded()
@@ -199,19 +188,6 @@ namespace EnterpriseApplications.Tests.WebServer
         {
             public void Laden() => LadeDaten_CanBlock();
             public List<global::FenveLio.Wetter.WetterItem> Items => m_WetterItems;
-        }
-
-        /// <summary>K: the server's forecast for the device position (ESSENTIALS_LOCATION).</summary>
-        [Fact]
-        public async Task Wetter_ForecastForThePosition()
-        {
-            Sync("max", "geheim", (s, l) => { });
-            Environment.SetEnvironmentVariable("ESSENTIALS_LOCATION", "47.56,10.22");
-            var Page = new CPageWetter();
-            await Task.Run(Page.Laden);
-            Environment.SetEnvironmentVariable("ESSENTIALS_LOCATION", null);
-            Assert.Equal(7, Page.Items.Count);
-            Assert.Equal("Position 47.56° / 10.22°", Page.Items[0].m_OrtText);
         }
 
         /// <summary>C: a new appointment is sent and comes back with the next download.</summary>

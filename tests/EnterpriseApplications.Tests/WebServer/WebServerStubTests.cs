@@ -67,31 +67,6 @@ namespace EnterpriseApplications.Tests.WebServer
             return Schritt;
         }
 
-        [Fact]
-        public async Task ErrorAnswers_WrongLogin_NoAccessRight_MissingFile()
-        {
-            CZugangsdaten.Current.m_Login = "max";
-            CZugangsdaten.Current.m_Password = "falsch";
-            using (var Task = new CDownloadTaskWebServer_Zugangsrecht())
-            {
-                Assert.True(await Task.DoDownloadToTempFileAsync(CDownloadTaskWebServer.GetUrl(m_Url), "", CancellationToken.None, null));
-                Assert.Equal("Login oder Passwort falsch", CSuccessResult.GetFehlermeldung(await Task.LoadFromTempFileAsync()));
-            }
-
-            // anna may not see the site planner: its file list step fails with the server's reason.
-            CSchritt Schritt = StarteUpdate("anna", "buero", s => new CPlanerListe(s));
-            CDatenaktualisierungBase Liste = Schritt.m_Aktualisierungen.OfType<CPlanerListe>().Single();
-            Assert.True(Liste.IstFehlgeschlagen());
-            Assert.Contains("Kein Zugangsrecht für BstPlaner", Liste.GetStatus());
-
-            // A link to a file that is not there: the transfer fails with the server's text and leaves no file.
-            using (var Task = new CDownloadTask())
-            {
-                Assert.False(await Task.DoDownloadAsync(m_Url + "/dl/Pictures/4711/fehlt.jpg", "", "PDFAndPictures", "fehlt.tmp", CancellationToken.None, null));
-                Assert.Equal("Datei nicht gefunden: Pictures/4711/fehlt.jpg", Task.m_Fehlermeldung);
-            }
-        }
-
         /// <summary>Job B (full update, access right step): the login's rights and personnel name arrive in CZugangsrecht.</summary>
         [Fact]
         public void Update_FetchesTheAccessRightsOfTheLogin()

@@ -37,7 +37,7 @@ namespace ObbeNex.DocView
                     return;
                 }
                 // A step's HasData is asked when it is left (the next step may read what it took over).
-                if (m_Tabs[Index].GetTab() is ObbeNex.Controls.ITabHasData Check && !Check.HasData(out string Meldung))
+                if (!m_Tabs[Index].HasData(out string Meldung))
                 {
                     await CSuccessResult.ShowFehlermeldung(CSuccessResult.Fehler(Meldung), this);
                     return;

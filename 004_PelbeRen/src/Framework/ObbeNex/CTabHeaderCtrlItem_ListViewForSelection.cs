@@ -6,12 +6,6 @@ using Xamarin.Forms;
 
 namespace ObbeNex.Controls
 {
-    /// <summary>A tab that can tell whether its input is complete (and why not).</summary>
-    public interface ITabHasData
-    {
-        bool HasData(out string Fehlermeldung);
-    }
-
     /// <summary>How SetCheck changes an item: toggle it, or check or uncheck it.</summary>
     public enum T_SelectAll
     {
@@ -56,7 +50,7 @@ namespace ObbeNex.Controls
     /// The entries come from LoadDataInBK on a worker thread unless the subclass fills m_Data
     /// itself; an initial selection (by text) is applied once the entries are there.
     /// </summary>
-    public abstract class CTabHeaderCtrlItem_ListViewForSelection<T> : CTabHeaderCtrlItem, ITabHasData where T : CListViewItemForSelection
+    public abstract class CTabHeaderCtrlItem_ListViewForSelection<T> : CTabHeaderCtrlItem where T : CListViewItemForSelection
     {
         protected PageBaseWithProgress m_Parent;
         public bool m_bModeMultiSelection = true;

@@ -8,15 +8,19 @@ using Xamarin.Forms;
 
 namespace ObbeNex.Pages
 {
-    /// <summary>A tab of a tabbed input page; NeedData tells whether the page checks it on saving.</summary>
+    /// <summary>
+    /// A tab of a tabbed input page; NeedData tells whether the page checks it on saving, HasData
+    /// whether its input is complete (and why not).
+    /// </summary>
     public interface ITabbedDialogBaseTab
     {
         CTabHeaderCtrlItem GetTab();
         bool NeedData();
+        bool HasData(out string Fehlermeldung);
     }
 
     /// <summary>A tab that checks its own input.</summary>
-    public interface ITabbedDialogBase : ITabbedDialogBaseTab, ITabHasData
+    public interface ITabbedDialogBase : ITabbedDialogBaseTab
     {
     }
 
@@ -99,7 +103,7 @@ namespace ObbeNex.Pages
             {
                 if (!Tab.NeedData() || !Tab.GetTab().IsVisible())
                     continue;
-                if (Tab.GetTab() is ITabHasData Check && !Check.HasData(out string Meldung))
+                if (!Tab.HasData(out string Meldung))
                     return CSuccessResult.Fehler(string.IsNullOrEmpty(Meldung) ? Tab.GetTab().m_Name : Meldung);
             }
             return CSuccessResult.OK();

@@ -20,7 +20,6 @@ namespace PelbeRen.Pages
         {
             CInfoUeberDatenstand.Current.GetFrameContentList(m_ParentContentPage, content);
             CTerminErinnerungTrace.Current.GetFrameContentList(m_ParentContentPage, content);
-            content.Add(new CFrameContent_ActionList(m_ParentContentPage, new[] { new CFrameContent_ActionListItem("", "Aktuelle Erinnerungen anzeigen", () => m_ParentContentPage.StartNewPage(new Termine.Pages.PageShowReminder(CTerminErinnerungTrace.Current))) }));
         }
     }
 }
