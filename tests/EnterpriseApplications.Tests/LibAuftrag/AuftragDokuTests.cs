@@ -170,5 +170,29 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             Foto.m_XmlSoundRecordFileBase64.Value = new string('B', 2 * 1048576);
             Assert.Contains("Große Fotodokumentation", Assert.Single(Warnungen(View)));
         }
+
+        class CPageWetterFuerAuftrag : global::LibAuftrag.Wetter.PageWetterFuerAuftrag
+        {
+            public CPageWetterFuerAuftrag(CMFAuftragDoc Auftrag) : base(Auftrag) { }
+            public Xamarin.Essentials.Location Position(ref string Fehlermeldung) => GetLocationNow(ref Fehlermeldung);
+            public string Ort => GetCurrentOrtText();
+        }
+
+        /// <summary>J45: the order's weather takes the site's position from its postcode in the geodata.</summary>
+        [Fact]
+        public void Wetter_PositionAusDerPLZDerBaustelle_UnbekanntePLZGibtMeldung()
+        {
+            CMFAuftragDoc Auftrag = LadeAuftrag();
+            var Page = new CPageWetterFuerAuftrag(Auftrag);
+            string Fehler = "";
+            Xamarin.Essentials.Location Position = Page.Position(ref Fehler);
+            Assert.InRange(Position.Latitude, 48.13, 48.15);
+            Assert.InRange(Position.Longitude, 11.56, 11.59);
+            Assert.Equal("München", Page.Ort);
+
+            Auftrag.m_Data.m_BstAdresse.m_XmlPlz.Value = "99999";
+            Assert.Null(Page.Position(ref Fehler));
+            Assert.Equal("PLZ \"99999\" ist nicht in Geodatenbank enthalten.", Fehler);
+        }
     }
 }

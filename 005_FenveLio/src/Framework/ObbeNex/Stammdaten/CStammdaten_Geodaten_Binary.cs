@@ -1,7 +1,7 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Threading.Tasks;
-using ObbeNex.AcrIOReplacement;
 using ObbeNex.Base;
 
 namespace ObbeNex.Stammdaten
@@ -16,9 +16,9 @@ namespace ObbeNex.Stammdaten
     }
 
     /// <summary>
-    /// The geodata master data (postcode, place, latitude, longitude), kept as the binary file
-    /// Stammdaten/Geodaten.bin in the app data folder. Written with System.IO.BinaryWriter:
-    /// Int32 count, then per place String PLZ, String Ort, Double Breite, Double Laenge.
+    /// The geodata master data (postcode, place, latitude, longitude). They ship with FenveLio as
+    /// the embedded text file Geodaten.txt, one place a line: "PLZ;Ort;Breite;Laenge" with a
+    /// decimal point.
     /// </summary>
     public class CStammdaten_Geodaten_Binary
     {
@@ -29,20 +29,14 @@ namespace ObbeNex.Stammdaten
             return Task.Run(() =>
             {
                 m_ItemArray.Clear();
-                MFFSFile File = MFFSFileSystem.Current.AppData.CreateSubdirectory("Stammdaten").GetFile("Geodaten.bin");
-                if (!File.Exists)
-                    return CSuccessResult.Fehler("Geodatenbank nicht vorhanden");
-                try
+                using (var Reader = new StreamReader(typeof(CStammdaten_Geodaten_Binary).Assembly.GetManifestResourceStream("FenveLio.Geodaten.txt")))
                 {
-                    using (var Reader = new BinaryReader(File.OpenRead()))
+                    string Zeile;
+                    while ((Zeile = Reader.ReadLine()) != null)
                     {
-                        for (int Anzahl = Reader.ReadInt32(); Anzahl > 0; Anzahl--)
-                            m_ItemArray.Add(new CGeodatenItem_Binary { m_PLZStr = Reader.ReadString(), m_Ort = Reader.ReadString(), m_Breite = Reader.ReadDouble(), m_Laenge = Reader.ReadDouble() });
+                        string[] Teile = Zeile.Split(';');
+                        m_ItemArray.Add(new CGeodatenItem_Binary { m_PLZStr = Teile[0], m_Ort = Teile[1], m_Breite = double.Parse(Teile[2], CultureInfo.InvariantCulture), m_Laenge = double.Parse(Teile[3], CultureInfo.InvariantCulture) });
                     }
-                }
-                catch (IOException e)
-                {
-                    return CSuccessResult.Fehler("Geodatenbank nicht lesbar: " + e.Message);
                 }
                 return CSuccessResult.OK();
             });
