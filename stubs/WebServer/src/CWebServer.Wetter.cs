@@ -11,13 +11,14 @@ namespace WebServer
 {
     public partial class CWebServer
     {
-        static readonly string[] m_Aktionen = { "Tage", "Stunden" };
+        static readonly string[] m_Aktionen = { "Tage", "Stunden", "Aktuell" };
         static readonly string[] m_Icons = { "sonne", "wolken", "regen" };
         static readonly string[] m_Richtungen = { "N", "NO", "O", "SO", "S", "SW", "W", "NW" };
 
         /// <summary>
         /// Provider, Aktion, Lat, Lon: VP lists the provider "Demo" with its actions; WR holds
-        /// 7 days (Tage) or the next 24 hours (Stunden) and the icons they refer to (IR).
+        /// 7 days (Tage), the next 24 hours (Stunden) or the current hour (Aktuell) and the icons
+        /// they refer to (IR). It names no station (SN empty): the app names the place.
         /// </summary>
         IResult Wetter(CAnfrage a)
         {
@@ -25,7 +26,7 @@ namespace WebServer
             string Aktion = a.F("Aktion") == "" ? m_Aktionen[0] : a.F("Aktion");
             double.TryParse(a.F("Lat"), NumberStyles.Float, CultureInfo.InvariantCulture, out double Lat);
             double.TryParse(a.F("Lon"), NumberStyles.Float, CultureInfo.InvariantCulture, out double Lon);
-            var WR = new XElement("WR", new XElement("F", ""), new XElement("SN", string.Format(CultureInfo.InvariantCulture, "Position {0:0.00}° / {1:0.00}°", Lat, Lon)),
+            var WR = new XElement("WR", new XElement("F", ""), new XElement("SN", ""),
                 new XElement("P", Provider), new XElement("A", Aktion));
             if (Provider != "Demo" || !m_Aktionen.Contains(Aktion))
                 WR.Element("F").Value = "Anbieter oder Abfrage unbekannt: " + Provider + " / " + Aktion;
@@ -33,9 +34,10 @@ namespace WebServer
             {
                 DateTime Heute = DateTime.UtcNow.Date;
                 bool bTage = Aktion == "Tage";
-                for (int i = 0; i < (bTage ? 7 : 24); i++)
+                bool bAktuell = Aktion == "Aktuell";
+                for (int i = 0; i < (bTage ? 7 : bAktuell ? 1 : 24); i++)
                 {
-                    DateTime Von = bTage ? Heute.AddDays(i) : DateTime.UtcNow.Date.AddHours(DateTime.UtcNow.Hour + 1 + i);
+                    DateTime Von = bTage ? Heute.AddDays(i) : DateTime.UtcNow.Date.AddHours(DateTime.UtcNow.Hour + (bAktuell ? 0 : 1) + i);
                     WR.Add(WetterItem(Lat, Lon, Von, bTage));
                 }
                 foreach (string Icon in m_Icons)
