@@ -65,7 +65,7 @@ namespace WebServerBase.Assistenten
             return Aktualisierung.CanStartTaskNow();
         }
 
-        /// <summary>Rows of cancelled steps and of steps the settings did not let run are hidden.</summary>
+        /// <summary>Rows of cancelled steps and of steps the settings did not let run are hidden; a step skipped for the main access stays and says so.</summary>
         public virtual bool CanHide(CDatenaktualisierungBase Aktualisierung)
         {
             switch (Aktualisierung.m_Status)
@@ -73,7 +73,6 @@ namespace WebServerBase.Assistenten
                 case T_DatenaktualisierungStatus.Cancelled:
                 case T_DatenaktualisierungStatus.BeendetDaMetered:
                 case T_DatenaktualisierungStatus.BeendetDaAusgeschaltet:
-                case T_DatenaktualisierungStatus.Nicht_ausgefuehrt_HauptZugangAktiv:
                     return true;
                 default:
                     return false;

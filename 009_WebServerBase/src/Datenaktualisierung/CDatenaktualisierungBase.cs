@@ -79,6 +79,15 @@ namespace WebServerBase.Datenaktualisierung
             return true;
         }
 
+        /// <summary>
+        /// True when HabeZugangsrecht() is false because the main access makes the step needless:
+        /// it then ends as not run (Nicht_ausgefuehrt_HauptZugangAktiv), not as lacking the right.
+        /// </summary>
+        protected internal virtual bool HabeHauptZugang()
+        {
+            return false;
+        }
+
         protected internal virtual bool NeedForStart_Zugangsrecht()
         {
             return true;
@@ -144,7 +153,7 @@ namespace WebServerBase.Datenaktualisierung
             }
             if (!HabeZugangsrecht())
             {
-                OnNewStatus(T_DatenaktualisierungStatus.ZugangsRechtFehlt, "kein Zugangsrecht");
+                OnNewStatus(HabeHauptZugang() ? T_DatenaktualisierungStatus.Nicht_ausgefuehrt_HauptZugangAktiv : T_DatenaktualisierungStatus.ZugangsRechtFehlt, "kein Zugangsrecht");
                 return false;
             }
             return true;

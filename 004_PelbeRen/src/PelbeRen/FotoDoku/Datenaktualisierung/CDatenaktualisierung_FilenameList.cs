@@ -83,6 +83,11 @@ namespace PelbeRen.FotoDoku.Datenaktualisierung
       return !HabeZugangsrecht_DirektZugang();
     }
 
+    protected override bool HabeHauptZugang()
+    {
+      return HabeZugangsrecht_DirektZugang();
+    }
+
     /// <summary>
     /// Gives a readable German status for the skipped-because-main-access case and otherwise defers
     /// to the base class.
