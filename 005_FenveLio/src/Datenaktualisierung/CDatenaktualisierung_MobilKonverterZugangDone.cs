@@ -9,8 +9,8 @@ namespace FenveLio.Datenaktualisierung
     //=========================================================
     /// <summary>
     /// Last step of a sync with the MobilKonverter: tells the converter that the device has taken
-    /// over the data (XamMobilKonverterZugangDone). The converter connection has no access-right
-    /// step, so its success also counts as the rights being initialised.
+    /// over the data (XamMobilKonverterZugangDone). Where the converter sync has no access-right
+    /// step (the job-based apps), its success also counts as the rights being initialised.
     /// </summary>
     public class CDatenaktualisierung_MobilKonverterZugangDone : CDatenaktualisierung<CDownloadTaskWebServer_MobilKonverterZugangDone>
     //---------------------------------------------------------

@@ -194,13 +194,16 @@ namespace WebServer
 
         /// <summary>
         /// login/pwd against users.xml; "ViaNFC" with the tag serial as password; on the
-        /// converter port empty credentials.
+        /// converter port empty credentials (the converter works for the user set on the PC).
         /// </summary>
         IResult Anmelden(CAnfrage a)
         {
             string Login = a.F("login"), Pwd = a.F("pwd");
             if (a.m_Ctx.Connection.LocalPort == m_KonverterPort && Login == "" && Pwd == "")
+            {
+                a.m_Nutzer = (string)Konverter()?.Element("Nutzer") ?? "";
                 return null;
+            }
             XElement Users = LadeXml(Pfad("users.xml"));
             a.m_User = Users?.Elements("User").FirstOrDefault(u => Login == "ViaNFC"
                 ? u.Elements("NFC").Any(n => Pwd != "" && string.Equals(n.Value, Pwd, StringComparison.OrdinalIgnoreCase))
@@ -210,6 +213,12 @@ namespace WebServer
             a.m_Login = (string)a.m_User.Element("Login");
             a.m_Nutzer = (string)a.m_User.Element("Nutzer") ?? "";
             return null;
+        }
+
+        /// <summary>What is set on the PC's MobilKonverter: the user (Nutzer) and the rights (ZR) it hands over.</summary>
+        XElement Konverter()
+        {
+            return LadeXml(Pfad("server.xml"))?.Element("Konverter");
         }
 
         static bool HatRecht(CAnfrage a, string Rubrik, string Recht)
@@ -233,7 +242,9 @@ namespace WebServer
         {
             var ZR = new XElement("ZR", new XElement("HD", 1),
                 new XElement("BearbeiterInfos", new XElement("HabeNutzer", a.m_Nutzer != "" ? 1 : 0), new XElement("Nutzer", a.m_Nutzer)));
-            foreach (XElement Rubrik in a.m_User?.Element("ZR")?.Elements() ?? Enumerable.Empty<XElement>())
+            // The MobilKonverter (no user) hands over the rights set for it on the PC.
+            XElement Rechte = a.m_User ?? Konverter();
+            foreach (XElement Rubrik in Rechte?.Element("ZR")?.Elements() ?? Enumerable.Empty<XElement>())
                 if (Rubrik.Name.LocalName != "BearbeiterInfos")
                     ZR.Add(new XElement(Rubrik));
             XElement Root = MitSSD(Antwort());

@@ -4,7 +4,8 @@
 // in the envelope <WebServerData Version="1"><Status/><Fehler/>…</WebServerData> or the file itself;
 // links GET /dl/{path}. All data lives in plain files under the data folder:
 //   users.xml                 logins: Pwd, Nutzer (personnel name), NFC serials, rights ZR/Section/Right
-//   server.xml                SSD sent with the connection test and the access rights
+//   server.xml                SSD sent with the connection test and the access rights; Konverter: the
+//                             user (Nutzer) and rights (ZR) set on the MobilKonverter
 //   docs/{Command}.xml        timestamped documents (XamNutzer, XamTermine, …); docs/{Command}/{login}.xml
 //                             when the data is per login (XamStdZettel, XamAnrufe, XamZeitliste)
 //   imail.xml                 all internal mails

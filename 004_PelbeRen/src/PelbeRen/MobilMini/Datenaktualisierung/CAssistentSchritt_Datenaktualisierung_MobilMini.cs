@@ -10,8 +10,9 @@ namespace PelbeRen.MobilMini.Datenaktualisierung
 {
 	/// <summary>
 	/// The app's update over the MobilKonverter on the PC: the same steps as over the web server,
-	/// without the access-right request (the converter sends none), every step run regardless of
-	/// the network settings, and a final step that tells the converter the data was taken over.
+	/// led by the access-right request (the converter hands over the rights set there for the
+	/// device), every step run regardless of the network settings, and a final step that tells the
+	/// converter the data was taken over.
 	/// </summary>
 	public class CAssistentSchritt_Datenaktualisierung_MobilMini : CAssistentSchritt_Datenaktualisierung_SysaLin
 	{
@@ -24,7 +25,7 @@ namespace PelbeRen.MobilMini.Datenaktualisierung
 
 		public override bool MitZugangsrecht()
 		{
-			return false;
+			return true;
 		}
 
 		protected override void AppendAktualisierungen(List<CDatenaktualisierungBase> Array)
