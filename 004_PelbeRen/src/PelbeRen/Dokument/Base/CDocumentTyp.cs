@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using ObbeNex.AcrIOReplacement;
 using ObbeNex.Pages;
 using PelbeRen.Dokument.DocView;
 using PelbeRen.Pages;
@@ -33,6 +36,19 @@ namespace PelbeRen.Dokument.Base
         }
 
         public abstract CDokumentBaseDoc CreateDoc();
+
+        /// <summary>
+        /// The documents of this type on the device, by name; with bMitFotoDokus also the photo
+        /// documentations (*.AlmeNo) that came with them, as a file list shows them.
+        /// </summary>
+        public List<MFFSFile> GetDateien(bool bMitFotoDokus)
+        {
+            CDokumentBaseDoc Doc = CreateDoc();
+            string Ext = "." + Doc.GetProjektFilesExtension();
+            return Doc.GetDocumentFolder().Files
+                .Where(f => f.Name.EndsWith(Ext, StringComparison.OrdinalIgnoreCase) || (bMitFotoDokus && f.Name.EndsWith(".AlmeNo", StringComparison.OrdinalIgnoreCase)))
+                .OrderBy(f => f.Name).ToList();
+        }
 
         /// <summary>
         /// Documents other than contacts need the right "Dokumente außer Kontakte".

@@ -31,7 +31,8 @@ namespace PelbeRen.Dokument.DocView
     }
 
     /// <summary>
-    /// The documents of one type held on the device, by name; a tap opens one.
+    /// The documents of one type held on the device, by name, and the photo documentations
+    /// (*.AlmeNo) among them; a tap opens one in its view.
     /// </summary>
     public class CViewDokumentListe : PageBaseWithProgress
     {
@@ -50,11 +51,7 @@ namespace PelbeRen.Dokument.DocView
 
         protected override void LadeDaten_CanBlock()
         {
-            var Doc = m_Typ.CreateDoc();
-            string Ext = "." + Doc.GetProjektFilesExtension();
-            m_Dateien = Doc.GetDocumentFolder().Files
-                .Where(f => f.Name.EndsWith(Ext, System.StringComparison.OrdinalIgnoreCase))
-                .OrderBy(f => f.Name).ToList();
+            m_Dateien = m_Typ.GetDateien(true);
         }
 
         protected override void AddContent(bool bIsHoriz, StackLayout Parent)
@@ -67,8 +64,11 @@ namespace PelbeRen.Dokument.DocView
             var Liste = new ListView { ItemsSource = m_Dateien.Select(f => CFileHelper.GetFilenameWithoutExtension(f.Name)).ToList() };
             Liste.ItemTapped += async (s, e) =>
             {
-                int i = m_Dateien.FindIndex(f => CFileHelper.GetFilenameWithoutExtension(f.Name) == (string)e.Item);
-                await m_Typ.CreateDoc().OpenDocument(this, m_Dateien[i]);
+                MFFSFile Datei = m_Dateien[e.ItemIndex];
+                if (Datei.Name.EndsWith(".AlmeNo", System.StringComparison.OrdinalIgnoreCase))
+                    await new ObbeNex.AlmeNo.CMFDokuDoc().OpenDocument(this, Datei);
+                else
+                    await m_Typ.CreateDoc().OpenDocument(this, Datei);
             };
             Parent.Children.Add(Liste);
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ObbeNex.Base;
 using ObbeNex.Pages;
+using PelbeRen.Dokument.Base;
 using PelbeRen.FotoDoku.DocView;
 using PelbeRen.FotoDoku.XmlElement;
 using Xamarin.Forms;
@@ -10,7 +11,8 @@ namespace PelbeRen.FotoDoku.Pages
 {
     /// <summary>
     /// Chooses what a photo documentation belongs to: a name from the downloaded project,
-    /// maintenance and repair lists, or a name typed in. Choosing closes the page and hands the
+    /// maintenance and repair lists (for a type the user has main access to, whose list the update
+    /// skips: the documents of that type on the device), or a name typed in. Choosing closes the page and hands the
     /// target to the view; closing without a choice tells the view it was cancelled.
     /// </summary>
     public class PageFotoDokuZielAuswahl : PageBaseWithProgress
@@ -38,14 +40,19 @@ namespace PelbeRen.FotoDoku.Pages
             return Ziel;
         }
 
-        /// <summary>Reads the stored name lists (those not downloaded are left out).</summary>
+        /// <summary>Reads the stored name lists (those not downloaded are left out), or the documents of a type with main access.</summary>
         protected override void LadeDaten_CanBlock()
         {
             base.LadeDaten_CanBlock();
             m_Ziele.Clear();
-            var Listen = new CDocument_FilenameListBase[] { new CDocument_FilenameList_PRJ(), new CDocument_FilenameList_MFW(), new CDocument_FilenameList_REP() };
-            foreach (var Liste in Listen)
+            var Listen = new (CDocument_FilenameListBase Liste, CDocumentTyp Typ)[] { (new CDocument_FilenameList_PRJ(), CDocumentTyp_PRJ.This), (new CDocument_FilenameList_MFW(), CDocumentTyp_MFW.This), (new CDocument_FilenameList_REP(), CDocumentTyp_REP.This) };
+            foreach (var (Liste, Typ) in Listen)
             {
+                if (Typ.HabeZugangsrecht())
+                {
+                    m_Ziele.AddRange(Typ.GetDateien(false).Select(f => CreateZiel(Liste.GetZielTyp(), CFileHelper.GetFilenameWithoutExtension(f.Name))));
+                    continue;
+                }
                 if (!Liste.GetFile().Exists || !CSuccessResult.Success(Liste.OnOpenDocumentNow()))
                     continue;
                 foreach (var Item in Liste.m_XmlDateiliste.GetList().Where(i => !i.m_XmlIsDirectory.Value))
