@@ -38,7 +38,7 @@ namespace WebServer
         }
 
         /// <summary>
-        /// DL/IT{N name without extension, Z time, G size, D folder, SD entries}: the files of the
+        /// DL/IT{N name without extension (a *.AlmeNo with it), Z time, G size, D folder, SD entries}: the files of the
         /// type (subdir), only those changed within juengeralstage days, folders with their
         /// entries when recursive=1. ArbeitsDokus of an order: the uploads named "order_…".
         /// </summary>
@@ -81,7 +81,9 @@ namespace WebServer
                 DateTime Z = File.GetLastWriteTimeUtc(f);
                 if (Tage > 0 && Z < DateTime.UtcNow.AddDays(-Tage))
                     continue;
-                yield return new XElement("IT", new XElement("N", Path.GetFileNameWithoutExtension(f)), new XElement("Z", ZS(Z)), new XElement("G", new FileInfo(f).Length), new XElement("D", 0));
+                // A photo documentation among a target's files keeps its extension, so the app keeps it too.
+                string N = f.EndsWith(".AlmeNo", StringComparison.OrdinalIgnoreCase) ? Path.GetFileName(f) : Path.GetFileNameWithoutExtension(f);
+                yield return new XElement("IT", new XElement("N", N), new XElement("Z", ZS(Z)), new XElement("G", new FileInfo(f).Length), new XElement("D", 0));
             }
         }
 

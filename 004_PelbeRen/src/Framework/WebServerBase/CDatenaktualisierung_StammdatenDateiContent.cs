@@ -101,6 +101,12 @@ namespace WebServerBase.Datenaktualisierung
         protected abstract string GetSubDirName();
         protected abstract string GetExtension();
 
+        /// <summary>The local file of a listed name: the name with GetExtension().</summary>
+        protected virtual string GetLokalerDateiname(string Name)
+        {
+            return Name + "." + GetExtension();
+        }
+
         /// <summary>The one file of this kind, or null when all files of the list are fetched.</summary>
         protected virtual string GetDefaultDateiname()
         {
@@ -164,7 +170,7 @@ namespace WebServerBase.Datenaktualisierung
                 if (Item.m_XmlIsDirectory.Value)
                     continue;
                 string Name = Item.m_XmlFName.Value;
-                MFFSFile Lokal = Dir.CreateFile(Name + "." + GetExtension());
+                MFFSFile Lokal = Dir.CreateFile(GetLokalerDateiname(Name));
                 bool bLaden = Lokal.Exists
                     ? m_bResetAll || Lokal.LastWriteTime.ToUniversalTime() < Item.m_XmlZeitstempel.Value.ToUniversalTime().AddSeconds(-2)
                     : UpdateNonExistentFile(GetSubDirName(), Name);
@@ -221,7 +227,7 @@ namespace WebServerBase.Datenaktualisierung
             Task.m_Data = GetWebServerDataXml(Task);
             if (Namen.Count == 1)
             {
-                MFFSFile Lokal = GetDir(SubDir).CreateFile(Namen[0] + "." + GetExtension());
+                MFFSFile Lokal = GetDir(SubDir).CreateFile(GetLokalerDateiname(Namen[0]));
                 if (Lokal.Exists)
                     Task.m_LokalZeitstempel = Lokal.LastWriteTime.ToUniversalTime();
             }
@@ -254,11 +260,11 @@ namespace WebServerBase.Datenaktualisierung
         }
 
         /// <summary>
-        /// Stores a fetched file as Dir/Name.extension.
+        /// Stores a fetched file as Dir/GetLokalerDateiname(Name).
         /// </summary>
         protected virtual CSuccessResult OnDateiGeladen(CDownloadTaskWebServer_DateiContent Task, MFFSDirectory Dir, string Name)
         {
-            Task.MoveTempFileTo(Dir.CreateFile(Name + "." + GetExtension()));
+            Task.MoveTempFileTo(Dir.CreateFile(GetLokalerDateiname(Name)));
             return CSuccessResult.OK();
         }
 

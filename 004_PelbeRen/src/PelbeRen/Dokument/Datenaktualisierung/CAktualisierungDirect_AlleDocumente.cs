@@ -53,5 +53,11 @@ namespace PelbeRen.Dokument.Datenaktualisierung
         protected override ObbeNex.Base.CDatenstandInfo GetDatenstandInfo() { return PelbeRen.CInfoUeberDatenstand.Current.m_PropDokumente; }
         protected override string GetSubDirName() { return m_Typ.CreateDoc().GetProjektFilesBasePath(); }
         protected override string GetExtension() { return m_Typ.CreateDoc().GetProjektFilesExtension(); }
+
+        /// <summary>A photo documentation among the type's files (listed with its extension *.AlmeNo) keeps it.</summary>
+        protected override string GetLokalerDateiname(string Name)
+        {
+            return Name.EndsWith(".AlmeNo", System.StringComparison.OrdinalIgnoreCase) ? Name : base.GetLokalerDateiname(Name);
+        }
     }
 }
