@@ -73,8 +73,9 @@ namespace SysaLin
 	}
 
 	/// <summary>
-	/// Creates the reminder inside this app: a new appointment, or a new iMail prefilled with the
-	/// text and the documents; the document chat lists the iMails of the first document.
+	/// Creates the reminder inside this app: a new appointment with the text, or a new iMail
+	/// prefilled with the text and the documents; the document chat lists the iMails of the first
+	/// document.
 	/// </summary>
 	public class CErinnerungErstellenDaten_Direkt : CErinnerungErstellenDaten
 	{
@@ -103,7 +104,7 @@ namespace SysaLin
 
 		public override async void OnNeuerTermin()
 		{
-			await m_Parent.StartNewPage(new PelbeRen.Termine.DocView.CTerminView_CreateNewTermin(new PelbeRen.Termine.DocView.CTerminDoc(null)), true);
+			await m_Parent.StartNewPage(new PelbeRen.Termine.DocView.CTerminView_CreateNewTermin(new PelbeRen.Termine.DocView.CTerminDoc(null)) { m_Anlass = GetText() }, true);
 		}
 
 		public override async void OnInterneMail()

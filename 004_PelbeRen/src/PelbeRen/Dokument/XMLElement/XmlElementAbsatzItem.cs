@@ -82,11 +82,13 @@ namespace PelbeRen.Dokument.XMLElement
     }
 
     /// <summary>
-    /// A contact person of a customer; m_XmlSelected marks the ones chosen for an appointment.
+    /// A contact person of a customer with the phone number; m_XmlSelected marks the ones chosen
+    /// for an appointment.
     /// </summary>
     public class XmlElementAnsprechpartner : XmlElementComplexData
     {
         public XmlElementDataValueString m_XmlName = new XmlElementDataValueString("N");
+        public XmlElementDataValueString m_XmlTelefon = new XmlElementDataValueString("TEL");
         public XmlElementDataValueBoolean m_XmlSelected = new XmlElementDataValueBoolean("S");
 
         public XmlElementAnsprechpartner() : base("AP") { }
@@ -94,6 +96,7 @@ namespace PelbeRen.Dokument.XMLElement
         protected override void UpdateComponentsForLoadOrSave(bool bSave, int Version)
         {
             AddXmlElement(m_XmlName);
+            AddXmlElement(m_XmlTelefon);
             AddXmlElement(m_XmlSelected);
         }
     }

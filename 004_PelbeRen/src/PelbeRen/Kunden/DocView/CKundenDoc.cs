@@ -27,7 +27,8 @@ namespace PelbeRen.Kunden.DocView
 
     /// <summary>
     /// The customer master data (Kunden/*.knd), open to users with main access to customer data.
-    /// A search term given at the start (e.g. from a call) is put into the list's search.
+    /// A search term given at the start (e.g. "tel:" and the number of a call) is put into the
+    /// list's search, which finds customers by their names and phone numbers.
     /// </summary>
     public class CKundenDoc : CStammdatenDocument<XmlElementKundenDoc>
     {
@@ -70,11 +71,25 @@ namespace PelbeRen.Kunden.DocView
             foreach (XmlElementKunde Kunde in m_Daten.m_XmlData.GetList())
             {
                 var Details = new System.Text.StringBuilder(Kunde.m_XmlName.Value);
+                var Nummern = new System.Text.StringBuilder();
+                AppendTelefon(Details, Nummern, Kunde.m_XmlTelefon.Value);
                 foreach (var AP in Kunde.m_XmlAPArray.GetList())
+                {
                     Details.Append("\nAnsprechpartner: ").Append(AP.m_XmlName.Value);
-                Liste.Add(new CStammdatenEintrag { m_Text = Kunde.m_XmlName.Value, m_Suchtext = Details.ToString(), m_Details = Details.ToString() });
+                    AppendTelefon(Details, Nummern, AP.m_XmlTelefon.Value);
+                }
+                Liste.Add(new CStammdatenEintrag { m_Text = Kunde.m_XmlName.Value, m_Suchtext = Details.ToString() + Nummern, m_Details = Details.ToString() });
             }
             return Liste;
+        }
+
+        /// <summary>A phone number in the details, and as "tel:" number for the search.</summary>
+        static void AppendTelefon(System.Text.StringBuilder Details, System.Text.StringBuilder Nummern, string Telefon)
+        {
+            if (string.IsNullOrWhiteSpace(Telefon))
+                return;
+            Details.Append(", Tel. ").Append(Telefon);
+            Nummern.Append("\ntel:").Append(Telefon);
         }
     }
 }

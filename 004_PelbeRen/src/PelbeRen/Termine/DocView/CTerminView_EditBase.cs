@@ -105,10 +105,12 @@ namespace PelbeRen.Termine.DocView
 
     /// <summary>
     /// Input page of a new appointment: it starts at the next full hour for one hour, with the
-    /// current user as participant.
+    /// current user as participant and the text m_Anlass (e.g. a call note's).
     /// </summary>
     public abstract class CTerminView_CreateNewBase : CTerminView_EditBase
     {
+        public string m_Anlass = "";
+
         protected CTerminView_CreateNewBase(CTerminDoc _TerminDoc, string _Title) : base(_TerminDoc, "Neu " + _Title)
         {
         }
@@ -122,6 +124,7 @@ namespace PelbeRen.Termine.DocView
             Item.m_XmlEnde.Value = new T_Zeit(Start.Hour == 23 ? 23 : Start.Hour + 1, Start.Hour == 23 ? 59 : 0, 0);
             Item.m_XmlKategorie.Value = XmlElementTermin.TERMINTYP_NORMALER_TERMIN;
             Item.m_XmlStatus.Value = XmlElementTermin.STATUS_FEST;
+            Item.m_XmlAnlass.Value = m_Anlass;
             string Ich = CZugangsrecht.Current.ZugangsInformation_BearbeiterInfos.m_Nutzer;
             if (!string.IsNullOrEmpty(Ich))
                 Item.m_XmlNutzerArray.GetList().Add(new XMLElementNutzer { m_XmlName = { Value = Ich } });
