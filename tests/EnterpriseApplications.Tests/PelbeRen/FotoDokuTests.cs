@@ -12,9 +12,13 @@ using ObbeNex.Base;
 using ObbeNex.Controls;
 using PelbeRen.FotoDoku.Datenaktualisierung;
 using PelbeRen.FotoDoku.DocView;
+using PelbeRen.FotoDoku.Pages;
 using PelbeRen.FotoDoku.XmlElement;
 using SkiaSharp;
 using WebServerBase.Datenaktualisierung;
+using WebServerBase.XMLElement;
+using WebServerBase.Zugriffsrechte;
+using Xamarin.Forms;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.PelbeRen
@@ -77,6 +81,43 @@ namespace EnterpriseApplications.Tests.PelbeRen
         class CMainView : CFotoDokuMainView
         {
             public CMainView(CFotoDokuDoc Doc) : base(Doc) { AddTabs(new List<CTabHeaderCtrlItem>()); }
+        }
+
+        /// <summary>The target choice as shown, without a screen.</summary>
+        class CZielAuswahl : PageFotoDokuZielAuswahl
+        {
+            public CZielAuswahl() : base(null) { }
+
+            public IEnumerable<string> Ziele()
+            {
+                LadeDaten_CanBlock();
+                var Stk = new StackLayout();
+                AddContent(false, Stk);
+                return (IEnumerable<string>)Stk.Children.OfType<ListView>().Single().ItemsSource;
+            }
+        }
+
+        /// <summary>G2: with main access to projects the targets are the project documents on the device; maintenance still comes from its name list.</summary>
+        [Fact]
+        public void TargetsOfATypeWithMainAccessAreItsDocumentsOnTheDevice()
+        {
+            new XmlElementZugangsrecht(CZugangsrecht.Current).ReadFrom(1, XElement.Parse("<ZR><HD>1</HD><Dokument><ZugangAusserKontakte>1</ZugangAusserKontakte></Dokument><Projekte><Main>1</Main></Projekte></ZR>"));
+            try
+            {
+                var Projekte = global::PelbeRen.Dokument.Base.CDocumentTyp_PRJ.This.CreateDoc().GetDocumentFolder();
+                foreach (var f in Projekte.Files)
+                    f.DeleteIfExists();
+                File.WriteAllText(Projekte.CreateFile("P2026-014.PRJ").FullName, "<Dokument/>");
+                new CDocument_FilenameList_REP().GetFile().DeleteIfExists();
+                var Wartungen = new CDocument_FilenameList_MFW();
+                Wartungen.m_XmlDateiliste.GetList().Add(new XmlElement_Dateiliste_Item { m_XmlFName = { Value = "W-7" } });
+                Assert.True(CSuccessResult.Success(Wartungen.OnSaveDocumentNow()));
+                Assert.Equal(new[] { "Projekt: P2026-014", "Wartung: W-7" }, new CZielAuswahl().Ziele());
+            }
+            finally
+            {
+                CZugangsrecht.Current.Clear();
+            }
         }
 
         static XmlElement_FotoDoku_SingleItem Teil(string Text, string SubDir = null, string Datei = null, byte[] Inhalt = null)

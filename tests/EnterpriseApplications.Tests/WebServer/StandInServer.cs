@@ -16,8 +16,8 @@ namespace EnterpriseApplications.Tests.WebServer
 
         static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
 
-        /// <summary>Copies the seed data (Vorbereiten may change the copy first) and starts the server.</summary>
-        public async Task Start(Action<string> Vorbereiten = null)
+        /// <summary>Copies the seed data (Vorbereiten may change the copy first) and starts the server (with further Argumente).</summary>
+        public async Task Start(Action<string> Vorbereiten = null, params string[] Argumente)
         {
             string Seed = Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data"));
             foreach (string f in Directory.GetFiles(Seed, "*", SearchOption.AllDirectories))
@@ -27,7 +27,7 @@ namespace EnterpriseApplications.Tests.WebServer
                 File.Copy(f, Ziel);
             }
             Vorbereiten?.Invoke(m_Data);
-            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data });
+            m_App = global::WebServer.Program.CreateApp(new[] { "--port", "0", "--data", m_Data }.Concat(Argumente).ToArray());
             await m_App.StartAsync();
         }
 
