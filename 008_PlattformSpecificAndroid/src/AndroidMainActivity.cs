@@ -15,6 +15,7 @@ namespace PlattformSpecific.Android
             base.OnCreate(savedInstanceState);
             global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
             CGlobalContextVerwaltung_Android.SetLastContext(this);
+            CPlattformSpecific_Android.Init();
         }
 
         protected override void OnResume()

@@ -4,9 +4,9 @@ using PlattformSpecific.PDF;
 namespace PlattformSpecific
 {
     /// <summary>
-    /// What the device the app runs on offers. Current describes this machine: no battery optimisation,
-    /// notifications (toasts) on, PDF pages rendered as images but no PDF view, no external app to open files, and the MFMobil
-    /// app only when a host registers it in m_ActionMFMobil.
+    /// What the device the app runs on offers: PDF pages rendered as images but no PDF view; handing files to
+    /// other apps, the battery-optimisation and notification state and the MFMobil app only as far as the
+    /// platform (008 on Android) registers them in the m_Action/m_Fct fields below.
     /// </summary>
     public class CPlattformSpecific
     {
@@ -22,9 +22,25 @@ namespace PlattformSpecific
         /// </summary>
         public static Func<string, string, string, string> m_ActionMFMobil;
 
+        /// <summary>
+        /// Hands a file to another app (T_DateiUebergabe) and returns "" or an error text. Null when the
+        /// device has no other apps.
+        /// </summary>
+        public static Func<T_DateiUebergabe, string, string> m_ActionDateiUebergabe;
+
+        /// <summary>The device's battery optimisation and notification switches; null when the device does not tell.</summary>
+        public static Func<bool> m_FctBatteryOptimizationAngeschaltet;
+        public static Func<bool> m_FctNotificationAngeschaltet;
+
         public static bool SupportOpenInExternalApp()
         {
-            return false;
+            return m_ActionDateiUebergabe != null;
+        }
+
+        public static bool DateiUebergeben(T_DateiUebergabe Art, string FullFilename, out string Fehler)
+        {
+            Fehler = (m_ActionDateiUebergabe == null) ? "Dieses Gerät kann keine Dateien an andere Apps übergeben." : m_ActionDateiUebergabe(Art, FullFilename);
+            return string.IsNullOrEmpty(Fehler);
         }
 
         public static bool DoSupportActionMFMobil()
@@ -40,22 +56,22 @@ namespace PlattformSpecific
 
         public static bool HabeBatteryOptimizationInformation()
         {
-            return false;
+            return m_FctBatteryOptimizationAngeschaltet != null;
         }
 
         public static bool BatteryOptimizationAngeschaltet()
         {
-            return false;
+            return m_FctBatteryOptimizationAngeschaltet != null && m_FctBatteryOptimizationAngeschaltet();
         }
 
         public static bool HabeNotificationInformation()
         {
-            return true;
+            return m_FctNotificationAngeschaltet != null;
         }
 
         public static bool NotificationInformationAngeschaltet()
         {
-            return true;
+            return m_FctNotificationAngeschaltet == null || m_FctNotificationAngeschaltet();
         }
     }
 }

@@ -8,7 +8,7 @@ using Android.OS;
 
 namespace Android.Content
 {
-    public class Context
+    public partial class Context
     {
         public const string JobSchedulerService = "jobscheduler";
         public const string NotificationService = "notification";
@@ -18,6 +18,7 @@ namespace Android.Content
         {
             JobSchedulerService => JobScheduler.Instance,
             NotificationService => NotificationManager.Instance,
+            PowerService => PowerManager.Instance,
             _ => null
         };
     }
@@ -32,13 +33,16 @@ namespace Android.Content
         public string ClassName => m_Class.Name;
     }
 
-    public class Intent
+    public partial class Intent
     {
     }
 
     /// <summary>Serves this app's data to other apps by content URI.</summary>
     public abstract class ContentProvider
     {
+        /// <summary>Called once when the app's process starts (here: by ContentResolver.InstallProviders).</summary>
+        public abstract bool OnCreate();
+
         public abstract ParcelFileDescriptor OpenFile(Android.Net.Uri uri, string mode);
     }
 

@@ -37,6 +37,8 @@ Commands, one a line on standard input:
   photo FILE         the next photo the camera takes or the gallery gives is FILE
   nfc SERIAL         an NFC tag with SERIAL is held to the device
   job                the job scheduler runs the scheduled job now
+  battery on|off     in the device settings: battery optimisation for the app on or off (the app sleeps meanwhile)
+  notifications on|off  in the device settings: the app's notifications allowed or not (the app sleeps meanwhile)
   wait [SECONDS]     let the app run for a while (default 1 s)
   sleep / resume     the app goes to the background / comes back
   quit";
@@ -76,6 +78,7 @@ Commands, one a line on standard input:
             MessagingCenter.Subscribe<Page, PromptArguments>(m_Dialogs, Page.PromptSignalName, (page, a) => AddDialog(a));
             CNotificator.ToastShown += (text, duration) => { lock (m_Toasts) m_Toasts.Add(text); m_Dirty = true; };
             PlatformServices.QuitRequested += () => m_Quit = true;
+            Android.Content.ReceivingApp.Read += Console.WriteLine;    // the other app a file is handed to
 
             if (!StartApp(appName))
                 return 1;
@@ -418,9 +421,26 @@ Commands, one a line on standard input:
                     foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
                         Console.WriteLine("notification: " + n);
                     break;
+                case "battery": DeviceSetting(arg, on => Android.OS.PowerManager.BatteryOptimization = on); break;
+                case "notifications": DeviceSetting(arg, on => AndroidX.Core.App.NotificationManagerCompat.NotificationsEnabled = on); break;
                 default: Console.WriteLine(Usage); break;
             }
             return true;
+        }
+
+        // The user leaves the app for the device settings, switches one and comes back.
+        static void DeviceSetting(string value, Action<bool> set)
+        {
+            if (value != "on" && value != "off")
+            {
+                Console.WriteLine("Say on or off.");
+                return;
+            }
+            bool awake = !m_Asleep;
+            SleepResume(true);
+            set(value == "on");
+            if (awake)
+                SleepResume(false);
         }
 
         static object Control(string number)

@@ -103,37 +103,40 @@ namespace ObbeNex.DocView
 
 namespace ObbeNex.Base
 {
-    /// <summary>A tap hands the file to the device's sharing: it is copied into the public folder other apps see.</summary>
-    public class CListViewListenModus_Teilen : CListViewListenModus
+    /// <summary>A tap hands the file to another app (CPlattformSpecific.DateiUebergeben); a failure is shown.</summary>
+    public abstract class CListViewListenModus_DateiUebergabe : CListViewListenModus
     {
         readonly PageDateiListeBase m_Page;
+        readonly T_DateiUebergabe m_Art;
 
-        public CListViewListenModus_Teilen(PageDateiListeBase _Page) : base("Teilen")
+        protected CListViewListenModus_DateiUebergabe(PageDateiListeBase _Page, string _Name, T_DateiUebergabe _Art) : base(_Name)
         {
             m_Page = _Page;
+            m_Art = _Art;
         }
 
         public override async void Execute(CListViewItemFile Item)
         {
             if (Item.m_IFile == null || !Item.m_IFile.Exists)
                 return;
-            var Ziel = ObbeNex.AcrIOReplacement.MFFSFileSystem.Current.Public.CreateFile(Item.m_IFile.Name);
-            File.Copy(Item.m_IFile.FullName, Ziel.FullName, true);
-            await m_Page.DisplayAlert("Teilen", Item.m_IFile.Name + " liegt zum Teilen in " + Ziel.FullName, "OK");
+            if (!CPlattformSpecific.DateiUebergeben(m_Art, Item.m_IFile.FullName, out string Fehler))
+                await m_Page.DisplayAlert(m_Name, Fehler, "OK");
+        }
+    }
+
+    /// <summary>A tap shares the file: the device offers the apps that take it.</summary>
+    public class CListViewListenModus_Teilen : CListViewListenModus_DateiUebergabe
+    {
+        public CListViewListenModus_Teilen(PageDateiListeBase _Page) : base(_Page, "Teilen", T_DateiUebergabe.Teilen)
+        {
         }
     }
 
     /// <summary>A tap opens the file with the app the device has for its type.</summary>
-    public class CListViewListenModus_ExternOeffnen : CListViewListenModus
+    public class CListViewListenModus_ExternOeffnen : CListViewListenModus_DateiUebergabe
     {
-        public CListViewListenModus_ExternOeffnen(PageDateiListeBase _Page) : base("Extern öffnen")
+        public CListViewListenModus_ExternOeffnen(PageDateiListeBase _Page) : base(_Page, "Extern öffnen", T_DateiUebergabe.ExternOeffnen)
         {
-        }
-
-        public override void Execute(CListViewItemFile Item)
-        {
-            if (Item.m_IFile != null && Item.m_IFile.Exists)
-                Device.OpenUri(new System.Uri(Item.m_IFile.FullName));
         }
     }
 }
