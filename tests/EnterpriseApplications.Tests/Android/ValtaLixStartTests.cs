@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -6,13 +8,18 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.App.Job;
+using Android.Content;
+using AndroidX.Core.App;
 using EnterpriseApplications.Tests.ObbeNex;
 using FenveLio.Android;
 using FenveLio.SpecialFeatures;
 using LibAuftrag.Datenaktualisierung;
 using LibAuftrag.Pages;
+using ObbeNex.AcrIOReplacement;
+using ObbeNex.Base;
 using ValtaLix.Droid;
 using WebServerBase.Zugangsdaten;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 
@@ -90,6 +97,58 @@ namespace EnterpriseApplications.Tests.AndroidHeads
                 l.Stop();
                 Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
                 CDienst.VergissLetztenStart();
+            }
+        }
+
+        static IEnumerable<Element> Alle(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Alle));
+
+        [Fact]
+        public void Teilen_DieAndereAppLiestDieDateiUeberDenProviderDerApp_FremdeAutoritaetWirdAbgewiesen()
+        {
+            FileSystem.SetAppDataDirectory(ObbeNexAppData.Dir);
+            MFFSFile Pdf = MFFSFileSystem.Current.AppData.CreateSubdirectory("PDFAndPictures").GetFile("4711_Plan.pdf");
+            File.WriteAllText(Pdf.FullName, "%PDF-1.4 Plan");
+            string Gelesen = null;
+            Action<string> Leser = z => Gelesen = z;
+            ReceivingApp.Read += Leser;
+            try
+            {
+                new CStart().Starte();
+                new CListViewListenModus_Teilen(null).Execute(new CListViewItemFile(Pdf));
+
+                Assert.Equal("other app: android.intent.action.SEND (application/pdf) content://de.belnera.valtalix/PDFAndPictures/4711_Plan.pdf: read 4711_Plan.pdf, 13 bytes", Gelesen);
+                Assert.Throws<FileNotFoundException>(() => new CFileContentProvider_Auftrag().OpenFile(Android.Net.Uri.Parse("content://de.fremd.app/PDFAndPictures/4711_Plan.pdf"), "r"));
+            }
+            finally
+            {
+                ReceivingApp.Read -= Leser;
+                Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
+                CSpecialFeaturesBase.InitBase((ISpecialFeaturesBase)null);
+            }
+        }
+
+        [Fact]
+        public void BenachrichtigungenAus_HauptseiteZeigtDieGlocke()
+        {
+            try
+            {
+                new CStart().Starte();
+                var Seite = Assert.IsType<MainPageMFAutftrag>(((NavigationPage)Application.Current.MainPage).RootPage);
+                ((IPageController)Seite).SendAppearing();
+                CShortcutImage Glocke = Alle(Seite).OfType<CShortcutImage>().Single(i => (i.Source as FileImageSource)?.File == "Glocke.png");
+                Assert.False(Glocke.IsVisible);
+
+                // The user switches the app's notifications off in the device settings and comes back.
+                NotificationManagerCompat.NotificationsEnabled = false;
+                Seite.OnResume();
+
+                Assert.True(Glocke.IsVisible);
+            }
+            finally
+            {
+                NotificationManagerCompat.NotificationsEnabled = true;
+                Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
+                CSpecialFeaturesBase.InitBase((ISpecialFeaturesBase)null);
             }
         }
     }
