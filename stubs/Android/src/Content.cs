@@ -66,6 +66,7 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Uri(new System.Uri(uriString));
 
+        public string Scheme => m_Uri.Scheme;
         public string Authority => m_Uri.Authority;
         /// <summary>The decoded path, starting with "/".</summary>
         public string Path => System.Uri.UnescapeDataString(m_Uri.AbsolutePath);

@@ -21,7 +21,7 @@ namespace Android.Content
         public ContentResolver ContentResolver { get; } = new ContentResolver();
     }
 
-    public class ContentResolver
+    public partial class ContentResolver
     {
         static readonly Dictionary<string, ContentProvider> m_Providers = new Dictionary<string, ContentProvider>();
         static readonly HashSet<Assembly> m_Installed = new HashSet<Assembly>();
