@@ -22,5 +22,8 @@ namespace Android.Content
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent PutExtra(string name, Android.Net.Uri value) { m_Extras[name] = value; return this; }
+
+        /// <summary>A Parcelable extra: here a URI (Android.Net.Uri), or null.</summary>
+        public object GetParcelableExtra(string name) => m_Extras.TryGetValue(name, out object v) ? v : null;
     }
 }

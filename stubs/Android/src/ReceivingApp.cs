@@ -15,7 +15,7 @@ namespace Android.Content
         /// <summary>Takes a send or view intent with a content URI; false for any other intent.</summary>
         internal static bool Take(Context context, Intent intent)
         {
-            var uri = intent.Data ?? (intent.m_Extras.TryGetValue(Intent.ExtraStream, out object stream) ? stream as Android.Net.Uri : null);
+            var uri = intent.Data ?? intent.GetParcelableExtra(Intent.ExtraStream) as Android.Net.Uri;
             if (uri == null || uri.Scheme != "content" || (intent.Action != Intent.ActionSend && intent.Action != Intent.ActionView))
                 return false;
             string what;
