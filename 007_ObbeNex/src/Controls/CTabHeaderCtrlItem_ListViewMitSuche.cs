@@ -88,7 +88,8 @@ namespace ObbeNex.Controls
                 return;
             }
             string Suchbegriff = m_SuchenContainer.GetSuchbegriff();
-            var Items = GetBaseDataArray().Where(Item => !(Item is IMatchSuchbegriff m) || m.Match(Suchbegriff)).ToList();
+            // An empty search term shows every item.
+            var Items = GetBaseDataArray().Where(Item => string.IsNullOrEmpty(Suchbegriff) || !(Item is IMatchSuchbegriff m) || m.Match(Suchbegriff)).ToList();
             m_ListView.SetGesamtArray(Items);
             m_LblInfo.Text = GetTextEmptyList();
             m_LblInfo.IsVisible = Items.Count == 0;

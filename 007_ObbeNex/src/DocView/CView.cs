@@ -30,7 +30,8 @@ namespace ObbeNex.DocView
         protected override void LadeDaten_CanBlock()
         {
             base.LadeDaten_CanBlock();
-            if (m_Doc != null && !string.IsNullOrEmpty(FileNameToOpen))
+            // Shown again, the view reads its file anew unless it holds changes not yet saved.
+            if (m_Doc != null && !string.IsNullOrEmpty(FileNameToOpen) && !m_Doc.m_bModified)
                 m_OpenSuccessResult = m_Doc.OnOpenDocumentNow(FileNameToOpen);
         }
 

@@ -43,8 +43,8 @@ namespace ObbeNex.Pages
             BackgroundColor = IxdaTor.m_ColorWindowBackground;
             NavigationPage.SetHasNavigationBar(this, false);
             m_ToolbarOben = new CToolbarWithMenuAndTitle(this);
-            // Whether the page really has menu entries is decided on the first appearance, unless
-            // a helper switched the menu off before.
+            // Whether the page really has menu entries is decided after each load of its data,
+            // unless a helper switched the menu off before the first appearance.
             m_ToolbarOben.m_bHasMenuOption = true;
             m_Menu = new CMenu(this);
             m_CtrlProgressContainer = new CProgressControl();
@@ -115,8 +115,8 @@ namespace ObbeNex.Pages
         }
 
         /// <summary>
-        /// On the first appearance: shortcuts and menu, then the data is loaded (with the progress
-        /// shown) and the content built.
+        /// On every appearance the data is loaded (with the progress shown) and the content built,
+        /// so a page shown again (e.g. after a page opened from here closed) shows the current state.
         /// </summary>
         protected override async void OnAppearing()
         {
@@ -124,29 +124,16 @@ namespace ObbeNex.Pages
             m_ToolbarOben.UpdateTitle();
             if (await BehandleMultiUserLogin())
                 return;
-            if (!m_bFirstAppearing)
+            if (m_bFirstAppearing)
             {
-                // Another user logged in since the data was loaded: load it for this user.
-                if (CMultiUserOptions.m_bEnabled && m_GeladenFuerUser != CMultiUserOptions.m_UserNameLoggedIn)
-                {
-                    m_GeladenFuerUser = CMultiUserOptions.m_UserNameLoggedIn;
-                    await Reload();
-                }
-                // Shown again (e.g. after a page opened from here closed): the content shows the current state.
-                else if (m_bContentBuilt)
-                    UpdateUI();
-                return;
+                m_bFirstAppearing = false;
+                m_bMenueMoeglich = m_ToolbarOben.m_bHasMenuOption;
+                UpdateShortcutMenu();
             }
-            m_GeladenFuerUser = CMultiUserOptions.m_UserNameLoggedIn;
-            m_bFirstAppearing = false;
-            UpdateShortcutMenu();
             await Reload();
-            // Menu entries may depend on the loaded data, so they are counted after the load.
-            if (m_ToolbarOben.m_bHasMenuOption)
-                m_ToolbarOben.m_bHasMenuOption = CollectMenuItems().Count > 0;
         }
 
-        string m_GeladenFuerUser;
+        bool m_bMenueMoeglich;
 
         /// <summary>
         /// Multi-user mode: while a login is needed (CMultiUserOptions.NeedEnterNewPassword) a page
@@ -190,12 +177,14 @@ namespace ObbeNex.Pages
         }
 
         /// <summary>
-        /// Rebuilds the content (after the load and when the orientation changes); pages that keep
-        /// their own controls re-arrange them around the base call.
+        /// Rebuilds the content and the shortcuts, which may depend on it (after the load, when the
+        /// orientation changes, after the data changed); pages that keep their own controls
+        /// re-arrange them around the base call.
         /// </summary>
         protected virtual void UpdateUI()
         {
             BuildContent();
+            UpdateShortcutMenu();
         }
 
         /// <summary>
@@ -388,6 +377,9 @@ namespace ObbeNex.Pages
             AddShortcutMenueEintraege();
             foreach (var Fct in m_AddToShortcutMenuFctArray)
                 Fct();
+            // Menu entries may depend on the loaded data, so they are counted again once it is loaded.
+            if (m_bMenueMoeglich && m_bContentBuilt)
+                m_ToolbarOben.m_bHasMenuOption = CollectMenuItems().Count > 0;
             m_ToolbarOben.UpdateTitle();
         }
 

@@ -369,6 +369,11 @@ namespace ObbeNex.Pages
         {
             if (m_ListViewCtrl == null)
                 return;
+            // A list control may ask for the search box only from a number of entries on (or not at
+            // all, e.g. in a mode switched to meanwhile): decided anew for the entries loaded.
+            var Ctrl = CreateListView();
+            if (Ctrl != null)
+                m_ListViewCtrl.m_SuchenContainer.IsVisible = Ctrl.m_bBenoetigeSuchenContainer && m_Items.Count >= Ctrl.m_MinAnzahlElementeFuerSuche;
             List<CListViewItemFile> Liste = GetSortierteGefilterteListe();
             m_ListViewCtrl.m_ListView.ItemsSource = Liste;
             m_ListViewCtrl.m_LblInfo.Text = GetTextEmptyList();
@@ -396,12 +401,7 @@ namespace ObbeNex.Pages
                         m_CurListenAction?.Execute(Item);
                 }
             };
-            View Suche = m_ListViewCtrl.m_SuchenContainer.GetMainView();
-            // A list control may ask for the search box only from a number of entries on (or not at all).
-            var Ctrl = CreateListView();
-            if (Ctrl != null)
-                Suche.IsVisible = Ctrl.m_bBenoetigeSuchenContainer && m_Items.Count >= Ctrl.m_MinAnzahlElementeFuerSuche;
-            Parent.Children.Add(Suche);
+            Parent.Children.Add(m_ListViewCtrl.m_SuchenContainer.GetMainView());
             Parent.Children.Add(m_ListViewCtrl.m_LblInfo);
             Parent.Children.Add(m_ListViewCtrl.m_ListView);
             StarteSuche();

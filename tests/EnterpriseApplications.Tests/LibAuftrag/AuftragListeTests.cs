@@ -23,6 +23,7 @@ using global::WebServerBase.Zugangsdaten;
 using global::WebServerBase.Zugriffsrechte;
 using Microsoft.AspNetCore.Builder;
 using EnterpriseApplications.Tests.WebServer;
+using Xamarin.Forms;
 using Xunit;
 using LBase = global::LibAuftrag.Base;
 
@@ -60,9 +61,36 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         class TestMainPage : MainPageMFAutftrag
         {
             public Task Lade() => Reload();
+            public bool ZeigtListe() => m_ListViewCtrl?.ItemsSource != null;
+            public bool Zeigt(string Name) => ZeigtListe() && Liste().Contains(Name);
             // The rows shown but holiday and absence lines: "#day" for a heading, else the name.
             public List<string> Liste() => m_ListViewCtrl.ItemsSource.Cast<CListViewItemFile>().Where(i => !(i is CAuftragListViewItemFile_SimpleText))
                 .Select(i => i is CAuftragListViewItemFile_Tagesueberschrift t ? "#" + t.m_Datum.Tag : i.GetName()).ToList();
+        }
+
+        static async Task<bool> Warte(Func<bool> Bedingung)
+        {
+            for (int i = 0; i < 200 && !Bedingung(); i++)
+                await Task.Delay(50);
+            return Bedingung();
+        }
+
+        [Fact]
+        public async Task Hauptseite_WiederGezeigt_LaedtIhreDatenNeu()
+        {
+            SpeichereNutzer();
+            LBase.CMainViewDarstellungDaten.m_bKalendarMode = false;
+            var Page = new TestMainPage();
+            IPageController Seite = Page;
+            Seite.SendAppearing();
+            Assert.True(await Warte(Page.ZeigtListe));
+            Assert.DoesNotContain("LA6", Page.Liste());
+
+            // An order arrives while a page (e.g. the sync wizard) covers the main page; closing it shows the main page again.
+            Auftrag("LA6.xmfa", 0, 1, 1, 0, "10:00:00", "VORA", 1);
+            Seite.SendDisappearing();
+            Seite.SendAppearing();
+            Assert.True(await Warte(() => Page.Zeigt("LA6")));
         }
 
         static T_Datum Tag(int n) => new T_Datum(DateTime.Today.AddDays(n));
@@ -85,13 +113,19 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             return p;
         }
 
-        [Fact]
-        public void Auftragsliste_NachTagen_AusDateienUndPlanerDesNutzers_KalenderZeigtAuchErledigte()
+        /// <summary>The users the orders name by ID: 1 is the user logged in.</summary>
+        static void SpeichereNutzer()
         {
             var Nutzer = new global::PelbeRen.ZeitmgmtBase.DocView.CNutzerDoc();
             foreach (var (Name, ID) in new[] { ("Huber Max (M)", 1), ("Becker Tom (M)", 2) })
                 Nutzer.m_Daten.GetList().Add(new XMLElementNutzer { m_XmlName = { Value = Name }, m_XmlID = { Value = ID } });
             Assert.True(CSuccessResult.Success(Nutzer.OnSaveDocumentNow(Nutzer.m_Filename)));
+        }
+
+        [Fact]
+        public void Auftragsliste_NachTagen_AusDateienUndPlanerDesNutzers_KalenderZeigtAuchErledigte()
+        {
+            SpeichereNutzer();
             Auftrag("LA1.xmfa", 0, 1, 1, 0, "10:00:00", "VORA", 1);
             Auftrag("LA2.xmfa", 1, 1, 3, 0, "07:00:00", "MAIT", 1);
             Auftrag("LA3.xmfa", 0, 2, 2, 0, "08:00:00", "MAIT", 2);   // not mine, but planned for me

@@ -3,6 +3,7 @@ using System.Xml.Linq;
 using ObbeNex.Base;
 using PelbeRen.InterneMail.Base;
 using PelbeRen.InterneMail.DocView;
+using PelbeRen.InterneMail.Pages;
 using PelbeRen.InterneMail.WebServerDataXml;
 using PelbeRen.InterneMail.XMLElement;
 using WebServerBase.Zugriffsrechte;
@@ -58,6 +59,24 @@ namespace EnterpriseApplications.Tests.PelbeRen
             {
                 CZugangsrecht.Current.Clear();
             }
+        }
+
+        class CFotosTab : CTabHeaderCtrlItem_iMailFotos
+        {
+            public CFotosTab() : base(new global::ObbeNex.Pages.PageBaseWithProgress()) { }
+            public int Zeilen => ((System.Collections.IList)m_ListView.ItemsSource).Count;
+        }
+
+        [Fact]
+        public void PhotoAddedWithoutSearchTermIsListed()
+        {
+            // Photos never match a search term (CFotosTabItem.Match); with no term typed every photo shows.
+            var Tab = new CFotosTab();
+            Tab.OnShow();
+            var Foto = new CRelPath("P", "T");
+            Foto.InitFromFullGlobalPath("/tmp/foto.jpg");
+            Tab.AddFromFotoGallery(Foto);
+            Assert.Equal(1, Tab.Zeilen);
         }
 
         [Fact]

@@ -14,7 +14,8 @@ namespace ObbeNex.Pages
     {
         protected ListView m_ListView;
         protected Label m_LblInfo;
-        protected List<T> m_Items = new List<T>();
+        /// <summary>The entries as BuildList_CanBlock gives them (not a copy), so a rebuild shows their current state.</summary>
+        protected IList<T> m_Items = new List<T>();
 
         protected abstract IListViewItemSource<T> BuildList_CanBlock();
         protected abstract View CreateMainItemView();
@@ -37,7 +38,7 @@ namespace ObbeNex.Pages
         protected override void LadeDaten_CanBlock()
         {
             base.LadeDaten_CanBlock();
-            m_Items = new List<T>(BuildList_CanBlock().GetGesamtArray());
+            m_Items = BuildList_CanBlock().GetGesamtArray();
         }
 
         /// <summary>Shows the entries again after the list (m_Items) was changed.</summary>

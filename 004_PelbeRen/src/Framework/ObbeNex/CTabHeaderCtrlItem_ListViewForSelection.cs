@@ -32,7 +32,8 @@ namespace ObbeNex.Controls
     public abstract class CListViewItemForSelection
     {
         public CLabelCurrentSelections m_LabelCurrentSelections;
-        public bool m_ListItemChecked;
+        /// <summary>Bound by the row's check box (a property, so the binding can read it).</summary>
+        public bool m_ListItemChecked { get; set; }
 
         protected CListViewItemForSelection(CLabelCurrentSelections _LabelCurrentSelections)
         {

@@ -122,6 +122,8 @@ namespace PelbeRen.Dokument.DocView
         {
             Parent.Children.Add(m_ListView);
             await RenderTextNow();
+            // The shortcuts (and what they show, e.g. counts) follow the lines just rendered.
+            UpdateShortcutMenu();
             await OnAfterAppearing();
         }
 

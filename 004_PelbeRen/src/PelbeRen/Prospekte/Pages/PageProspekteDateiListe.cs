@@ -20,18 +20,6 @@ namespace PelbeRen.Prospekte.Pages
             if (CZugangsdaten.IstVerbindungsTypWebServer)
                 AddMenuButton("Prospekte am Server", () => StartNewPage(new PageProspekteDateiDownload()));
         }
-
-        /// <summary>Back from the server's list: the newly fetched brochures are shown.</summary>
-        protected override void OnAppearing()
-        {
-            bool bWieder = m_bErschienen;
-            m_bErschienen = true;
-            base.OnAppearing();
-            if (bWieder)
-                _ = Reload();
-        }
-
-        bool m_bErschienen;
     }
 
     /// <summary>The server's brochures by folder; the chosen ones are fetched into "Prospekte".</summary>

@@ -36,8 +36,11 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
         /// <summary>Shows the new sheets not yet sent and the changes the server refused.</summary>
         protected override void OnShowNotSync()
         {
-            StartNewPage(new CStdZettelView_NotSync(this), true);
+            m_NotSyncView = new CStdZettelView_NotSync(this);
+            StartNewPage(m_NotSyncView, true);
         }
+
+        CStdZettelView_NotSync m_NotSyncView;
 
         /// <summary>The sheets, newest first.</summary>
         public override List<XmlElementZeitItemBase> GetDaten()
@@ -75,14 +78,17 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
         }
 
         /// <summary>Drops a pending change (it will not be sent) and saves.</summary>
-        public Task<CSuccessResult> OnLoeschen_DataUpdateAtServer(XmlElementStdZettelUpdateAtServerItem Item)
+        public async Task<CSuccessResult> OnLoeschen_DataUpdateAtServer(XmlElementStdZettelUpdateAtServerItem Item)
         {
-            return Task.Run(() =>
+            CSuccessResult Res = await Task.Run(() =>
             {
                 m_StdZettelDoc.m_DataUpdateAtServer.GetList().Remove(Item);
                 m_StdZettelDoc.SetModified(true);
                 return m_StdZettelDoc.OnSaveDocumentNow(m_StdZettelDoc.m_Filename);
             });
+            // The not-synchronised page the entry was deleted on shows the entries left.
+            m_NotSyncView?.ZeigeAktuellenStand();
+            return Res;
         }
     }
 
@@ -97,6 +103,12 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
         }
 
         public override string GetPageSubTitle() { return "nicht synchronisiert"; }
+
+        /// <summary>The tab shown collects its entries anew.</summary>
+        internal void ZeigeAktuellenStand()
+        {
+            (m_TabHeaderCtrl?.m_CurTab as CTabHeaderCtrlItem_FrameContentList)?.UpdateContent();
+        }
 
         protected override CTabHeaderCtrlItem AddTabs(List<CTabHeaderCtrlItem> Array)
         {
