@@ -15,6 +15,8 @@ namespace PelbeRen.InterneMail.DataTemplates
             return new DataTemplate(() =>
             {
                 var Img = new PreviewInterneMailFotoImage(Parent) { HeightRequest = 200, WidthRequest = 300 };
+                // A thumbnail: the tap reaches the command instead of zooming.
+                Img.ActivatePreviewMode();
                 Img.SetBinding(PreviewInterneMailFotoImage.ImageFilenameProperty, nameof(CFotosTabItem.m_ImageFilename));
                 Img.SetBinding(PreviewInterneMailFotoImage.ImageBase64ContentProperty, nameof(CFotosTabItem.m_ImageContentBase64));
                 Img.Command = new Command(Item => Parent.OnItemOption(Item as CFotosTabItem));
