@@ -43,7 +43,6 @@ namespace ObbeNex.Pages
 
         public PageWithStartButtonsHelper m_StartbuttonsHelper;
         StackLayout m_StartViews = new StackLayout();
-        bool m_bAppeared;
 
         public PageWithStartButtons()
         {
@@ -88,19 +87,6 @@ namespace ObbeNex.Pages
                 Lbl.HorizontalTextAlignment = TextAlignment.End;
                 Parent.Children.Add(Lbl);
             }
-        }
-
-        /// <summary>
-        /// On a later appearance (back from a page the start screen opened) the start views are
-        /// built anew.
-        /// </summary>
-        protected override void OnAppearing()
-        {
-            bool bWieder = m_bAppeared;
-            m_bAppeared = true;
-            base.OnAppearing();
-            if (bWieder)
-                UpdateUI();
         }
 
         protected override void AddMenueEintraege()

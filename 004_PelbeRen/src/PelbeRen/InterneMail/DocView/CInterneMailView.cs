@@ -91,17 +91,5 @@ namespace PelbeRen.InterneMail.DocView
             UpdateUI();
             return Res;
         }
-
-        bool m_bErschienen;
-
-        /// <summary>Back from a mail or a new mail: the list shows the current state.</summary>
-        protected override void OnAppearing()
-        {
-            bool bWieder = m_bErschienen;
-            m_bErschienen = true;
-            base.OnAppearing();
-            if (bWieder)
-                UpdateUI();
-        }
     }
 }

@@ -47,6 +47,8 @@ namespace PelbeRen.Prospekte.DocView
         /// <summary>The PDF is rendered page by page (not read as XML like other documents).</summary>
         protected override void LadeDaten_CanBlock()
         {
+            // Loaded again each time the view is shown: the pages are read anew, not added twice.
+            m_Seiten.Clear();
             var Pdf = new CPDF_ImagePages();
             if (!Pdf.Open(m_Doc.GetFile(FileNameToOpen).FullName).Result)
             {
