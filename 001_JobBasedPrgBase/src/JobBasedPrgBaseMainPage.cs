@@ -102,7 +102,7 @@ namespace JobBasedPrgBase
 		{
 			if(PageErstinitialisierungSynchronisation.SynchronisierungWurdeEinmalAusgefuehrt(GetZugangsrecht()))
 			{
-				if(CZugangsdaten.IstVerbindungsTypMobilKonverter)
+				if(CZugangsdaten.IstVerbindungsTypMobilKonverter||CZugangsdaten.IstVerbindungsTypWebServer)
 				{
 					AddMenuButton("Jetzt Aktualisieren",OnAktualisieren,true);
 					AddMenuButton("Einstellungen",OnConfigAktualisierung,false);
@@ -118,6 +118,7 @@ namespace JobBasedPrgBase
 			}
 			base.AddMenueEintraege();
 			AddMenuButton("Konfiguration",()=>{OnKonfiguration();},false);
+			AddMenuButton("Programminformation",()=>StartNewPage(new PageProgrammInformation()),false);
 		}
 		private void OnErstinitialisierungSynchronisierung()
 		{

@@ -41,5 +41,11 @@ namespace ValtaLix.Droid
         {
             return LibAuftrag.Datenaktualisierung.CInfoUeberMFAuftragDatenstand.Current;
         }
+
+        /// <summary>The order app's own access-right step, as the foreground run uses (order rights, asked with T=AUF).</summary>
+        protected override WebServerBase.Datenaktualisierung.CDatenaktualisierung_Zugangsrecht CreateDatenaktualisierung_Zugangsrecht()
+        {
+            return new LibAuftrag.Datenaktualisierung.CDatenaktualisierung_Zugangsrecht_Auftrag_ImHintergrund(this);
+        }
 	}
 }

@@ -53,6 +53,8 @@ namespace LibAuftrag.Pages
 		public MainPageMFAutftrag()
 		{
 			m_bAlwaysShowToolbarUnten = true;
+			// The order app's icons: its lists take the shortcut converter as CAuftragImageSourceFromName's base.
+			CShortcutImage.Converter = LibAuftrag.Base.CAuftragImageSourceFromName.Current;
 
             T_Datum Heute = new T_Datum(); Heute.SetCurrent();
             m_MonthGridCtrl = new LibAuftrag.Base.CAuftragPlanerMonthGridCtrl(this, Heute);

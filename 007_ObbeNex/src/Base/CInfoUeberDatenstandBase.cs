@@ -178,7 +178,7 @@ namespace ObbeNex.Base
             }
         }
 
-        /// <summary>Records the result of this run's connection test (the server reached or "keine Verbindung").</summary>
+        /// <summary>Records the result of this run's connection test: the server reached (a success) or "keine Verbindung".</summary>
         public static void SetNowAllgemeineVerbindung(CInfoUeberDatenstandBase Info, string Text)
         {
             if (Info == null)
@@ -187,6 +187,8 @@ namespace ObbeNex.Base
             {
                 Info.m_AllgemeineVerbindung.m_LastTry = DateTime.Now;
                 Info.m_AllgemeineVerbindung.m_LastTryResult = Text;
+                if (Text != "keine Verbindung")
+                    Info.m_AllgemeineVerbindung.m_LastSuccessfulTry = Info.m_AllgemeineVerbindung.m_LastTry;
                 Info.m_bModified = true;
             }
         }

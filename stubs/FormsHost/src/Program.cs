@@ -70,6 +70,8 @@ Commands, one a line on standard input:
                 return 2;
             }
 
+            // The device is a German phone: the apps format dates and numbers with its culture.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
             PlatformServices.Init();
             FileSystem.SetAppDataDirectory(appData);
             MFFSFileSystem.Current.AppData = new MFFSDirectory(FileSystem.AppDataDirectory);

@@ -151,6 +151,8 @@ namespace ObbeNex.Pages
             }
             foreach (ObbeNex.Data.CAppProperties Props in m_ForSave)
                 Props.SaveNow();
+            // The display and photo choices are stored with the app's configuration, read at the next start.
+            PelbeRen.Konfiguration.CKonfiguration.Current.Speichern();
             m_ForSave.Clear();
             m_bModified = false;
             await CloseNow();

@@ -9,8 +9,8 @@ using Xamarin.Forms;
 namespace PelbeRen.Konfiguration
 {
     /// <summary>
-    /// The app's stored configuration (property set "Konfiguration"): the light/dark design.
-    /// Loading it applies it to the program configuration.
+    /// The app's stored configuration (property set "Konfiguration"): the light/dark design and the
+    /// photo documentation's reduction. Loading it applies it to the program configuration and the photo options.
     /// </summary>
     public class CKonfiguration : CAppProperties
     {
@@ -19,21 +19,24 @@ namespace PelbeRen.Konfiguration
             var Konf = new CKonfiguration();
             Konf.LoadNow();
             CProgrammKonfigurationBase.m_BackgroundForegroundDesignMode = (T_BackgroundForegroundDesignMode)Konf.m_DesignMode.m_Value;
+            PelbeRen.FotoDoku.CFotoDokuOptions.Current.m_Local.m_Mode = (PelbeRen.FotoDoku.T_FotoDokuOption_Mode)Konf.m_FotoMode.m_Value;
             return Konf;
         });
         public static CKonfiguration Current => _Current.Value;
 
-        readonly CAppPropertyInteger m_DesignMode;
+        readonly CAppPropertyInteger m_DesignMode, m_FotoMode;
 
         CKonfiguration() : base("Konfiguration")
         {
             m_DesignMode = new CAppPropertyInteger(this, "DM", (int)CProgrammKonfigurationBase.m_BackgroundForegroundDesignMode);
+            m_FotoMode = new CAppPropertyInteger(this, "FM", (int)PelbeRen.FotoDoku.CFotoDokuOptions.Current.m_Local.m_Mode);
         }
 
         /// <summary>Stores the program configuration as it is now.</summary>
         public void Speichern()
         {
             m_DesignMode.m_Value = (int)CProgrammKonfigurationBase.m_BackgroundForegroundDesignMode;
+            m_FotoMode.m_Value = (int)PelbeRen.FotoDoku.CFotoDokuOptions.Current.m_Local.m_Mode;
             SaveNow();
         }
     }
