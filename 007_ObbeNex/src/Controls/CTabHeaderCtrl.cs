@@ -12,8 +12,8 @@ namespace ObbeNex.Controls
     }
 
     /// <summary>
-    /// A row of tab headers above a content area. Tapping a header shows that tab's content; the
-    /// header row is hidden when there is only one tab.
+    /// A row of tab headers above a content area. Tapping a header shows that tab's content (when
+    /// m_KannTabWaehlen allows it); the header row is hidden when there is only one tab.
     /// </summary>
     public class CTabHeaderCtrl
     {
@@ -24,6 +24,8 @@ namespace ObbeNex.Controls
         private readonly Dictionary<CTabHeaderCtrlItem, View> m_Headers = new Dictionary<CTabHeaderCtrlItem, View>();
         private ContentView m_ContentView;
         private StackLayout m_MainView;
+        /// <summary>Asked before a tapped tab is shown; the page refuses a tab (and says why) e.g. while an earlier tab lacks its data. Null: every tab.</summary>
+        public System.Func<CTabHeaderCtrlItem, System.Threading.Tasks.Task<bool>> m_KannTabWaehlen;
 
         public CTabHeaderCtrl(List<CTabHeaderCtrlItem> _TabArray, CTabHeaderCtrlItem _CurTab, PageBaseWithProgress _Parent, T_ShowTabAs _ShowTab = T_ShowTabAs.Text)
         {
@@ -41,12 +43,18 @@ namespace ObbeNex.Controls
         View CreateHeader(CTabHeaderCtrlItem Tab)
         {
             if (m_ShowTab == T_ShowTabAs.Image && !string.IsNullOrEmpty(Tab.m_IconID))
-                return CCommon.CreateShortcutImage(Tab.m_IconID, () => SelectTab(Tab));
-            var Lbl = CCommon.CreateTextLabelButton(Tab.m_Name, () => SelectTab(Tab));
+                return CCommon.CreateShortcutImage(Tab.m_IconID, () => OnHeaderTapped(Tab));
+            var Lbl = CCommon.CreateTextLabelButton(Tab.m_Name, () => OnHeaderTapped(Tab));
             Lbl.TextColor = IxdaTor.m_MenuBtnText;
             Lbl.BackgroundColor = IxdaTor.m_MenuBk;
             Lbl.Padding = new Thickness(8, 4);
             return Lbl;
+        }
+
+        async void OnHeaderTapped(CTabHeaderCtrlItem Tab)
+        {
+            if (m_KannTabWaehlen == null || await m_KannTabWaehlen(Tab))
+                SelectTab(Tab);
         }
 
         public View GetMainView()

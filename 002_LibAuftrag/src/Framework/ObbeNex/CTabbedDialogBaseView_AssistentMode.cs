@@ -1,20 +1,28 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ObbeNex.Base;
+using ObbeNex.Controls;
 using ObbeNex.Pages;
+using Xamarin.Forms;
 
 namespace ObbeNex.DocView
 {
     /// <summary>
-    /// A tabbed input page walked like an assistant: the tabs (GetTabs) are steps, OnButtonClicked
-    /// moves Incr steps on or back (a step is left forward only when its CanLeave succeeds), and
-    /// moving on past the last step takes the input over (OnUpdateData) and closes the page
-    /// (OnCloseAssistent).
+    /// A tabbed input page walked like an assistant: the tabs (GetTabs) are steps, "Zurück" and
+    /// "Weiter" below them (or OnButtonClicked) move Incr steps on or back (a step is left forward
+    /// only when its CanLeave and HasData succeed); on the last step OK shows, and it or moving on
+    /// past the last step takes the input over (OnUpdateData) and closes the page (OnCloseAssistent).
     /// </summary>
     public abstract class CTabbedDialogBaseView_AssistentMode : CTabbedDialogBaseView
     {
+        readonly Button m_BtnZurueck, m_BtnWeiter;
+        readonly StackLayout m_Knoepfe;
+
         protected CTabbedDialogBaseView_AssistentMode() : base(null)
         {
+            m_BtnZurueck = CCommon.CreateButton("Zurück", () => OnButtonClicked(-1));
+            m_BtnWeiter = CCommon.CreateButton("Weiter", () => OnButtonClicked(1));
+            m_Knoepfe = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { m_BtnZurueck, m_BtnWeiter } };
         }
 
         protected abstract void GetTabs(IList<ITabbedDialogBaseTab> Array);
@@ -25,21 +33,40 @@ namespace ObbeNex.DocView
             return Array.Count > 0 ? Array[0] : null;
         }
 
+        protected override void AddContent(bool bIsHoriz, StackLayout Parent)
+        {
+            base.AddContent(bIsHoriz, Parent);
+            Parent.Children.Add(m_Knoepfe);
+            ZeigeSchritt(m_Tabs.FindIndex(t => t.GetTab() == m_TabHeaderCtrl.m_CurTab));
+        }
+
+        /// <summary>"Zurück" from the second step on, "Weiter" before the last; on the last step OK (taking the input over) shows.</summary>
+        void ZeigeSchritt(int Index)
+        {
+            m_BtnZurueck.IsVisible = Index > 0;
+            m_BtnWeiter.IsVisible = Index < m_Tabs.Count - 1;
+            if (Index == m_Tabs.Count - 1)
+                m_OkCancelHelper.SetModified(true);
+        }
+
+        protected override async Task<bool> KannTabWaehlen(CTabHeaderCtrlItem Tab)
+        {
+            if (!await base.KannTabWaehlen(Tab))
+                return false;
+            ZeigeSchritt(m_Tabs.FindIndex(t => t.GetTab() == Tab));
+            return true;
+        }
+
         public async void OnButtonClicked(int Incr)
         {
             int Index = m_Tabs.FindIndex(t => t.GetTab() == m_TabHeaderCtrl.m_CurTab);
             if (Incr > 0 && Index >= 0)
             {
-                CSuccessResult Res = await m_Tabs[Index].GetTab().CanLeave();
+                // A step's data is checked when it is left (the next step may read what it took over).
+                CSuccessResult Res = await PruefeTab(m_Tabs[Index]);
                 if (!CSuccessResult.Success(Res))
                 {
                     await CSuccessResult.ShowFehlermeldung(Res, this);
-                    return;
-                }
-                // A step's HasData is asked when it is left (the next step may read what it took over).
-                if (!m_Tabs[Index].HasData(out string Meldung))
-                {
-                    await CSuccessResult.ShowFehlermeldung(CSuccessResult.Fehler(Meldung), this);
                     return;
                 }
             }
@@ -49,9 +76,7 @@ namespace ObbeNex.DocView
             if (Index < m_Tabs.Count)
             {
                 m_TabHeaderCtrl.SelectTab(m_Tabs[Index].GetTab());
-                // On the last step OK (taking the input over) shows.
-                if (Index == m_Tabs.Count - 1)
-                    m_OkCancelHelper.SetModified(true);
+                ZeigeSchritt(Index);
                 return;
             }
             CSuccessResult Ergebnis = CheckTabs();
@@ -65,6 +90,12 @@ namespace ObbeNex.DocView
             m_ShowSuccessToast?.Invoke(Ergebnis);
             m_OkCancelHelper.SetModified(false);
             await OnCloseAssistent();
+        }
+
+        /// <summary>OK took the input over: the page closes as the assistant's end does.</summary>
+        public override Task OnPageSchliessen()
+        {
+            return m_bUebernommen ? OnCloseAssistent() : base.OnPageSchliessen();
         }
 
         /// <summary>Closes the page once the input is taken over.</summary>

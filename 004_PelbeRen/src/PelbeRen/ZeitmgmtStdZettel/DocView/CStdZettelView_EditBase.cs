@@ -50,10 +50,9 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
 
         protected virtual XmlElementStdZettelItem CreateNewStdZettelItem() { return new XmlElementStdZettelItem(); }
 
-        /// <summary>Staff of the new sheet: those chosen on the staff tab.</summary>
+        /// <summary>Staff of a sheet without the staff tab (a fixed preset); none by default.</summary>
         protected virtual void InitMitAngIDArrayVonFesterVorgabe(XmlElementStdZettelItem NewItem)
         {
-            m_TabMitarbeiter?.InitFromSel(NewItem.m_XmlMitarbeiterIDArray.GetList(), NewItem.m_XmlAngestelltenIDArray.GetList());
         }
 
         /// <summary>Adds the user of that name (if known) to the worker or employee IDs.</summary>
@@ -64,7 +63,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
                 (Nutzer.m_XmlIstAngestellter.Value ? AngestelltenIDArray : MitarbeiterIDArray).Add(Nutzer.m_XmlID.Value);
         }
 
-        /// <summary>True when a subclass filled the staff itself.</summary>
+        /// <summary>True when a subclass filled the staff the staff tab starts with (e.g. the order's staff).</summary>
         protected virtual bool InitMitAngIDArrayFuerBeliebigeMitarbeiter(XmlElementStdZettelItem NewItem) { return false; }
 
         /// <summary>A new sheet starts where the last one of that day ended; null when there is none.</summary>
@@ -149,7 +148,10 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
                 if (BraucheBaustelle() && NewItem.m_XmlBaustellenID.Value == 0)
                     return CSuccessResult.Fehler("Bitte Baustelle wählen.");
             }
-            if (!InitMitAngIDArrayFuerBeliebigeMitarbeiter(NewItem))
+            // The staff tab's pick is booked; without the tab the fixed preset.
+            if (m_TabMitarbeiter != null)
+                m_TabMitarbeiter.InitFromSel(NewItem.m_XmlMitarbeiterIDArray.GetList(), NewItem.m_XmlAngestelltenIDArray.GetList());
+            else
                 InitMitAngIDArrayVonFesterVorgabe(NewItem);
             if (NewItem.m_XmlMitarbeiterIDArray.GetList().Count + NewItem.m_XmlAngestelltenIDArray.GetList().Count == 0)
                 return CSuccessResult.Fehler("Bitte Mitarbeiter wählen.");
@@ -196,8 +198,14 @@ namespace PelbeRen.ZeitmgmtStdZettel.DocView
             }
             if (Start != null)
                 m_TabZeiten.m_StartZeit = Start;
+            // The inputs were built with the current time: they show the preset.
+            m_TabZeiten.OnChanged();
+            // The staff tab starts with the subclass's staff (the order's), else with the stored default choice.
+            XmlElementStdZettelItem Vorgabe = CreateNewStdZettelItem();
             var Standard = CTabHeaderCtrlItem_Mitarbeiter.m_DefaultAuswahl;
-            if (Standard.Count > 0)
+            if (m_TabMitarbeiter != null && InitMitAngIDArrayFuerBeliebigeMitarbeiter(Vorgabe))
+                m_TabMitarbeiter.InitFrom(Vorgabe);
+            else if (Standard.Count > 0)
                 m_TabMitarbeiter?.SetInitialeSelection(Standard);
             return First;
         }
