@@ -151,5 +151,39 @@ namespace EnterpriseApplications.Tests.AndroidHeads
                 CSpecialFeaturesBase.InitBase((ISpecialFeaturesBase)null);
             }
         }
+
+        [Fact]
+        public async Task Hintergrundjob_HoltDieAuftragsrechte_EinAmServerEntzogenesRechtGiltNichtMehr()
+        {
+            var Server = new EnterpriseApplications.Tests.WebServer.StandInServer();
+            await Server.Start(Daten =>
+            {
+                // The planner note is taken from max (the first user) on the server.
+                string Datei = System.IO.Path.Combine(Daten, "users.xml"), Text = System.IO.File.ReadAllText(Datei);
+                int i = Text.IndexOf("<PlanerNotiz>1");
+                System.IO.File.WriteAllText(Datei, Text.Remove(i, 14).Insert(i, "<PlanerNotiz>0"));
+            });
+            CZugangsdaten Z = CZugangsdaten.Current;
+            (Z.m_VerbindungsTyp, Z.m_Url1, Z.m_Url2, Z.m_Login, Z.m_Password) = (T_VerbindungsTyp.WebServer, Server.m_Url, "", "max", "geheim");
+            string Rechte = System.IO.Path.Combine(ObbeNexAppData.Dir, "PermissonAuftrag.xml");
+            System.IO.File.Delete(Rechte);
+            CDienst.VergissLetztenStart();
+            try
+            {
+                Scheduler.Schedule(new JobInfo.Builder(CJobMain.AktualisierungImHintergrundService_JOB_ID, new Android.Content.ComponentName(new Activity(),
+                    Java.Lang.Class.FromType(typeof(DatenaktualisierungAuftragImHintergrundService)))).SetPeriodic(1800000).Build());
+                Task Lauf = JobScheduler.RunPendingJob();
+                Assert.Same(Lauf, await Task.WhenAny(Lauf, Task.Delay(TimeSpan.FromSeconds(60))));
+
+                Assert.Contains("<PlanerNotiz>0</PlanerNotiz>", System.IO.File.ReadAllText(Rechte));
+                Assert.False(global::LibAuftrag.Base.CZugangsrechtAuftrag.Current.ZugangsInformation_MobileAuftraege.m_bZeigePlanerNotiz);
+            }
+            finally
+            {
+                Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
+                CDienst.VergissLetztenStart();
+                await Server.Stop();
+            }
+        }
     }
 }
