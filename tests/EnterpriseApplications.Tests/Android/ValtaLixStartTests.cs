@@ -68,6 +68,15 @@ namespace EnterpriseApplications.Tests.AndroidHeads
             }
         }
 
+        /// <summary>The background job scheduled as the app schedules it, run to its end.</summary>
+        static async Task LaufeHintergrundjob()
+        {
+            Scheduler.Schedule(new JobInfo.Builder(CJobMain.AktualisierungImHintergrundService_JOB_ID, new Android.Content.ComponentName(new Activity(),
+                Java.Lang.Class.FromType(typeof(DatenaktualisierungAuftragImHintergrundService)))).SetPeriodic(1800000).Build());
+            Task Lauf = JobScheduler.RunPendingJob();
+            Assert.Same(Lauf, await Task.WhenAny(Lauf, Task.Delay(TimeSpan.FromSeconds(60))));
+        }
+
         [Fact]
         public async Task Hintergrundjob_FragtDenServerUndMeldetSichMitDemTitelDerApp()
         {
@@ -81,12 +90,7 @@ namespace EnterpriseApplications.Tests.AndroidHeads
             CDienst.VergissLetztenStart();
             try
             {
-                Scheduler.Schedule(new JobInfo.Builder(CJobMain.AktualisierungImHintergrundService_JOB_ID, new Android.Content.ComponentName(new Activity(),
-                    Java.Lang.Class.FromType(typeof(DatenaktualisierungAuftragImHintergrundService)))).SetPeriodic(1800000).Build());
-
-                Task Lauf = JobScheduler.RunPendingJob();
-
-                Assert.Same(Lauf, await Task.WhenAny(Lauf, Task.Delay(TimeSpan.FromSeconds(60))));
+                await LaufeHintergrundjob();
                 Assert.True(Verbindungen > 0);
                 Notification n = NotificationManager.Shown.Single();
                 Assert.Equal("MF Auftrag Mobil", n.Title);
@@ -170,10 +174,7 @@ namespace EnterpriseApplications.Tests.AndroidHeads
             CDienst.VergissLetztenStart();
             try
             {
-                Scheduler.Schedule(new JobInfo.Builder(CJobMain.AktualisierungImHintergrundService_JOB_ID, new Android.Content.ComponentName(new Activity(),
-                    Java.Lang.Class.FromType(typeof(DatenaktualisierungAuftragImHintergrundService)))).SetPeriodic(1800000).Build());
-                Task Lauf = JobScheduler.RunPendingJob();
-                Assert.Same(Lauf, await Task.WhenAny(Lauf, Task.Delay(TimeSpan.FromSeconds(60))));
+                await LaufeHintergrundjob();
 
                 Assert.Contains("<PlanerNotiz>0</PlanerNotiz>", System.IO.File.ReadAllText(Rechte));
                 Assert.False(global::LibAuftrag.Base.CZugangsrechtAuftrag.Current.ZugangsInformation_MobileAuftraege.m_bZeigePlanerNotiz);

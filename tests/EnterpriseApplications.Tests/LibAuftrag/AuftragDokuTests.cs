@@ -27,7 +27,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         static string PCDatei(string Name) => new CMFAuftragDoc { m_bIsMobilePath = false }.GetDocumentFolder().GetFile(Name).FullName;
 
         /// <summary>The seed order 4711 in ProjektePC, opened as the app opens it.</summary>
-        static CMFAuftragDoc LadeAuftrag()
+        internal static CMFAuftragDoc LadeAuftrag()
         {
             File.Copy(Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data/files/JobsAuftrag/4711.xmfa")), PCDatei("4711.xmfa"), true);
             var Auftrag = new CMFAuftragDoc();

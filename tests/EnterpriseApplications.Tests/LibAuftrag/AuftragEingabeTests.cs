@@ -25,18 +25,6 @@ namespace EnterpriseApplications.Tests.LibAuftrag
     [Collection("ObbeNexAppData")]
     public class AuftragEingabeTests
     {
-        static string Quelle([System.Runtime.CompilerServices.CallerFilePath] string Pfad = "") => Pfad;
-
-        /// <summary>The seed order 4711 (foreman Huber Max, worker Becker Tom, site manager Schmid Karl), opened as the app opens it.</summary>
-        static CMFAuftragDoc LadeAuftrag()
-        {
-            string Datei = new CMFAuftragDoc { m_bIsMobilePath = false }.GetDocumentFolder().GetFile("4711.xmfa").FullName;
-            File.Copy(Path.GetFullPath(Path.Combine(Quelle(), "../../../../stubs/WebServer/data/files/JobsAuftrag/4711.xmfa")), Datei, true);
-            var Auftrag = new CMFAuftragDoc();
-            Assert.True(CSuccessResult.Success(Auftrag.OnOpenDocumentNow(Datei)));
-            return Auftrag;
-        }
-
         /// <summary>The users of the seed (workers and employees).</summary>
         static void Nutzer()
         {
@@ -68,7 +56,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             Nutzer();
             var Haupt = new MainPageMFAutftrag();
             var Nav = new NavigationPage(Haupt);
-            var Personal = new PageShowPersonal((CMFAuftragView)LadeAuftrag().CreateView());
+            var Personal = new PageShowPersonal((CMFAuftragView)AuftragDokuTests.LadeAuftrag().CreateView());
             var Edit = new CPersonal(Personal);
             Nav.PushAsync(Personal).Wait();
             Nav.PushAsync(Edit).Wait();
@@ -138,7 +126,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         public void Stundenzettel_BuchtDieWahlDesMitarbeiterTabs_VorgabeUndBeginnAusDemAuftrag()
         {
             Nutzer();
-            var Btb = new CBautagebuchDoc(LadeAuftrag());
+            var Btb = new CBautagebuchDoc(AuftragDokuTests.LadeAuftrag());
             var Vorher = new XmlElementBtbStdZettelItem();
             Vorher.m_XmlDatum.Value = T_Datum.Now;
             Vorher.m_XmlZeit.Value = new T_Zeit(7, 0, 0);

@@ -36,6 +36,7 @@ namespace ObbeNex.DocView
         protected override void AddContent(bool bIsHoriz, StackLayout Parent)
         {
             base.AddContent(bIsHoriz, Parent);
+            m_TabHeaderCtrl.m_KannTabWaehlen = KannTabWaehlen;
             Parent.Children.Add(m_Knoepfe);
             ZeigeSchritt(m_Tabs.FindIndex(t => t.GetTab() == m_TabHeaderCtrl.m_CurTab));
         }
@@ -49,11 +50,35 @@ namespace ObbeNex.DocView
                 m_OkCancelHelper.SetModified(true);
         }
 
-        protected override async Task<bool> KannTabWaehlen(CTabHeaderCtrlItem Tab)
+        /// <summary>Whether Tab may be left forward: its CanLeave and, where it checks its input, its HasData.</summary>
+        async Task<CSuccessResult> PruefeTab(ITabbedDialogBaseTab Tab)
         {
-            if (!await base.KannTabWaehlen(Tab))
-                return false;
-            ZeigeSchritt(m_Tabs.FindIndex(t => t.GetTab() == Tab));
+            CSuccessResult Res = await Tab.GetTab().CanLeave();
+            if (CSuccessResult.Success(Res) && !Tab.HasData(out string Meldung))
+                Res = CSuccessResult.Fehler(Meldung);
+            return Res;
+        }
+
+        /// <summary>
+        /// A tapped step is shown only when every visible step before it may be left (the first that
+        /// may not is named with its own message), as the later steps build on the earlier ones.
+        /// </summary>
+        async Task<bool> KannTabWaehlen(CTabHeaderCtrlItem Tab)
+        {
+            int Ziel = m_Tabs.FindIndex(t => t.GetTab() == Tab);
+            for (int i = 0; i < Ziel; i++)
+            {
+                if (!m_Tabs[i].GetTab().IsVisible())
+                    continue;
+                m_TabHeaderCtrl.EnsureTabData(m_Tabs[i].GetTab());
+                CSuccessResult Res = await PruefeTab(m_Tabs[i]);
+                if (!CSuccessResult.Success(Res))
+                {
+                    await CSuccessResult.ShowFehlermeldung(Res, this);
+                    return false;
+                }
+            }
+            ZeigeSchritt(Ziel);
             return true;
         }
 

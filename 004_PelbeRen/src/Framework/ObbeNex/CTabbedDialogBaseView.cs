@@ -95,40 +95,8 @@ namespace ObbeNex.Pages
                 foreach (var t in m_Tabs)
                     Items.Add(t.GetTab());
                 m_TabHeaderCtrl = new CTabHeaderCtrl(Items, First?.GetTab(), this);
-                m_TabHeaderCtrl.m_KannTabWaehlen = KannTabWaehlen;
             }
             Parent.Children.Add(m_TabHeaderCtrl.GetMainView());
-        }
-
-        /// <summary>Whether Tab may be left forward: its CanLeave and, where it checks its input, its HasData.</summary>
-        protected async Task<CSuccessResult> PruefeTab(ITabbedDialogBaseTab Tab)
-        {
-            CSuccessResult Res = await Tab.GetTab().CanLeave();
-            if (CSuccessResult.Success(Res) && !Tab.HasData(out string Meldung))
-                Res = CSuccessResult.Fehler(Meldung);
-            return Res;
-        }
-
-        /// <summary>
-        /// A tapped tab is shown only when every visible tab before it may be left (the first that
-        /// may not is named with its own message), as the later tabs build on the earlier ones.
-        /// </summary>
-        protected virtual async Task<bool> KannTabWaehlen(CTabHeaderCtrlItem Tab)
-        {
-            int Ziel = m_Tabs.FindIndex(t => t.GetTab() == Tab);
-            for (int i = 0; i < Ziel; i++)
-            {
-                if (!m_Tabs[i].GetTab().IsVisible())
-                    continue;
-                m_TabHeaderCtrl.EnsureTabData(m_Tabs[i].GetTab());
-                CSuccessResult Res = await PruefeTab(m_Tabs[i]);
-                if (!CSuccessResult.Success(Res))
-                {
-                    await CSuccessResult.ShowFehlermeldung(Res, this);
-                    return false;
-                }
-            }
-            return true;
         }
 
         /// <summary>Loads every tab never shown, then checks the tabs that need data; the first failure is returned.</summary>
