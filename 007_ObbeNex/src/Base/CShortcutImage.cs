@@ -9,7 +9,7 @@ namespace ObbeNex.Base
     /// </summary>
     public class CShortcutImage : MFImageButton
     {
-        static public ObbeNex.ValueConverter.GetImageSourceFromName Converter = new ValueConverter.BaseGetImageSourceFromName("");
+        static public ObbeNex.ValueConverter.GetImageSourceFromName Converter = new ValueConverter.GetImageSourceFromName();
         string LastImageRes = "";
         public CShortcutImage()
         {
