@@ -16,6 +16,7 @@ namespace PlattformSpecific.Android
             global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
             CGlobalContextVerwaltung_Android.SetLastContext(this);
             CPlattformSpecific_Android.Init();
+            CActionMFMobil_Android.Init(this);
         }
 
         protected override void OnResume()

@@ -10,6 +10,8 @@ namespace Android.App
 {
     public class Activity : Context
     {
+        /// <summary>The intent the activity was started with (set by the system before OnCreate).</summary>
+        public Intent Intent { get; set; }
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnRestart() { }

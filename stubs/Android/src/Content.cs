@@ -12,6 +12,7 @@ namespace Android.Content
     {
         public const string JobSchedulerService = "jobscheduler";
         public const string NotificationService = "notification";
+        public const string AlarmService = "alarm";
 
         /// <summary>The system service of that name; null for a service this device does not have.</summary>
         public object GetSystemService(string name) => name switch
@@ -19,6 +20,7 @@ namespace Android.Content
             JobSchedulerService => JobScheduler.Instance,
             NotificationService => NotificationManager.Instance,
             PowerService => PowerManager.Instance,
+            AlarmService => AlarmManager.Instance,
             _ => null
         };
     }

@@ -1,6 +1,5 @@
 // Stand-in for the phone and its screen: the Android device with the Xamarin.Forms renderer, which cannot be had
-// here. It starts an app the way its platform does (PelbeRen: new App(); ValtaLix: the Android MainActivity and its
-// OnCreate), sends the start, sleep, resume and page appearing calls, runs the app's main-thread work and timers
+// here. It starts an app the way its platform does (the app's Android MainActivity and its OnCreate), sends the start, sleep, resume and page appearing calls, runs the app's main-thread work and timers
 // (FormsPlatform's queue), prints the page on top with every input numbered and passes the user's commands from
 // standard input on to the controls. It renders and passes input on; it holds no app logic.
 using System;
@@ -25,7 +24,8 @@ namespace FormsHost
 {
     static class Program
     {
-        const string Usage = @"Usage: FormsHost [--appdata DIR] PelbeRen|ValtaLix   (app data: DIR, default ./appdata)
+        const string Usage = @"Usage: FormsHost [--appdata DIR] [--intent URI] PelbeRen|ValtaLix   (app data: DIR, default ./appdata;
+                   the app's activity gets the intent URI as printed for an intent sent to another app)
 Commands, one a line on standard input:
   tap N              tap control N (button, row, toolbar or menu item, tappable area, switch, check box, ...)
   type N TEXT        type TEXT into entry or editor N (an entry then gets its Enter)
@@ -39,6 +39,10 @@ Commands, one a line on standard input:
   job                the job scheduler runs the scheduled job now
   battery on|off     in the device settings: battery optimisation for the app on or off (the app sleeps meanwhile)
   notifications on|off  in the device settings: the app's notifications allowed or not (the app sleeps meanwhile)
+  alarm              the next alarm the app set goes off now
+  action N           tap action N of the notifications shown
+  intent URI         the running app gets the intent URI (intent:#Intent;action=...;S.name=value;end) as a new intent
+  call NUMBER[, NAME] a call from NUMBER (NAME: the caller in the phone's contacts) comes in: it goes into the call log
   wait [SECONDS]     let the app run for a while (default 1 s)
   sleep / resume     the app goes to the background / comes back
   quit";
@@ -46,7 +50,9 @@ Commands, one a line on standard input:
         record ListRow(ListView List, int Index, Cell Cell);
         record ItemRow(SelectableItemsView View, object Item);
 
-        static object m_Activity;                                // ValtaLix: the Android activity the app runs in
+        static object m_Activity;                                // the Android activity the app runs in
+        static string m_Package;                                 // the app's package: intents for others are printed
+        static readonly List<Android.App.Notification.Action> m_Aktionen = new List<Android.App.Notification.Action>();
         static readonly List<object> m_Controls = new List<object>();   // what the numbers on the last screen stand for
         static readonly List<object> m_Dialogs = new List<object>();    // alerts, action sheets and prompts to answer
         static readonly List<string> m_Toasts = new List<string>();
@@ -58,10 +64,12 @@ Commands, one a line on standard input:
 
         static int Main(string[] args)
         {
-            string appName = null, appData = "appdata";
+            string appName = null, appData = "appdata", intent = null;
             for (int i = 0; i < args.Length; i++)
                 if (args[i] == "--appdata" && i + 1 < args.Length)
                     appData = args[++i];
+                else if (args[i] == "--intent" && i + 1 < args.Length)
+                    intent = args[++i];
                 else
                     appName = args[i];
             if (appName != "PelbeRen" && appName != "ValtaLix")
@@ -82,7 +90,7 @@ Commands, one a line on standard input:
             PlatformServices.QuitRequested += () => m_Quit = true;
             Android.Content.ReceivingApp.Read += Console.WriteLine;    // the other app a file is handed to
 
-            if (!StartApp(appName))
+            if (!StartApp(appName, intent))
                 return 1;
             new Thread(() =>
             {
@@ -121,22 +129,28 @@ Commands, one a line on standard input:
             return 0;
         }
 
-        static bool StartApp(string name)
+        static bool StartApp(string name, string intent)
         {
-            if (name == "PelbeRen")
+            // Both apps are installed on this device; an intent for this app reaches its activity as a new intent,
+            // one for the other app is printed in the form --intent and the "intent" command take.
+            Android.Content.PM.PackageManager.Install("de.belnera.pelberen");
+            Android.Content.PM.PackageManager.Install("de.belnera.valtalix");
+            m_Package = "de.belnera." + name.ToLowerInvariant();
+            Android.Content.Context.m_StartActivity = i =>
             {
-                new PelbeRen.App();                  // Application's constructor makes it Application.Current
-                Application.Current.SendStart();
-            }
-            else
-            {
-                // As Android does: a fresh start is OnCreate(no saved state), which loads the app, then OnStart and
-                // OnResume; the Forms activity hands these on to the Application (SendStart, SendResume).
-                m_Activity = new ValtaLix.Droid.MainActivity();
-                CallActivity("OnCreate", new object[] { null });
-                CallActivity("OnStart");
-                CallActivity("OnResume");
-            }
+                if (i.Package != null && i.Package != m_Package)
+                    Console.WriteLine($"intent for {i.Package}: {i.ToUri(Android.Content.IntentUriType.Scheme)}");
+                else
+                    CallActivity("OnNewIntent", new object[] { i });
+            };
+            // As Android does: a fresh start is OnCreate(no saved state) with the launching intent, which loads the
+            // app, then OnStart and OnResume; the Forms activity hands these on to the Application (SendStart, SendResume).
+            m_Activity = name == "PelbeRen" ? new PelbeRen.Droid.MainActivity() : new ValtaLix.Droid.MainActivity();
+            ((Android.App.Activity)m_Activity).Intent = intent == null ? new Android.Content.Intent(Android.Content.Intent.ActionMain).SetPackage(m_Package)
+                : Android.Content.Intent.ParseUri(intent, Android.Content.IntentUriType.Scheme);
+            CallActivity("OnCreate", new object[] { null });
+            CallActivity("OnStart");
+            CallActivity("OnResume");
             return true;
         }
 
@@ -420,8 +434,23 @@ Commands, one a line on standard input:
                         Console.WriteLine("job: no job is scheduled.");
                     else if (!PlatformServices.RunUntil(run, TimeSpan.FromMinutes(5)))
                         Console.WriteLine("job: still running.");
-                    foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
-                        Console.WriteLine("notification: " + n);
+                    Notifications();
+                    break;
+                case "alarm":
+                    if (!Android.App.AlarmManager.FireNextAlarm())
+                        Console.WriteLine("alarm: no alarm is set.");
+                    Notifications();
+                    break;
+                case "action":
+                    if (int.TryParse(arg, out int a) && a >= 1 && a <= m_Aktionen.Count)
+                        m_Aktionen[a - 1].ActionIntent.Send();
+                    else
+                        Console.WriteLine($"There is no notification action {arg}.");
+                    break;
+                case "intent": CallActivity("OnNewIntent", new object[] { Android.Content.Intent.ParseUri(rest, Android.Content.IntentUriType.Scheme) }); break;
+                case "call":
+                    string[] anruf = rest.Split(',', 2, StringSplitOptions.TrimEntries);
+                    Android.Provider.CallLog.Calls.SimulateCall(anruf[0], anruf.Length > 1 ? anruf[1] : null);
                     break;
                 case "battery": DeviceSetting(arg, on => Android.OS.PowerManager.BatteryOptimization = on); break;
                 case "notifications": DeviceSetting(arg, on => AndroidX.Core.App.NotificationManagerCompat.NotificationsEnabled = on); break;
@@ -443,6 +472,17 @@ Commands, one a line on standard input:
             set(value == "on");
             if (awake)
                 SleepResume(false);
+        }
+
+        // The notifications on show, their actions numbered for "action N".
+        static void Notifications()
+        {
+            m_Aktionen.Clear();
+            foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
+            {
+                m_Aktionen.AddRange(n.Actions);
+                Console.WriteLine("notification: " + n + string.Concat(n.Actions.Select(x => $"  {{{m_Aktionen.IndexOf(x) + 1}}} {x.Title}")));
+            }
         }
 
         static object Control(string number)

@@ -293,7 +293,11 @@ namespace PelbeRen.Termine.DocView
                 // unchanged.
                 if (CZugangsdaten.IstVerbindungsTypMobilKonverter)
                     return;
-                foreach (CTerminListEntryBase b in m_TerminDataListe)
+                // m_TerminDataListe may still hold the day shown before GoTo and is refilled on a worker
+                // thread, so the appointments of the date are listed here on their own (without the "ich" filter).
+                CTerminListe TermineAmDatum = new CTerminListe();
+                await m_TerminDoc.BuildTerminDataListe(this, TermineAmDatum, goToDatum, goToDatum, false);
+                foreach (CTerminListEntryBase b in TermineAmDatum)
                 {
                     if (b is CTerminListEntry)
                     {

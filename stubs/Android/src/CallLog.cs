@@ -1,0 +1,105 @@
+// Stand-in for Android's call log (Android.Provider.CallLog.Calls, read through the content resolver as an
+// Android.Database.ICursor). This device's phone keeps the calls in memory; a call comes in when the device
+// (FormsHost's "call") or a test says so (SimulateCall).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Android.Provider
+{
+    public static class CallLog
+    {
+        public static class Calls
+        {
+            public static readonly Android.Net.Uri ContentUri = Android.Net.Uri.Parse("content://call_log/calls");
+            public const string Number = "number";
+            public const string CachedName = "name";
+            public const string Date = "date";
+            public const string Type = "type";
+            public const int IncomingType = 1;
+
+            internal static readonly List<Dictionary<string, object>> m_Anrufe = new List<Dictionary<string, object>>();
+
+            /// <summary>A call from number (the caller's name from the contacts, or null) comes in now.</summary>
+            public static void SimulateCall(string number, string name)
+            {
+                lock (m_Anrufe)
+                    m_Anrufe.Add(new Dictionary<string, object>
+                    {
+                        [Number] = number, [CachedName] = name, [Type] = (long)IncomingType,
+                        [Date] = DateTimeOffset.Now.ToUnixTimeMilliseconds(),
+                    });
+            }
+        }
+    }
+}
+
+namespace Android.Database
+{
+    public interface ICursor : IDisposable
+    {
+        int Count { get; }
+        bool MoveToNext();
+        int GetColumnIndex(string columnName);
+        string GetString(int columnIndex);
+        long GetLong(int columnIndex);
+    }
+
+    /// <summary>Rows of named columns, read front to back.</summary>
+    internal class CListCursor : ICursor
+    {
+        readonly string[] m_Spalten;
+        readonly List<Dictionary<string, object>> m_Zeilen;
+        int m_Pos = -1;
+
+        public CListCursor(string[] spalten, List<Dictionary<string, object>> zeilen)
+        {
+            m_Spalten = spalten;
+            m_Zeilen = zeilen;
+        }
+
+        public int Count => m_Zeilen.Count;
+        public bool MoveToNext() => ++m_Pos < m_Zeilen.Count;
+        public int GetColumnIndex(string columnName) => Array.IndexOf(m_Spalten, columnName);
+        public string GetString(int columnIndex) => m_Zeilen[m_Pos][m_Spalten[columnIndex]]?.ToString();
+        public long GetLong(int columnIndex) => Convert.ToInt64(m_Zeilen[m_Pos][m_Spalten[columnIndex]]);
+        public void Dispose() { }
+    }
+}
+
+namespace Android.Content
+{
+    public partial class Context
+    {
+        public ContentResolver ContentResolver => ContentResolver.Instance;
+    }
+
+    public class ContentResolver
+    {
+        internal static readonly ContentResolver Instance = new ContentResolver();
+
+        /// <summary>
+        /// The call log (projection: the columns; sortOrder "date DESC" or "date ASC"); null for any other URI,
+        /// as for a provider that is not there.
+        /// </summary>
+        public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            if (uri.ToString() != Android.Provider.CallLog.Calls.ContentUri.ToString())
+                return null;
+            List<Dictionary<string, object>> zeilen;
+            lock (Android.Provider.CallLog.Calls.m_Anrufe)
+                zeilen = Android.Provider.CallLog.Calls.m_Anrufe.OrderBy(z => (long)z[Android.Provider.CallLog.Calls.Date]).ToList();
+            if (sortOrder != null && sortOrder.EndsWith(" DESC"))
+                zeilen.Reverse();
+            return new Android.Database.CListCursor(projection, zeilen);
+        }
+
+        /// <summary>Opens the content of a file: URI (a file another app shares); other schemes are not served here.</summary>
+        public System.IO.Stream OpenInputStream(Android.Net.Uri uri)
+        {
+            if (uri.Scheme != "file")
+                throw new System.IO.FileNotFoundException("No content provider: " + uri);
+            return System.IO.File.OpenRead(uri.Path);
+        }
+    }
+}
