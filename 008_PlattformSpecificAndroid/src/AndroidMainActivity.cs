@@ -16,13 +16,13 @@ namespace PlattformSpecific.Android
             global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
             CGlobalContextVerwaltung_Android.SetLastContext(this);
             CPlattformSpecific_Android.Init();
-            CActionMFMobil_Android.Init(this);
         }
 
         protected override void OnResume()
         {
             base.OnResume();
             CGlobalContextVerwaltung_Android.SetLastContext(this);
+            CActionMFMobil_Android.Init(this);
         }
 
         /// <summary>Schedules or cancels the app's background jobs as its settings say.</summary>

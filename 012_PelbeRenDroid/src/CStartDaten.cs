@@ -27,6 +27,8 @@ namespace PelbeRen.Droid
                 case Intent.ActionSend:
                     return new CStartData_NeueInterneMail(GetGeteilteDaten(_Context, _Intent));
                 case ACTION_ERINNERUNG_AUS:
+                    // The reminder is dealt with: its notification goes.
+                    ((Android.App.NotificationManager)_Context.GetSystemService(Context.NotificationService)).Cancel(CTerminErinnerungReceiver.GetNotificationId(_Intent));
                     return new CStartData_ErinnerungAusschalten(new CErinnerungAusschaltenData
                     {
                         m_Datum = _Intent.GetStringExtra("Datum"),

@@ -15,16 +15,20 @@ namespace PelbeRen.Droid
 
         public override void OnReceive(Context context, Intent intent)
         {
-            int Nr = int.Parse(intent.GetStringExtra("Nr"));
             Intent Ausschalten = new Intent(context, typeof(MainActivity)).SetAction(CStartDaten.ACTION_ERINNERUNG_AUS).PutExtras(intent);
             Notification Info = new NotificationCompat.Builder(context, CHANNEL_ID)
                 .SetContentTitle("Terminerinnerung")
                 .SetContentText(intent.GetStringExtra("Datum") + " " + intent.GetStringExtra("Zeit") + " " + intent.GetStringExtra("Anlass"))
                 .SetSmallIcon(Resource.Drawable.icon_notif)
-                .AddAction(0, "Erinnerung ausschalten", PendingIntent.GetActivity(context, Nr, Ausschalten, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable))
+                .AddAction(0, "Erinnerung ausschalten", PendingIntent.GetActivity(context, GetNotificationId(intent), Ausschalten, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable))
                 .Build();
-            // Ids from 100 on: 1 is the background update's notification.
-            ((NotificationManager)context.GetSystemService(Context.NotificationService)).Notify(100 + Nr, Info);
+            ((NotificationManager)context.GetSystemService(Context.NotificationService)).Notify(GetNotificationId(intent), Info);
+        }
+
+        /// <summary>The reminder's notification (ids from 100 on: 1 is the background update's).</summary>
+        public static int GetNotificationId(Intent intent)
+        {
+            return 100 + int.Parse(intent.GetStringExtra("Nr"));
         }
     }
 }

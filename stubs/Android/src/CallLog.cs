@@ -71,13 +71,11 @@ namespace Android.Content
 {
     public partial class Context
     {
-        public ContentResolver ContentResolver => ContentResolver.Instance;
+        public ContentResolver ContentResolver { get; } = new ContentResolver();
     }
 
-    public class ContentResolver
+    public partial class ContentResolver
     {
-        internal static readonly ContentResolver Instance = new ContentResolver();
-
         /// <summary>
         /// The call log (projection: the columns; sortOrder "date DESC" or "date ASC"); null for any other URI,
         /// as for a provider that is not there.

@@ -4,6 +4,7 @@
 // [IntentFilter], which only describes the activity here.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace Android.Content
@@ -28,7 +29,7 @@ namespace Android.Content
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraStream = "android.intent.extra.STREAM";
 
-        readonly SortedDictionary<string, string> m_Extras = new SortedDictionary<string, string>(StringComparer.Ordinal);
+        internal readonly Dictionary<string, object> m_Extras = new Dictionary<string, object>();
 
         public Intent() { }
         public Intent(string action) { Action = action; }
@@ -48,7 +49,7 @@ namespace Android.Content
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
         public Intent PutExtra(string name, string value) { m_Extras[name] = value; return this; }
-        public Intent PutExtra(string name, Android.Net.Uri value) => PutExtra(name, value.ToString());
+        public Intent PutExtra(string name, Android.Net.Uri value) { m_Extras[name] = value; return this; }
 
         /// <summary>Copies all extras of src.</summary>
         public Intent PutExtras(Intent src)
@@ -58,10 +59,10 @@ namespace Android.Content
             return this;
         }
 
-        public string GetStringExtra(string name) => m_Extras.TryGetValue(name, out string v) ? v : null;
+        public string GetStringExtra(string name) => m_Extras.TryGetValue(name, out object v) ? v as string : null;
 
-        /// <summary>A Parcelable extra: here a URI (Android.Net.Uri), or null.</summary>
-        public object GetParcelableExtra(string name) => m_Extras.TryGetValue(name, out string v) ? Android.Net.Uri.Parse(v) : null;
+        /// <summary>A Parcelable extra: here a URI (Android.Net.Uri; one read from an intent: URI comes as text), or null.</summary>
+        public object GetParcelableExtra(string name) => m_Extras.TryGetValue(name, out object v) ? v as Android.Net.Uri ?? Android.Net.Uri.Parse((string)v) : null;
 
         /// <summary>"intent:#Intent;action=...;package=...;type=...;S.name=value;end" (values URI-encoded).</summary>
         public string ToUri(IntentUriType flags)
@@ -75,8 +76,8 @@ namespace Android.Content
             Teil("action", Action);
             Teil("package", Package);
             Teil("type", Type);
-            foreach (var e in m_Extras)
-                Teil("S." + e.Key, e.Value);
+            foreach (var e in m_Extras.OrderBy(e => e.Key, StringComparer.Ordinal))
+                Teil("S." + e.Key, e.Value.ToString());
             return b.Append("end").ToString();
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for the phone and its screen: the Android device with the Xamarin.Forms renderer, which cannot be had
-// here. It starts an app the way its platform does (the app's Android MainActivity and its OnCreate), sends the start, sleep, resume and page appearing calls, runs the app's main-thread work and timers
+// here. It starts an app the way its platform does (the app's Android MainActivity and its OnCreate), sends the
+// start, sleep, resume and page appearing calls, runs the app's main-thread work and timers
 // (FormsPlatform's queue), prints the page on top with every input numbered and passes the user's commands from
 // standard input on to the controls. It renders and passes input on; it holds no app logic.
 using System;
@@ -36,13 +37,13 @@ Commands, one a line on standard input:
   qr TEXT            the camera sees a QR code with TEXT (\n for a new line)
   photo FILE         the next photo the camera takes or the gallery gives is FILE
   nfc SERIAL         an NFC tag with SERIAL is held to the device
-  job                the job scheduler runs the scheduled job now
-  battery on|off     in the device settings: battery optimisation for the app on or off (the app sleeps meanwhile)
-  notifications on|off  in the device settings: the app's notifications allowed or not (the app sleeps meanwhile)
   alarm              the next alarm the app set goes off now
   action N           tap action N of the notifications shown
   intent URI         the running app gets the intent URI (intent:#Intent;action=...;S.name=value;end) as a new intent
   call NUMBER[, NAME] a call from NUMBER (NAME: the caller in the phone's contacts) comes in: it goes into the call log
+  job                the job scheduler runs the scheduled job now
+  battery on|off     in the device settings: battery optimisation for the app on or off (the app sleeps meanwhile)
+  notifications on|off  in the device settings: the app's notifications allowed or not (the app sleeps meanwhile)
   wait [SECONDS]     let the app run for a while (default 1 s)
   sleep / resume     the app goes to the background / comes back
   quit";
@@ -52,6 +53,7 @@ Commands, one a line on standard input:
 
         static object m_Activity;                                // the Android activity the app runs in
         static string m_Package;                                 // the app's package: intents for others are printed
+        static string m_StartIntent;                             // --intent: the intent URI the app is started with
         static readonly List<Android.App.Notification.Action> m_Aktionen = new List<Android.App.Notification.Action>();
         static readonly List<object> m_Controls = new List<object>();   // what the numbers on the last screen stand for
         static readonly List<object> m_Dialogs = new List<object>();    // alerts, action sheets and prompts to answer
@@ -64,12 +66,12 @@ Commands, one a line on standard input:
 
         static int Main(string[] args)
         {
-            string appName = null, appData = "appdata", intent = null;
+            string appName = null, appData = "appdata";
             for (int i = 0; i < args.Length; i++)
                 if (args[i] == "--appdata" && i + 1 < args.Length)
                     appData = args[++i];
                 else if (args[i] == "--intent" && i + 1 < args.Length)
-                    intent = args[++i];
+                    m_StartIntent = args[++i];
                 else
                     appName = args[i];
             if (appName != "PelbeRen" && appName != "ValtaLix")
@@ -90,7 +92,7 @@ Commands, one a line on standard input:
             PlatformServices.QuitRequested += () => m_Quit = true;
             Android.Content.ReceivingApp.Read += Console.WriteLine;    // the other app a file is handed to
 
-            if (!StartApp(appName, intent))
+            if (!StartApp(appName))
                 return 1;
             new Thread(() =>
             {
@@ -129,7 +131,7 @@ Commands, one a line on standard input:
             return 0;
         }
 
-        static bool StartApp(string name, string intent)
+        static bool StartApp(string name)
         {
             // Both apps are installed on this device; an intent for this app reaches its activity as a new intent,
             // one for the other app is printed in the form --intent and the "intent" command take.
@@ -146,8 +148,8 @@ Commands, one a line on standard input:
             // As Android does: a fresh start is OnCreate(no saved state) with the launching intent, which loads the
             // app, then OnStart and OnResume; the Forms activity hands these on to the Application (SendStart, SendResume).
             m_Activity = name == "PelbeRen" ? new PelbeRen.Droid.MainActivity() : new ValtaLix.Droid.MainActivity();
-            ((Android.App.Activity)m_Activity).Intent = intent == null ? new Android.Content.Intent(Android.Content.Intent.ActionMain).SetPackage(m_Package)
-                : Android.Content.Intent.ParseUri(intent, Android.Content.IntentUriType.Scheme);
+            ((Android.App.Activity)m_Activity).Intent = m_StartIntent == null ? new Android.Content.Intent(Android.Content.Intent.ActionMain).SetPackage(m_Package)
+                : Android.Content.Intent.ParseUri(m_StartIntent, Android.Content.IntentUriType.Scheme);
             CallActivity("OnCreate", new object[] { null });
             CallActivity("OnStart");
             CallActivity("OnResume");
@@ -159,6 +161,17 @@ Commands, one a line on standard input:
             args = args ?? new object[0];
             m_Activity.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length)?.Invoke(m_Activity, args);
+        }
+
+        // The notifications on show, their actions numbered for "action N".
+        static void Notifications()
+        {
+            m_Aktionen.Clear();
+            foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
+            {
+                m_Aktionen.AddRange(n.Actions);
+                Console.WriteLine("notification: " + n + string.Concat(n.Actions.Select(x => $"  {{{m_Aktionen.IndexOf(x) + 1}}} {x.Title}")));
+            }
         }
 
         static void SleepResume(bool sleep)
@@ -422,20 +435,6 @@ Commands, one a line on standard input:
                 case "wait": PlatformServices.RunUntil(() => false, TimeSpan.FromSeconds(double.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out double s) ? s : 1)); break;
                 case "sleep": SleepResume(true); break;
                 case "resume": SleepResume(false); break;
-                case "nfc":
-                    if (m_Activity != null)
-                        CallActivity("OnNewIntent", new object[] { new Android.Content.Intent() });   // as Android hands a tag scan to the running activity
-                    if (!Plugin.NFC.CrossNFC.SimulateTag(rest.Trim()))
-                        Console.WriteLine("nfc: nobody is listening for a tag.");
-                    break;
-                case "job":
-                    System.Threading.Tasks.Task run = Android.App.Job.JobScheduler.RunPendingJob();
-                    if (run == null)
-                        Console.WriteLine("job: no job is scheduled.");
-                    else if (!PlatformServices.RunUntil(run, TimeSpan.FromMinutes(5)))
-                        Console.WriteLine("job: still running.");
-                    Notifications();
-                    break;
                 case "alarm":
                     if (!Android.App.AlarmManager.FireNextAlarm())
                         Console.WriteLine("alarm: no alarm is set.");
@@ -454,6 +453,21 @@ Commands, one a line on standard input:
                     break;
                 case "battery": DeviceSetting(arg, on => Android.OS.PowerManager.BatteryOptimization = on); break;
                 case "notifications": DeviceSetting(arg, on => AndroidX.Core.App.NotificationManagerCompat.NotificationsEnabled = on); break;
+                case "nfc":
+                    if (m_Activity != null)
+                        CallActivity("OnNewIntent", new object[] { new Android.Content.Intent() });   // as Android hands a tag scan to the running activity
+                    if (!Plugin.NFC.CrossNFC.SimulateTag(rest.Trim()))
+                        Console.WriteLine("nfc: nobody is listening for a tag.");
+                    break;
+                case "job":
+                    System.Threading.Tasks.Task run = Android.App.Job.JobScheduler.RunPendingJob();
+                    if (run == null)
+                        Console.WriteLine("job: no job is scheduled.");
+                    else if (!PlatformServices.RunUntil(run, TimeSpan.FromMinutes(5)))
+                        Console.WriteLine("job: still running.");
+                    foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
+                        Console.WriteLine("notification: " + n);
+                    break;
                 default: Console.WriteLine(Usage); break;
             }
             return true;
@@ -472,17 +486,6 @@ Commands, one a line on standard input:
             set(value == "on");
             if (awake)
                 SleepResume(false);
-        }
-
-        // The notifications on show, their actions numbered for "action N".
-        static void Notifications()
-        {
-            m_Aktionen.Clear();
-            foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
-            {
-                m_Aktionen.AddRange(n.Actions);
-                Console.WriteLine("notification: " + n + string.Concat(n.Actions.Select(x => $"  {{{m_Aktionen.IndexOf(x) + 1}}} {x.Title}")));
-            }
         }
 
         static object Control(string number)
