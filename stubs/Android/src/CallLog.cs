@@ -69,11 +69,6 @@ namespace Android.Database
 
 namespace Android.Content
 {
-    public partial class Context
-    {
-        public ContentResolver ContentResolver { get; } = new ContentResolver();
-    }
-
     public partial class ContentResolver
     {
         /// <summary>
