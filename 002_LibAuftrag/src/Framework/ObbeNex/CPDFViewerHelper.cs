@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using ObbeNex.Base;
 using ObbeNex.Pages;
 using PlattformSpecific;
-using PlattformSpecific.PDF;
 using Xamarin.Forms;
 
 namespace ObbeNex.PDF
@@ -36,24 +35,13 @@ namespace ObbeNex.PDF
 
             protected override void LadeDaten_CanBlock()
             {
-                IPDF_ImagePages Pdf = CPlattformSpecific.Current.m_PDF.GetInterface_ImagePages();
-                if (!Pdf.Open(m_Filename).Result)
+                List<byte[]> Seiten = CPlattformSpecific.Current.m_PDF.GetSeitenAlsBilder(m_Filename);
+                if (Seiten == null)
                 {
                     m_Fehler = "Die Datei kann nicht geöffnet werden: " + Path.GetFileName(m_Filename);
                     return;
                 }
-                for (uint i = 0; i < Pdf.GetPageCount(); i++)
-                {
-                    (Stream Bild, double Faktor) = Pdf.GetImageStream(i, 1200, 1700);
-                    if (Bild == null)
-                        break;
-                    using (Bild)
-                    using (var Ms = new MemoryStream())
-                    {
-                        Bild.CopyTo(Ms);
-                        m_Seiten.Add(Ms.ToArray());
-                    }
-                }
+                m_Seiten.AddRange(Seiten);
             }
 
             protected override void AddContent(bool bIsHoriz, StackLayout Parent)

@@ -4,7 +4,7 @@ using ObbeNex.AssistentBase;
 using ObbeNex.Base;
 using ObbeNex.DocView;
 using ObbeNex.XMLHelper;
-using PlattformSpecific.PDF;
+using PlattformSpecific;
 using WebServerBase.Datenaktualisierung;
 using Xamarin.Forms;
 
@@ -49,24 +49,13 @@ namespace PelbeRen.Prospekte.DocView
         {
             // Loaded again each time the view is shown: the pages are read anew, not added twice.
             m_Seiten.Clear();
-            var Pdf = new CPDF_ImagePages();
-            if (!Pdf.Open(m_Doc.GetFile(FileNameToOpen).FullName).Result)
+            List<byte[]> Seiten = CPlattformSpecific.Current.m_PDF.GetSeitenAlsBilder(m_Doc.GetFile(FileNameToOpen).FullName);
+            if (Seiten == null)
             {
                 m_OpenSuccessResult = CSuccessResult.Fehler("Der Prospekt kann nicht geöffnet werden: " + FileNameToOpen);
                 return;
             }
-            for (uint i = 0; i < Pdf.GetPageCount(); i++)
-            {
-                (Stream Bild, double Faktor) = Pdf.GetImageStream(i, 1200, 1700);
-                if (Bild == null)
-                    break;
-                using (Bild)
-                using (var Ms = new MemoryStream())
-                {
-                    Bild.CopyTo(Ms);
-                    m_Seiten.Add(Ms.ToArray());
-                }
-            }
+            m_Seiten.AddRange(Seiten);
         }
 
         protected override void AddContent(bool bIsHoriz, StackLayout Parent)
