@@ -60,28 +60,28 @@ namespace EnterpriseApplications.Tests.WebServerBase
                     Assert.True(Geladen.m_HabeDatenVonWebServer && Termine.m_MainZugang && Termine.m_HabeNeuanlageZugang && !Termine.m_HabeLoeschenZugang);
                     Assert.Equal("7", X.m_Value);
                     Assert.True(CDownloadImmediate.GetLengthContentDatenDownload() > 100);
-
-                    using (var Task2 = new CDownloadTaskWebServer_Zugangsrecht())
-                    {
-                        (Ok, Result) = await Sende(Task2, BaseUrl);
-                        Assert.True(Ok);
-                        Assert.Equal("Login oder Passwort falsch", Result.Fehlermeldung);
-
-                        using (var Task3 = new CDownloadTaskWebServer_Zugangsrecht())
-                        {
-                            (Ok, _) = await Sende(Task3, BaseUrl);
-                            Assert.False(Ok);
-                            Assert.Equal("Datei nicht gefunden", Task3.m_Fehlermeldung);
-
-                            var Anfragen = await ServerTask;
-                            Assert.Equal("/xam/XamZugangsrecht", Anfragen[0].Pfad);
-                            Assert.Equal("max", Anfragen[0].Felder["login"]);
-                            Assert.Equal("geheim", Anfragen[0].Felder["pwd"]);
-                            Assert.Equal("1", Anfragen[0].Felder["resetall"]);
-                            Assert.False(Anfragen[1].Felder.ContainsKey("resetall"));
-                        }
-                    }
                 }
+
+                using (var Task2 = new CDownloadTaskWebServer_Zugangsrecht())
+                {
+                    var (Ok, Result) = await Sende(Task2, BaseUrl);
+                    Assert.True(Ok);
+                    Assert.Equal("Login oder Passwort falsch", Result.Fehlermeldung);
+                }
+
+                using (var Task3 = new CDownloadTaskWebServer_Zugangsrecht())
+                {
+                    var (Ok, _) = await Sende(Task3, BaseUrl);
+                    Assert.False(Ok);
+                    Assert.Equal("Datei nicht gefunden", Task3.m_Fehlermeldung);
+                }
+
+                var Anfragen = await ServerTask;
+                Assert.Equal("/xam/XamZugangsrecht", Anfragen[0].Pfad);
+                Assert.Equal("max", Anfragen[0].Felder["login"]);
+                Assert.Equal("geheim", Anfragen[0].Felder["pwd"]);
+                Assert.Equal("1", Anfragen[0].Felder["resetall"]);
+                Assert.False(Anfragen[1].Felder.ContainsKey("resetall"));
             }
         }
 
