@@ -67,6 +67,13 @@ namespace ValtaLix.Droid
             CrossNFC.OnNewIntent(intent);
         }
 
+        protected override void OnDestroy()
+        {
+            // The app stops: its pages keep what they must (App.OnStopApplicationNow).
+            (Xamarin.Forms.Application.Current as App)?.OnStopApplicationNow();
+            base.OnDestroy();
+        }
+
         /// <summary>
         /// Re-registers the background refresh job with the configured period in minutes, targeting
         /// the order refresh service above.

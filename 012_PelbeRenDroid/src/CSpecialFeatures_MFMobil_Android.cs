@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Content.PM;
 using Android.Database;
@@ -15,7 +16,8 @@ namespace PelbeRen.Droid
 {
     /// <summary>
     /// The app's special features on Android: the background update (base), the reminders' alarms after each
-    /// appointment update, and the phone's own call list ("Anrufe Handy") read from the call log.
+    /// appointment update, the phone's own call list ("Anrufe Handy") read from the call log and the phone's own
+    /// calendar read from the calendar provider.
     /// </summary>
     public class CSpecialFeatures_MFMobil_Android : CSpecialFeatures_FenveLio_Android, ISpecialFeatures
     {
@@ -50,6 +52,19 @@ namespace PelbeRen.Droid
                 }
             }
             await Parent.StartNewPage(Doc.CreateView(), true);
+        }
+
+        /// <summary>The events of the phone's calendar (start in ms since 1970, UTC), earliest first.</summary>
+        public List<(DateTime Start, string Text)> GetCalendarFromOSTermine()
+        {
+            var Termine = new List<(DateTime Start, string Text)>();
+            using (ICursor Cursor = CGlobalContextVerwaltung_Android.GetLastContext().ContentResolver.Query(CalendarContract.Events.ContentUri,
+                new[] { CalendarContract.Events.InterfaceConsts.Dtstart, CalendarContract.Events.InterfaceConsts.Title }, null, null, CalendarContract.Events.InterfaceConsts.Dtstart + " ASC"))
+            {
+                while (Cursor.MoveToNext())
+                    Termine.Add((DateTimeOffset.FromUnixTimeMilliseconds(Cursor.GetLong(0)).LocalDateTime, Cursor.GetString(1) ?? ""));
+            }
+            return Termine;
         }
     }
 }

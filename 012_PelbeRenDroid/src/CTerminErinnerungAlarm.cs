@@ -27,8 +27,7 @@ namespace PelbeRen.Droid
                     .PutExtra("Zeit", Item.m_XmlZeit.Value.ToString())
                     .PutExtra("GUID", Item.m_XmlGuid.Value)
                     .PutExtra("Anlass", Item.m_XmlAnlass.Value)
-                    .PutExtra("Beteiligte", Item.m_XmlBeteiligte.Value)
-                    .PutExtra("Nr", Nr.ToString());
+                    .PutExtra("Beteiligte", Item.m_XmlBeteiligte.Value);
                 AlarmManager.SetExactAndAllowWhileIdle(AlarmType.RtcWakeup, new DateTimeOffset(Erinnerung.Erinnerung).ToUnixTimeMilliseconds(),
                     PendingIntent.GetBroadcast(_Context, Nr++, Alarm, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable));
             }

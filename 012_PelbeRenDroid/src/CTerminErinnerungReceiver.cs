@@ -15,7 +15,7 @@ namespace PelbeRen.Droid
 
         public override void OnReceive(Context context, Intent intent)
         {
-            Intent Ausschalten = new Intent(context, typeof(MainActivity)).SetAction(CStartDaten.ACTION_ERINNERUNG_AUS).PutExtras(intent);
+            Intent Ausschalten = new Intent(context, typeof(MainActivity)).SetAction(CStartData.ACTION_ERINNERUNG_AUS).PutExtras(intent);
             Notification Info = new NotificationCompat.Builder(context, CHANNEL_ID)
                 .SetContentTitle("Terminerinnerung")
                 .SetContentText(intent.GetStringExtra("Datum") + " " + intent.GetStringExtra("Zeit") + " " + intent.GetStringExtra("Anlass"))
@@ -25,10 +25,16 @@ namespace PelbeRen.Droid
             ((NotificationManager)context.GetSystemService(Context.NotificationService)).Notify(GetNotificationId(intent), Info);
         }
 
-        /// <summary>The reminder's notification (ids from 100 on: 1 is the background update's).</summary>
+        /// <summary>
+        /// The reminder's notification: one id per appointment (from its GUID, so a reminder planned
+        /// again replaces its notification), from 100 on (1 is the background update's).
+        /// </summary>
         public static int GetNotificationId(Intent intent)
         {
-            return 100 + int.Parse(intent.GetStringExtra("Nr"));
+            int Hash = 0;
+            foreach (char c in intent.GetStringExtra("GUID") ?? "")
+                Hash = unchecked(Hash * 31 + c);
+            return 100 + (Hash & 0x3FFFFFFF);
         }
     }
 }

@@ -34,16 +34,23 @@ namespace PelbeRen.Droid
             CSoundRecording.Init(new CSoundRecording_Android());
             CSpecialFeatures.Init(new CSpecialFeatures_MFMobil_Android());
 
-            LoadApplication(new App(CStartDaten.Aus(this, Intent)));
+            LoadApplication(new App(CStartData.Aus(this, Intent)));
         }
 
         protected override void OnNewIntent(Intent intent)
         {
             base.OnNewIntent(intent);
 
-            CStartApplicationWithData StartData = CStartDaten.Aus(this, intent);
+            CStartApplicationWithData StartData = CStartData.Aus(this, intent);
             if (StartData != null)
                 Device.BeginInvokeOnMainThread(() => StartData.BehandleStart(Pages.MainPage.Current));
+        }
+
+        protected override void OnDestroy()
+        {
+            // The app stops: its pages keep what they must (App.OnStopApplicationNow).
+            (Xamarin.Forms.Application.Current as App)?.OnStopApplicationNow();
+            base.OnDestroy();
         }
 
         /// <summary>Re-registers the background update job with the configured period in minutes.</summary>

@@ -87,6 +87,7 @@ namespace LibAuftrag.Wetter
                         this.m_Parent.m_Bautagebuch.SetModified(true);
                         this.Reload();
                     }
+                    break;
                 }
             }
         }

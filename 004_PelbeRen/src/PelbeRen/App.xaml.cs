@@ -48,6 +48,18 @@ namespace PelbeRen
 			}
             base.OnSleep();
         }
+
+		/// <summary>
+		/// The app stops (its Android activity is destroyed): each page of the stack gets
+		/// OnStopApplicationNow, e.g. the update page saves its data state.
+		/// </summary>
+		public void OnStopApplicationNow()
+		{
+			foreach (Page page in MainPage.Navigation.NavigationStack)
+			{
+				(page as PageBaseWithProgress)?.OnStopApplicationNow();
+			}
+		}
 		 
 		protected override void OnResume()
 		{

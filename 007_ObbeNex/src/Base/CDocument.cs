@@ -73,6 +73,13 @@ namespace ObbeNex.DocView
             return GetFile(Filename).Exists;
         }
 
+        /// <summary>When the document's file was last written (MinValue: there is none).</summary>
+        public DateTime GetDateiStand()
+        {
+            MFFSFile File = GetFile(m_Filename);
+            return File.Exists ? File.LastWriteTime : DateTime.MinValue;
+        }
+
         XmlElementRoot CreateRoot(bool bSave)
         {
             XmlElementRoot Root = new XmlElementRoot(RootName, m_Version);

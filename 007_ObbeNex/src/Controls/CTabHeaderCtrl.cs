@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using ObbeNex.Base;
 using ObbeNex.Pages;
 using Xamarin.Forms;
@@ -25,7 +27,7 @@ namespace ObbeNex.Controls
         private ContentView m_ContentView;
         private StackLayout m_MainView;
         /// <summary>Asked before a tapped tab is shown; the page refuses a tab (and says why) e.g. while an earlier tab lacks its data. Null: every tab.</summary>
-        public System.Func<CTabHeaderCtrlItem, System.Threading.Tasks.Task<bool>> m_KannTabWaehlen;
+        public Func<CTabHeaderCtrlItem, Task<bool>> m_KannTabWaehlen;
 
         public CTabHeaderCtrl(List<CTabHeaderCtrlItem> _TabArray, CTabHeaderCtrlItem _CurTab, PageBaseWithProgress _Parent, T_ShowTabAs _ShowTab = T_ShowTabAs.Text)
         {
@@ -113,12 +115,12 @@ namespace ObbeNex.Controls
                 Tab.UpdateUI();
         }
 
-        async System.Threading.Tasks.Task LoadTabData(CTabHeaderCtrlItem Tab)
+        async Task LoadTabData(CTabHeaderCtrlItem Tab)
         {
             m_Parent?.ShowProgress(true, CProgressControl.DefaultText);
             try
             {
-                await System.Threading.Tasks.Task.Run(() => Tab.InitDataBk());
+                await Task.Run(() => Tab.InitDataBk());
             }
             finally
             {
@@ -128,9 +130,9 @@ namespace ObbeNex.Controls
         }
 
         /// <summary>Loads the current tab's data anew and shows it.</summary>
-        public System.Threading.Tasks.Task UpdateCurrentSchrittData()
+        public Task UpdateCurrentSchrittData()
         {
-            return m_CurTab == null ? System.Threading.Tasks.Task.CompletedTask : LoadTabData(m_CurTab);
+            return m_CurTab == null ? Task.CompletedTask : LoadTabData(m_CurTab);
         }
 
         /// <summary>

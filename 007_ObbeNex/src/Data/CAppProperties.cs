@@ -27,30 +27,34 @@ namespace ObbeNex.Data
             return MFFSFileSystem.Current.AppData.CreateSubdirectory("XINI").CreateFile("AppProperties_" + m_Name + ".xml");
         }
 
-        /// <summary>Reads the stored values; keys that are not stored keep their defaults.</summary>
+        /// <summary>
+        /// Reads the stored values; keys that are not stored get their defaults (the values they had
+        /// before the first load), so a later load also drops changes that were never saved.
+        /// </summary>
         public virtual void LoadNow()
         {
             MFFSFile File = GetFile();
-            if (!File.Exists)
-                return;
-            try
+            XElement Root = null;
+            if (File.Exists)
             {
-                XElement Root;
-                using (var Stream = File.OpenRead())
-                    Root = XElement.Load(Stream);
-                lock (m_Properties)
+                try
                 {
-                    foreach (CAppPropertyBase Prop in m_Properties)
-                    {
-                        XElement e = Root.Elements("P").FirstOrDefault(x => (string)x.Attribute("K") == Prop.m_Key);
-                        if (e != null)
-                            Prop.SetValueFromString(e.Value);
-                    }
+                    using (var Stream = File.OpenRead())
+                        Root = XElement.Load(Stream);
+                }
+                catch (Exception)
+                {
+                    // A broken file is ignored: the defaults stay and the next save replaces it.
                 }
             }
-            catch (Exception)
+            lock (m_Properties)
             {
-                // A broken file is ignored: the defaults stay and the next save replaces it.
+                foreach (CAppPropertyBase Prop in m_Properties)
+                {
+                    Prop.m_Default = Prop.m_Default ?? Prop.GetValueAsString();
+                    XElement e = Root?.Elements("P").FirstOrDefault(x => (string)x.Attribute("K") == Prop.m_Key);
+                    Prop.SetValueFromString(e != null ? e.Value : Prop.m_Default);
+                }
             }
         }
 
@@ -76,11 +80,15 @@ namespace ObbeNex.Data
     public abstract class CAppPropertyBase
     {
         internal readonly string m_Key;
+        /// <summary>The set the value is stored in (null: not stored).</summary>
+        public readonly CAppProperties m_Parent;
+        internal string m_Default;
 
         /// <summary>Parent null: a fixed value that is not stored.</summary>
         protected CAppPropertyBase(CAppProperties Parent, string Key)
         {
             m_Key = Key;
+            m_Parent = Parent;
             if (Parent == null)
                 return;
             lock (Parent.m_Properties)

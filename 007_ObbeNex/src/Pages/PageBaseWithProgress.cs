@@ -169,12 +169,23 @@ namespace ObbeNex.Pages
                 await DisplayAlert("Fehler", ex.Message, "OK");
             }
             ShowProgress(false);
-            UpdateUI();
+            // The shortcuts are built once, at the end, when they can count on the shown data.
+            m_bReload = true;
+            try
+            {
+                UpdateUI();
+            }
+            finally
+            {
+                m_bReload = false;
+            }
             m_bContentBuilt = true;
             AfterLoadData_UITask();
             Title = GetPageTitle();
             UpdateShortcutMenu();
         }
+
+        bool m_bReload;
 
         /// <summary>
         /// Rebuilds the content and the shortcuts, which may depend on it (after the load, when the
@@ -184,7 +195,8 @@ namespace ObbeNex.Pages
         protected virtual void UpdateUI()
         {
             BuildContent();
-            UpdateShortcutMenu();
+            if (!m_bReload)
+                UpdateShortcutMenu();
         }
 
         /// <summary>

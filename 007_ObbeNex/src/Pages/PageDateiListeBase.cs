@@ -359,7 +359,8 @@ namespace ObbeNex.Pages
 
         List<CListViewItemFile> GetSortierteGefilterteListe()
         {
-            string Suchbegriff = m_ListViewCtrl?.m_SuchenContainer.GetSuchbegriff() ?? "";
+            // A hidden search box (e.g. in the calendar mode) filters nothing.
+            string Suchbegriff = m_ListViewCtrl != null && m_ListViewCtrl.m_SuchenContainer.IsVisible ? m_ListViewCtrl.m_SuchenContainer.GetSuchbegriff() : "";
             List<CListViewItemFile> Liste = m_Items.Where(i => string.IsNullOrEmpty(Suchbegriff) || i.Match(Suchbegriff)).ToList();
             AnwendenSortierung(Liste, System.Threading.CancellationToken.None);
             return Liste;

@@ -42,15 +42,22 @@ namespace ObbeNex.XMLHelper
             return string.Equals(e.Name.LocalName, Name, StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>Set while CopyFromViaXml reads the copy (on this thread).</summary>
+        [ThreadStatic]
+        static bool m_bKopie;
+
         /// <summary>
         /// Finds this piece's element below Container and reads it; a missing element is read like
-        /// an empty one (values go back to their default, lists become empty).
+        /// an empty one (values go back to their default, lists become empty), but in a copy it
+        /// leaves the piece as it is.
         /// </summary>
         internal virtual CSuccessResult ReadFromContainer(int MainVersion, XElement Container)
         {
             if (m_XmlElementName.Length == 0)
                 return ReadFrom(MainVersion, Container);
             XElement e = Container.Elements().FirstOrDefault(x => IsName(x, m_XmlElementName));
+            if (e == null && m_bKopie)
+                return CSuccessResult.OK();
             return ReadFrom(MainVersion, e ?? new XElement(m_XmlElementName));
         }
 
@@ -72,7 +79,8 @@ namespace ObbeNex.XMLHelper
 
         /// <summary>
         /// Copies the other piece by writing it to XML and reading that back, so exactly the
-        /// registered data is carried over.
+        /// registered data is carried over; what the other piece does not have (e.g. the booked
+        /// quantity when a master item is copied over a booking) stays as it was.
         /// </summary>
         public CSuccessResult CopyFromViaXml(XmlElementDataBase Other, int Version = 1)
         {
@@ -82,7 +90,16 @@ namespace ObbeNex.XMLHelper
             CSuccessResult Res = Other.WriteContent(Version, Tmp, true);
             if (!CSuccessResult.Success(Res))
                 return Res;
-            return ReadFrom(Version, Tmp);
+            bool bKopieVorher = m_bKopie;
+            m_bKopie = true;
+            try
+            {
+                return ReadFrom(Version, Tmp);
+            }
+            finally
+            {
+                m_bKopie = bKopieVorher;
+            }
         }
     }
 

@@ -153,7 +153,10 @@ namespace WebServerBase.Datenaktualisierung
             }
             if (!HabeZugangsrecht())
             {
-                OnNewStatus(HabeHauptZugang() ? T_DatenaktualisierungStatus.Nicht_ausgefuehrt_HauptZugangAktiv : T_DatenaktualisierungStatus.ZugangsRechtFehlt, "kein Zugangsrecht");
+                if (HabeHauptZugang())
+                    OnNewStatus(T_DatenaktualisierungStatus.Nicht_ausgefuehrt_HauptZugangAktiv, "nicht ausgeführt da Hauptzugang aktiv");
+                else
+                    OnNewStatus(T_DatenaktualisierungStatus.ZugangsRechtFehlt, "kein Zugangsrecht");
                 return false;
             }
             return true;

@@ -83,12 +83,6 @@ namespace Android.App
                 m_Alarme.RemoveAll(a => a.Operation.Equals(operation));
         }
 
-        /// <summary>The times of the set alarms, earliest first.</summary>
-        public static List<DateTime> Alarme
-        {
-            get { lock (m_Alarme) return m_Alarme.OrderBy(a => a.At).Select(a => DateTimeOffset.FromUnixTimeMilliseconds(a.At).LocalDateTime).ToList(); }
-        }
-
         /// <summary>Fires the earliest alarm now (it is removed and its pending intent sent); false when none is set.</summary>
         public static bool FireNextAlarm()
         {

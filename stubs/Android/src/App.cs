@@ -18,6 +18,7 @@ namespace Android.App
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
+        protected virtual void OnDestroy() { }
         protected virtual void OnNewIntent(Intent intent) { }
     }
 

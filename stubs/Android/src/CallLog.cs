@@ -15,8 +15,6 @@ namespace Android.Provider
             public const string Number = "number";
             public const string CachedName = "name";
             public const string Date = "date";
-            public const string Type = "type";
-            public const int IncomingType = 1;
 
             internal static readonly List<Dictionary<string, object>> m_Anrufe = new List<Dictionary<string, object>>();
 
@@ -26,7 +24,7 @@ namespace Android.Provider
                 lock (m_Anrufe)
                     m_Anrufe.Add(new Dictionary<string, object>
                     {
-                        [Number] = number, [CachedName] = name, [Type] = (long)IncomingType,
+                        [Number] = number, [CachedName] = name,
                         [Date] = DateTimeOffset.Now.ToUnixTimeMilliseconds(),
                     });
             }
@@ -38,9 +36,7 @@ namespace Android.Database
 {
     public interface ICursor : IDisposable
     {
-        int Count { get; }
         bool MoveToNext();
-        int GetColumnIndex(string columnName);
         string GetString(int columnIndex);
         long GetLong(int columnIndex);
     }
@@ -58,9 +54,7 @@ namespace Android.Database
             m_Zeilen = zeilen;
         }
 
-        public int Count => m_Zeilen.Count;
         public bool MoveToNext() => ++m_Pos < m_Zeilen.Count;
-        public int GetColumnIndex(string columnName) => Array.IndexOf(m_Spalten, columnName);
         public string GetString(int columnIndex) => m_Zeilen[m_Pos][m_Spalten[columnIndex]]?.ToString();
         public long GetLong(int columnIndex) => Convert.ToInt64(m_Zeilen[m_Pos][m_Spalten[columnIndex]]);
         public void Dispose() { }
@@ -72,18 +66,25 @@ namespace Android.Content
     public partial class ContentResolver
     {
         /// <summary>
-        /// The call log (projection: the columns; sortOrder "date DESC" or "date ASC"); null for any other URI,
-        /// as for a provider that is not there.
+        /// The call log or the calendar's events (projection: the columns; sortOrder "COLUMN ASC" or "COLUMN DESC" on a
+        /// number column such as the date); null for any other URI, as for a provider that is not there.
         /// </summary>
         public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
-            if (uri.ToString() != Android.Provider.CallLog.Calls.ContentUri.ToString())
+            List<Dictionary<string, object>> quelle = uri.ToString() == Android.Provider.CallLog.Calls.ContentUri.ToString() ? Android.Provider.CallLog.Calls.m_Anrufe
+                : uri.ToString() == Android.Provider.CalendarContract.Events.ContentUri.ToString() ? Android.Provider.CalendarContract.Events.m_Termine : null;
+            if (quelle == null)
                 return null;
             List<Dictionary<string, object>> zeilen;
-            lock (Android.Provider.CallLog.Calls.m_Anrufe)
-                zeilen = Android.Provider.CallLog.Calls.m_Anrufe.OrderBy(z => (long)z[Android.Provider.CallLog.Calls.Date]).ToList();
-            if (sortOrder != null && sortOrder.EndsWith(" DESC"))
-                zeilen.Reverse();
+            lock (quelle)
+                zeilen = quelle.ToList();
+            if (sortOrder != null)
+            {
+                string[] sortierung = sortOrder.Split(' ');
+                zeilen = zeilen.OrderBy(z => (long)z[sortierung[0]]).ToList();
+                if (sortierung.Length > 1 && sortierung[1] == "DESC")
+                    zeilen.Reverse();
+            }
             return new Android.Database.CListCursor(projection, zeilen);
         }
 

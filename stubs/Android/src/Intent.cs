@@ -40,14 +40,14 @@ namespace Android.Content
         public string Package { get; private set; }
         public string Type { get; private set; }
         public ComponentName Component { get; private set; }
-        public ActivityFlags Flags { get; private set; }
         public Android.Net.Uri Data { get; private set; }
 
         public Intent SetAction(string action) { Action = action; return this; }
         public Intent SetPackage(string packageName) { Package = packageName; return this; }
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
-        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        /// <summary>The flags change nothing on this device (one task for all).</summary>
+        public Intent AddFlags(ActivityFlags flags) { return this; }
         public Intent PutExtra(string name, string value) { m_Extras[name] = value; return this; }
         public Intent PutExtra(string name, Android.Net.Uri value) { m_Extras[name] = value; return this; }
 

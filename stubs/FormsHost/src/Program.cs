@@ -1,6 +1,6 @@
 // Stand-in for the phone and its screen: the Android device with the Xamarin.Forms renderer, which cannot be had
 // here. It starts an app the way its platform does (the app's Android MainActivity and its OnCreate), sends the
-// start, sleep, resume and page appearing calls, runs the app's main-thread work and timers
+// start, sleep, resume, stop and page appearing calls, runs the app's main-thread work and timers
 // (FormsPlatform's queue), prints the page on top with every input numbered and passes the user's commands from
 // standard input on to the controls. It renders and passes input on; it holds no app logic.
 using System;
@@ -25,8 +25,9 @@ namespace FormsHost
 {
     static class Program
     {
-        const string Usage = @"Usage: FormsHost [--appdata DIR] [--intent URI] PelbeRen|ValtaLix   (app data: DIR, default ./appdata;
-                   the app's activity gets the intent URI as printed for an intent sent to another app)
+        const string Usage = @"Usage: FormsHost [--appdata DIR] [--intent URI] [--calendar FILE] PelbeRen|ValtaLix   (app data: DIR, default
+                   ./appdata; the app's activity gets the intent URI as printed for an intent sent to another app;
+                   the phone's calendar holds the events of the iCalendar FILE)
 Commands, one a line on standard input:
   tap N              tap control N (button, row, toolbar or menu item, tappable area, switch, check box, ...)
   type N TEXT        type TEXT into entry or editor N (an entry then gets its Enter)
@@ -46,7 +47,7 @@ Commands, one a line on standard input:
   notifications on|off  in the device settings: the app's notifications allowed or not (the app sleeps meanwhile)
   wait [SECONDS]     let the app run for a while (default 1 s)
   sleep / resume     the app goes to the background / comes back
-  quit";
+  quit               the app stops (its activity is destroyed); so does the end of the input";
 
         record ListRow(ListView List, int Index, Cell Cell);
         record ItemRow(SelectableItemsView View, object Item);
@@ -54,7 +55,7 @@ Commands, one a line on standard input:
         static object m_Activity;                                // the Android activity the app runs in
         static string m_Package;                                 // the app's package: intents for others are printed
         static string m_StartIntent;                             // --intent: the intent URI the app is started with
-        static readonly List<Android.App.Notification.Action> m_Aktionen = new List<Android.App.Notification.Action>();
+        static readonly List<Android.App.Notification.Action> m_Actions = new List<Android.App.Notification.Action>();
         static readonly List<object> m_Controls = new List<object>();   // what the numbers on the last screen stand for
         static readonly List<object> m_Dialogs = new List<object>();    // alerts, action sheets and prompts to answer
         static readonly List<string> m_Toasts = new List<string>();
@@ -72,6 +73,8 @@ Commands, one a line on standard input:
                     appData = args[++i];
                 else if (args[i] == "--intent" && i + 1 < args.Length)
                     m_StartIntent = args[++i];
+                else if (args[i] == "--calendar" && i + 1 < args.Length)
+                    ReadCalendar(args[++i]);
                 else
                     appName = args[i];
             if (appName != "PelbeRen" && appName != "ValtaLix")
@@ -126,9 +129,30 @@ Commands, one a line on standard input:
             }
             if (m_Quit)
                 Console.WriteLine("(the app closed itself)");
+            // The app stops as on Android: into the background, then its activity is destroyed.
             SleepResume(true);
+            CallActivity("OnDestroy");
             Settle();
             return 0;
+        }
+
+        // The phone's calendar gets the events (start and summary) of an iCalendar file.
+        static void ReadCalendar(string file)
+        {
+            DateTime? start = null;
+            string summary = "";
+            foreach (string line in File.ReadAllLines(file))
+            {
+                if (line.StartsWith("BEGIN:VEVENT"))
+                    (start, summary) = (null, "");
+                else if (line.StartsWith("DTSTART") && DateTime.TryParseExact(line.Substring(line.IndexOf(':') + 1).TrimEnd('Z'),
+                             new[] { "yyyyMMdd'T'HHmmss", "yyyyMMdd" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d))
+                    start = d;
+                else if (line.StartsWith("SUMMARY:"))
+                    summary = line.Substring(8);
+                else if (line.StartsWith("END:VEVENT") && start.HasValue)
+                    Android.Provider.CalendarContract.Events.AddEvent(start.Value, summary);
+            }
         }
 
         static bool StartApp(string name)
@@ -166,11 +190,11 @@ Commands, one a line on standard input:
         // The notifications on show, their actions numbered for "action N".
         static void Notifications()
         {
-            m_Aktionen.Clear();
+            m_Actions.Clear();
             foreach (Android.App.Notification n in Android.App.NotificationManager.Shown)
             {
-                m_Aktionen.AddRange(n.Actions);
-                Console.WriteLine("notification: " + n + string.Concat(n.Actions.Select(x => $"  {{{m_Aktionen.IndexOf(x) + 1}}} {x.Title}")));
+                m_Actions.AddRange(n.Actions);
+                Console.WriteLine("notification: " + n + string.Concat(n.Actions.Select(x => $"  {{{m_Actions.IndexOf(x) + 1}}} {x.Title}")));
             }
         }
 
@@ -441,15 +465,15 @@ Commands, one a line on standard input:
                     Notifications();
                     break;
                 case "action":
-                    if (int.TryParse(arg, out int a) && a >= 1 && a <= m_Aktionen.Count)
-                        m_Aktionen[a - 1].ActionIntent.Send();
+                    if (int.TryParse(arg, out int a) && a >= 1 && a <= m_Actions.Count)
+                        m_Actions[a - 1].ActionIntent.Send();
                     else
                         Console.WriteLine($"There is no notification action {arg}.");
                     break;
                 case "intent": CallActivity("OnNewIntent", new object[] { Android.Content.Intent.ParseUri(rest, Android.Content.IntentUriType.Scheme) }); break;
                 case "call":
-                    string[] anruf = rest.Split(',', 2, StringSplitOptions.TrimEntries);
-                    Android.Provider.CallLog.Calls.SimulateCall(anruf[0], anruf.Length > 1 ? anruf[1] : null);
+                    string[] call = rest.Split(',', 2, StringSplitOptions.TrimEntries);
+                    Android.Provider.CallLog.Calls.SimulateCall(call[0], call.Length > 1 ? call[1] : null);
                     break;
                 case "battery": DeviceSetting(arg, on => Android.OS.PowerManager.BatteryOptimization = on); break;
                 case "notifications": DeviceSetting(arg, on => AndroidX.Core.App.NotificationManagerCompat.NotificationsEnabled = on); break;

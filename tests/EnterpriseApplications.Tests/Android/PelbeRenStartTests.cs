@@ -162,5 +162,15 @@ namespace EnterpriseApplications.Tests.AndroidHeads
             var Anruf = ((CAnruflisteDoc)Liste.m_Doc).m_Anrufe.GetList().Single();
             Assert.Equal(("089 7654321", "Bauer Hans"), (Anruf.m_XmlRufnummer.Value, Anruf.m_XmlTeilnehmer.Value));
         }
+
+        [Fact]
+        public void KalenderDesGeraets_ListetDieTermineDesTelefons()
+        {
+            Android.Provider.CalendarContract.Events.AddEvent(new DateTime(2026, 12, 18, 9, 0, 0), "Zahnarzt");
+            new CStart().Starte(new Intent(Intent.ActionMain));
+
+            Assert.True(global::PelbeRen.CalendarFromOS.CCalendarFromOSAccess.HasCalendarFromOSAccess());
+            Assert.Equal((new DateTime(2026, 12, 18, 9, 0, 0), "Zahnarzt"), global::PelbeRen.CalendarFromOS.CCalendarFromOSAccess.LeseTermine().Single());
+        }
     }
 }

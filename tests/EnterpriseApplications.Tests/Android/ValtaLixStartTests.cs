@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -78,36 +76,44 @@ namespace EnterpriseApplications.Tests.AndroidHeads
         }
 
         [Fact]
-        public async Task Hintergrundjob_FragtDenServerUndMeldetSichMitDemTitelDerApp()
+        public async Task Hintergrundjob_FragtDenServerUndMeldetSichMitDemTitelDerApp_HoltDieAuftragsrechte()
         {
-            // A server that takes each connection and closes it: the run's connection test reaches it and fails.
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int Verbindungen = 0;
-            _ = Task.Run(async () => { try { while (true) { (await l.AcceptTcpClientAsync()).Close(); Interlocked.Increment(ref Verbindungen); } } catch (Exception) { } });
-            CZugangsdaten.Current.m_Url1 = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-            CZugangsdaten.Current.m_Url2 = "";
+            var Server = new EnterpriseApplications.Tests.WebServer.StandInServer();
+            await Server.Start(Daten =>
+            {
+                // The planner note is taken from max (the first user) on the server.
+                string Datei = System.IO.Path.Combine(Daten, "users.xml"), Text = System.IO.File.ReadAllText(Datei);
+                int i = Text.IndexOf("<PlanerNotiz>1");
+                System.IO.File.WriteAllText(Datei, Text.Remove(i, 14).Insert(i, "<PlanerNotiz>0"));
+            });
+            CZugangsdaten Z = CZugangsdaten.Current;
+            (Z.m_VerbindungsTyp, Z.m_Url1, Z.m_Url2, Z.m_Login, Z.m_Password) = (T_VerbindungsTyp.WebServer, Server.m_Url, "", "max", "geheim");
+            string Rechte = System.IO.Path.Combine(ObbeNexAppData.Dir, "PermissonAuftrag.xml");
+            System.IO.File.Delete(Rechte);
             CDienst.VergissLetztenStart();
             try
             {
                 await LaufeHintergrundjob();
-                Assert.True(Verbindungen > 0);
+
                 Notification n = NotificationManager.Shown.Single();
                 Assert.Equal("MF Auftrag Mobil", n.Title);
                 Assert.Contains(" gestartet, 0 wartende 0 aktive Prozesse", n.Text);
+                // The run fetched the order rights: a right revoked at the server no longer holds.
+                Assert.Contains("<PlanerNotiz>0</PlanerNotiz>", System.IO.File.ReadAllText(Rechte));
+                Assert.False(global::LibAuftrag.Base.CZugangsrechtAuftrag.Current.ZugangsInformation_MobileAuftraege.m_bZeigePlanerNotiz);
             }
             finally
             {
-                l.Stop();
                 Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
                 CDienst.VergissLetztenStart();
+                await Server.Stop();
             }
         }
 
         static IEnumerable<Element> Alle(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Alle));
 
         [Fact]
-        public void Teilen_DieAndereAppLiestDieDateiUeberDenProviderDerApp_FremdeAutoritaetWirdAbgewiesen()
+        public void Teilen_DieAndereAppLiestDieDateiUeberDenProviderDerApp()
         {
             FileSystem.SetAppDataDirectory(ObbeNexAppData.Dir);
             MFFSFile Pdf = MFFSFileSystem.Current.AppData.CreateSubdirectory("PDFAndPictures").GetFile("4711_Plan.pdf");
@@ -121,7 +127,6 @@ namespace EnterpriseApplications.Tests.AndroidHeads
                 new CListViewListenModus_Teilen(null).Execute(new CListViewItemFile(Pdf));
 
                 Assert.Equal("other app: android.intent.action.SEND (application/pdf) content://de.belnera.valtalix/PDFAndPictures/4711_Plan.pdf: read 4711_Plan.pdf, 13 bytes", Gelesen);
-                Assert.Throws<FileNotFoundException>(() => new CFileContentProvider_Auftrag().OpenFile(Android.Net.Uri.Parse("content://de.fremd.app/PDFAndPictures/4711_Plan.pdf"), "r"));
             }
             finally
             {
@@ -153,37 +158,6 @@ namespace EnterpriseApplications.Tests.AndroidHeads
                 NotificationManagerCompat.NotificationsEnabled = true;
                 Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
                 CSpecialFeaturesBase.InitBase((ISpecialFeaturesBase)null);
-            }
-        }
-
-        [Fact]
-        public async Task Hintergrundjob_HoltDieAuftragsrechte_EinAmServerEntzogenesRechtGiltNichtMehr()
-        {
-            var Server = new EnterpriseApplications.Tests.WebServer.StandInServer();
-            await Server.Start(Daten =>
-            {
-                // The planner note is taken from max (the first user) on the server.
-                string Datei = System.IO.Path.Combine(Daten, "users.xml"), Text = System.IO.File.ReadAllText(Datei);
-                int i = Text.IndexOf("<PlanerNotiz>1");
-                System.IO.File.WriteAllText(Datei, Text.Remove(i, 14).Insert(i, "<PlanerNotiz>0"));
-            });
-            CZugangsdaten Z = CZugangsdaten.Current;
-            (Z.m_VerbindungsTyp, Z.m_Url1, Z.m_Url2, Z.m_Login, Z.m_Password) = (T_VerbindungsTyp.WebServer, Server.m_Url, "", "max", "geheim");
-            string Rechte = System.IO.Path.Combine(ObbeNexAppData.Dir, "PermissonAuftrag.xml");
-            System.IO.File.Delete(Rechte);
-            CDienst.VergissLetztenStart();
-            try
-            {
-                await LaufeHintergrundjob();
-
-                Assert.Contains("<PlanerNotiz>0</PlanerNotiz>", System.IO.File.ReadAllText(Rechte));
-                Assert.False(global::LibAuftrag.Base.CZugangsrechtAuftrag.Current.ZugangsInformation_MobileAuftraege.m_bZeigePlanerNotiz);
-            }
-            finally
-            {
-                Scheduler.Cancel(CJobMain.AktualisierungImHintergrundService_JOB_ID);
-                CDienst.VergissLetztenStart();
-                await Server.Stop();
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using global::LibAuftrag.Base;
 using global::LibAuftrag.DocView;
 using global::LibAuftrag.HtmlWriter;
@@ -193,6 +194,90 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             Auftrag.m_Data.m_BstAdresse.m_XmlPlz.Value = "99999";
             Assert.Null(Page.Position(ref Fehler));
             Assert.Equal("PLZ \"99999\" ist nicht in Geodatenbank enthalten.", Fehler);
+        }
+
+        class CMaterialWahl : CEdit_BautagebuchMaterialWahl
+        {
+            public CMaterialWahl(PageMaterialverbrauchEdit Edit) : base(Edit) { }
+            public CSuccessResult Waehle(global::PelbeRen.Material.XMLElement.XmlElementMaterial Artikel)
+            {
+                m_Tab_MaterialWahl.m_FreieEingabe = new global::LibAuftrag.Tab.CGewaehltesMaterial(Artikel, null);
+                return OnUpdateData().Result;
+            }
+        }
+
+        /// <summary>J51: another article chosen on a booking's edit page keeps the booked quantity.</summary>
+        [Fact]
+        public void Materialbuchung_AndererArtikelAufDerBearbeitenSeite_MengeBleibt()
+        {
+            CBautagebuchDoc Btb = GebuchtesBautagebuch(LadeAuftrag());
+            var Edit = new PageMaterialverbrauchEdit(new CBautagebuchMaterialView(Btb), Btb.m_MaterialVerbrauch.GetList()[0]);
+            var Artikel = new global::PelbeRen.Material.XMLElement.XmlElementMaterial();
+            (Artikel.m_XmlKurztext1.Value, Artikel.m_XmlKurztext2.Value, Artikel.m_XmlMasseinheit.Value) = ("Dachpfanne", "klassisch rot", "Stk");
+
+            Assert.True(CSuccessResult.Success(new CMaterialWahl(Edit).Waehle(Artikel)));
+            Assert.Equal("Dachpfanne", Edit.m_NewItem.m_XmlKurztext1.Value);
+            Assert.Equal(120, Edit.m_NewItem.m_XmlVerbrauchteMenge.Value);
+        }
+
+        /// <summary>
+        /// The test's UI thread: what the page posts to it (resumed awaits, errors of its async handlers) and to the
+        /// main thread (Device.BeginInvokeOnMainThread, animation frames) runs in Abarbeiten, until it is quiet a while.
+        /// </summary>
+        class CUIThread : System.Threading.SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.BlockingCollection<Action> m_Arbeit = new System.Collections.Concurrent.BlockingCollection<Action>();
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => m_Arbeit.Add(() => d(state));
+            public void Abarbeiten()
+            {
+                for (var Ruhe = System.Diagnostics.Stopwatch.StartNew(); Ruhe.ElapsedMilliseconds < 500;)
+                {
+                    if (FormsPlatform.PlatformServices.RunPending() > 0)
+                        Ruhe.Restart();
+                    if (m_Arbeit.TryTake(out Action Arbeit, 10))
+                    {
+                        Arbeit();
+                        Ruhe.Restart();
+                    }
+                }
+            }
+        }
+
+        /// <summary>J58: a day deleted from the first of two weather rows (forecasts) of a diary; the rest stays.</summary>
+        [Fact]
+        public void Wetter_TagDerErstenVonZweiZeilenGeloescht_RestBleibt()
+        {
+            var Btb = new CBautagebuchDoc(LadeAuftrag());
+            foreach (string Ort in new[] { "Freising", "Moosburg" })
+            {
+                var Zeile = new global::LibAuftrag.Wetter.XmlAuftragWetterErgebnis { m_XmlStationName = { Value = Ort } };
+                Zeile.m_XmlItemArray.GetList().AddRange(new[] { new global::FenveLio.Wetter.XmlWetterErgebnisItem(), new global::FenveLio.Wetter.XmlWetterErgebnisItem() });
+                Btb.m_XmlWetterArray.GetList().Add(Zeile);
+            }
+            var Seite = new global::LibAuftrag.Wetter.PageWetterShow(new CBautagebuchView(Btb)) { IsPlatformEnabled = true };
+            var Empfaenger = new object();
+            Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(Empfaenger, Xamarin.Forms.Page.AlertSignalName, (p, a) => a.SetResult(true));
+            var Vorher = System.Threading.SynchronizationContext.Current;
+            var UI = new CUIThread();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(UI);
+            try
+            {
+                ((Xamarin.Forms.IPageController)Seite).SendAppearing();
+                UI.Abarbeiten();
+                var Liste = AuftragEingabeTests.Alle<Xamarin.Forms.ListView>(Seite).Single(l => l.ItemsSource != null);
+                Seite.Execute(Liste.ItemsSource.Cast<global::FenveLio.Wetter.WetterItem>().First());
+                Xamarin.Forms.Image Loeschen = AuftragEingabeTests.Alle<Xamarin.Forms.Image>(Seite).Single(b => b.IsVisible && (b.Source as Xamarin.Forms.FileImageSource)?.File == "trash.png");
+                foreach (var Tap in Loeschen.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>())
+                    Tap.SendTapped(Loeschen);
+                UI.Abarbeiten();
+
+                Assert.Equal(new[] { 1, 2 }, Btb.m_XmlWetterArray.GetList().Select(z => z.m_XmlItemArray.GetList().Count));
+            }
+            finally
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(Vorher);
+                Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(Empfaenger, Xamarin.Forms.Page.AlertSignalName);
+            }
         }
     }
 }

@@ -35,7 +35,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             CSeriennummernHelper.Current.Update().Wait();
         }
 
-        static IEnumerable<T> Alle<T>(Element e)
+        internal static IEnumerable<T> Alle<T>(Element e)
         {
             if (e is T t)
                 yield return t;

@@ -116,7 +116,7 @@ namespace EnterpriseApplications.Tests.PelbeRen
             Assert.True(CSuccessResult.Success(Anrufe.OnOpenDocumentNow()));
             var Anruf = Anrufe.m_Anrufe.GetList().Single(a => a.m_XmlTeilnehmer.Value == "Müller Hans");
             Assert.Equal(new[] { "Müller Hans" }, Kunden.GetEintraege().Where(e => e.Match("tel:" + Anruf.m_XmlRufnummer.Value)).Select(e => e.m_Text));
-            Assert.Equal(new[] { "Stadt Freising" }, Kunden.GetEintraege().Where(e => e.Match("tel:08161 98765")).Select(e => e.m_Text));
+            Assert.Equal(new[] { "Stadt Freising" }, Kunden.GetEintraege().Where(e => e.Match("tel:0123 4561")).Select(e => e.m_Text));
 
             var Seite = new PageAnruflisteContent(null, Anruf);
             var Navigation = new NavigationPage(Seite);

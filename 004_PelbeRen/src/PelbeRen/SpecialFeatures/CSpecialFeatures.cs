@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using FenveLio.SpecialFeatures;
 using ObbeNex.Pages;
 
@@ -5,17 +7,20 @@ namespace PelbeRen.SpecialFeatures
 {
     /// <summary>
     /// What the device offers the PelbeRen app beyond the common features: the call list of the
-    /// handset ("Anrufe Handy"). A platform head that can read it registers itself with Init.
+    /// handset ("Anrufe Handy") and the device's own calendar. A platform head that can read them
+    /// registers itself with Init.
     /// </summary>
     public interface ISpecialFeatures : ISpecialFeaturesBase
     {
         bool HasAnrufmonitorHandy();
         void ShowAnrufmonitorHandy(PageBaseWithProgress Parent);
+        /// <summary>The events (start, title) of the device's calendar, earliest first.</summary>
+        List<(DateTime Start, string Text)> GetCalendarFromOSTermine();
     }
 
     /// <summary>
     /// The PelbeRen app's special features; without a registered implementation (no phone) the
-    /// handset call list is not offered.
+    /// handset call list and the device's calendar are not offered.
     /// </summary>
     public class CSpecialFeatures : CSpecialFeaturesBase
     {
@@ -41,6 +46,16 @@ namespace PelbeRen.SpecialFeatures
         public static void ShowAnrufmonitorHandy(PageBaseWithProgress Parent)
         {
             Current?.m_ImplSpecialFeatures?.ShowAnrufmonitorHandy(Parent);
+        }
+
+        public static bool HasCalendarFromOS()
+        {
+            return Current?.m_ImplSpecialFeatures != null;
+        }
+
+        public static List<(DateTime Start, string Text)> GetCalendarFromOSTermine()
+        {
+            return Current?.m_ImplSpecialFeatures?.GetCalendarFromOSTermine() ?? new List<(DateTime, string)>();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using ObbeNex.AssistentBase;
@@ -20,6 +21,8 @@ namespace PelbeRen.BstPlaner.DocView
 
         public CMonatJahr m_MonatJahr;
         public XmlElementBstPlanerDoc m_XmlData;
+        /// <summary>The file's write time when the planner's cache read it.</summary>
+        internal DateTime m_GelesenStand;
 
         public CBstPlanerMonatDoc(CMonatJahr _MonatJahr)
         {
@@ -112,8 +115,8 @@ namespace PelbeRen.BstPlaner.DocView
 
         /// <summary>
         /// Loads the months from nMonate before to nMonate after the given month into the cache
-        /// (a month without a file stays empty); with bMitFeiertagen the holidays of those years are
-        /// loaded as well.
+        /// (a month without a file stays empty; a month whose file was rewritten since is read again);
+        /// with bMitFeiertagen the holidays of those years are loaded as well.
         /// </summary>
         public Task EnsureCache(CMonatJahr MonatJahr, int nMonate, bool bMitFeiertagen)
         {
@@ -123,9 +126,11 @@ namespace PelbeRen.BstPlaner.DocView
                 Monat.Add(-nMonate);
                 for (int i = 0; i <= 2 * nMonate; i++, Monat.Incr())
                 {
-                    if (FindDoc(Monat) != null)
+                    CBstPlanerMonatDoc Cached = FindDoc(Monat);
+                    if (Cached != null && Cached.GetDateiStand() == Cached.m_GelesenStand)
                         continue;
                     CBstPlanerMonatDoc Doc = CreateCacheBstPlanerMonatDoc(Monat);
+                    Doc.m_GelesenStand = Doc.GetDateiStand();
                     if (Doc.FileExists())
                         Doc.OnOpenDocumentNow();
                     lock (m_Cache)

@@ -1,30 +1,21 @@
-// Device stand-in: stands in for the phone's own calendar (the OS calendar provider the app
-// reads on a device). Here the "device calendar" is an iCalendar file whose path the
-// environment variable PELBEREN_OS_CALENDAR names; its events are listed read-only.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
-using System.Linq;
 using ObbeNex.Base;
 using ObbeNex.Pages;
+using PelbeRen.SpecialFeatures;
 using Xamarin.Forms;
 
 namespace PelbeRen.CalendarFromOS
 {
+    /// <summary>
+    /// The phone's own calendar, read through the platform (the Android head registers the reader
+    /// with CSpecialFeatures); without one it is not offered.
+    /// </summary>
     public static class CCalendarFromOSAccess
     {
-        public const string EnvVar = "PELBEREN_OS_CALENDAR";
-
-        static string GetPfad()
-        {
-            return Environment.GetEnvironmentVariable(EnvVar);
-        }
-
         public static bool HasCalendarFromOSAccess()
         {
-            string Pfad = GetPfad();
-            return !string.IsNullOrEmpty(Pfad) && File.Exists(Pfad);
+            return CSpecialFeatures.HasCalendarFromOS();
         }
 
         public static string GetName()
@@ -32,27 +23,10 @@ namespace PelbeRen.CalendarFromOS
             return "Kalender des Geräts";
         }
 
-        /// <summary>The events (start, summary) of the calendar file, earliest first.</summary>
+        /// <summary>The events (start, title) of the device's calendar, earliest first.</summary>
         public static List<(DateTime Start, string Text)> LeseTermine()
         {
-            var Result = new List<(DateTime, string)>();
-            if (!HasCalendarFromOSAccess())
-                return Result;
-            DateTime? Start = null;
-            string Text = "";
-            foreach (string Zeile in File.ReadAllLines(GetPfad()))
-            {
-                if (Zeile.StartsWith("BEGIN:VEVENT")) { Start = null; Text = ""; }
-                else if (Zeile.StartsWith("DTSTART"))
-                {
-                    string Wert = Zeile.Substring(Zeile.IndexOf(':') + 1).TrimEnd('Z');
-                    if (DateTime.TryParseExact(Wert, new[] { "yyyyMMdd'T'HHmmss", "yyyyMMdd" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d))
-                        Start = d;
-                }
-                else if (Zeile.StartsWith("SUMMARY:")) Text = Zeile.Substring(8);
-                else if (Zeile.StartsWith("END:VEVENT") && Start.HasValue) Result.Add((Start.Value, Text));
-            }
-            return Result.OrderBy(x => x.Item1).ToList();
+            return CSpecialFeatures.GetCalendarFromOSTermine();
         }
     }
 

@@ -58,6 +58,8 @@ namespace PelbeRen.Termine.DocView
         protected ITerminWidgetStartApplicationWithData m_StartData;
 
         bool m_bCacheGeladen;
+        /// <summary>The file's write time when the cache read it.</summary>
+        DateTime m_GelesenStand;
         CTerminUpdateAtServerDoc m_PendingDoc;
 
         public CTerminDoc(ITerminWidgetStartApplicationWithData _StartData) : base("XTRM", "Termine", "Termine")
@@ -94,7 +96,8 @@ namespace PelbeRen.Termine.DocView
         // ------------------------------------------------------------ server data (cache)
 
         /// <summary>
-        /// Loads the appointment file (all months are in it) and the holidays around the month.
+        /// Loads the appointment file (all months are in it) and the holidays around the month; the
+        /// file is read again when it was rewritten since (e.g. by an update run of another document).
         /// </summary>
         public Task EnsureCache(CMonatJahr MonatJahr, int AnzahlMonate)
         {
@@ -103,12 +106,14 @@ namespace PelbeRen.Termine.DocView
                 lock (this)
                 {
                     m_FeiertagVerwaltung.EnsureCache(MonatJahr.Jahr, 1, false);
-                    if (m_bCacheGeladen)
+                    DateTime Stand = GetDateiStand();
+                    if (m_bCacheGeladen && Stand == m_GelesenStand)
                         return;
                     if (GetFile().Exists)
                         OnOpenDocumentNow();
                     else
                         m_XmlData.GetList().Clear();
+                    m_GelesenStand = Stand;
                     m_bCacheGeladen = true;
                 }
             });

@@ -29,13 +29,19 @@ namespace ObbeNex.Stammdaten
             return Task.Run(() =>
             {
                 m_ItemArray.Clear();
-                using (var Reader = new StreamReader(typeof(CStammdaten_Geodaten_Binary).Assembly.GetManifestResourceStream("FenveLio.Geodaten.txt")))
+                Stream Datei = typeof(CStammdaten_Geodaten_Binary).Assembly.GetManifestResourceStream("FenveLio.Geodaten.txt");
+                if (Datei == null)
+                    return CSuccessResult.Fehler("Geodatenbank nicht vorhanden");
+                using (var Reader = new StreamReader(Datei))
                 {
                     string Zeile;
                     while ((Zeile = Reader.ReadLine()) != null)
                     {
                         string[] Teile = Zeile.Split(';');
-                        m_ItemArray.Add(new CGeodatenItem_Binary { m_PLZStr = Teile[0], m_Ort = Teile[1], m_Breite = double.Parse(Teile[2], CultureInfo.InvariantCulture), m_Laenge = double.Parse(Teile[3], CultureInfo.InvariantCulture) });
+                        if (Teile.Length < 4 || !double.TryParse(Teile[2], NumberStyles.Float, CultureInfo.InvariantCulture, out double Breite)
+                            || !double.TryParse(Teile[3], NumberStyles.Float, CultureInfo.InvariantCulture, out double Laenge))
+                            return CSuccessResult.Fehler("Geodatenbank nicht lesbar: " + Zeile);
+                        m_ItemArray.Add(new CGeodatenItem_Binary { m_PLZStr = Teile[0], m_Ort = Teile[1], m_Breite = Breite, m_Laenge = Laenge });
                     }
                 }
                 return CSuccessResult.OK();

@@ -13,7 +13,7 @@ namespace PelbeRen.Droid
     /// shared into the app (text, a picture or a file) for a new iMail, or a reminder's switch-off; null for a plain
     /// start.
     /// </summary>
-    public static class CStartDaten
+    public static class CStartData
     {
         public const string ACTION_ERINNERUNG_AUS = CActionMFMobil_Android.PAKET + ".ERINNERUNG_AUS";
 
