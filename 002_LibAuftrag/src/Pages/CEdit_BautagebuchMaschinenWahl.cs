@@ -22,12 +22,14 @@ namespace LibAuftrag.Pages
       }
 
       /// <summary>
-      /// Copies the chosen machine into the edited item with quantity 1 and marks the edit as
+      /// Copies the chosen machine into the edited item, which keeps its booked quantity, and marks the edit as
       /// modified.
       /// </summary>
       protected override Task<CSuccessResult> OnUpdateData()
       {
+         double Menge = m_Edit.m_NewItem.m_XmlBedarf.Value;
          m_Edit.m_NewItem.CopyFromViaXml(m_Tab_MaschinenWahl.m_SelMat.m_Item, 1);
+         m_Edit.m_NewItem.m_XmlBedarf.Value = Menge;
 
          m_Edit.SetModified();
          return Task.FromResult(CSuccessResult.OK());

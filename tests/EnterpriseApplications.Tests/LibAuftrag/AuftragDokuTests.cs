@@ -206,9 +206,19 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             }
         }
 
-        /// <summary>J51: another article chosen on a booking's edit page keeps the booked quantity.</summary>
+        class CMaschinenWahl : CEdit_BautagebuchMaschinenWahl
+        {
+            public CMaschinenWahl(PageMaschinenverbrauchEdit Edit) : base(Edit) { }
+            public CSuccessResult Waehle(global::PelbeRen.ZeitmgmtBase.XMLElement.XmlElementMaschinenItem Maschine)
+            {
+                m_Tab_MaschinenWahl.m_SelMat = new global::LibAuftrag.Tab.CGewaehlteMaschine(Maschine, null);
+                return OnUpdateData().Result;
+            }
+        }
+
+        /// <summary>J51, J52: another article (machine) chosen on a booking's edit page keeps the booked quantity.</summary>
         [Fact]
-        public void Materialbuchung_AndererArtikelAufDerBearbeitenSeite_MengeBleibt()
+        public void Buchung_AndererArtikelOderAndereMaschineAufDerBearbeitenSeite_MengeBleibt()
         {
             CBautagebuchDoc Btb = GebuchtesBautagebuch(LadeAuftrag());
             var Edit = new PageMaterialverbrauchEdit(new CBautagebuchMaterialView(Btb), Btb.m_MaterialVerbrauch.GetList()[0]);
@@ -218,6 +228,13 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             Assert.True(CSuccessResult.Success(new CMaterialWahl(Edit).Waehle(Artikel)));
             Assert.Equal("Dachpfanne", Edit.m_NewItem.m_XmlKurztext1.Value);
             Assert.Equal(120, Edit.m_NewItem.m_XmlVerbrauchteMenge.Value);
+
+            // A master machine comes with its own (default) quantity, which the booking does not take over.
+            var MaschinenEdit = new PageMaschinenverbrauchEdit(new CBautagebuchMaschinenView(Btb), Btb.m_MaschinenVerbrauch.GetList()[0]);
+            var Maschine = new global::PelbeRen.ZeitmgmtBase.XMLElement.XmlElementMaschinenItem();
+            (Maschine.m_XmlBezeichnung.Value, Maschine.m_XmlEinheit.Value) = ("Hubsteiger", "Tag");
+            Assert.True(CSuccessResult.Success(new CMaschinenWahl(MaschinenEdit).Waehle(Maschine)));
+            Assert.Equal("3 Tag Hubsteiger", MaschinenEdit.m_NewItem.m_DisplayText);
         }
 
         /// <summary>

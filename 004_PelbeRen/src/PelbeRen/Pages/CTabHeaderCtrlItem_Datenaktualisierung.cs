@@ -9,7 +9,7 @@ namespace PelbeRen.Pages
     /// <summary>
     /// Settings tab that shows the frame contents gathered for one category.
     /// </summary>
-    public class CTabHeaderCtrlItem_Datenaktualisierung : ObbeNex.Controls.CTabHeaderCtrlItem_FrameContentList, ITabbedDialogBaseTab
+    internal class CTabHeaderCtrlItem_Datenaktualisierung : ObbeNex.Controls.CTabHeaderCtrlItem_FrameContentList, ITabbedDialogBaseTab
     {
         private readonly PageOkCancelHelper m_OkCancelHelper;
         public List<CFrameContent> m_FrameContentArray = new List<CFrameContent>();
