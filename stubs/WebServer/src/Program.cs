@@ -54,10 +54,10 @@ namespace WebServer
             return 0;
         }
 
-        static string GetArg(string[] args, string Name, string Default)
+        static string GetArg(string[] args, string Name, string Vorgabe)
         {
             int i = Array.IndexOf(args, Name);
-            return i >= 0 && i + 1 < args.Length ? args[i + 1] : Default;
+            return i >= 0 && i + 1 < args.Length ? args[i + 1] : Vorgabe;
         }
 
         static X509Certificate2 m_Zertifikat;
@@ -71,7 +71,7 @@ namespace WebServer
             int Port = int.Parse(GetArg(args, "--port", "5080"));
             string KonverterPort = GetArg(args, "--konverter-port", null);
             string HttpsPort = GetArg(args, "--https-port", null);
-            string Data = GetArg(args, "--data", null);
+            string Daten = GetArg(args, "--data", null);
 
             WebApplicationBuilder Builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { Args = new string[0] });
             Builder.Logging.SetMinimumLevel(LogLevel.Warning);
@@ -101,7 +101,7 @@ namespace WebServer
                 return Next();
             });
             App.UseRouting();
-            var Server = new CWebServer(Path.GetFullPath(Data), KonverterPort == null ? -1 : int.Parse(KonverterPort));
+            var Server = new CWebServer(Path.GetFullPath(Daten), KonverterPort == null ? -1 : int.Parse(KonverterPort));
             App.MapPost("/xam/{Command}", (HttpContext Ctx, string Command) => Server.HandleAsync(Ctx, Command));
             App.MapGet("/dl/{**Pfad}", (HttpContext Ctx, string Pfad) => Server.SendeLinkAsync(Ctx, Pfad));
             return App;
