@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using ObbeNex.DocView;
 using ObbeNex.Data;
 using ObbeNex.Pages;
@@ -54,6 +55,13 @@ namespace FenveLio.Datenaktualisierung
             // The time setting always comes first; whether it offers background updating depends
             // on the platform implementation.
             content.Add(new CDatenaktualisierungConfig_FrameContent(new CDatenaktualisierungBKTime_FrameContent(m_AktualisierungZeitspanneInMinuten, Parent, OkCancelHelper, CSpecialFeaturesBase.HasAktualisierungImHintergrund()), m_Kategorie_Zeit));
+            // The frames change the settings at once. However the page closes (its OK has saved them
+            // by then), the stored values are read back, so a change discarded with the page is gone.
+            Parent.CanClosePageHandler.Add(() =>
+            {
+                LoadNow();
+                return Task.FromResult(true);
+            });
 
             foreach (CDatenaktualisierungNetworkProperty info in m_InfoArray)
             {

@@ -80,15 +80,12 @@ namespace ObbeNex.Data
     public abstract class CAppPropertyBase
     {
         internal readonly string m_Key;
-        /// <summary>The set the value is stored in (null: not stored).</summary>
-        public readonly CAppProperties m_Parent;
         internal string m_Default;
 
         /// <summary>Parent null: a fixed value that is not stored.</summary>
         protected CAppPropertyBase(CAppProperties Parent, string Key)
         {
             m_Key = Key;
-            m_Parent = Parent;
             if (Parent == null)
                 return;
             lock (Parent.m_Properties)

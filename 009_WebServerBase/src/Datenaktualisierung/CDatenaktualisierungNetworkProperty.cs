@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
-using System.Threading.Tasks;
 using ObbeNex.Base;
 using ObbeNex.Data;
 using ObbeNex.DocView;
@@ -94,10 +93,7 @@ namespace WebServerBase.Datenaktualisierung
         }
     }
 
-    /// <summary>
-    /// Chooses the network setting of one property; a choice is taken over at once and kept when the
-    /// page's OK saves the settings.
-    /// </summary>
+    /// <summary>Chooses the network setting of one property; a choice is taken over at once.</summary>
     public class CDatenaktualisierungNetworkProperty_FrameContent : CFrameContent
     {
         readonly CDatenaktualisierungNetworkProperty m_Property;
@@ -108,20 +104,6 @@ namespace WebServerBase.Datenaktualisierung
         {
             m_Property = _Property;
             m_OkCancelHelper = _OkCancelHelper;
-            LiesGespeichertBeimSchliessen(_Parent, _Property);
-        }
-
-        /// <summary>
-        /// However the settings page closes (OK has saved the settings by then), the stored values are
-        /// read back, so a change discarded with the page is gone.
-        /// </summary>
-        internal static void LiesGespeichertBeimSchliessen(PageBaseWithProgress Page, CAppPropertyBase Property)
-        {
-            Page.CanClosePageHandler.Add(() =>
-            {
-                Property.m_Parent.LoadNow();
-                return Task.FromResult(true);
-            });
         }
 
         protected override View CreateContent()
@@ -153,7 +135,6 @@ namespace WebServerBase.Datenaktualisierung
             m_Property = _Property;
             m_OkCancelHelper = _OkCancelHelper;
             m_bHasAktualisierungImHintergrund = _bHasAktualisierungImHintergrund;
-            CDatenaktualisierungNetworkProperty_FrameContent.LiesGespeichertBeimSchliessen(_Parent, _Property);
         }
 
         protected override View CreateContent()

@@ -238,25 +238,18 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         }
 
         /// <summary>
-        /// The test's UI thread: what the page posts to it (resumed awaits, errors of its async handlers) and to the
-        /// main thread (Device.BeginInvokeOnMainThread, animation frames) runs in Abarbeiten, until it is quiet a while.
+        /// The test's UI thread: what the page posts to it (resumed awaits, errors of its async handlers) goes to the
+        /// platform's main-thread queue, as Device.BeginInvokeOnMainThread and animation frames do; Abarbeiten runs that
+        /// queue until it is quiet a while.
         /// </summary>
         class CUIThread : System.Threading.SynchronizationContext
         {
-            readonly System.Collections.Concurrent.BlockingCollection<Action> m_Arbeit = new System.Collections.Concurrent.BlockingCollection<Action>();
-            public override void Post(System.Threading.SendOrPostCallback d, object state) => m_Arbeit.Add(() => d(state));
+            public override void Post(System.Threading.SendOrPostCallback d, object state) => FormsPlatform.PlatformServices.Post(() => d(state));
             public void Abarbeiten()
             {
-                for (var Ruhe = System.Diagnostics.Stopwatch.StartNew(); Ruhe.ElapsedMilliseconds < 500;)
-                {
+                for (var Ruhe = System.Diagnostics.Stopwatch.StartNew(); Ruhe.ElapsedMilliseconds < 500; System.Threading.Thread.Sleep(10))
                     if (FormsPlatform.PlatformServices.RunPending() > 0)
                         Ruhe.Restart();
-                    if (m_Arbeit.TryTake(out Action Arbeit, 10))
-                    {
-                        Arbeit();
-                        Ruhe.Restart();
-                    }
-                }
             }
         }
 

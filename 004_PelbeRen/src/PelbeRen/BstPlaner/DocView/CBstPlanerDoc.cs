@@ -131,7 +131,7 @@ namespace PelbeRen.BstPlaner.DocView
                         continue;
                     CBstPlanerMonatDoc Doc = CreateCacheBstPlanerMonatDoc(Monat);
                     Doc.m_GelesenStand = Doc.GetDateiStand();
-                    if (Doc.FileExists())
+                    if (Doc.m_GelesenStand != DateTime.MinValue)
                         Doc.OnOpenDocumentNow();
                     lock (m_Cache)
                         m_Cache[GetDateiname(Monat)] = Doc;

@@ -109,7 +109,7 @@ namespace PelbeRen.Termine.DocView
                     DateTime Stand = GetDateiStand();
                     if (m_bCacheGeladen && Stand == m_GelesenStand)
                         return;
-                    if (GetFile().Exists)
+                    if (Stand != DateTime.MinValue)
                         OnOpenDocumentNow();
                     else
                         m_XmlData.GetList().Clear();
