@@ -577,17 +577,20 @@ namespace LibAuftrag.Pages
             CSeriennummernHelper.Current.Update().Wait();
             //****************************
             m_FeiertagVerwaltung = new CFeiertagVerwaltung();
-            // Holidays, planner and absences are cached around the grid's current date and share
+            // Holidays, planner and absences are cached around the month shown (the grid's in the
+            // calendar view, today's in the list view, which shows the months around today) and share
             // one holiday manager; they are new objects on every build, so no data is kept from a
             // previous month.
-            m_FeiertagVerwaltung.EnsureCache(m_MonthGridCtrl.m_CurrentDatum.Jahr, 1, false);
+            T_Datum CacheDatum = m_MonthGridCtrl.m_CurrentDatum;
+            if (!m_bKalendarMode) { CacheDatum = new T_Datum(); CacheDatum.SetCurrent(); }
+            m_FeiertagVerwaltung.EnsureCache(CacheDatum.Jahr, 1, false);
             //****************************
             m_BstPlaner = new CBstPlanerDoc_MFAuftrag();
             m_BstPlaner.m_FeiertagVerwaltung = m_FeiertagVerwaltung;
-            m_BstPlaner.EnsureCache(new CMonatJahr(m_MonthGridCtrl.m_CurrentDatum.Jahr, m_MonthGridCtrl.m_CurrentDatum.Monat), 1, false).Wait();
+            m_BstPlaner.EnsureCache(new CMonatJahr(CacheDatum.Jahr, CacheDatum.Monat), 1, false).Wait();
             m_Abwesenheiten = new CAbwesenheitenDoc();
             m_Abwesenheiten.m_FeiertagVerwaltung = m_FeiertagVerwaltung;
-            m_Abwesenheiten.EnsureCache(new CMonatJahr(m_MonthGridCtrl.m_CurrentDatum.Jahr, m_MonthGridCtrl.m_CurrentDatum.Monat), 1, false).Wait();
+            m_Abwesenheiten.EnsureCache(new CMonatJahr(CacheDatum.Jahr, CacheDatum.Monat), 1, false).Wait();
             //****************************
             if (m_bInReload)
             {

@@ -171,7 +171,9 @@ namespace ObbeNex.Base
             {
                 Info.m_LastTry = DateTime.Now;
                 bool bOk = CSuccessResult.Success(Result);
-                Info.m_LastTryResult = bOk ? "erfolgreich" : "Fehler: " + CSuccessResult.GetFehlermeldung(Result);
+                // Callers that record a step's failed status pass its text, which has the prefix already.
+                string Meldung = CSuccessResult.GetFehlermeldung(Result);
+                Info.m_LastTryResult = bOk ? "erfolgreich" : Meldung.StartsWith("Fehler: ") ? Meldung : "Fehler: " + Meldung;
                 if (bOk)
                     Info.m_LastSuccessfulTry = Info.m_LastTry;
                 m_bModified = true;

@@ -171,14 +171,8 @@ namespace ObbeNex.Pages
             ShowProgress(false);
             // The shortcuts are built once, at the end, when they can count on the shown data.
             m_bReload = true;
-            try
-            {
-                UpdateUI();
-            }
-            finally
-            {
-                m_bReload = false;
-            }
+            UpdateUI();
+            m_bReload = false;
             m_bContentBuilt = true;
             AfterLoadData_UITask();
             Title = GetPageTitle();

@@ -44,7 +44,7 @@ namespace ObbeNex.XMLHelper
 
         /// <summary>Set while CopyFromViaXml reads the copy (on this thread).</summary>
         [ThreadStatic]
-        static bool m_bKopie;
+        static bool m_bCopy;
 
         /// <summary>
         /// Finds this piece's element below Container and reads it; a missing element is read like
@@ -56,7 +56,7 @@ namespace ObbeNex.XMLHelper
             if (m_XmlElementName.Length == 0)
                 return ReadFrom(MainVersion, Container);
             XElement e = Container.Elements().FirstOrDefault(x => IsName(x, m_XmlElementName));
-            if (e == null && m_bKopie)
+            if (e == null && m_bCopy)
                 return CSuccessResult.OK();
             return ReadFrom(MainVersion, e ?? new XElement(m_XmlElementName));
         }
@@ -90,16 +90,10 @@ namespace ObbeNex.XMLHelper
             CSuccessResult Res = Other.WriteContent(Version, Tmp, true);
             if (!CSuccessResult.Success(Res))
                 return Res;
-            bool bKopieVorher = m_bKopie;
-            m_bKopie = true;
-            try
-            {
-                return ReadFrom(Version, Tmp);
-            }
-            finally
-            {
-                m_bKopie = bKopieVorher;
-            }
+            m_bCopy = true;
+            Res = ReadFrom(Version, Tmp);
+            m_bCopy = false;
+            return Res;
         }
     }
 

@@ -129,12 +129,13 @@ namespace WebServerBase.Assistenten
 
         public bool HabeErfolgreichenVerbindungstest()
         {
-            return m_ErfolgreicherVerbindungstest != null;
+            return GetErfolgreichenVerbindungstest() != null;
         }
 
+        /// <summary>The kept test, else one that has succeeded but is not kept yet (its status shows before its callback).</summary>
         internal CDatenaktualisierung_VerbindungstestBase GetErfolgreichenVerbindungstest()
         {
-            return m_ErfolgreicherVerbindungstest;
+            return m_ErfolgreicherVerbindungstest ?? GetAktualisierungen().OfType<CDatenaktualisierung_VerbindungstestBase>().FirstOrDefault(a => a.IstErfolgreich());
         }
 
         internal CDatenaktualisierung_Zugangsrecht m_Datenaktualisierung_Zugangsrecht

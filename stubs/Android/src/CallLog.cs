@@ -1,6 +1,7 @@
 // Stand-in for Android's call log (Android.Provider.CallLog.Calls, read through the content resolver as an
 // Android.Database.ICursor). This device's phone keeps the calls in memory; a call comes in when the device
-// (FormsHost's "call") or a test says so (SimulateCall).
+// (FormsHost's "call") or a test says so (SimulateCall). The content resolver's query here also serves the
+// calendar's events (CalendarContract.Events, Calendar.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,15 +2,24 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using FormsPlatform;
+using global::FenveLio.Wetter;
 using global::LibAuftrag.Base;
 using global::LibAuftrag.DocView;
 using global::LibAuftrag.HtmlWriter;
 using global::LibAuftrag.Pages;
+using global::LibAuftrag.Tab;
+using global::LibAuftrag.Wetter;
 using global::LibAuftrag.XMLElement;
 using global::ObbeNex.AcrIOReplacement;
 using global::ObbeNex.Base;
 using global::ObbeNex.HtmlHelper;
+using global::PelbeRen.Material.XMLElement;
+using global::PelbeRen.ZeitmgmtBase.XMLElement;
 using SkiaSharp;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace EnterpriseApplications.Tests.LibAuftrag
@@ -199,9 +208,9 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         class CMaterialWahl : CEdit_BautagebuchMaterialWahl
         {
             public CMaterialWahl(PageMaterialverbrauchEdit Edit) : base(Edit) { }
-            public CSuccessResult Waehle(global::PelbeRen.Material.XMLElement.XmlElementMaterial Artikel)
+            public CSuccessResult Waehle(XmlElementMaterial Artikel)
             {
-                m_Tab_MaterialWahl.m_FreieEingabe = new global::LibAuftrag.Tab.CGewaehltesMaterial(Artikel, null);
+                m_Tab_MaterialWahl.m_FreieEingabe = new CGewaehltesMaterial(Artikel, null);
                 return OnUpdateData().Result;
             }
         }
@@ -209,9 +218,9 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         class CMaschinenWahl : CEdit_BautagebuchMaschinenWahl
         {
             public CMaschinenWahl(PageMaschinenverbrauchEdit Edit) : base(Edit) { }
-            public CSuccessResult Waehle(global::PelbeRen.ZeitmgmtBase.XMLElement.XmlElementMaschinenItem Maschine)
+            public CSuccessResult Waehle(XmlElementMaschinenItem Maschine)
             {
-                m_Tab_MaschinenWahl.m_SelMat = new global::LibAuftrag.Tab.CGewaehlteMaschine(Maschine, null);
+                m_Tab_MaschinenWahl.m_SelMat = new CGewaehlteMaschine(Maschine, null);
                 return OnUpdateData().Result;
             }
         }
@@ -222,7 +231,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
         {
             CBautagebuchDoc Btb = GebuchtesBautagebuch(LadeAuftrag());
             var Edit = new PageMaterialverbrauchEdit(new CBautagebuchMaterialView(Btb), Btb.m_MaterialVerbrauch.GetList()[0]);
-            var Artikel = new global::PelbeRen.Material.XMLElement.XmlElementMaterial();
+            var Artikel = new XmlElementMaterial();
             (Artikel.m_XmlKurztext1.Value, Artikel.m_XmlKurztext2.Value, Artikel.m_XmlMasseinheit.Value) = ("Dachpfanne", "klassisch rot", "Stk");
 
             Assert.True(CSuccessResult.Success(new CMaterialWahl(Edit).Waehle(Artikel)));
@@ -231,7 +240,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
 
             // A master machine comes with its own (default) quantity, which the booking does not take over.
             var MaschinenEdit = new PageMaschinenverbrauchEdit(new CBautagebuchMaschinenView(Btb), Btb.m_MaschinenVerbrauch.GetList()[0]);
-            var Maschine = new global::PelbeRen.ZeitmgmtBase.XMLElement.XmlElementMaschinenItem();
+            var Maschine = new XmlElementMaschinenItem();
             (Maschine.m_XmlBezeichnung.Value, Maschine.m_XmlEinheit.Value) = ("Hubsteiger", "Tag");
             Assert.True(CSuccessResult.Success(new CMaschinenWahl(MaschinenEdit).Waehle(Maschine)));
             Assert.Equal("3 Tag Hubsteiger", MaschinenEdit.m_NewItem.m_DisplayText);
@@ -239,18 +248,11 @@ namespace EnterpriseApplications.Tests.LibAuftrag
 
         /// <summary>
         /// The test's UI thread: what the page posts to it (resumed awaits, errors of its async handlers) goes to the
-        /// platform's main-thread queue, as Device.BeginInvokeOnMainThread and animation frames do; Abarbeiten runs that
-        /// queue until it is quiet a while.
+        /// platform's main-thread queue, as Device.BeginInvokeOnMainThread and animation frames do; RunUntil runs it.
         /// </summary>
-        class CUIThread : System.Threading.SynchronizationContext
+        class CUIThread : SynchronizationContext
         {
-            public override void Post(System.Threading.SendOrPostCallback d, object state) => FormsPlatform.PlatformServices.Post(() => d(state));
-            public void Abarbeiten()
-            {
-                for (var Ruhe = System.Diagnostics.Stopwatch.StartNew(); Ruhe.ElapsedMilliseconds < 500; System.Threading.Thread.Sleep(10))
-                    if (FormsPlatform.PlatformServices.RunPending() > 0)
-                        Ruhe.Restart();
-            }
+            public override void Post(SendOrPostCallback d, object state) => PlatformServices.Post(() => d(state));
         }
 
         /// <summary>J58: a day deleted from the first of two weather rows (forecasts) of a diary; the rest stays.</summary>
@@ -260,33 +262,34 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             var Btb = new CBautagebuchDoc(LadeAuftrag());
             foreach (string Ort in new[] { "Freising", "Moosburg" })
             {
-                var Zeile = new global::LibAuftrag.Wetter.XmlAuftragWetterErgebnis { m_XmlStationName = { Value = Ort } };
-                Zeile.m_XmlItemArray.GetList().AddRange(new[] { new global::FenveLio.Wetter.XmlWetterErgebnisItem(), new global::FenveLio.Wetter.XmlWetterErgebnisItem() });
+                var Zeile = new XmlAuftragWetterErgebnis { m_XmlStationName = { Value = Ort } };
+                Zeile.m_XmlItemArray.GetList().AddRange(new[] { new XmlWetterErgebnisItem(), new XmlWetterErgebnisItem() });
                 Btb.m_XmlWetterArray.GetList().Add(Zeile);
             }
-            var Seite = new global::LibAuftrag.Wetter.PageWetterShow(new CBautagebuchView(Btb)) { IsPlatformEnabled = true };
+            var Seite = new PageWetterShow(new CBautagebuchView(Btb)) { IsPlatformEnabled = true };
             var Empfaenger = new object();
-            Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(Empfaenger, Xamarin.Forms.Page.AlertSignalName, (p, a) => a.SetResult(true));
-            var Vorher = System.Threading.SynchronizationContext.Current;
-            var UI = new CUIThread();
-            System.Threading.SynchronizationContext.SetSynchronizationContext(UI);
+            MessagingCenter.Subscribe<Page, AlertArguments>(Empfaenger, Page.AlertSignalName, (p, a) => a.SetResult(true));
+            var Vorher = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new CUIThread());
+            // The shown rows: four days, three once one is deleted and the page has loaded again.
+            int Tage() => AuftragEingabeTests.Alle<ListView>(Seite).Select(l => l.ItemsSource?.Cast<object>().Count() ?? 0).Sum();
             try
             {
-                ((Xamarin.Forms.IPageController)Seite).SendAppearing();
-                UI.Abarbeiten();
-                var Liste = AuftragEingabeTests.Alle<Xamarin.Forms.ListView>(Seite).Single(l => l.ItemsSource != null);
-                Seite.Execute(Liste.ItemsSource.Cast<global::FenveLio.Wetter.WetterItem>().First());
-                Xamarin.Forms.Image Loeschen = AuftragEingabeTests.Alle<Xamarin.Forms.Image>(Seite).Single(b => b.IsVisible && (b.Source as Xamarin.Forms.FileImageSource)?.File == "trash.png");
-                foreach (var Tap in Loeschen.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>())
+                ((IPageController)Seite).SendAppearing();
+                Assert.True(PlatformServices.RunUntil(() => Tage() == 4, TimeSpan.FromSeconds(30)));
+                var Liste = AuftragEingabeTests.Alle<ListView>(Seite).Single(l => l.ItemsSource != null);
+                Seite.Execute(Liste.ItemsSource.Cast<WetterItem>().First());
+                Image Loeschen = AuftragEingabeTests.Alle<Image>(Seite).Single(b => b.IsVisible && (b.Source as FileImageSource)?.File == "trash.png");
+                foreach (var Tap in Loeschen.GestureRecognizers.OfType<TapGestureRecognizer>())
                     Tap.SendTapped(Loeschen);
-                UI.Abarbeiten();
+                Assert.True(PlatformServices.RunUntil(() => Tage() == 3, TimeSpan.FromSeconds(30)));
 
                 Assert.Equal(new[] { 1, 2 }, Btb.m_XmlWetterArray.GetList().Select(z => z.m_XmlItemArray.GetList().Count));
             }
             finally
             {
-                System.Threading.SynchronizationContext.SetSynchronizationContext(Vorher);
-                Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(Empfaenger, Xamarin.Forms.Page.AlertSignalName);
+                SynchronizationContext.SetSynchronizationContext(Vorher);
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(Empfaenger, Page.AlertSignalName);
             }
         }
     }

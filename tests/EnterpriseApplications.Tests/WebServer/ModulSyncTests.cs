@@ -190,12 +190,15 @@ namespace EnterpriseApplications.Tests.WebServer
             public List<global::FenveLio.Wetter.WetterItem> Items => m_WetterItems;
         }
 
-        /// <summary>C: a new appointment is sent and comes back with the next download.</summary>
+        /// <summary>C/B5: a new appointment is sent and comes back with the next download, together with a change made at the server since the last download.</summary>
         [Fact]
         public async Task Termin_NewAppointmentComesBackFromTheServer()
         {
-            Sync("max", "geheim", (s, l) => { });
             new CTerminUpdateAtServerDoc().GetFile().DeleteIfExists();
+            new CTerminDoc(null).GetFile().DeleteIfExists();
+            Sync("max", "geheim", CAktualisierungDirect_Termin.AddTo);
+            string AmServer = Path.Combine(m_Data, "docs/XamTermine.xml");
+            File.WriteAllText(AmServer, File.ReadAllText(AmServer).Replace("Aufmaß Dach Müller", "Aufmaß Dach Maier"));
             var t = new XmlElementTermin();
             t.m_XmlZeitstempel.Value = CZeitstempelHelper.GetFromDateTime(new T_Datum(18, 12, 2026), new T_Zeit(9, 0, 0));
             t.m_XmlEnde.Value = new T_Zeit(10, 0, 0);
@@ -206,6 +209,7 @@ namespace EnterpriseApplications.Tests.WebServer
             var Doc = new CTerminDoc(null);
             await Doc.EnsureCache(new global::PelbeRen.Termine.Base.CMonatJahr(2026, 12), 1);
             Assert.Contains("Abnahme Rathaus", Doc.m_XmlData.GetList().Select(x => x.m_XmlAnlass.Value));
+            Assert.Contains("Aufmaß Dach Maier", Doc.m_XmlData.GetList().Select(x => x.m_XmlAnlass.Value));
         }
     }
 }

@@ -30,7 +30,14 @@ namespace PelbeRen.InterneMail.DocView
 
         public List<XmlElementInterneMailItem> GetDaten()
         {
-            List<XmlElementInterneMailItem> Liste = m_InterneMailDoc.GetAlleMails().OrderByDescending(m => m.m_XmlTimestamp.Value).ToList();
+            return m_InterneMailDoc.GetAlleMails().OrderByDescending(m => m.m_XmlTimestamp.Value).ToList();
+        }
+
+        /// <summary>A day heading on each row of the list as shown whose day differs from the row before.</summary>
+        static List<XmlElementInterneMailItem> SetzeUeberschriften(List<XmlElementInterneMailItem> Liste)
+        {
+            if (Liste == null)
+                return null;
             string LetzterTag = null;
             foreach (XmlElementInterneMailItem Item in Liste)
             {
@@ -51,6 +58,10 @@ namespace PelbeRen.InterneMail.DocView
         protected override CTabHeaderCtrlItem AddTabs(List<CTabHeaderCtrlItem> Array)
         {
             var Liste = new CTabHeaderCtrlItem_InterneMail(this, GetDaten());
+            // The headings are set after the chat and filter selection, on the rows that are shown.
+            var ListView = Liste.GetListView();
+            var Filter = ListView.m_Filter;
+            ListView.m_Filter = (Daten, cancelToken) => SetzeUeberschriften(Filter(Daten, cancelToken));
             m_Filter = m_Filter ?? new CTabHeaderCtrlItem_InterneMailFilter(this);
             Array.Add(Liste);
             Array.Add(m_Filter);

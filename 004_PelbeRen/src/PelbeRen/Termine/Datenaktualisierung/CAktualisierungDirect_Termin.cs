@@ -47,6 +47,9 @@ namespace PelbeRen.Termine.Datenaktualisierung
     /// </summary>
     public class CDatenaktualisierung_TerminUpdateAtServer : CDatenaktualisierungBase
     {
+        /// <summary>A change was accepted and written into the local appointment file.</summary>
+        public bool m_bAenderungUebernommen;
+
         public CDatenaktualisierung_TerminUpdateAtServer(CAssistentSchritt_DatenaktualisierungBase _Parent) : base(_Parent)
         {
         }
@@ -101,6 +104,7 @@ namespace PelbeRen.Termine.Datenaktualisierung
                         Res = CTerminDoc.UebernehmeAenderung(Item);
                         if (!CSuccessResult.Success(Res))
                             return Res;
+                        m_bAenderungUebernommen = true;
                     }
                     // Saved after each change, so an interrupted run does not send it twice.
                     Res = Doc.OnSaveDocumentNow();
@@ -141,6 +145,17 @@ namespace PelbeRen.Termine.Datenaktualisierung
         protected override bool HabeZugangsrecht()
         {
             return CZugangsrecht.Current.ZugangsInformation_Termine.m_MainZugang;
+        }
+
+        /// <summary>
+        /// An accepted change has rewritten the local file since the last download, so its write
+        /// time no longer tells the server what the phone has: the download then goes without it.
+        /// </summary>
+        protected override CDownloadTaskWebServer_Termine CreateDownloadTask()
+        {
+            CDownloadTaskWebServer_Termine DownloadTask = base.CreateDownloadTask();
+            DownloadTask.m_bOhneZeitstempel = m_ErstFortsetzenWennDieseBeendet.OfType<CDatenaktualisierung_TerminUpdateAtServer>().Any(u => u.m_bAenderungUebernommen);
+            return DownloadTask;
         }
 
         protected override CSuccessResult OnDataLoaded(CDownloadTaskWebServer_Termine DownloadTask)

@@ -13,6 +13,8 @@ namespace PelbeRen.Termine.DownloadTask
     public class CDownloadTaskWebServer_Termine : CDownloadTaskWebServer_MitDocZeitstempel
     {
         public CWebServerDataXml_Termine m_XmlData;
+        /// <summary>Sends no timestamp, so the server sends all its appointments.</summary>
+        public bool m_bOhneZeitstempel;
 
         protected override string GetCommand()
         {
@@ -28,7 +30,7 @@ namespace PelbeRen.Termine.DownloadTask
         {
             if (!base.InitHttpPostData(HttpPostDataEntityArray, ref Fehlermeldung))
                 return false;
-            AddUTCZeitstempel(new CTerminDoc(null), HttpPostDataEntityArray, bResetAll);
+            AddUTCZeitstempel(new CTerminDoc(null), HttpPostDataEntityArray, bResetAll || m_bOhneZeitstempel);
             return true;
         }
     }
