@@ -68,7 +68,7 @@ namespace PelbeRen.InterneMail.XMLElement
         public XmlElementValueList_ComplexData<XmlElementInterneMailDatei> m_XmlFotos = new XmlElementValueList_ComplexData<XmlElementInterneMailDatei>("FO", "IT");
         public XmlElementValueList_ComplexData<XmlElementInterneMailDatei> m_XmlDateien = new XmlElementValueList_ComplexData<XmlElementInterneMailDatei>("DA", "IT");
 
-        /// <summary>Day heading of the list card; set by the view when it sorts the list.</summary>
+        /// <summary>Day heading of the list card; set by the view on the rows as shown (after the filters).</summary>
         public string m_UeberschriftText { get; set; } = "";
         public bool m_IstUeberschriftSichtbar { get; set; }
 
