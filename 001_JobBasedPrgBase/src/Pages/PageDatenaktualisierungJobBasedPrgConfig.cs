@@ -57,8 +57,7 @@ namespace JobBasedPrgBase.Pages
 			}
 		}
 		/// <summary>
-		/// Returns the first tab as the start tab. This expects at least one tab, and an empty list
-		/// throws here.
+		/// Returns the first tab as the start tab, or null when no tabs were built.
 		/// </summary>
 		protected override ITabbedDialogBaseTab AddTabs(IList<ITabbedDialogBaseTab> Array)
 		{
@@ -66,7 +65,7 @@ namespace JobBasedPrgBase.Pages
 			{
 				Array.Add(TabItem);
 			}
-			return Array[0];
+			return Array.Count>0?Array[0]:null;
 		}
 		/// <summary>
 		/// Background jobs are updated before the network config is saved. The method stops early
