@@ -363,12 +363,12 @@ namespace LibAuftrag.DocView
             CGebuchtesMaterial NewItem = new CGebuchtesMaterial(Item);
             foreach (CGebuchtesMaterial AddItem in GebuchtesMaterialArray)
             {
-                // Every earlier similar entry gets this quantity added, and the new item is still
-                // appended below. A later similar item is also added into this one, so earlier
-                // entries carry running sums.
+                // The first earlier similar entry gets this quantity added, and no new item is
+                // appended.
                 if (AddItem.IstAehnlich(NewItem))
                 {
                     AddItem.m_GebuchteMenge += NewItem.m_GebuchteMenge;
+                    return;
                 }
             }
             GebuchtesMaterialArray.Add(NewItem);
@@ -401,6 +401,7 @@ namespace LibAuftrag.DocView
                 if (AddItem.IstAehnlich(NewItem))
                 {
                     AddItem.m_GebuchteMenge += NewItem.m_GebuchteMenge;
+                    return;
                 }
             }
             GebuchteMaschinenArray.Add(NewItem);
