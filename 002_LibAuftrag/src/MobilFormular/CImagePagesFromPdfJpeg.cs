@@ -40,6 +40,7 @@ namespace LibAuftrag.MobilFormular
                             Faktor = 1.0 * Width / Bm.Width;
                         if (Bm.Height > 0)
                             Faktor = Math.Min(Faktor, 1.0 * Height / Bm.Height);
+                        Bm.Dispose();
                     }
                     // Returns a new stream over the raw encoded bytes, not the decoded bitmap; the
                     // caller owns it.
