@@ -51,11 +51,7 @@ namespace LibAuftrag.Pages
                 }
             }
 
-            // Stored before the other checks, so the on/off state is already changed even if a
-            // later check returns an error.
-            CMultiUserOptions.m_bEnabled = m_Content_KonfigurationMultiUser.m_CheckMultiUser.IsChecked;
-
-            if (CMultiUserOptions.m_bEnabled)
+            if (m_Content_KonfigurationMultiUser.m_CheckMultiUser.IsChecked)
             {
                 // An empty field means no timed logout (0 minutes).
                 if (string.IsNullOrEmpty(m_Content_KonfigurationMultiUser.m_EntryLogoutDauer.m_Value))
@@ -100,6 +96,9 @@ namespace LibAuftrag.Pages
                 CMultiUserOptions.m_UserPwdLoggedIn = "";
                 CMultiUserOptions.m_UserNameLoggedIn = "";
             }
+
+            // Stored after the other checks, so the on/off state only changes when they all pass.
+            CMultiUserOptions.m_bEnabled = m_Content_KonfigurationMultiUser.m_CheckMultiUser.IsChecked;
 
             // Queued for saving in both cases, so an error returned earlier also skips this save.
             m_Parent.AddForSave(CMultiUserOptions.Current);
