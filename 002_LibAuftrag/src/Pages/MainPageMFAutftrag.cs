@@ -790,7 +790,8 @@ namespace LibAuftrag.Pages
                 }
 
                 //Die die im Datenserver Planer verplant sind dazutun
-                List<XmlElementBstPlaner> BstPlaner = m_BstPlaner.FindDoc(DatumMJ).m_XmlData.GetList();
+                CBstPlanerMonatDoc PlanerDoc = m_BstPlaner.FindDoc(DatumMJ);
+                List<XmlElementBstPlaner> BstPlaner = PlanerDoc != null ? PlanerDoc.m_XmlData.GetList() : new List<XmlElementBstPlaner>();
                 for (int i = 0; i < BstPlaner.Count; i++)
                 {
                     XmlElementBstPlaner BstPlanerItem = BstPlaner[i];
