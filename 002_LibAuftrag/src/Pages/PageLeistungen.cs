@@ -525,7 +525,7 @@ namespace LibAuftrag.Pages
       /// Counts finished and open items among shown rows; items with no entry in the latest diary
       /// count in neither, which m_bShowCheckboxes relies on.
       /// </summary>
-      protected virtual void AfterRenderText()
+      protected override void AfterRenderText()
       {
          m_CountAbgeschlossen = 0;
          m_CountOffen = 0;

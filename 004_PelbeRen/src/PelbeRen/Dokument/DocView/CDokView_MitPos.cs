@@ -109,11 +109,19 @@ namespace PelbeRen.Dokument.DocView
         }
 
         /// <summary>
+        /// Lets a page take what its lines depend on (such as counts) before each build of them.
+        /// </summary>
+        protected virtual void AfterRenderText()
+        {
+        }
+
+        /// <summary>
         /// Builds the lines anew (off the UI thread) and shows them.
         /// </summary>
         public async Task RenderTextNow()
         {
             double Breite = m_ListView.Width;
+            AfterRenderText();
             m_TextZeilenArray = await Task.Run(() => BuildTextZeilen(Breite));
             m_ListView.SetGesamtArray(m_TextZeilenArray);
         }
