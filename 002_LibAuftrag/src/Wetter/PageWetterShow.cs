@@ -98,7 +98,10 @@ namespace LibAuftrag.Wetter
         public override void Execute(WetterItem Item)
         {
             this.m_SelWetterItem = Item;
-            this.m_BtnDelete.IsVisible = (this.m_SelWetterItem != null);
+            if (this.m_BtnDelete != null)
+            {
+                this.m_BtnDelete.IsVisible = (this.m_SelWetterItem != null);
+            }
         }
         
         /// <summary>
