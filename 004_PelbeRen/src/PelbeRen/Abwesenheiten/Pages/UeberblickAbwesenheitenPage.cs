@@ -153,6 +153,7 @@ namespace PelbeRen.Abwesenheiten.Pages
             List <XmlElementAbwesenheit> Items2Filter = new List<XmlElementAbwesenheit>();
             // Replaced on every load so a reload does not add to the old totals.
             m_DataJePerson = new SortedDictionary<string, CAbwesenheitUeberblickDataJePerson>();
+            m_FehlermeldungLaden = CSuccessResult.OK(null);
             for (int nJahr = now.Jahr - 1; nJahr <= now.Jahr + 1; nJahr++)
             {
                 for (int nMonat = 1; nMonat <= 12; nMonat++)
