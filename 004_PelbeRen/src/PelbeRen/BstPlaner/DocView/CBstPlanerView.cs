@@ -169,9 +169,15 @@ namespace PelbeRen.BstPlaner.DocView
             // The list has to be filled before the start data is handled, because that handler may
             // search the list for an entry. The start data is cleared so it runs only once per
             // page.
-            AktualisiereListe();
-            m_StartData?.BehandleBstPlanerStart(this);
+            var StartData = m_StartData;
             m_StartData = null;
+            AktualisiereListeUndStarte(StartData);
+        }
+
+        private async void AktualisiereListeUndStarte(IBstPlanerWidgetStartApplicationWithData StartData)
+        {
+            await AktualisiereListeAsync();
+            StartData?.BehandleBstPlanerStart(this);
         }
 
         /// <summary>
@@ -179,6 +185,11 @@ namespace PelbeRen.BstPlaner.DocView
         /// list again. Since this is async void, any exceptions are not seen by the caller.
         /// </summary>
         async void AktualisiereListe()
+        {
+            await AktualisiereListeAsync();
+        }
+
+        private async Task AktualisiereListeAsync()
         {
             m_ListCtrl.ItemsSource = null;
             ShowListProgress();
