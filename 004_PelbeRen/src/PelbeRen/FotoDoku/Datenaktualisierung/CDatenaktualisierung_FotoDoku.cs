@@ -227,12 +227,11 @@ namespace PelbeRen.FotoDoku.Datenaktualisierung
           }
         }
       }
-      catch (Exception)
+      catch (Exception ex)
       {
-
+        return CSuccessResult.Fehler("AddFotoDoku fehlgeschlagen\n" + ex.Message);
       }
-      // Done is still sent when an exception interrupts the chunk loop, because that exception is
-      // swallowed.
+      // Done is sent only after every chunk was added without an exception.
       if (DoneFotoDoku(Item, ServerID, out ReturnValue) == null)
       {
         return CSuccessResult.Fehler("DoneFotoDoku fehlgeschlagen\n" + ReturnValue);
