@@ -33,6 +33,8 @@ namespace PelbeRen.FotoDoku.DocView
     {
         public const string strNeuZuordnen = "Neu zuordnen";
 
+        List<XmlElement_FotoDoku_SingleItem> m_RemovedSingleItems = new List<XmlElement_FotoDoku_SingleItem>();
+
         public CFotoDokuItemView_BearbeitenBase(CFotoDokuMainView _FotoDokuView, XmlElement_FotoDokuItem _Item) : base(_FotoDokuView, _Item)
         {
             m_strDocumentLockObject = "Foto-Dokumentation";
@@ -266,9 +268,9 @@ namespace PelbeRen.FotoDoku.DocView
                 return;
             }
 
-            // The files are deleted before the part is removed from the list, so Item still refers
-            // to them while they are deleted.
-            Item.DeleteFiles();
+            // The files are deleted only when the entry is saved, so the saved original keeps
+            // them until then.
+            m_RemovedSingleItems.Add(Item);
 
             m_Item.m_XmlSingleItemArray.GetList().RemoveAt(iIndex);
 
@@ -359,6 +361,10 @@ namespace PelbeRen.FotoDoku.DocView
                 // After a successful save the saved object becomes the reference for the next
                 // UpdateItem lookup, and a fresh copy becomes the working item; on failure both
                 // stay as they were.
+                foreach (var RemovedItem in m_RemovedSingleItems)
+                    RemovedItem.DeleteFiles();
+                m_RemovedSingleItems.Clear();
+
                 m_OriginalItem = m_Item;
                 m_Item = new XmlElement_FotoDokuItem(m_OriginalItem);
                 SetModified(false);
