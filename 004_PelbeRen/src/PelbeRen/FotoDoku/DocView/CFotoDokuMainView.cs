@@ -221,10 +221,13 @@ namespace PelbeRen.FotoDoku.DocView
                 OnItemAction(Item);
             }), bAnzeigenOnly ? "Anzeigen" : "Bearbeiten"));
 
-            options.Add(new CAction(new Command(() =>
+            if (!bAnzeigenOnly)
             {
-                OnRemove(Item);
-            }), "Löschen"));
+                options.Add(new CAction(new Command(() =>
+                {
+                    OnRemove(Item);
+                }), "Löschen"));
+            }
 
             var a = await CAction.SelectAction(options,this,"Option");
 
@@ -237,11 +240,18 @@ namespace PelbeRen.FotoDoku.DocView
         }
 
         /// <summary>
-        /// The returned save result is not awaited or checked here.
+        /// If saving fails, the list in memory already lacks the entry, so the view is closed
+        /// after the message.
         /// </summary>
-        void OnRemoveNow(XmlElement_FotoDokuItem Item)
+        async void OnRemoveNow(XmlElement_FotoDokuItem Item)
         {
-            UpdateItem(Item, null);
+            var Result = await UpdateItem(Item, null);
+            if (!CSuccessResult.Success(Result))
+            {
+                await DisplayAlert("Fehler", "Das Speichern ist fehlgeschlagen.", "OK");
+
+                await CloseNow();
+            }
         }
 
         protected override CDatenstandInfo GetDatenstandInfo()
