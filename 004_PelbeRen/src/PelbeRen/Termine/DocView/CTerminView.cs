@@ -340,7 +340,13 @@ namespace PelbeRen.Termine.DocView
             {
                 await GoTo(goToDatum);
 
-                foreach (CTerminListEntryBase b in m_TerminDataListe)
+                CTerminListe liste = new CTerminListe();
+                await Task.Run(async () =>
+                {
+                    await m_TerminDoc.BuildTerminDataListe(this, liste, GetSelectionStart(), GetSelectionEnde(), BeachteIchFilter());
+                } );
+
+                foreach (CTerminListEntryBase b in liste)
                 {
                     if (b is CTerminListEntry)
                     {
