@@ -15,6 +15,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
         #region CTabHeaderCtrlItem_BaseZeitUeberblick
         CUeberblickArrayZeitBase _UeberblickArray = null;
         Grid _DataContent;
+        readonly object _UeberblickLock = new object();
 
         CUeberblickArrayZeitBase m_UeberblickArray
         {
@@ -77,11 +78,16 @@ namespace PelbeRen.ZeitmgmtBase.Pages
             // thread, so UpdateUI is sent there.
             System.Threading.Tasks.Task.Run(() =>
             {
-                InitDataBk();
+                lock (_UeberblickLock)
+                {
+                    InitDataBk();
+                }
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                  
-                    UpdateUI();
+                    lock (_UeberblickLock)
+                    {
+                        UpdateUI();
+                    }
 
                 });
             });
