@@ -156,6 +156,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 				m_bHasData = true;
 				m_Latitude = Item.m_XmlLatitude.Value;
 				m_Longitude = Item.m_XmlLongitude.Value;
+				UpdateLabel();
 			}
 		}
 	}
