@@ -151,7 +151,6 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 
 			var strItem = Item.GetText();
 
-			var HasItemInEntry = false;
 			var sb = new StringBuilder();
 			// Entry text is assumed non-null here; an empty text splits to one empty part.
 			var list = this.m_ViewFreieEingabe.Text.Split(m_MultiSelTrenner);
@@ -161,17 +160,10 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 				{
 					CCommon.AppendText(sb, item, m_MultiSelTrenner.ToString());
 				}
-				else
-				{
-					HasItemInEntry = true;
-				}
 			}
 			if (Item.m_ListItemChecked)
 			{
-				if (!HasItemInEntry)
-				{
-					CCommon.AppendText(sb, strItem, m_MultiSelTrenner.ToString());
-				}
+				CCommon.AppendText(sb, strItem, m_MultiSelTrenner.ToString());
 			}
 
 			this.m_ViewFreieEingabe.Text = sb.ToString();
