@@ -133,8 +133,8 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 				{
 					var sb = new StringBuilder();
 
-					// Server updates missing either old or new data are not listed, even when
-					// visible.
+					// Server updates are listed when visible, also those that only add or only
+					// remove an entry.
 					if (item.m_XmlHasOldData.Value && item.m_XmlHasNewData.Value)
 					{
 						sb.Append("Änderung am Server ");
@@ -153,15 +153,25 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 						{
 							sb.Append(strOldData);
 						}
-
-						if (!string.IsNullOrEmpty(item.m_XmlFehlermeldungSyncServer.Value))
-						{
-							sb.Append("\n");
-							sb.Append(item.m_XmlFehlermeldungSyncServer.Value);
-						}
-
-						m_Data.Add(new CNotSyncItemStdZettel(sb.ToString(), item, this));
 					}
+					else if (item.m_XmlHasNewData.Value)
+					{
+						sb.Append("Hinzufügen am Server ");
+						sb.Append(GetItemText(item.m_XmlNewData!));
+					}
+					else if (item.m_XmlHasOldData.Value)
+					{
+						sb.Append("Lösche am Server ");
+						sb.Append(GetItemText(item.m_XmlOldData!));
+					}
+
+					if (!string.IsNullOrEmpty(item.m_XmlFehlermeldungSyncServer.Value))
+					{
+						sb.Append("\n");
+						sb.Append(item.m_XmlFehlermeldungSyncServer.Value);
+					}
+
+					m_Data.Add(new CNotSyncItemStdZettel(sb.ToString(), item, this));
 				}
 			}
 		}
@@ -182,6 +192,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 				if (await m_StdZettelView.DisplayAlert("Achtung", "Wirklich den Eintrag löschen?", "Ja", "Nein"))
 				{
 					await m_StdZettelView.OnLoeschen_DataUpdateAtServer(Item.m_UpdateAtServerItem!);
+					m_Data.Clear();
 					UpdateDataArray();
 				}
 			}
