@@ -389,7 +389,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
 
                             // Example: start 12:00 with regular end 15:30 gives 3.5 h; the pause
                             // is dropped when it is longer than this span.
-                            double OverAll = RegEndeZeit.Sub(m_StartZeit).GetTotalSeconds() / 3600.0;
+                            double OverAll = Math.Max(RegEndeZeit.Sub(m_StartZeit).GetTotalSeconds() / 3600.0, 0.0);
                             if (OverAll < m_Pause)
                             {
                                 m_Pause = 0;
