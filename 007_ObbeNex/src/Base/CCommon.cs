@@ -137,7 +137,7 @@ namespace ObbeNex.Base
 
         /// <summary>
         /// Joins the converted items with m_Separator. A value is wrapped in quotes only when it
-        /// holds the separator or the quote character. For example, with the defaults, a,"b"
+        /// holds the separator, the quote character or a backslash. For example, with the defaults, a,"b"
         /// becomes "a,\"b\"" including the outer quotes. An empty list gives an empty string.
         /// </summary>
         public String ConvertToString<T>(IList<T> Val, T_ConvertToStringFct<T> ConvFct)
@@ -151,7 +151,7 @@ namespace ObbeNex.Base
                 }
                 T item = Val[i];
                 String strValue = ConvFct(item);
-                if (strValue.IndexOfAny(new Char[] { this.m_Separator, this.m_Quote }) >= 0)
+                if (strValue.IndexOfAny(new Char[] { this.m_Separator, this.m_Quote, '\\' }) >= 0)
                 {
                     var strVal2 = new System.Text.StringBuilder(strValue);
                     // Backslashes must be doubled before the quotes are escaped. Otherwise the
