@@ -39,7 +39,7 @@ namespace ObbeNex.Base
 		}
 		public static DateTime GetLastWriteTimeUTC(this MFFSDirectory value)
 		{
-			return value.LastWriteTime;
+			return value.LastWriteTime.ToUniversalTime();
 		}
 	}
 
