@@ -28,6 +28,10 @@ namespace ObbeNex.Controls
         {
             // Suche
             m_CtrlSuchbegriff = CCommon.CreateEntry("");
+            if (m_InitialerFilter != null)
+            {
+                m_CtrlSuchbegriff.Text = m_InitialerFilter;
+            }
 
             // The search starts on every keystroke and again on Completed, so one edit can start
             // it twice.
