@@ -94,8 +94,8 @@ namespace WebServerBase.Assistenten
                     // each; at least three lines are required.
                     string[] lines = Text.Split('\n');
                     if (lines.Length <= 2) return CSuccessResult.Fehler("unbekanntes Format");
-                    if (!lines[0].Equals("MF Login")) return CSuccessResult.Fehler("unbekanntes Format");
-                    if (!lines[1].Equals("001")) return CSuccessResult.Fehler("unbekanntes Format");
+                    if (!lines[0].Trim().Equals("MF Login")) return CSuccessResult.Fehler("unbekanntes Format");
+                    if (!lines[1].Trim().Equals("001")) return CSuccessResult.Fehler("unbekanntes Format");
 
                     for (int li = 2; li < lines.Length; li++)
                     {
