@@ -205,6 +205,41 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             Assert.Equal("PLZ \"99999\" ist nicht in Geodatenbank enthalten.", Fehler);
         }
 
+        /// <summary>Two bookings of the same material on one work item show as one material with the summed quantity.</summary>
+        [Fact]
+        public void Leistung_GleichesMaterialZweimalGebucht_EineZeileMitSumme()
+        {
+            CMFAuftragDoc Auftrag = LadeAuftrag();
+            var Leistung = new XmlElementSingleLeistung();
+            Leistung.m_XmlLeistungGuid.Value = "{L-1}";
+            Auftrag.m_Data.m_Leistungen.m_XmlLeistungen.GetList().Add(Leistung);
+            CBautagebuchDoc Btb = GebuchtesBautagebuch(Auftrag);
+            Btb.m_MaterialVerbrauch.GetList()[0].m_XmlLeistungGuid.Value = "{L-1}";
+            var Nochmal = new XmlElementVerbrauchtesMaterial();
+            (Nochmal.m_XmlKurztext1.Value, Nochmal.m_XmlMasseinheit.Value, Nochmal.m_XmlVerbrauchteMenge.Value, Nochmal.m_XmlLeistungGuid.Value) = ("Biberschwanz", "Stk", 30, "{L-1}");
+            Btb.m_MaterialVerbrauch.GetList().Add(Nochmal);
+
+            var Gebucht = new CGebuchteZeitenMengenUndMaterialHelper(Leistung, new List<CBautagebuchDoc> { Btb }).GebuchtesMaterial;
+            Assert.Equal(150, Gebucht.Single().m_GebuchteMenge);
+        }
+
+        /// <summary>A weather row of a closed diary is tapped: there is no delete button to show.</summary>
+        [Fact]
+        public void Wetter_AbgeschlossenesBautagebuch_AntippenOhneFehler()
+        {
+            var Btb = new CBautagebuchDoc(LadeAuftrag());
+            Btb.m_XmlElement_Abgeschlossen.Value = true;
+            var Zeile = new XmlAuftragWetterErgebnis();
+            Zeile.m_XmlItemArray.GetList().Add(new XmlWetterErgebnisItem());
+            Btb.m_XmlWetterArray.GetList().Add(Zeile);
+            var Seite = new PageWetterShow(new CBautagebuchView(Btb));
+            ((IPageController)Seite).SendAppearing();
+            IEnumerable<WetterItem> Zeilen() => AuftragEingabeTests.Alle<ListView>(Seite).SelectMany(l => l.ItemsSource?.Cast<WetterItem>() ?? new WetterItem[0]);
+            Assert.True(PlatformServices.RunUntil(() => Zeilen().Any(), TimeSpan.FromSeconds(30)));
+            Seite.Execute(Zeilen().First());
+            Assert.DoesNotContain(AuftragEingabeTests.Alle<Image>(Seite), b => (b.Source as FileImageSource)?.File == "trash.png");
+        }
+
         class CMaterialWahl : CEdit_BautagebuchMaterialWahl
         {
             public CMaterialWahl(PageMaterialverbrauchEdit Edit) : base(Edit) { }

@@ -205,6 +205,21 @@ namespace EnterpriseApplications.Tests.PelbeRen
             Assert.Equal(1, Geladen.GetCountNotSync());
         }
 
+        /// <summary>A photo taken out of an entry on its edit page stays on the device until the entry is saved.</summary>
+        [Fact]
+        public async Task RemovedPhotoStaysUntilTheEntryIsSaved()
+        {
+            var (Doc, _) = await Speichere();
+            var Edit = new CFotoDokuItemView_Bearbeiten(new CMainView(Doc), Doc.m_FotoDoku.GetList().Single());
+            var Bild = Doc.m_FotoDoku.GetList().Single().m_XmlSingleItemArray.GetList().Single(t => t.HasFoto);
+            Edit.OnRemoveNow(Bild);
+            Assert.True(File.Exists(Bild.m_ImageFilename));
+
+            Assert.True(CSuccessResult.Success(await Edit.SaveItem()));
+            Assert.False(File.Exists(Bild.m_ImageFilename));
+            Assert.Equal(4, Doc.m_FotoDoku.GetList().Single().m_XmlSingleItemArray.GetList().Count);
+        }
+
         [Fact]
         public async Task RejectedChunkStopsTheUploadBeforeDone_AndTheEntryKeepsTheServerError()
         {
