@@ -158,10 +158,10 @@ namespace LibAuftrag.MobilFormular
             if (item is CPDFMobilFormularItem_Unterschrift)
                 return true;
 
-            m_Doc.m_FormularItemArray.GetCountUnterschriften(out var Unterschrieben, out var NichtUnterschrieben);
-            // The user is asked only when the form is partly signed. If every field is signed, or
-            // none is, existing signatures are cleared without a prompt.
-            if ((Unterschrieben > 0) && (NichtUnterschrieben > 0))
+            m_Doc.m_FormularItemArray.GetCountUnterschriften(out var Gesamt, out var Unterschrieben);
+            // The user is asked as soon as one signature field is signed; with none signed there
+            // is nothing to clear.
+            if ((Gesamt > 0) && (Unterschrieben > 0))
             {
                 if (!await DisplayAlert("Achtung", "Unterschriften werden gelöscht und müssen erneut eingegeben werden!", "Ja", "Nein"))
                     return false;
