@@ -76,15 +76,15 @@ namespace JobBasedPrgBase.Pages
 		{
 			if (m_bSyncExists == true)
 			{
-				return IxdaTor.m_GetGreenColor;
+				return CColors.m_GetGreenColor;
 			}
 			else if (m_bIsMobilePath == false)
 			{
-				return IxdaTor.m_ColorForeground;
+				return CColors.m_ColorForeground;
 			}
 			else
 			{
-				return IxdaTor.m_GetBlueColor;
+				return CColors.m_GetBlueColor;
 			}
 		}
 		public virtual FontAttributes GetDisplayNameFontAttribute()

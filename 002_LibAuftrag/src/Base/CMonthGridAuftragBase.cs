@@ -52,7 +52,7 @@ namespace LibAuftrag.Base
                                 {
                                     // On cells with the blue background the marker is drawn light
                                     // grey so it stays visible.
-                                    paintHabeDaten.Color = (Item.m_BGColor == ObbeNex.Base.IxdaTor.m_MFBlau ? Color.LightGray : Clr).ToSKColor();
+                                    paintHabeDaten.Color = (Item.m_BGColor == ObbeNex.Base.CColors.m_MFBlau ? Color.LightGray : Clr).ToSKColor();
                                     SKRect Rect = GetCellRect(iLn, iCl, Item);
 
                                     //Recht Oben groß 1/5

@@ -117,7 +117,7 @@ namespace LibAuftrag.DocView
                         WidthRequest = 2000,
                         HeightRequest = 2000,
                         Source = m_HtmlWebViewSource,
-                        BackgroundColor = IxdaTor.m_ColorWindowBackground
+                        BackgroundColor = CColors.m_ColorWindowBackground
                     };
                 }
                 return _HtmlContentView;

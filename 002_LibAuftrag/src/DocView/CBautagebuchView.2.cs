@@ -11,7 +11,7 @@ using WebServerBase.Zugriffsrechte;
 using Xamarin.Forms;
 using ObbeNex.Pages;
 using static LibAuftrag.Base.CAuftragImageSourceFromName;
-using static ObbeNex.Base.IxdaTor;
+using static ObbeNex.Base.CColors;
 using static ObbeNex.AssistentBase.CAssistentMainPage;
 using System.Threading.Tasks;
 using PelbeRen.ZeitmgmtBase.XMLElement;
@@ -146,7 +146,7 @@ namespace LibAuftrag.DocView
                 if (bEnable)
                 {
                     CShortcutImage btn = AddShortcutImageButton("Film.png", new Action(OnToggleRegiemodus));
-                    btn.BackgroundColor = m_Bautagebuch.m_bRegiemodus ? m_Orange : IxdaTor.m_MenuBtnBk;
+                    btn.BackgroundColor = m_Bautagebuch.m_bRegiemodus ? m_Orange : CColors.m_MenuBtnBk;
                 }
 
                 // The sign button is hidden in time-and-material mode and after closing, so

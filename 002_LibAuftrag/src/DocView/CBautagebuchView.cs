@@ -22,7 +22,7 @@ namespace LibAuftrag.DocView
         internal CHinweisRegiestundenBase (CBautagebuchDoc _Bautagebuch)
         {
             m_Bautagebuch = _Bautagebuch;
-            BorderColor = IxdaTor.m_MFBlau ;
+            BorderColor = CColors.m_MFBlau ;
             Content = (m_Label = CCommon.CreateLabel(""));
             m_Label.HorizontalTextAlignment = TextAlignment.Center;
             m_Label.VerticalTextAlignment = TextAlignment.Center;
@@ -56,10 +56,10 @@ namespace LibAuftrag.DocView
             IsVisible = m_Bautagebuch.m_bRegiemodus || m_Bautagebuch.HabeRegiearbeiten();
             // Colours swap with the mode: extra work gives an orange border on a transparent
             // frame, contract work a blue border on menu colour.
-            m_Label.TextColor = m_Bautagebuch.m_bRegiemodus ? IxdaTor.m_MenuBk : IxdaTor.m_MenuBtnText;
-            BackgroundColor = !m_Bautagebuch.m_bRegiemodus ? IxdaTor.m_MenuBk : Color.Transparent; 
-            m_Label.BackgroundColor = m_Bautagebuch.m_bRegiemodus ? IxdaTor.m_ColorWindowBackground : IxdaTor.m_MenuBk;
-            BorderColor = m_Bautagebuch.m_bRegiemodus ? CBautagebuchView.m_Orange : IxdaTor.m_MFBlau;
+            m_Label.TextColor = m_Bautagebuch.m_bRegiemodus ? CColors.m_MenuBk : CColors.m_MenuBtnText;
+            BackgroundColor = !m_Bautagebuch.m_bRegiemodus ? CColors.m_MenuBk : Color.Transparent; 
+            m_Label.BackgroundColor = m_Bautagebuch.m_bRegiemodus ? CColors.m_ColorWindowBackground : CColors.m_MenuBk;
+            BorderColor = m_Bautagebuch.m_bRegiemodus ? CBautagebuchView.m_Orange : CColors.m_MFBlau;
             m_Label.Text = GetHinweistext();
         }
 

@@ -139,7 +139,7 @@ namespace LibAuftrag.MobilFormular
         public virtual SKColor GetColorRahmenEditItems()
         // ---------------------------------------------------
         {
-            return IxdaTor.m_MFBlau.ToSKColor();
+            return CColors.m_MFBlau.ToSKColor();
         }
 
         // ---------------------------------------------------

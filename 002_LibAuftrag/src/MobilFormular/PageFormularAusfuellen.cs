@@ -32,7 +32,7 @@ namespace LibAuftrag.MobilFormular
 
             m_Content = new StackLayout()
             {
-                BackgroundColor = IxdaTor.m_ColorWindowBackground,
+                BackgroundColor = CColors.m_ColorWindowBackground,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
             };
@@ -95,7 +95,7 @@ namespace LibAuftrag.MobilFormular
                         Style = SKPaintStyle.Stroke,
                         StrokeCap = SKStrokeCap.Round,
                         StrokeJoin = SKStrokeJoin.Round,
-                        Color = IxdaTor.m_GetVioletColor.ToSKColor(),
+                        Color = CColors.m_GetVioletColor.ToSKColor(),
                         StrokeWidth = 2 * extraDPi,
                     };
                     canvas.DrawRect(rcDraw, paintRect0);

@@ -69,7 +69,7 @@ namespace LibAuftrag.MobilFormular
             if (!m_bKannEditieren)
                 return SKColors.Black;
 
-            return IxdaTor.m_MFBlau.ToSKColor();
+            return CColors.m_MFBlau.ToSKColor();
         }
 
         // ---------------------------------------------------

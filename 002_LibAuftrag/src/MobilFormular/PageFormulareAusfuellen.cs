@@ -65,8 +65,8 @@ namespace LibAuftrag.MobilFormular
                 // Green only when the form was edited and fully signed. Opening it alone does not
                 // count.
                 var bAusgefuellt = Doc.m_bWurdeEditiert && Doc.m_FormularItemArray.m_bAllesUnterschrieben;
-                lbl.TextColor = bAusgefuellt ? IxdaTor.m_GetGreenColor : IxdaTor.m_ColorForeground;
-                Image imgEdit = new Image { BackgroundColor = IxdaTor.m_MFBlau, WidthRequest = CCommon.DefaultIconSize, HeightRequest = CCommon.DefaultIconSize, Aspect = Aspect.AspectFit, Source = ObbeNex.ValueConverter.GetImageSourceFromName.Current.GetImageSource("ic_edit.png") };
+                lbl.TextColor = bAusgefuellt ? CColors.m_GetGreenColor : CColors.m_ColorForeground;
+                Image imgEdit = new Image { BackgroundColor = CColors.m_MFBlau, WidthRequest = CCommon.DefaultIconSize, HeightRequest = CCommon.DefaultIconSize, Aspect = Aspect.AspectFit, Source = ObbeNex.ValueConverter.GetImageSourceFromName.Current.GetImageSource("ic_edit.png") };
                 var sl_H = new StackLayout() { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = Color.Transparent, Spacing = 20 };
                 sl_H.Children.Add(imgEdit);
                 sl_H.Children.Add(lbl);

@@ -87,7 +87,7 @@ namespace LibAuftrag.NFC
                         // Listening starts at once when NFC is available and enabled; the button
                         // is added but stays hidden until made visible elsewhere.
                         OnScanneNFC();
-                        Parent.Children.Add(new BoxView() { Color = ObbeNex.Base.IxdaTor.m_MFBlau, HeightRequest = 2 });
+                        Parent.Children.Add(new BoxView() { Color = ObbeNex.Base.CColors.m_MFBlau, HeightRequest = 2 });
                         Parent.Children.Add(m_LblWarteAufNFCTag);
                         m_LblWarteAufNFCTag.IsVisible = true;
                         Parent.Children.Add(m_BtnStarteNFCListening);

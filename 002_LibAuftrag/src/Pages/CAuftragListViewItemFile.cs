@@ -156,7 +156,7 @@ namespace LibAuftrag.Pages
                 m_LastOpened != null &&
                 m_LastOpened < this.GetFileLastWriteTime())
             {
-                return IxdaTor.m_GetRedColor;// neue Datei nach dem letzten Oeffnen
+                return CColors.m_GetRedColor;// neue Datei nach dem letzten Oeffnen
             }
 
             if (BinVorarbeiter())
@@ -167,21 +167,21 @@ namespace LibAuftrag.Pages
                     int CountSync = GetCountTagebuecherAm(m_SyncInfoTagebuecher, m_AnzeigeFuerDatum);
                     // In the per-day view only diaries created on that date count. Example: 3
                     // diaries that day, 2 synced, gives blue.
-                    if (Count == 0) { return IxdaTor.m_ColorForeground; }
-                    if (Count == CountSync) { return IxdaTor.m_GetGreenColor; }
+                    if (Count == 0) { return CColors.m_ColorForeground; }
+                    if (Count == CountSync) { return CColors.m_GetGreenColor; }
                 }
                 else
                 {
-                    if (m_CountTagebuecher == 0) { return IxdaTor.m_ColorForeground; }
-                    if (m_CountTagebuecher == m_CountSyncTagebuecher) { return IxdaTor.m_GetGreenColor; }
+                    if (m_CountTagebuecher == 0) { return CColors.m_ColorForeground; }
+                    if (m_CountTagebuecher == m_CountSyncTagebuecher) { return CColors.m_GetGreenColor; }
                 }
             }
             else
             {
-                if (m_LastOpened == null) { return IxdaTor.m_ColorForeground; }
-                return IxdaTor.m_GetGreenColor;
+                if (m_LastOpened == null) { return CColors.m_ColorForeground; }
+                return CColors.m_GetGreenColor;
             }
-            return IxdaTor.m_GetBlueColor;
+            return CColors.m_GetBlueColor;
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace LibAuftrag.Pages
 
         public override Xamarin.Forms.Color GetDisplayNameColor()
         {
-            return IxdaTor.m_ColorForeground;
+            return CColors.m_ColorForeground;
         }
 
         public override Xamarin.Forms.FontAttributes GetDisplayNameFontAttribute()

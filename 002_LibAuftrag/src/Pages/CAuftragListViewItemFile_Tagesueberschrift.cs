@@ -53,7 +53,7 @@ namespace LibAuftrag.Pages
         {
             if (!LiegtInVergangenheit())
             {
-                return IxdaTor.m_MFBlau;
+                return CColors.m_MFBlau;
             }
             else
             {

@@ -85,9 +85,9 @@ namespace LibAuftrag.Pages
         {
             if (!HasSyncOrEmail())
             {
-                return IxdaTor.m_ColorForeground;
+                return CColors.m_ColorForeground;
             }
-            return IxdaTor.m_GetGreenColor;
+            return CColors.m_GetGreenColor;
         }
 
         /// <summary>

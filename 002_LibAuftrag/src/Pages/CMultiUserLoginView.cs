@@ -34,7 +34,7 @@ namespace LibAuftrag.Pages
             m_Parent = _Parent;
             NFCHelper = new CBehandleNFCTagHelper_MultiUserLoginView(this);
             
-            StackLayout Main = new StackLayout() { Orientation = StackOrientation.Vertical, VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = IxdaTor.m_ColorWindowBackground };
+            StackLayout Main = new StackLayout() { Orientation = StackOrientation.Vertical, VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = CColors.m_ColorWindowBackground };
 
             CToolbarWithMenuAndTitle Toolbar = new CToolbarWithMenuAndTitle(m_Parent)
             {
@@ -45,7 +45,7 @@ namespace LibAuftrag.Pages
 
             Main.Children.Add(Toolbar.GetMainView());
 
-            StackLayout m_StackLayoutMain = new StackLayout() { Padding = 10, Orientation = StackOrientation.Vertical, VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = IxdaTor.m_ColorWindowBackground };
+            StackLayout m_StackLayoutMain = new StackLayout() { Padding = 10, Orientation = StackOrientation.Vertical, VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand, BackgroundColor = CColors.m_ColorWindowBackground };
             Main.Children.Add(m_StackLayoutMain);
 
             // Login is offered only for web-server connections; otherwise just a notice is shown.
@@ -73,7 +73,7 @@ namespace LibAuftrag.Pages
             else
             {
                 Label EditLogin = CCommon.CreateTextLabel("Es werden nur Verbindungen via MF WebServer unterstützt.");
-                EditLogin.TextColor = IxdaTor.m_GetRedColor;
+                EditLogin.TextColor = CColors.m_GetRedColor;
                 m_StackLayoutMain.Children.Add(EditLogin);
             }
 

@@ -1067,7 +1067,7 @@ namespace LibAuftrag.Pages
         //****************************************************************
         internal bool HabeAnzeigeFuer(T_Datum Datum, out Color Clr)
         {
-            Clr = IxdaTor.m_MFBlau;
+            Clr = CColors.m_MFBlau;
 
             //Aus Datei-Liste nehmen
             foreach (CAuftragListViewItemFile AuftragItem in m_AlleAuftraege)
@@ -1113,7 +1113,7 @@ namespace LibAuftrag.Pages
                         {
                             if (Item.m_XmlDatum.Value.Compare(Datum) != 0) continue;
 
-                            Clr = IxdaTor.m_GetGreenColor;
+                            Clr = CColors.m_GetGreenColor;
                             return true;
                         }
                     }

@@ -58,7 +58,7 @@ namespace LibAuftrag.Pages
 
         static void AddFormattedTextLine(FormattedString strFormattedText, String Text)
         {
-            AddFormattedTextLine(strFormattedText, Text, IxdaTor.m_ColorForeground);
+            AddFormattedTextLine(strFormattedText, Text, CColors.m_ColorForeground);
         }
 
         /// <summary>
@@ -192,7 +192,7 @@ namespace LibAuftrag.Pages
         {
             // Red marks a booking above plan, e.g. 12.50 / 10.00 h; equal values stay in the
             // normal colour.
-            Color clrText = (Gebucht > Soll) ? Color.Red : IxdaTor.m_ColorForeground;
+            Color clrText = (Gebucht > Soll) ? Color.Red : CColors.m_ColorForeground;
             AddFormattedTextLine(strFormattedText, String.Format("{0}: {1:0.00} / {2:0.00} {3}", Title, Gebucht, Soll, Einheit), clrText);
         }
         internal static void AddMenge(FormattedString strFormattedText, String Title, double Gebucht, String Einheit)

@@ -285,15 +285,15 @@ namespace LibAuftrag.Pages
             MengenText = "erledigt";
          }
 
-         Xamarin.Forms.Color FarbText = IxdaTor.m_ColorForeground;
+         Xamarin.Forms.Color FarbText = CColors.m_ColorForeground;
          // Overrun wins over finished: an item done with 12 of 10 hours is red, not green.
          if (IstMenge > SollMenge || GebuchteStd > GebuchteSollStunden)
          {
-            FarbText = IxdaTor.m_GetRedColor;
+            FarbText = CColors.m_GetRedColor;
          }
          else if (itemKurztext is not null && itemKurztext.m_XmlLeistungErledigt.Value)
          {
-            FarbText = IxdaTor.m_GetGreenColor;
+            FarbText = CColors.m_GetGreenColor;
          }
 
          if (m_bShowCheckboxes && !string.IsNullOrWhiteSpace(MengenText))

@@ -216,8 +216,8 @@ namespace LibAuftrag.Pages
 			Label _Label = AddStartTextBold(strTitle);
 			_Label.FontSize = PageWithStartButtonsHelper.DefaultButtonFontSize;
 			_Label.HorizontalTextAlignment = TextAlignment.Center;
-			_Label.TextColor = IxdaTor.m_MenuBtnText;
-			_Label.BackgroundColor = IxdaTor.m_MenuBk;
+			_Label.TextColor = CColors.m_MenuBtnText;
+			_Label.BackgroundColor = CColors.m_MenuBk;
 
 			foreach (CBautagebuchListViewItemFile btbFile in ArbeitsDokus)
 			{

@@ -430,7 +430,7 @@ namespace FenveLio.Wetter
                             OnSelProvider(Provider.m_XmlName.Value);
                         }, NeuSetzen);
                 }
-                m_Menu.Add(new BoxView { Color = IxdaTor.m_MFBlau, HeightRequest = 2 });
+                m_Menu.Add(new BoxView { Color = CColors.m_MFBlau, HeightRequest = 2 });
             }
 
         }

@@ -28,9 +28,9 @@ namespace ObbeNex.AlmeNo
 
 			m_Slider = new Slider {
 				HorizontalOptions = LayoutOptions.FillAndExpand,
-				ThumbColor = IxdaTor.m_MFBlau,
-				MinimumTrackColor = IxdaTor.m_MFBlau,
-				MaximumTrackColor = IxdaTor.m_ColorForeground,
+				ThumbColor = CColors.m_MFBlau,
+				MinimumTrackColor = CColors.m_MFBlau,
+				MaximumTrackColor = CColors.m_ColorForeground,
 				Minimum = 0,
 				Maximum = 100
 			};
@@ -82,7 +82,7 @@ namespace ObbeNex.AlmeNo
 			sb.AppendFormat(" {0}x{1}", m_OriginalGroesse.Width, m_OriginalGroesse.Height);
 			sb.AppendFormat(" -> {0}x{1}", m_NeueGroesse.Width, m_NeueGroesse.Height);
 
-			m_Label.TextColor = HabeGueltigeNeueGroesse() ? IxdaTor.m_ColorForeground : IxdaTor.m_GetRedColor;
+			m_Label.TextColor = HabeGueltigeNeueGroesse() ? CColors.m_ColorForeground : CColors.m_GetRedColor;
 			m_Label.Text = sb.ToString();
 		}
 

@@ -17,7 +17,7 @@ namespace ObbeNex.Base
 
         public static Label CreateLabel(string Text)
         {
-            return new Label { Text = Text, FontSize = DefaultCtrlFontSize, TextColor = IxdaTor.m_ColorForeground, VerticalTextAlignment = TextAlignment.Center };
+            return new Label { Text = Text, FontSize = DefaultCtrlFontSize, TextColor = CColors.m_ColorForeground, VerticalTextAlignment = TextAlignment.Center };
         }
 
         public static Label CreateTextLabel(string Text)
@@ -36,27 +36,27 @@ namespace ObbeNex.Base
 
         public static LabelButton CreateTextLabelButton(string Text, Action cmd = null)
         {
-            var lbl = new LabelButton { Text = Text, FontSize = DefaultCtrlFontSize, TextColor = IxdaTor.m_ColorForeground, VerticalTextAlignment = TextAlignment.Center };
+            var lbl = new LabelButton { Text = Text, FontSize = DefaultCtrlFontSize, TextColor = CColors.m_ColorForeground, VerticalTextAlignment = TextAlignment.Center };
             if (cmd != null) lbl.Command = new Command(cmd);
             return lbl;
         }
 
         public static Button CreateButton(string Text, Action cmd)
         {
-            var Btn = new Button { Text = Text, FontSize = DefaultCtrlFontSize, BackgroundColor = IxdaTor.m_BtnBk, TextColor = IxdaTor.m_BtnText, CornerRadius = 5 };
+            var Btn = new Button { Text = Text, FontSize = DefaultCtrlFontSize, BackgroundColor = CColors.m_BtnBk, TextColor = CColors.m_BtnText, CornerRadius = 5 };
             if (cmd != null) Btn.Clicked += (s, e) => cmd();
             return Btn;
         }
 
         public static CMyEntry CreateEntry(string Text)
         {
-            return new CMyEntry { Text = Text, FontSize = DefaultCtrlFontSize, TextColor = IxdaTor.m_ColorForeground, BackgroundColor = IxdaTor.m_ColorWindowBackground, HorizontalOptions = LayoutOptions.FillAndExpand };
+            return new CMyEntry { Text = Text, FontSize = DefaultCtrlFontSize, TextColor = CColors.m_ColorForeground, BackgroundColor = CColors.m_ColorWindowBackground, HorizontalOptions = LayoutOptions.FillAndExpand };
         }
 
         public static CShortcutImage CreateShortcutImage(string ImgRes, Command cmd)
         {
             var img = new CShortcutImage();
-            img.BackgroundColor = IxdaTor.m_MenuBk;
+            img.BackgroundColor = CColors.m_MenuBk;
             img.SetShortcutImage(ImgRes);
             img.Command = cmd;
             return img;
@@ -70,7 +70,7 @@ namespace ObbeNex.Base
         public static CShortcutImage CreateShortcutImage(ImageSource ImgSrc, Action cmd = null)
         {
             var img = new CShortcutImage();
-            img.BackgroundColor = IxdaTor.m_MenuBk;
+            img.BackgroundColor = CColors.m_MenuBk;
             img.Source = ImgSrc;
             if (cmd != null) img.Command = new Command(cmd);
             return img;

@@ -299,8 +299,8 @@ namespace ObbeNex.Base
 
         public CToolbar()
         {
-            m_ShortcutContainer = new StackLayout { Orientation = StackOrientation.Horizontal, BackgroundColor = IxdaTor.m_MenuBk };
-            m_ScrollView = new ScrollView { Orientation = ScrollOrientation.Horizontal, BackgroundColor = IxdaTor.m_MenuBk, HorizontalOptions = LayoutOptions.FillAndExpand, Content = m_ShortcutContainer };
+            m_ShortcutContainer = new StackLayout { Orientation = StackOrientation.Horizontal, BackgroundColor = CColors.m_MenuBk };
+            m_ScrollView = new ScrollView { Orientation = ScrollOrientation.Horizontal, BackgroundColor = CColors.m_MenuBk, HorizontalOptions = LayoutOptions.FillAndExpand, Content = m_ShortcutContainer };
         }
 
         public virtual View GetMainView()
@@ -335,10 +335,10 @@ namespace ObbeNex.Base
         public LabelButton CreateShortcutTextButton(String Text, Action cmd = null)
         {
             var lbl = CCommon.CreateTextLabelButton(Text, cmd);
-            lbl.TextColor = IxdaTor.m_MenuBtnText;
+            lbl.TextColor = CColors.m_MenuBtnText;
             lbl.FontSize *= 1.5;
             lbl.FontAttributes = FontAttributes.Bold;
-            lbl.BackgroundColor = IxdaTor.m_MenuBk;
+            lbl.BackgroundColor = CColors.m_MenuBk;
             return lbl;
         }
         public void AddShortcutImageButton(ref CShortcutImage Btn, String _ImgRes, Action cmd = null)
@@ -447,12 +447,12 @@ namespace ObbeNex.Base
                 m_Parent.StartNewPage(new ObbeNex.Pages.CWichtigeInformationAnAnwenderView(_Parent), true);
             });
             m_WichtigeInformationAnAnwenderIcon.IsVisible = false;
-            m_RightShortcutContainer = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.End, BackgroundColor = IxdaTor.m_MenuBk };
+            m_RightShortcutContainer = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.End, BackgroundColor = CColors.m_MenuBk };
             m_RightShortcutContainer.Children.Add(m_WichtigeInformationAnAnwenderIcon);
             m_RightShortcutContainer.Children.Add(m_MenuButton);
             m_CenterContainer = new StackLayout();
             m_CenterContainer.Orientation = StackOrientation.Vertical;
-            m_CenterContainer.BackgroundColor = IxdaTor.m_MenuBk;
+            m_CenterContainer.BackgroundColor = CColors.m_MenuBk;
             m_CenterContainer.HorizontalOptions = LayoutOptions.CenterAndExpand;
             m_CenterContainer.VerticalOptions = LayoutOptions.Fill;
             // Three columns: left shortcuts and the right container size to their content, and the
@@ -462,7 +462,7 @@ namespace ObbeNex.Base
             m_MainContainer.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             m_MainContainer.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             m_MainContainer.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-            m_MainContainer.BackgroundColor = IxdaTor.m_MenuBk;
+            m_MainContainer.BackgroundColor = CColors.m_MenuBk;
             m_MainContainer.HorizontalOptions = LayoutOptions.FillAndExpand;
             m_MainContainer.Children.Add(this.m_ShortcutContainer, 0, 0);
             m_MainContainer.Children.Add(this.m_CenterContainer, 1, 0);
@@ -608,8 +608,8 @@ namespace ObbeNex.Base
             var Res = CCommon.CreateLabel("_");
             Res.FontSize = CProgrammKonfigurationBase.GetAnzeigeGroesse(DefaultTitleFontSize);
             Res.LineBreakMode = LineBreakMode.MiddleTruncation;
-            Res.BackgroundColor = IxdaTor.m_MenuBk;
-            Res.TextColor = IxdaTor.m_MenuBtnText;
+            Res.BackgroundColor = CColors.m_MenuBk;
+            Res.TextColor = CColors.m_MenuBtnText;
             Res.HorizontalOptions = LayoutOptions.CenterAndExpand;
             Res.VerticalOptions = LayoutOptions.Fill;
             Res.HorizontalTextAlignment = TextAlignment.Center;

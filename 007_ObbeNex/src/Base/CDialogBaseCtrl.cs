@@ -67,8 +67,8 @@ namespace ObbeNex.Base
                     Content = new ScrollView { Content = m_MainContent, VerticalOptions = LayoutOptions.FillAndExpand };
                 m_MainView = new Frame
                 {
-                    BorderColor = IxdaTor.m_MFBlau,
-                    BackgroundColor = IxdaTor.m_ColorWindowBackground,
+                    BorderColor = CColors.m_MFBlau,
+                    BackgroundColor = CColors.m_ColorWindowBackground,
                     CornerRadius = 5,
                     Margin = 8,
                     Padding = 6,

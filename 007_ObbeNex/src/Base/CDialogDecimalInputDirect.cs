@@ -131,7 +131,7 @@ namespace ObbeNex.Base
 
             private View CreateTaste(string Taste)
             {
-                var Btn = new Button { Text = Taste, FontSize = CCommon.DefaultCtrlFontSize, BackgroundColor = IxdaTor.m_BtnBk, TextColor = IxdaTor.m_BtnText };
+                var Btn = new Button { Text = Taste, FontSize = CCommon.DefaultCtrlFontSize, BackgroundColor = CColors.m_BtnBk, TextColor = CColors.m_BtnText };
                 Btn.Clicked += (s, e) =>
                 {
                     if (CanPressKey(m_ValueText, Taste, m_Parent.m_AnzahlNachkommastellen))
@@ -143,7 +143,7 @@ namespace ObbeNex.Base
             /// <summary>An extra key with a proposed value (e.g. the quantity still open): pressing it takes the value over.</summary>
             public View CreateZusatzButton(string Wert)
             {
-                var Btn = new Button { Text = Wert, FontSize = CCommon.DefaultCtrlFontSize, BackgroundColor = IxdaTor.m_BtnBk, TextColor = IxdaTor.m_BtnText };
+                var Btn = new Button { Text = Wert, FontSize = CCommon.DefaultCtrlFontSize, BackgroundColor = CColors.m_BtnBk, TextColor = CColors.m_BtnText };
                 Btn.Clicked += (s, e) =>
                 {
                     m_ValueText = Wert;

@@ -17,7 +17,7 @@ namespace ObbeNex.Base
         public CDrawingObjectPath m_CurrentDrawingObjectPath = null;
         float m_MinDrawDistance = 0;
         bool m_bEingepassterSrcPath = false;
-        public SKColor m_ClrRahmen = IxdaTor.m_MFBlau.ToSKColor();
+        public SKColor m_ClrRahmen = CColors.m_MFBlau.ToSKColor();
         public CXmlElementDrawingObjectPathList m_NeueUnterschrift = new CXmlElementDrawingObjectPathList("","",true);
         CXmlElementDrawingObjectPathList m_SrcUnterschrift = null;
         float PixelWidth = 0;
@@ -52,10 +52,10 @@ namespace ObbeNex.Base
             SKImageInfo info = args.Info;
             SKCanvas canvas = args.Surface.Canvas;
 
-            canvas.Clear(IxdaTor.m_ColorWindowBackground.ToSKColor());
+            canvas.Clear(CColors.m_ColorWindowBackground.ToSKColor());
 
 
-            Draw(canvas, new SKRect(0, 0, info.Width, info.Height), IxdaTor.m_ColorForeground);
+            Draw(canvas, new SKRect(0, 0, info.Width, info.Height), CColors.m_ColorForeground);
         }
         /// <summary>
         /// Shows the hint text when there are no strokes at all. Otherwise it draws every stroke

@@ -29,7 +29,7 @@ namespace ObbeNex.Base
 
         protected virtual Color GetTextColor()
         {
-            return IxdaTor.m_ColorForeground;
+            return CColors.m_ColorForeground;
         }
 
         protected virtual TextAlignment GetHorizontalTextAlignment()

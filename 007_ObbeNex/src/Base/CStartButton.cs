@@ -47,8 +47,8 @@ namespace ObbeNex.Base
                 {
                     Text = m_Bezeichnung,
                     FontSize = ObbeNex.Pages.PageWithStartButtonsHelper.DefaultButtonFontSize,
-                    BackgroundColor = IxdaTor.m_BtnBk,
-                    TextColor = IxdaTor.m_BtnText,
+                    BackgroundColor = CColors.m_BtnBk,
+                    TextColor = CColors.m_BtnText,
                     CornerRadius = 5,
                     ImageSource = m_ImageSource,
                     HorizontalOptions = LayoutOptions.FillAndExpand

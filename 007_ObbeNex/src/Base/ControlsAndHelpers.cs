@@ -211,7 +211,7 @@ namespace ObbeNex.Base
 
 		public void ShowSelected(bool bSelected)
 		{
-			BackgroundColor = bSelected ? IxdaTor.m_MenuBtnBkSelected : IxdaTor.m_MenuBk;
+			BackgroundColor = bSelected ? CColors.m_MenuBtnBkSelected : CColors.m_MenuBk;
 		}
 	}
 
@@ -384,11 +384,11 @@ namespace ObbeNex.Base
 
 		public void ShowSelected(bool bSelected)
 		{
-			BackgroundColor = bSelected ? IxdaTor.m_MenuBtnBkSelected : IxdaTor.m_MenuBk;
+			BackgroundColor = bSelected ? CColors.m_MenuBtnBkSelected : CColors.m_MenuBk;
 		}
 	}
 
-	public partial class IxdaTor
+	public partial class CColors
 	{
 		public static readonly Color m_MFBlau = Color.FromHex("#4D9AEF");
 		/// <summary>
@@ -542,6 +542,8 @@ namespace ObbeNex.Base
 		public static readonly Color m_MenuBtnBkSelected = Color.FromHsla(m_MFBlau.Hue, m_MFBlau.Saturation, 0.8 * m_MFBlau.Luminosity, m_MFBlau.A);
 		public static readonly Color m_BtnBk = m_MFBlau;
 		public static readonly Color m_BtnText = Color.White;
+		/// <summary>Colour of separator lines between a list and its notes.</summary>
+		public static readonly Color m_ColorTrennlinie = m_MFBlau;
 	}
 
 	/// <summary>

@@ -15,7 +15,7 @@ namespace ObbeNex.Base
 
         public MFListView()
         {
-            BackgroundColor = IxdaTor.m_ColorWindowBackground;
+            BackgroundColor = CColors.m_ColorWindowBackground;
             ItemsSource = m_GesamtArray;
             ItemTapped += (s, e) =>
             {
@@ -41,7 +41,7 @@ namespace ObbeNex.Base
             base.SetupContent(content, index);
             if (bShowAlternatingItemBKColor && content is ViewCell vc && vc.View != null)
             {
-                vc.View.BackgroundColor = (index % 2 == 0) ? IxdaTor.m_ListViewItemColor1 : IxdaTor.m_ListViewItemColor2;
+                vc.View.BackgroundColor = (index % 2 == 0) ? CColors.m_ListViewItemColor1 : CColors.m_ListViewItemColor2;
             }
         }
     }

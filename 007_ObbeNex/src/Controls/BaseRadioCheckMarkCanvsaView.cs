@@ -29,7 +29,7 @@ namespace ObbeNex.Controls.RadioButton
                 e.Surface.Canvas.Clear(BackgroundColor.ToSKColor());
                 float size = System.Math.Min(e.Info.Width, e.Info.Height);
                 var rc = SKRect.Create((e.Info.Width - size) / 2 + size * 0.15f, (e.Info.Height - size) / 2 + size * 0.15f, size * 0.7f, size * 0.7f);
-                using (var paint = new SKPaint { Style = SKPaintStyle.Stroke, StrokeWidth = size / 12, Color = IxdaTor.m_MFBlau.ToSKColor(), IsAntialias = true })
+                using (var paint = new SKPaint { Style = SKPaintStyle.Stroke, StrokeWidth = size / 12, Color = CColors.m_MFBlau.ToSKColor(), IsAntialias = true })
                     DrawMark(e.Surface.Canvas, rc, paint);
             };
             GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(OnTapped) });

@@ -66,12 +66,12 @@ namespace ObbeNex.Controls
                     m_MainFrm               = LFrame;
                     LFrame.IsVisible        = m_bIsVisible;
                     LFrame.Content          = CreateMainContainer();
-                    LFrame.BackgroundColor  = IxdaTor.m_ColorWindowBackground;
+                    LFrame.BackgroundColor  = CColors.m_ColorWindowBackground;
 
                 // With the border flag off the frame keeps the Xamarin.Forms defaults for border,
                 // shadow, corners, margin and padding.
                 if (m_bShowRahmen) {
-                    LFrame.BorderColor      = IxdaTor.m_MFBlau;
+                    LFrame.BorderColor      = CColors.m_MFBlau;
                     LFrame.HasShadow        = true;
                     LFrame.CornerRadius     = 5;
                     LFrame.Margin           = 8;

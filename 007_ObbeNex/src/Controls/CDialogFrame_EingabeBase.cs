@@ -76,7 +76,7 @@ namespace ObbeNex.Controls
             var frmEntry =                new StackLayout { Orientation = StackOrientation.Vertical,
                                                             HorizontalOptions = LayoutOptions.FillAndExpand,
                                                             Children={ m_LblEntry,
-                                                                       new BoxView { Color = ObbeNex.Base.IxdaTor.m_MFBlau,
+                                                                       new BoxView { Color = ObbeNex.Base.CColors.m_MFBlau,
                                                                                      HeightRequest = 2 } } };
 
                 Main           = new StackLayout { Orientation = StackOrientation.Horizontal,

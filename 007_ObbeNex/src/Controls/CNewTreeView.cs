@@ -274,12 +274,12 @@ namespace ObbeNex.Controls
 
         public override void GetColor(out Color bkClr, out Color fgClr)
         {
-            bkClr = IxdaTor.m_ColorWindowBackground;
-            fgClr = IxdaTor.m_ColorForeground;
+            bkClr = CColors.m_ColorWindowBackground;
+            fgClr = CColors.m_ColorForeground;
         }
         public override Color GetBkSelColor()
         {
-            return IxdaTor.m_MFBlau;
+            return CColors.m_MFBlau;
         }
     }
 }

@@ -23,9 +23,9 @@ namespace ObbeNex.Controls
             m_CtrlProgress_ActivityIndicator = new ActivityIndicator()
             {
                 IsRunning = true,
-                Color = IxdaTor.m_MFBlau
+                Color = CColors.m_MFBlau
             };
-            m_CtrlProgress_ProgressBar = new ProgressBar() { ProgressColor = IxdaTor.m_MFBlau, IsVisible = false, HeightRequest=4 };
+            m_CtrlProgress_ProgressBar = new ProgressBar() { ProgressColor = CColors.m_MFBlau, IsVisible = false, HeightRequest=4 };
             m_CtrlProgressContainer = new StackLayout()
             {
                 Orientation = StackOrientation.Vertical,
@@ -98,8 +98,8 @@ namespace ObbeNex.Controls
                 // settings.
                 if (value)
                 {
-                    m_CtrlProgressLblBitteWarten.TextColor = IxdaTor.m_ColorForeground;
-                    m_CtrlProgressLblBitteWarten.BackgroundColor = IxdaTor.m_ColorWindowBackground;
+                    m_CtrlProgressLblBitteWarten.TextColor = CColors.m_ColorForeground;
+                    m_CtrlProgressLblBitteWarten.BackgroundColor = CColors.m_ColorWindowBackground;
                 }
             }
             get { return m_CtrlProgressContainer.IsVisible; }

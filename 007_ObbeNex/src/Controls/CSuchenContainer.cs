@@ -61,8 +61,8 @@ namespace ObbeNex.Controls
                 GetMainView().IsVisible = value;
                 if (value)
                 {
-                    m_CtrlSuchbegriff.TextColor = IxdaTor.m_ColorForeground;
-                    m_CtrlSuchbegriff.BackgroundColor = IxdaTor.m_ColorWindowBackground;
+                    m_CtrlSuchbegriff.TextColor = CColors.m_ColorForeground;
+                    m_CtrlSuchbegriff.BackgroundColor = CColors.m_ColorWindowBackground;
                 }
             }
             get { return GetMainView().IsVisible; }
@@ -90,7 +90,7 @@ namespace ObbeNex.Controls
             {
                 m_SuchenContainer = new Frame()
                 {
-                    BorderColor = IxdaTor.m_MFBlau, BackgroundColor = Color.Transparent, HasShadow = true, CornerRadius = 5, Content = CreateSuchenView(), Margin = 0, Padding = 3
+                    BorderColor = CColors.m_MFBlau, BackgroundColor = Color.Transparent, HasShadow = true, CornerRadius = 5, Content = CreateSuchenView(), Margin = 0, Padding = 3
                 }; 
             }
             return m_SuchenContainer;

@@ -47,8 +47,8 @@ namespace ObbeNex.Controls
             if (m_ShowTab == T_ShowTabAs.Image && !string.IsNullOrEmpty(Tab.m_IconID))
                 return CCommon.CreateShortcutImage(Tab.m_IconID, () => OnHeaderTapped(Tab));
             var Lbl = CCommon.CreateTextLabelButton(Tab.m_Name, () => OnHeaderTapped(Tab));
-            Lbl.TextColor = IxdaTor.m_MenuBtnText;
-            Lbl.BackgroundColor = IxdaTor.m_MenuBk;
+            Lbl.TextColor = CColors.m_MenuBtnText;
+            Lbl.BackgroundColor = CColors.m_MenuBk;
             Lbl.Padding = new Thickness(8, 4);
             return Lbl;
         }
@@ -63,7 +63,7 @@ namespace ObbeNex.Controls
         {
             if (m_MainView == null)
             {
-                var HeaderRow = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 2, BackgroundColor = IxdaTor.m_MenuBk };
+                var HeaderRow = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 2, BackgroundColor = CColors.m_MenuBk };
                 foreach (var Tab in m_TabArray)
                 {
                     if (!Tab.IsVisible())

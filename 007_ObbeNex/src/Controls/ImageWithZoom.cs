@@ -22,7 +22,7 @@ namespace ObbeNex.Controls
         public double m_CurrentZoom = 1;
         public double m_TranslationX, m_TranslationY;
         /// <summary>The colour around and behind the picture.</summary>
-        public Color m_BkColor = IxdaTor.m_ColorWindowBackground;
+        public Color m_BkColor = CColors.m_ColorWindowBackground;
         protected bool m_bPreviewMode;
         bool m_bLoading, m_bLoadDone;
         Point m_StartTranslation;
@@ -132,7 +132,7 @@ namespace ObbeNex.Controls
             {
                 if (!string.IsNullOrEmpty(Fehlermeldung))
                 {
-                    using (var paint = new SKPaint { Color = IxdaTor.m_ColorForeground.ToSKColor(), TextSize = (float)(14 * COSDesignHelper.m_Density), IsAntialias = true })
+                    using (var paint = new SKPaint { Color = CColors.m_ColorForeground.ToSKColor(), TextSize = (float)(14 * COSDesignHelper.m_Density), IsAntialias = true })
                         canvas.DrawText(Fehlermeldung, 4, paint.TextSize + 4, paint);
                 }
                 return;

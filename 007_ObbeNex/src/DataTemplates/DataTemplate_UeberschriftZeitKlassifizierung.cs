@@ -16,7 +16,7 @@ namespace ObbeNex.DataTemplates
             Label Lbl = MFViewCell.CreateTransparentLabel("");
             {
                 Lbl.HorizontalTextAlignment = TextAlignment.Center;
-                Lbl.TextColor               = IxdaTor.m_MFBlau;
+                Lbl.TextColor               = CColors.m_MFBlau;
                 Lbl.SetBinding(Label.TextProperty     , "m_UeberschriftText");
                 Lbl.SetBinding(Label.IsVisibleProperty, "m_IstUeberschriftSichtbar");
             }

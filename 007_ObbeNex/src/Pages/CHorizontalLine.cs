@@ -10,7 +10,7 @@ namespace ObbeNex.Pages
     {
         public CHorizontalLine()
         {
-            Color = IxdaTor.m_MFBlau;
+            Color = CColors.m_MFBlau;
             HeightRequest = 1;
             HorizontalOptions = LayoutOptions.FillAndExpand;
         }

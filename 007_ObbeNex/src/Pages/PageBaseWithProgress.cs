@@ -40,7 +40,7 @@ namespace ObbeNex.Pages
 
         public PageBaseWithProgress()
         {
-            BackgroundColor = IxdaTor.m_ColorWindowBackground;
+            BackgroundColor = CColors.m_ColorWindowBackground;
             NavigationPage.SetHasNavigationBar(this, false);
             m_ToolbarOben = new CToolbarWithMenuAndTitle(this);
             // Whether the page really has menu entries is decided after each load of its data,

@@ -188,7 +188,7 @@ namespace ObbeNex.Pages
 				FontSize = DefaultButtonFontSize
 			};
 			label.BackgroundColor = Xamarin.Forms.Color.Transparent;
-			label.TextColor = IxdaTor.m_ColorForeground;
+			label.TextColor = CColors.m_ColorForeground;
 			label.FormattedText = Bezeichnung;
 
 			// With no icon and no action images, the label itself takes the tap and is added

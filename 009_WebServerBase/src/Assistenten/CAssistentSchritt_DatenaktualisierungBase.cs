@@ -308,7 +308,7 @@ namespace WebServerBase.Assistenten
                 return;
             z.Zeile.IsVisible = !CanHide(Aktualisierung);
             z.Status.Text = Aktualisierung.GetStatus();
-            z.Status.TextColor = Aktualisierung.IstFehlgeschlagen() ? IxdaTor.m_GetRedColor : Aktualisierung.IstErfolgreich() ? IxdaTor.m_GetGreenColor : IxdaTor.m_ColorForeground;
+            z.Status.TextColor = Aktualisierung.IstFehlgeschlagen() ? CColors.m_GetRedColor : Aktualisierung.IstErfolgreich() ? CColors.m_GetGreenColor : CColors.m_ColorForeground;
             z.Fortschritt.IsVisible = Aktualisierung.m_Status == T_DatenaktualisierungStatus.InArbeit;
             z.Fortschritt.Progress = Math.Max(0, Math.Min(100, Aktualisierung.m_Prozent)) / 100.0;
         }

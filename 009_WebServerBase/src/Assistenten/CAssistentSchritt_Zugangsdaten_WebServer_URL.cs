@@ -216,7 +216,7 @@ namespace WebServerBase.Assistenten
                         m_Parent.UpdateControls();
                     })
                     .Decorations(TextDecorations.Underline)
-                    .TextColor(IxdaTor.m_GetBlueColor));
+                    .TextColor(CColors.m_GetBlueColor));
                 }
 
             }

@@ -66,7 +66,7 @@ namespace EnterpriseApplications.Tests.PelbeRen
                     if (G.GridCtrl.GetDateFromGrid(iLn, iCl, out T_Datum Datum, out bool bZusatz) && !bZusatz)
                         Farben[Datum.Tag] = G.GridCtrl.m_Tabelle.GetItem(iLn, iCl).m_BGColor;
             Assert.Equal(31, Farben.Count);
-            Assert.Equal(IxdaTor.m_MFBlau, Farben[1]);
+            Assert.Equal(CColors.m_MFBlau, Farben[1]);
             Assert.Equal(Color.FromRgb(240, 120, 120), Farben[4]);
             Assert.Equal(Color.Transparent, Farben[5]);
         }

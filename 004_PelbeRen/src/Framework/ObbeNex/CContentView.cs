@@ -56,7 +56,7 @@ namespace ObbeNex.DocView
             var Text = CCommon.CreateTextLabel(m_Text ?? "");
             if (m_Action != null && m_bTextAlsLink)
             {
-                Text.TextColor = IxdaTor.m_MFBlau;
+                Text.TextColor = CColors.m_MFBlau;
                 Text.TextDecorations = TextDecorations.Underline;
             }
             Stk.Children.Add(Text);

@@ -37,7 +37,7 @@ namespace ObbeNex.DocView
             if (Cmd == null)
                 return;
             LabelButton Btn = CCommon.CreateTextLabelButton(Text);
-            Btn.TextColor = IxdaTor.m_MFBlau;
+            Btn.TextColor = CColors.m_MFBlau;
             Btn.Command = Cmd;
             Row.Children.Add(Btn);
         }

@@ -215,11 +215,11 @@ namespace ObbeNex.Base
                     GetDateFromGrid(iLn, iCl, out Datum, out bool bZusatzzelle);
                     CTabelleItem Item = m_Tabelle[iCl].AddColText(Datum.Tag.ToString());
                     Item.m_bBold = Datum.Compare(Heute) == 0;
-                    Item.m_TextColor = bZusatzzelle ? Color.Gray : IxdaTor.m_ColorForeground;
+                    Item.m_TextColor = bZusatzzelle ? Color.Gray : CColors.m_ColorForeground;
 
                     if (Datum.Compare(m_ParentCtrl.m_SelectionStart) >= 0 && Datum.Compare(m_ParentCtrl.m_SelectionEnde) <= 0)
                     {
-                        Item.m_BGColor = IxdaTor.m_MFBlau;
+                        Item.m_BGColor = CColors.m_MFBlau;
                         Item.m_TextColor = Color.White;
                     }
                     else if (m_ParentCtrl.IstFeiertag_H(Datum, out bool bPartiell))
@@ -270,7 +270,7 @@ namespace ObbeNex.Base
                 foreach (var Item in Spalte.m_Zeilen)
                     Item.m_CellWidth = Breite;
 
-            e.Surface.Canvas.Clear(IxdaTor.m_ColorWindowBackground.ToSKColor());
+            e.Surface.Canvas.Clear(CColors.m_ColorWindowBackground.ToSKColor());
             DrawTabelle(e.Surface.Canvas);
         }
 
@@ -292,7 +292,7 @@ namespace ObbeNex.Base
                             Fill.Color = Item.m_BGColor.ToSKColor();
                             canvas.DrawRect(Rect, Fill);
                         }
-                        Text.Color = (Item.m_TextColor == Color.Default ? IxdaTor.m_ColorForeground : Item.m_TextColor).ToSKColor();
+                        Text.Color = (Item.m_TextColor == Color.Default ? CColors.m_ColorForeground : Item.m_TextColor).ToSKColor();
                         Text.FakeBoldText = Item.m_bBold;
                         canvas.DrawText(Item.m_Text, Rect.MidX, Rect.MidY + Text.TextSize / 3, Text);
                     }

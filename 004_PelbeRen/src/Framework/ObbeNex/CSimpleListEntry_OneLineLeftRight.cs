@@ -14,8 +14,8 @@ namespace ObbeNex.Base
 
         protected virtual FontAttributes GetFontAttributesLeft() { return FontAttributes.None; }
         protected virtual FontAttributes GetFontAttributesRight() { return FontAttributes.None; }
-        protected virtual Color GetTxtColorLeft() { return IxdaTor.m_ColorForeground; }
-        protected virtual Color GetTxtColorRight() { return IxdaTor.m_ColorForeground; }
+        protected virtual Color GetTxtColorLeft() { return CColors.m_ColorForeground; }
+        protected virtual Color GetTxtColorRight() { return CColors.m_ColorForeground; }
         protected virtual Color GetMainBkColor() { return Color.Transparent; }
         protected virtual bool GetIsChecked() { return false; }
         protected virtual bool GetIsCheckboxVisible() { return false; }

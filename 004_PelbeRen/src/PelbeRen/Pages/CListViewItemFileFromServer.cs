@@ -56,11 +56,11 @@ namespace PelbeRen.Pages
             {
                 if (!m_Item.m_bFileExistsLocal)
                 {
-                    return ObbeNex.Base.IxdaTor.m_ColorForeground;
+                    return ObbeNex.Base.CColors.m_ColorForeground;
                 }
                 else
                 {
-                    return ObbeNex.Base.IxdaTor.m_GetBlueColor;
+                    return ObbeNex.Base.CColors.m_GetBlueColor;
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace PelbeRen.Pages
 
         protected virtual Color	GetDisplayNameColor()
         {
-            return ObbeNex.Base.IxdaTor.m_ColorForeground;
+            return ObbeNex.Base.CColors.m_ColorForeground;
         }
     }
 }

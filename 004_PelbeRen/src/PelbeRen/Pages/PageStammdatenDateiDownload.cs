@@ -259,7 +259,7 @@ namespace PelbeRen.Pages
             m_LblCurrentDir = CCommon.CreateTextLabel("");
             Parent.Children.Add(m_LblCurrentDir);
 
-            Parent.Children.Add(new BoxView { Color = IxdaTor.m_MFBlau, HeightRequest = 2 });
+            Parent.Children.Add(new BoxView { Color = CColors.m_MFBlau, HeightRequest = 2 });
 
 
             base.AddContent(bIsHoriz, Parent);

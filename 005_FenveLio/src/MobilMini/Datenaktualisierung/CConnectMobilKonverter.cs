@@ -86,7 +86,7 @@ namespace FenveLio.MobilMini.Datenaktualisierung
                 {
                     Parent.Children.Add(CCommon.CreateTextLabel(Text));
                 }
-                Parent.Children.Add(new BoxView { Color = IxdaTor.m_MFBlau, HeightRequest = 2 });
+                Parent.Children.Add(new BoxView { Color = CColors.m_MFBlau, HeightRequest = 2 });
             }
 
             Parent.Children.Add(new CStartButton("Scanne QR-Code", OnScanneQRCode).GetMainView(null));
@@ -95,7 +95,7 @@ namespace FenveLio.MobilMini.Datenaktualisierung
             // Prefills the entry with the last saved address so a reconnect needs no retyping.
             m_IPAdresse = CCommon.CreateEntry(CConnectMobilKonverterConfigData.Current.m_PropLastIP.m_Value);
             Parent.Children.Add(m_IPAdresse);
-            Parent.Children.Add(new BoxView { Color = IxdaTor.m_MFBlau, HeightRequest = 2 });
+            Parent.Children.Add(new BoxView { Color = CColors.m_MFBlau, HeightRequest = 2 });
 
             Parent.Children.Add(new CStartButton("Starten", OnStarten).GetMainView(null));
         }

@@ -45,11 +45,11 @@ namespace PelbeRen.Abwesenheiten.Pages
             CTabelleItem item_Row_0 = m_Tabelle.GetItem(Row, Col);
             if (item_Row_0 != null && item_Row_0.m_bBold)
             {
-                return IxdaTor.m_MenuBk;
+                return CColors.m_MenuBk;
             }
             else
             {
-                return IxdaTor.m_ColorWindowBackground;
+                return CColors.m_ColorWindowBackground;
             }
         }
 
@@ -74,7 +74,7 @@ namespace PelbeRen.Abwesenheiten.Pages
 
             if (item_Row_Col.m_bBold)
             {
-                lbl.TextColor = IxdaTor.m_MenuBtnText;
+                lbl.TextColor = CColors.m_MenuBtnText;
                 lbl.FontAttributes = FontAttributes.Bold;
                 lbl.HorizontalTextAlignment = TextAlignment.Center;
             }

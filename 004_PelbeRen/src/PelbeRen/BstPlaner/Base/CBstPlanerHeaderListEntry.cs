@@ -33,7 +33,7 @@ namespace PelbeRen.BstPlaner.Base
         protected override Color GetBkColor()
         {
             if (LiegtInVergangenheit() == false)
-                return IxdaTor.m_MFBlau;
+                return CColors.m_MFBlau;
             return Color.Gray;
         }
         protected override Color GetTextColor()

@@ -119,14 +119,14 @@ namespace PelbeRen.BstPlaner.Base
         protected override Color GetTextColor()
         {
             if (LiegtInVergangenheit() == false)
-                return IxdaTor.m_ColorForeground;
+                return CColors.m_ColorForeground;
             return Color.Gray;
         }
         protected override Color GetBkColor()
         {
             if ((m_RelIndex % 2) != 0)
-                return IxdaTor.m_ListViewItemColor2;
-            return IxdaTor.m_ListViewItemColor1;
+                return CColors.m_ListViewItemColor2;
+            return CColors.m_ListViewItemColor1;
         }
     }
 }

@@ -102,7 +102,7 @@ namespace PelbeRen.Dokument.DocView
             }
             for (int i = 0; i < Result.Count; i++)
             {
-                Result[i].m_AlternatingBkColor = i % 2 == 0 ? IxdaTor.m_ListViewItemColor1 : IxdaTor.m_ListViewItemColor2;
+                Result[i].m_AlternatingBkColor = i % 2 == 0 ? CColors.m_ListViewItemColor1 : CColors.m_ListViewItemColor2;
                 Result[i].BkColor = Result[i].m_AlternatingBkColor;
             }
             return Result;
@@ -141,7 +141,7 @@ namespace PelbeRen.Dokument.DocView
         protected virtual void OnItemSelected(CTextZeile Zeile)
         {
             foreach (IListViewItem Item in m_TextZeilenArray)
-                Item.BkColor = Item == Zeile ? IxdaTor.m_ListViewSelColor : ((CTextZeile)Item).m_AlternatingBkColor;
+                Item.BkColor = Item == Zeile ? CColors.m_ListViewSelColor : ((CTextZeile)Item).m_AlternatingBkColor;
         }
 
         /// <summary>

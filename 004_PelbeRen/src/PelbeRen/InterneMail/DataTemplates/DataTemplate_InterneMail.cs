@@ -19,7 +19,7 @@ namespace PelbeRen.InterneMail.DataTemplates
       {
         Label labelText = MFViewCell.CreateTransparentLabel("");
         labelText.LineBreakMode = LineBreakMode.TailTruncation;
-        labelText.TextColor = IxdaTor.m_MFBlau;
+        labelText.TextColor = CColors.m_MFBlau;
         labelText.SetBinding(Label.TextProperty, "m_Zeile1Text");
         labelText.SetBinding(Label.FontAttributesProperty, "m_TextFontAttributes");
         labelText.SetBinding(View.HorizontalOptionsProperty, "m_HorizontalOptions");
@@ -60,8 +60,8 @@ namespace PelbeRen.InterneMail.DataTemplates
         Frame frame = new()
         {
           VerticalOptions = LayoutOptions.FillAndExpand,
-          BorderColor = IxdaTor.m_MFBlau,
-          BackgroundColor = IxdaTor.m_ColorWindowBackground,
+          BorderColor = CColors.m_MFBlau,
+          BackgroundColor = CColors.m_ColorWindowBackground,
           CornerRadius = 5,
           Content = layTerminzeit
         };

@@ -197,8 +197,8 @@ namespace PelbeRen.ZeitmgmtBase.Pages
         /// </summary>
         Color GetRowColBkColor(int Row,int Col)
         {
-            if (m_UeberblickArray.ShowRowColBold(Row, Col)) { return IxdaTor.m_MenuBk; }
-            else { return IxdaTor.m_ColorWindowBackground; }
+            if (m_UeberblickArray.ShowRowColBold(Row, Col)) { return CColors.m_MenuBk; }
+            else { return CColors.m_ColorWindowBackground; }
         }
 
         Label CreateRowColDataLabel(int Row, int Col)
@@ -212,7 +212,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
             if (m_UeberblickArray.ShowRowColBold(Row, Col))
             {
                
-                Lbl.TextColor = IxdaTor.m_MenuBtnText;
+                Lbl.TextColor = CColors.m_MenuBtnText;
                 Lbl.FontAttributes = FontAttributes.Bold;
                 Lbl.HorizontalTextAlignment = TextAlignment.Center;
             }

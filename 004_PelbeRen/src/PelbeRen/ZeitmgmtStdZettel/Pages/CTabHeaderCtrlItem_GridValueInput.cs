@@ -65,7 +65,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
         /// <summary>A separator line before the next input.</summary>
         public void AddTrennungslinie(bool bOben, bool bUnten)
         {
-            m_Zeilen.Add(new BoxView { Color = IxdaTor.m_MenuBk, HeightRequest = 1, Margin = new Thickness(0, bOben ? 6 : 0, 0, bUnten ? 6 : 0) });
+            m_Zeilen.Add(new BoxView { Color = CColors.m_MenuBk, HeightRequest = 1, Margin = new Thickness(0, bOben ? 6 : 0, 0, bUnten ? 6 : 0) });
         }
 
         public virtual string CheckData() { return null; }

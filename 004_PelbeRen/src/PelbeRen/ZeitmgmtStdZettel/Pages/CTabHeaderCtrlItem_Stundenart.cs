@@ -78,7 +78,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
             {
                 Content.Children.Add(new BoxView
                 {
-                    Color = IxdaTor.m_ObtaTec,
+                    Color = CColors.m_ColorTrennlinie,
                     HeightRequest = 2
                 }
                 );

@@ -665,7 +665,7 @@ namespace PelbeRen.ZeitmgmtStdZettel.Pages
             if (!CSuccessResult.Success(ZeitmgmtBase.Base.CSeriennummernHelper.Current._StammdatenZeitFileHelper.ResultOpen))
             {
                 Label WarnLabel = CCommon.CreateTextLabel("ACTHUNG:\nStammdaten für Zeiteingaben nicht vorhanden.\nBitte zuerst im Hauptmenü \"Aktualisieren\".");
-                WarnLabel.TextColor = IxdaTor.m_GetRedColor;
+                WarnLabel.TextColor = CColors.m_GetRedColor;
                 m_Main.Children.Add(WarnLabel);
             }
 
