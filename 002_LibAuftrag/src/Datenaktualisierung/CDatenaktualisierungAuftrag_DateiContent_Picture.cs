@@ -91,7 +91,7 @@ namespace LibAuftrag.Datenaktualisierung
 			// The download goes into a temporary file in the "PDFAndPictures" cache folder first.
 			// A failed transfer then never overwrites the existing file.
 			ObbeNex.AcrIOReplacement.MFFSDirectory temporaryTargetDir;
-			string temporaryTargetFilePath;
+			string temporaryTargetFileName;
 			//----------------------------------------
 			string cachefolder="PDFAndPictures";
 			//----------------------------------------
@@ -100,13 +100,13 @@ namespace LibAuftrag.Datenaktualisierung
 				cachefolder,
 				"tmp",
 				out temporaryTargetDir,
-				out temporaryTargetFilePath,
+				out temporaryTargetFileName,
 				out downloadFile
 			);
 			//----------------------------------------
 			string FlatUrl=GetUrl()+@"/"+DownloadTask.m_Data.m_XmlResult.m_XmlURL.Value;
 			//----------------------------------------
-			System.Threading.Tasks.Task<bool> downloadtask=DownloadTask.DoDownloadAsync(FlatUrl,GetUrlZertifikatFingerabdruck(),cachefolder,temporaryTargetFilePath,cancelTokenSource.Token,this);
+			System.Threading.Tasks.Task<bool> downloadtask=DownloadTask.DoDownloadAsync(FlatUrl,GetUrlZertifikatFingerabdruck(),cachefolder,temporaryTargetFileName,cancelTokenSource.Token,this);
 			// Blocks the worker thread until the transfer ends. The result is read right after, so
 			// it cannot run ahead.
 			downloadtask.Wait();

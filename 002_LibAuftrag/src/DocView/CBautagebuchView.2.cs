@@ -105,7 +105,7 @@ namespace LibAuftrag.DocView
         {
             m_strWarnungen.Clear();
             // Foto Doku
-            double MBytesPdVe = 1048576.0;
+            double BytesProMByte = 1048576.0;
 
             double MBytesFotoDoku = 0;
             foreach (XmlElement_ReSyncVonPC_FotoDoku_SingleItem o in m_Bautagebuch.m_FotoDoku.m_XmlSingleItemArray.GetList())
@@ -114,7 +114,7 @@ namespace LibAuftrag.DocView
                 MBytesFotoDoku += o.m_XmlSoundRecordFileBase64.Value.Length;
                 MBytesFotoDoku += o.m_XmlSingleText.Value.Length;
             }
-            MBytesFotoDoku /= MBytesPdVe;
+            MBytesFotoDoku /= BytesProMByte;
             if (MBytesFotoDoku > 50)
             {
                 m_strWarnungen.Add(string.Format("Große Fotodokumentation ({0:0.0} MB)!\nEvtl. Probleme beim Synchronisieren der Datei.\nAbhilfe: z.B. kleinere/weniger Fotos.", MBytesFotoDoku));

@@ -52,7 +52,7 @@ namespace LibAuftrag.Tab
             {
                 // The selection is carried over by display text.
                 List<string> CurSel = new List<string>();
-                foreach (CNutzerSeltem Item in this.GetSelectedItems())
+                foreach (CNutzerSelItem Item in this.GetSelectedItems())
                 {
                     CurSel.Add(Item.GetText());
                 }

@@ -29,10 +29,10 @@ namespace PelbeRen.Termine.Pages
         /// Matches by display text against the current user's login name, so a participant whose
         /// text differs from that name is not recognised as "me".
         /// </summary>
-        bool BinIchSelektiert(List<CNutzerSeltem> Sel)
+        bool BinIchSelektiert(List<CNutzerSelItem> Sel)
         {
             string sNutzer = CZugangsrecht.Current.ZugangsInformation_BearbeiterInfos.m_Nutzer;
-            foreach (CNutzerSeltem it in Sel)
+            foreach (CNutzerSelItem it in Sel)
             {
                 if (it.GetText().Equals(sNutzer))
                 {
@@ -44,7 +44,7 @@ namespace PelbeRen.Termine.Pages
 
         public override bool HasData(out string Fehlermeldung)
         {
-            List<CNutzerSeltem> Sel = GetSelectedItems();
+            List<CNutzerSelItem> Sel = GetSelectedItems();
 
             Fehlermeldung = "";
             // Without the right for unassigned appointments an empty selection is rejected; with

@@ -11,7 +11,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
     /// <summary>
     /// Selection entry for one user, shown by name.
     /// </summary>
-    public class CNutzerSeltem : CListViewItemForSelection
+    public class CNutzerSelItem : CListViewItemForSelection
     {
         public XMLElementNutzer m_Item;
 
@@ -20,7 +20,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
             return m_Item.m_XmlName.Value;
         }
 
-        public CNutzerSeltem(XMLElementNutzer _Item, CLabelCurrentSelections _LabelCurrentSelections)
+        public CNutzerSelItem(XMLElementNutzer _Item, CLabelCurrentSelections _LabelCurrentSelections)
             : base(_LabelCurrentSelections)
         {
             m_Item = _Item;
@@ -31,7 +31,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
     /// <summary>
     /// Selection tab of users who are employed today, with optional name filtering in subclasses.
     /// </summary>
-    public abstract class CTabHeaderCtrlItem_MitAngBase : CTabHeaderCtrlItem_ListViewForSelection<CNutzerSeltem>, ITabbedDialogBaseTab
+    public abstract class CTabHeaderCtrlItem_MitAngBase : CTabHeaderCtrlItem_ListViewForSelection<CNutzerSelItem>, ITabbedDialogBaseTab
     {
         protected bool m_bNeedData = true;
 
@@ -48,7 +48,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
 
         #endregion
 
-        protected override CSuccessResult LoadDataInBK(List<CNutzerSeltem> Result)
+        protected override CSuccessResult LoadDataInBK(List<CNutzerSelItem> Result)
         {
             CNutzerDoc Doc = new CNutzerDoc();
             var Res=Doc.OnOpenDocument();
@@ -68,7 +68,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
                     if ((Item.IstAngestellt(HeuteAbfrage, false)) && 
                         (ShowMitAngInAuswahl(Item.m_XmlName.Value)))
                     {
-                        Result.Add(new CNutzerSeltem(Item,m_LabelCurrentSelections));
+                        Result.Add(new CNutzerSelItem(Item,m_LabelCurrentSelections));
                     }
                 }
             }
@@ -80,7 +80,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
         /// Sorts the ID into the employee list when IstAngestellter is set, otherwise into the
         /// worker list.
         /// </summary>
-        private static void InitFromNutzer(CNutzerSeltem Item, List<int> MitarbeiterIDArray, List<int> AngestelltenIDArray)
+        private static void InitFromNutzer(CNutzerSelItem Item, List<int> MitarbeiterIDArray, List<int> AngestelltenIDArray)
         {
             if (Item.m_Item.m_XmlIstAngestellter.Value)
             {
@@ -99,7 +99,7 @@ namespace PelbeRen.ZeitmgmtBase.Pages
         /// </summary>
         public void InitFromSel(List<int> MitarbeiterIDArray, List<int> AngestelltenIDArray)
         {
-            foreach (CNutzerSeltem Item in GetSelectedItems())
+            foreach (CNutzerSelItem Item in GetSelectedItems())
             {
                 InitFromNutzer(Item,MitarbeiterIDArray,AngestelltenIDArray);
             }
@@ -107,14 +107,14 @@ namespace PelbeRen.ZeitmgmtBase.Pages
         }
         public void InitFromSel(List<XMLElementNutzer> Array)
         {
-            foreach (CNutzerSeltem Item in GetSelectedItems())
+            foreach (CNutzerSelItem Item in GetSelectedItems())
             {
                 Array.Add(Item.m_Item);
             }
         }
         public void InitFromSel(IList<string> Array)
         {
-            foreach (CNutzerSeltem Item in GetSelectedItems())
+            foreach (CNutzerSelItem Item in GetSelectedItems())
             {
                 Array.Add(Item.GetText());
             }
