@@ -109,7 +109,7 @@ namespace EnterpriseApplications.Tests.AndroidHeads
 
         /// <summary>
         /// The background job fetches the appointments and plans their reminders; the reminder's action opens the planner
-        /// (showing today, not the appointment's day), which switches the reminder off at the server ([R4] item 7 too).
+        /// (showing today, not the appointment's day), which switches the reminder off at the server.
         /// </summary>
         [Fact]
         public async Task Hintergrundjob_PlantErinnerung_DerenAktionSchaltetSieAmServerAus()

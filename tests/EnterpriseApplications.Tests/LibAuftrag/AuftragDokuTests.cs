@@ -188,7 +188,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             public string Ort => GetCurrentOrtText();
         }
 
-        /// <summary>J45: the order's weather takes the site's position from its postcode in the geodata.</summary>
+        /// <summary>The order's weather takes the site's position from its postcode in the geodata.</summary>
         [Fact]
         public void Wetter_PositionAusDerPLZDerBaustelle_UnbekanntePLZGibtMeldung()
         {
@@ -260,7 +260,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             }
         }
 
-        /// <summary>J51, J52: another article (machine) chosen on a booking's edit page keeps the booked quantity.</summary>
+        /// <summary>Another article (machine) chosen on a booking's edit page keeps the booked quantity.</summary>
         [Fact]
         public void Buchung_AndererArtikelOderAndereMaschineAufDerBearbeitenSeite_MengeBleibt()
         {
@@ -290,7 +290,7 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             public override void Post(SendOrPostCallback d, object state) => PlatformServices.Post(() => d(state));
         }
 
-        /// <summary>J58: a day deleted from the first of two weather rows (forecasts) of a diary; the rest stays.</summary>
+        /// <summary>A day deleted from the first of two weather rows (forecasts) of a diary; the rest stays.</summary>
         [Fact]
         public void Wetter_TagDerErstenVonZweiZeilenGeloescht_RestBleibt()
         {

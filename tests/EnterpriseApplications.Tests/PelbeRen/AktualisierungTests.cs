@@ -65,7 +65,7 @@ namespace EnterpriseApplications.Tests.PelbeRen
             return Schritt;
         }
 
-        /// <summary>B1/A7: after a full update and "Fertig" the data state is in XINI, where a restart reads it.</summary>
+        /// <summary>After a full update and "Fertig" the data state is in XINI, where a restart reads it.</summary>
         [Fact]
         public async Task FullUpdateSavesTheDataStateWhenThePageCloses()
         {
@@ -88,7 +88,7 @@ namespace EnterpriseApplications.Tests.PelbeRen
             Assert.False(string.IsNullOrEmpty(Termine));
         }
 
-        /// <summary>A4: the converter sync fetches the rights set at the converter, so the modules' steps run.</summary>
+        /// <summary>The converter sync fetches the rights set at the converter, so the modules' steps run.</summary>
         [Fact]
         public void ConverterSyncTakesOverTheConvertersRights()
         {
@@ -101,7 +101,7 @@ namespace EnterpriseApplications.Tests.PelbeRen
             Assert.True(CZugangsrecht.Current.ZugangsInformation_StammdatenKunden.m_MainZugang);
         }
 
-        /// <summary>I2: the caller of an office call is found by "tel:" and its number; a call note starts with the call's text.</summary>
+        /// <summary>The caller of an office call is found by "tel:" and its number; a call note starts with the call's text.</summary>
         [Fact]
         public async Task CallerIsFoundByItsNumber_CallNoteCarriesTheCallText()
         {

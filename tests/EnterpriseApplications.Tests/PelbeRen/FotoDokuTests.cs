@@ -97,7 +97,7 @@ namespace EnterpriseApplications.Tests.PelbeRen
             }
         }
 
-        /// <summary>G2: with main access to projects the targets are the project documents on the device; maintenance still comes from its name list.</summary>
+        /// <summary>With main access to projects the targets are the project documents on the device; maintenance still comes from its name list.</summary>
         [Fact]
         public void TargetsOfATypeWithMainAccessAreItsDocumentsOnTheDevice()
         {

@@ -72,7 +72,7 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.All(Schritt.m_Aktualisierungen, a => Assert.True(a.IstErfolgreich(), a.GetBezeichnung() + ": " + a.GetStatus()));
         }
 
-        /// <summary>D3: the planner months are fetched (bulk) into the month files.</summary>
+        /// <summary>The planner months are fetched (bulk) into the month files.</summary>
         [Fact]
         public void BstPlaner_MonthFilesArrive()
         {
@@ -85,7 +85,7 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.Equal(new[] { "Kran ab 8 Uhr vor Ort", "" }, Monat.m_XmlData.GetList().Select(j => j.m_XmlPlanerNotiz.Value));
         }
 
-        /// <summary>F6: a mail written by max reaches karl; karl's read flag comes back to max.</summary>
+        /// <summary>A mail written by max reaches karl; karl's read flag comes back to max.</summary>
         [Fact]
         public void IMail_SentReceivedAndReadFlagReturns()
         {
@@ -112,7 +112,7 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.True(Doc.m_XmlMails.GetList().Single(m => m.m_XmlGuid.Value == "t-1").m_XmlGelesen.Value);
         }
 
-        /// <summary>G6/G7: the maintenance names for the target selection arrive; a documentation for one is uploaded and stored at the server.</summary>
+        /// <summary>The maintenance names for the target selection arrive; a documentation for one is uploaded and stored at the server.</summary>
         [Fact]
         public void FotoDoku_TargetNamesArrive_DocumentationIsUploaded()
         {
@@ -139,7 +139,7 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.True(File.Exists(Path.Combine(Dir, "Done")));
         }
 
-        /// <summary>H7: the time master data arrive; a new time sheet is sent and comes back in the server's list.</summary>
+        /// <summary>The time master data arrive; a new time sheet is sent and comes back in the server's list.</summary>
         [Fact]
         public void Zeit_MasterDataArrive_NewSheetComesBackFromTheServer()
         {
@@ -167,7 +167,7 @@ namespace EnterpriseApplications.Tests.WebServer
             Assert.Contains("<G>neu-1</G>", File.ReadAllText(Path.Combine(m_Data, "docs/XamStdZettel/max.xml")));
         }
 
-        /// <summary>J3: the server's brochure list is browsed with its folders and one file is downloaded into its folder.</summary>
+        /// <summary>The server's brochure list is browsed with its folders and one file is downloaded into its folder.</summary>
         [Fact]
         public void Dateibrowser_FileOfTheServerListIsDownloaded()
         {
@@ -190,7 +190,7 @@ namespace EnterpriseApplications.Tests.WebServer
             public List<global::FenveLio.Wetter.WetterItem> Items => m_WetterItems;
         }
 
-        /// <summary>C/B5: a new appointment is sent and comes back with the next download, together with a change made at the server since the last download.</summary>
+        /// <summary>A new appointment is sent and comes back with the next download, together with a change made at the server since the last download.</summary>
         [Fact]
         public async Task Termin_NewAppointmentComesBackFromTheServer()
         {
