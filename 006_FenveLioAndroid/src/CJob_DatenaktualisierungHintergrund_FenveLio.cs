@@ -7,7 +7,7 @@ namespace FenveLio.Android
 {
     public static class CJob_DatenaktualisierungHintergrund_FenveLio
     {
-        private const int JOB_ID = 1; // unique ID for specific job
+        private const int JOB_ID = CJobMain.AktualisierungImHintergrundService_JOB_ID; // unique ID for specific job
 
         public static void UpdateJob(JobScheduler jobScheduler, Context context, int MinutenPeriodischeAktualisierung, 
             Type typeDatenaktualisierungImHintergrundService)

@@ -360,14 +360,12 @@ namespace ObbeNex.Base
 
         public CShortcutImage CreateShortcutImageButton(String _ImgRes, Action cmd = null)
         {
-            var lbl = CCommon.CreateShortcutImage(_ImgRes, cmd);
-            return lbl;
+            return CCommon.CreateShortcutImage(_ImgRes, cmd);
         }
 
         public CShortcutImage CreateShortcutImageButton(ImageSource _ImgRes, Action cmd = null)
         {
-            var lbl = CCommon.CreateShortcutImage(_ImgRes, cmd);
-            return lbl;
+            return CCommon.CreateShortcutImage(_ImgRes, cmd);
         }
 
         public LabelButton AddShortcutTextButton(String Text, Action cmd = null)

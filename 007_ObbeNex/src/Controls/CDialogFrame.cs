@@ -147,13 +147,13 @@ namespace ObbeNex.Controls
         }
 
         /// <summary>
-        /// Walks the enum values from WieOS up to 2, relying on the three modes being numbered
-        /// consecutively from WieOS; a new mode past 2 would not be listed.
+        /// Walks the enum values from WieOS up to ImmerDunkel, relying on the three modes being
+        /// numbered consecutively from WieOS; a new mode past ImmerDunkel would not be listed.
         /// </summary>
         public static List<CBackgroundForegroundDesignModeItem> GetListe()
         {
             List<CBackgroundForegroundDesignModeItem> Liste = new List<CBackgroundForegroundDesignModeItem>();
-            for(T_BackgroundForegroundDesignMode eTyp=T_BackgroundForegroundDesignMode.WieOS; (int)eTyp<=2; eTyp++) {
+            for(T_BackgroundForegroundDesignMode eTyp=T_BackgroundForegroundDesignMode.WieOS; eTyp<=T_BackgroundForegroundDesignMode.ImmerDunkel; eTyp++) {
                 Liste.Add(new CBackgroundForegroundDesignModeItem(eTyp));
             }
             return Liste;

@@ -127,7 +127,7 @@ namespace PelbeRen.FotoDoku.Datenaktualisierung
     {
       using (var hx = new CDownloadTaskWebServer_FotoDoku_Done(ID))
       {
-        return StarteFotoDokuTask(Item, (hx), out Fehlermeldung);
+        return StarteFotoDokuTask(Item, hx, out Fehlermeldung);
       }
     }
 
