@@ -54,10 +54,10 @@ namespace WebServerBase.Assistenten
         {
             content.Add(m_Login);
             content.Add(m_Password);
-            // The scan frame is added only when a camera is reported, so the list can end up one
-            // item longer after the await completes.
-            if (await CFotoHelper.IsCameraAvailable())
-                content.Add(m_DlgFrameScannen);
+            // The scan frame is in the list before the caller builds the step from it; it is hidden
+            // when no camera is reported.
+            content.Add(m_DlgFrameScannen);
+            m_DlgFrameScannen.IsVisible = await CFotoHelper.IsCameraAvailable();
         }
 
         public override Task<CSuccessResult> CanLeave()
