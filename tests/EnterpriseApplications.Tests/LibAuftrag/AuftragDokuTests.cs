@@ -16,6 +16,7 @@ using global::ObbeNex.AcrIOReplacement;
 using global::ObbeNex.Base;
 using global::ObbeNex.HtmlHelper;
 using global::PelbeRen.Material.XMLElement;
+using global::PelbeRen.Posten.XMLElement;
 using global::PelbeRen.ZeitmgmtBase.XMLElement;
 using SkiaSharp;
 using Xamarin.Forms;
@@ -205,22 +206,41 @@ namespace EnterpriseApplications.Tests.LibAuftrag
             Assert.Equal("PLZ \"99999\" ist nicht in Geodatenbank enthalten.", Fehler);
         }
 
-        /// <summary>Two bookings of the same material on one work item show as one material with the summed quantity.</summary>
+        /// <summary>
+        /// Two bookings of the same material or machine on one work item show as one line with the summed quantity,
+        /// and that line gets the work item's planned need.
+        /// </summary>
         [Fact]
-        public void Leistung_GleichesMaterialZweimalGebucht_EineZeileMitSumme()
+        public void Leistung_GleichesMaterialUndMaschineZweimalGebucht_EineZeileMitSummeUndBedarf()
         {
             CMFAuftragDoc Auftrag = LadeAuftrag();
             var Leistung = new XmlElementSingleLeistung();
             Leistung.m_XmlLeistungGuid.Value = "{L-1}";
+            Leistung.m_XmlSollMenge.Value = 50;
+            var Variante = new XmlElementPosten_Materialvariante();
+            var Geplant = new XmlElementPosten_Material();
+            (Geplant.m_XmlBez1.Value, Geplant.m_XmlBedarf.Value, Geplant.m_XmlVerschnitt.Value) = ("Biberschwanz", 2, 10);
+            Variante.m_XmlMaterialArray.GetList().Add(Geplant);
+            Leistung.m_XmlPosten.m_XmlMaterialvarianten.GetList().Add(Variante);
+            var GeplanteMaschine = new XmlElementPosten_Maschine();
+            (GeplanteMaschine.m_XmlBezeichnung.Value, GeplanteMaschine.m_XmlBedarf.Value) = ("Dachkran", 0.5);
+            Leistung.m_XmlPosten.m_XmlMaschinenArray.GetList().Add(GeplanteMaschine);
             Auftrag.m_Data.m_Leistungen.m_XmlLeistungen.GetList().Add(Leistung);
             CBautagebuchDoc Btb = GebuchtesBautagebuch(Auftrag);
             Btb.m_MaterialVerbrauch.GetList()[0].m_XmlLeistungGuid.Value = "{L-1}";
             var Nochmal = new XmlElementVerbrauchtesMaterial();
             (Nochmal.m_XmlKurztext1.Value, Nochmal.m_XmlMasseinheit.Value, Nochmal.m_XmlVerbrauchteMenge.Value, Nochmal.m_XmlLeistungGuid.Value) = ("Biberschwanz", "Stk", 30, "{L-1}");
             Btb.m_MaterialVerbrauch.GetList().Add(Nochmal);
+            Btb.m_MaschinenVerbrauch.GetList()[0].m_XmlLeistungGuid.Value = "{L-1}";
+            var MaschineNochmal = new XmlElementVerbrauchteMaschine();
+            (MaschineNochmal.m_XmlBezeichnung.Value, MaschineNochmal.m_XmlEinheit.Value, MaschineNochmal.m_XmlBedarf.Value, MaschineNochmal.m_XmlLeistungGuid.Value) = ("Dachkran", "h", 2, "{L-1}");
+            Btb.m_MaschinenVerbrauch.GetList().Add(MaschineNochmal);
 
-            var Gebucht = new CGebuchteZeitenMengenUndMaterialHelper(Leistung, new List<CBautagebuchDoc> { Btb }).GebuchtesMaterial;
-            Assert.Equal(150, Gebucht.Single().m_GebuchteMenge);
+            var Helper = new CGebuchteZeitenMengenUndMaterialHelper(Leistung, new List<CBautagebuchDoc> { Btb });
+            Assert.Equal(150, Helper.GebuchtesMaterial.Single().m_GebuchteMenge);
+            Assert.Equal(110, Helper.GebuchtesMaterial.Single().m_Materialbedarf, 6);
+            Assert.Equal(5, Helper.GebuchteMaschinen.Single().m_GebuchteMenge);
+            Assert.Equal(25, Helper.GebuchteMaschinen.Single().m_Bedarf);
         }
 
         /// <summary>A weather row of a closed diary is tapped: there is no delete button to show.</summary>
